@@ -1,0 +1,11 @@
+using TCatSysManagerLib;
+
+
+namespace TwinCAT.BACnet
+{
+    /// <summary>
+    /// Called with the async operation used to report status.
+    /// </summary>
+    public delegate void StatusUpdate(System.ComponentModel.AsyncOperation asyncOp);
+
+}
