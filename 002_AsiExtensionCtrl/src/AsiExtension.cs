@@ -49,8 +49,9 @@ namespace AsiExtensionCtrl
             }
 
             // The item is released here because Init keeps no reference; the release is skipped
-            // when the type check throws.
-            Marshal.ReleaseComObject(ipItem);
+            // when the type check throws, and when the item is no COM object.
+            if (Marshal.IsComObject(ipItem))
+                Marshal.ReleaseComObject(ipItem);
         }
     }
 }

@@ -117,7 +117,7 @@ namespace TwinCAT.BACnet.Extension
       {
         // Child is indexed from 1, so idx + 1 covers children 1..ChildCount. With no children,
         // both lists are written empty.
-        ITcSmTreeItem ipSubordinateItem = ipObj.Child[idx + 1];
+        ITcSmTreeItem ipSubordinateItem = ipObj.get_Child(idx + 1);
         BACnetObjectInfo objInfo = TreeItemHelper.GetBACnetObjectInfo( ipSubordinateItem );
         BACnetDeviceObjectReference objRef = new BACnetDeviceObjectReference( objInfo.objId );
 
