@@ -1,0 +1,261 @@
+// Stand-in for the System Manager's automation interface (COM interop TCatSysManagerLib): an item
+// of the System Manager's tree, kept in memory. One object is the tree item, the owner of its
+// extensions and, for EtherCAT boxes, the slave, as the extensions cast it to each of these.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Xml;
+
+namespace TCatSysManagerLib
+{
+    public class TcSmTreeItem : ITcSmTreeItem, ITcSmExtensionOwner, ITcEtherCATSlave
+    {
+        // Elements of the produced XML that the item makes from its own state; ConsumeXml does not
+        // store them (ItemName renames the item).
+        private static readonly string[] identity = { "ItemName", "PathName", "ItemType", "ItemSubType", "ItemId" };
+
+        private readonly TcSysManager sysMan;
+        private TcSmTreeItem parent;
+        private readonly int varGroup;   // 0 inputs, 1 outputs; -1 for an item that is no variable
+        private readonly List<TcSmTreeItem> children = new List<TcSmTreeItem>();
+        private readonly List<TcSmTreeItem>[] vars = { new List<TcSmTreeItem>(), new List<TcSmTreeItem>() };
+        // The item's sections (TcModuleInstance, DeviceDef, TaskDef, VarDef, Xml, ...) under a TreeItem root.
+        private readonly XmlDocument sections = new XmlDocument();
+        internal readonly List<string> links = new List<string>();
+        // False while the host still creates the item (its extensions' Init runs then): a new item
+        // has no path yet, which the extensions read as "created, not pasted".
+        internal bool created;
+
+        internal TcSmTreeItem(TcSysManager sysMan, TcSmTreeItem parent, string name, int itemType, int itemSubType, int varGroup = -1)
+        {
+            this.sysMan = sysMan;
+            this.parent = parent;
+            this.varGroup = varGroup;
+            Name = name;
+            ItemType = itemType;
+            ItemSubType = itemSubType;
+            ItemId = sysMan.NextItemId();
+            sections.AppendChild(sections.CreateElement("TreeItem"));
+        }
+
+        public string Name { get; set; }
+        public DISABLED_STATE Disabled { get; set; }
+        public int ItemType { get; set; }
+        public int ItemSubType { get; set; }
+        public string ItemSubTypeName { get; set; } = "";
+        public int ProductCode { get; set; }
+        public int ItemId { get; }
+        public ITcSmTreeItem Parent => parent;
+        public int ChildCount => children.Count;
+
+        public string PathName
+        {
+            get
+            {
+                if (!created)
+                    return "";
+                if (parent == null)
+                    return Name;
+                return parent.PathName + "^" + (varGroup < 0 ? "" : (varGroup == 0 ? "Inputs^" : "Outputs^")) + Name;
+            }
+        }
+
+        public ITcSmTreeItem get_Child(int n) => children[n - 1];
+        public ITcSmTreeItem this[int n] => get_Child(n);
+        public int get_VarCount(int x) => vars[x].Count;
+        public ITcSmTreeItem get_Var(int x, int n) => vars[x][n - 1];
+
+        /// <summary>
+        /// Adds a variable (x: 0 input, 1 output); its path is the item's path, "Inputs" or
+        /// "Outputs", and its name. The host makes the variables of the items it holds.
+        /// </summary>
+        public TcSmTreeItem AddVar(int x, string name)
+        {
+            TcSmTreeItem v = new TcSmTreeItem(sysMan, this, name, 0, 0, x) { created = true };
+            vars[x].Add(v);
+            return v;
+        }
+
+        internal TcSmTreeItem Find(string name) => children.Find(c => c.Name == name);
+        internal TcSmTreeItem FindVar(int x, string name) => vars[x].Find(v => v.Name == name);
+
+        internal TcSmTreeItem FindById(int id)
+        {
+            if (ItemId == id)
+                return this;
+            foreach (TcSmTreeItem c in children)
+            {
+                TcSmTreeItem found = c.FindById(id);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The item alone (bRecursive is not followed): ItemName, PathName, ItemType, ItemSubType,
+        /// ItemId, the stored sections, and for a linked variable one VarDef/LinkedWith per link.
+        /// </summary>
+        public string ProduceXml(bool bRecursive = false)
+        {
+            XmlDocument doc = new XmlDocument();
+            XmlElement root = doc.CreateElement("TreeItem");
+            doc.AppendChild(root);
+            string[] values = { Name, PathName, ItemType.ToString(), ItemSubType.ToString(), ItemId.ToString() };
+            for (int i = 0; i < identity.Length; i++)
+                root.AppendChild(doc.CreateElement(identity[i])).InnerText = values[i];
+            foreach (XmlNode n in sections.DocumentElement.ChildNodes)
+                root.AppendChild(doc.ImportNode(n, true));
+            if (links.Count > 0)
+            {
+                XmlNode varDef = root.SelectSingleNode("VarDef") ?? root.AppendChild(doc.CreateElement("VarDef"));
+                foreach (string link in links)
+                    varDef.AppendChild(doc.CreateElement("LinkedWith")).InnerText = link;
+            }
+            return doc.OuterXml;
+        }
+
+        /// <summary>
+        /// Merges a TreeItem document into the item: ItemName renames it, the identity elements are
+        /// the item's own, and every other element replaces or joins the stored one of its name
+        /// (elements that repeat, such as parameter values, are replaced as a group), so sections
+        /// left out of the document are kept. A ChangeParent document moves the item under the
+        /// item of that ItemId.
+        /// </summary>
+        public void ConsumeXml(string bstrXML)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(bstrXML);
+            XmlElement root = doc.DocumentElement;
+            if (root.Name == "ChangeParent")
+            {
+                TcSmTreeItem newParent = sysMan.FindById(int.Parse(root.InnerText));
+                if (newParent == null)
+                    throw new COMException("No item with id " + root.InnerText, (int)HResultFromWin32.E_INVALIDARG);
+                parent.children.Remove(this);
+                newParent.children.Add(this);
+                parent = newParent;
+                return;
+            }
+            XmlNode itemName = root.SelectSingleNode("ItemName");
+            if (itemName != null)
+                Name = itemName.InnerText;
+            foreach (XmlNode link in root.SelectNodes("VarDef/LinkedWith"))
+                link.ParentNode.RemoveChild(link);
+            Merge(sections.DocumentElement, root, true);
+        }
+
+        private static void Merge(XmlElement target, XmlElement source, bool isRoot)
+        {
+            List<XmlElement> elements = source.ChildNodes.OfType<XmlElement>().ToList();
+            if (!isRoot)
+            {
+                foreach (XmlAttribute a in source.Attributes)
+                    target.SetAttribute(a.Name, a.Value);
+                if (elements.Count == 0)
+                {
+                    target.InnerXml = source.InnerXml;
+                    return;
+                }
+            }
+            foreach (string name in elements.Select(e => e.Name).Distinct())
+            {
+                if (isRoot && identity.Contains(name))
+                    continue;
+                List<XmlElement> src = elements.FindAll(e => e.Name == name);
+                List<XmlElement> dst = target.ChildNodes.OfType<XmlElement>().Where(e => e.Name == name).ToList();
+                if (src.Count == 1 && dst.Count == 1)
+                {
+                    Merge(dst[0], src[0], false);
+                    continue;
+                }
+                XmlNode before = dst.Count > 0 ? dst[0] : null;
+                foreach (XmlElement e in src)
+                    target.InsertBefore(target.OwnerDocument.ImportNode(e, true), before);
+                foreach (XmlElement e in dst)
+                    target.RemoveChild(e);
+            }
+        }
+
+        /// <summary>
+        /// Children of the I/O root are devices; children of a device or box are boxes, except the
+        /// items made with sub type 48 (the BACnet items), whose type is 48; elsewhere the item
+        /// type is the sub type. A class id in vInfo becomes the item's module class (CTCID);
+        /// children of the task root get a task definition. The system manager's TreeItemCreated
+        /// runs before the item gets its path.
+        /// </summary>
+        public ITcSmTreeItem CreateChild(string bstrName, int nSubType = 0, string bstrBefore = "", object vInfo = null)
+        {
+            int itemType = nSubType;
+            if (parent == null && Name == "TIID")
+                itemType = (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE;
+            else if ((ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE || ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_BOX)
+                     && nSubType != (int)TreeItemType.TREEITEMTYPE__BOX)
+                itemType = (int)TREEITEMTYPES.TREEITEMTYPE_BOX;
+            TcSmTreeItem child = new TcSmTreeItem(sysMan, this, bstrName, itemType, nSubType);
+            if (string.IsNullOrEmpty(bstrName))
+                child.Name = "Object" + child.ItemId;
+            uint clsId = vInfo == null || vInfo is string ? 0 : unchecked((uint)Convert.ToInt64(vInfo));
+            if (clsId != 0)
+                child.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x" + clsId.ToString("X8") + "</CTCID></Module></TcModuleInstance></TreeItem>");
+            if (parent == null && Name == "TIRT")
+                child.ConsumeXml("<TreeItem><TaskDef><AmsPort>0</AmsPort><Priority>0</Priority><CycleTime>0</CycleTime><AutoStart>0</AutoStart></TaskDef></TreeItem>");
+            int idx = string.IsNullOrEmpty(bstrBefore) ? -1 : children.FindIndex(c => c.Name == bstrBefore);
+            children.Insert(idx < 0 ? children.Count : idx, child);
+            sysMan.OnTreeItemCreated(child);
+            child.created = true;
+            return child;
+        }
+
+        public void DeleteChild(string bstrName)
+        {
+            children.Remove((TcSmTreeItem)LookupChild(bstrName));
+        }
+
+        public ITcSmTreeItem LookupChild(string bstrName)
+        {
+            TcSmTreeItem child = Find(bstrName);
+            if (child == null)
+                throw new COMException("No child " + bstrName + " in " + PathName, (int)HResultFromWin32.E_INVALIDARG);
+            return child;
+        }
+
+        /// <summary>
+        /// An extension's XML is the content of the item's TcSmExtension section with the
+        /// extension's class Guid, rooted at Xml.
+        /// </summary>
+        public string ProduceExtensionXml(ITcSmExtension ipExtension)
+        {
+            return "<Xml>" + (ExtensionNode(ipExtension, false)?.InnerXml ?? "") + "</Xml>";
+        }
+
+        public void ConsumeExtensionXml(ITcSmExtension ipExtension, string bstrXml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(bstrXml);
+            ExtensionNode(ipExtension, true).InnerXml = doc.DocumentElement.InnerXml;
+        }
+
+        private XmlElement ExtensionNode(ITcSmExtension ipExtension, bool create)
+        {
+            Guid guid = ipExtension.GetType().GUID;
+            foreach (XmlElement e in sections.SelectNodes("/TreeItem/Xml/TcSmExtensions/TcSmExtension"))
+                if (Guid.TryParse(e.GetAttribute("Guid"), out Guid g) && g == guid)
+                    return e;
+            if (!create)
+                return null;
+            XmlNode xml = sections.DocumentElement.SelectSingleNode("Xml") ?? sections.DocumentElement.AppendChild(sections.CreateElement("Xml"));
+            XmlNode list = xml.SelectSingleNode("TcSmExtensions") ?? xml.AppendChild(sections.CreateElement("TcSmExtensions"));
+            XmlElement node = (XmlElement)list.AppendChild(sections.CreateElement("TcSmExtension"));
+            node.SetAttribute("Guid", guid.ToString("B").ToUpperInvariant());
+            return node;
+        }
+
+        /// <summary>Answers with the system manager's MessageBoxAnswer, which the host sets.</summary>
+        public TCMESSAGEBOX_RESULT TcMessageBox(string text, TCMESSAGEBOX_TYPE type)
+        {
+            return sysMan.MessageBoxAnswer;
+        }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for the System Manager's automation interface (COM interop TCatSysManagerLib): the
+// System Manager itself, holding an in-memory tree with the roots the code looks up (TIID I/O
+// devices, TIRT tasks, TIPC PLC, TIRR route settings), the variable links and the target net id.
+using System;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace TCatSysManagerLib
+{
+    public class TcSysManager : ITcSysManager2
+    {
+        private readonly List<TcSmTreeItem> roots = new List<TcSmTreeItem>();
+        private string targetNetId = "127.0.0.1.1.1";
+        private int lastItemId;
+
+        public TcSysManager()
+        {
+            foreach (string name in new[] { "TIID", "TIRT", "TIPC", "TIRR" })
+                roots.Add(new TcSmTreeItem(this, null, name, 0, 0) { created = true });
+        }
+
+        /// <summary>The answer every TcMessageBox of the tree gives.</summary>
+        public TCMESSAGEBOX_RESULT MessageBoxAnswer { get; set; }
+
+        /// <summary>
+        /// Raised by CreateChild for each new item, while the item still has no path: the host
+        /// creates the item's extensions here.
+        /// </summary>
+        public event Action<ITcSmTreeItem> TreeItemCreated;
+
+        internal int NextItemId() => ++lastItemId;
+
+        internal void OnTreeItemCreated(TcSmTreeItem item) => TreeItemCreated?.Invoke(item);
+
+        internal TcSmTreeItem FindById(int id)
+        {
+            foreach (TcSmTreeItem root in roots)
+            {
+                TcSmTreeItem found = root.FindById(id);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Resolves "ROOT^child^...^child"; "Inputs^name" and "Outputs^name" after an item name
+        /// its variable. Returns null when a part is missing.
+        /// </summary>
+        private TcSmTreeItem Find(string path)
+        {
+            string[] parts = path.Split('^');
+            TcSmTreeItem item = roots.Find(r => r.Name == parts[0]);
+            for (int i = 1; item != null && i < parts.Length; i++)
+            {
+                int x = parts[i] == "Inputs" ? 0 : (parts[i] == "Outputs" ? 1 : -1);
+                TcSmTreeItem child = item.Find(parts[i]);
+                item = child ?? (x >= 0 && i + 1 < parts.Length ? item.FindVar(x, parts[++i]) : null);
+            }
+            return item;
+        }
+
+        public ITcSmTreeItem LookupTreeItem(string bstrName)
+        {
+            TcSmTreeItem item = Find(bstrName);
+            if (item == null)
+                throw new COMException("No tree item " + bstrName, (int)HResultFromWin32.E_INVALIDARG);
+            return item;
+        }
+
+        /// <summary>
+        /// Records the link on both variables; each then shows the other's path as LinkedWith.
+        /// </summary>
+        public void LinkVariables(string bstrV1, string bstrV2, int offs1 = 0, int offs2 = 0, int size = 0)
+        {
+            TcSmTreeItem v1 = (TcSmTreeItem)LookupTreeItem(bstrV1);
+            TcSmTreeItem v2 = (TcSmTreeItem)LookupTreeItem(bstrV2);
+            if (!v1.links.Contains(v2.PathName))
+                v1.links.Add(v2.PathName);
+            if (!v2.links.Contains(v1.PathName))
+                v2.links.Add(v1.PathName);
+        }
+
+        /// <summary>Removes the link between the two variables, or all links of the first when the second is empty.</summary>
+        public void UnlinkVariables(string bstrV1, string bstrV2 = "")
+        {
+            TcSmTreeItem v1 = (TcSmTreeItem)LookupTreeItem(bstrV1);
+            foreach (string other in string.IsNullOrEmpty(bstrV2) ? v1.links.ToArray() : new[] { LookupTreeItem(bstrV2).PathName })
+            {
+                v1.links.Remove(other);
+                Find(other)?.links.Remove(v1.PathName);
+            }
+        }
+
+        public string GetTargetNetId() => targetNetId;
+
+        public void SetTargetNetId(string netId) => targetNetId = netId;
+    }
+}
