@@ -59,11 +59,11 @@ namespace TwinCAT.BACnet
         /// </summary>
         ~BACnetClientExtension()
         {
-            if (_ipTreeItem != null)
+            if (_ipTreeItem != null && Marshal.IsComObject(_ipTreeItem))
             {
                 Marshal.ReleaseComObject(_ipTreeItem);
             }
-            if (_ipSysMan != null)
+            if (_ipSysMan != null && Marshal.IsComObject(_ipSysMan))
             {
                 Marshal.ReleaseComObject(_ipSysMan);
             }

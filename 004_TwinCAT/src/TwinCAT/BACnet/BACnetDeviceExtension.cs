@@ -66,7 +66,7 @@ namespace TwinCAT.BACnet
 
 		~BACnetDeviceExtension()
 		{
-			if (_ipTreeItem != null)
+			if (_ipTreeItem != null && Marshal.IsComObject(_ipTreeItem))
 				Marshal.ReleaseComObject(_ipTreeItem); 
 		}
 
@@ -1919,7 +1919,7 @@ namespace TwinCAT.BACnet
                                 try
                                 {
                                     info.ipItem.Parent.DeleteChild(info.ipItem.Name);
-                                    Marshal.ReleaseComObject(info.ipItem);
+                                    if (Marshal.IsComObject(info.ipItem)) Marshal.ReleaseComObject(info.ipItem);
                                 }
                                 catch (Exception ex) { }
                             }
@@ -1956,7 +1956,7 @@ namespace TwinCAT.BACnet
                                     obj.Value.Name = TreeItemNaming.GetRemoteTreeItemName(newModules[obj.Key], obj.Key);
                                     // Synthetic view nodes take their name from the path segment,
                                     // and no remote read is done for them.
-                                    Marshal.FinalReleaseComObject(obj.Value);
+                                    if (Marshal.IsComObject(obj.Value)) Marshal.FinalReleaseComObject(obj.Value);
                                     tryCount = 0;
                                 }
                                 else
@@ -1980,7 +1980,7 @@ namespace TwinCAT.BACnet
                                     {
                                         BACnetObjectConfiguration.SetRemoteObjectName(obj.Value, name);
                                     }
-                                    Marshal.ReleaseComObject(obj.Value);
+                                    if (Marshal.IsComObject(obj.Value)) Marshal.ReleaseComObject(obj.Value);
                                     tryCount = 0;
                                 }
                             }

@@ -97,9 +97,9 @@ namespace TwinCAT.BACnet
         /// </summary>
         ~BACnetServerExtension()
         {
-            if (_ipTreeItem != null)
+            if (_ipTreeItem != null && Marshal.IsComObject(_ipTreeItem))
                 Marshal.ReleaseComObject(_ipTreeItem);
-            if (_ipSysMan != null)
+            if (_ipSysMan != null && Marshal.IsComObject(_ipSysMan))
                 Marshal.ReleaseComObject(_ipSysMan);
         }
         #endregion //Constructor-Destructor

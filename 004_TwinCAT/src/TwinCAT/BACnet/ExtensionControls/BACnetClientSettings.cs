@@ -231,12 +231,12 @@ namespace TwinCAT.BACnet.ExtensionControls
         ~BACnetClientSettings()
         {
             // Releases the COM references stored in Init2.
-            if (_ipItem != null)
+            if (_ipItem != null && System.Runtime.InteropServices.Marshal.IsComObject(_ipItem))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(_ipItem);
             }
 
-            if (_ipSysMan != null)
+            if (_ipSysMan != null && System.Runtime.InteropServices.Marshal.IsComObject(_ipSysMan))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(_ipSysMan);
             }

@@ -103,7 +103,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         ~BACnetDataGridBase()
         {
-            if (_ipSysMan != null)
+            if (_ipSysMan != null && Marshal.IsComObject(_ipSysMan))
             {
                 Marshal.ReleaseComObject(_ipSysMan);
             }

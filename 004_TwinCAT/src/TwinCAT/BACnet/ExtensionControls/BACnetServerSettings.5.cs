@@ -456,7 +456,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             {
                 // Throws if InitPlcVarTable has not filled both tables.
                 foreach (ITcSmTreeItem item in plcVarTables[tableType].Values)
-                    Marshal.ReleaseComObject(item);
+                    if (Marshal.IsComObject(item)) Marshal.ReleaseComObject(item);
             }
         }
 

@@ -110,7 +110,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 if (treeItem != null)
                 {
                     bacName = treeItem.PathName;
-                    Marshal.ReleaseComObject(treeItem);
+                    if (Marshal.IsComObject(treeItem)) Marshal.ReleaseComObject(treeItem);
                 }
             }
 
@@ -333,7 +333,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         {
             foreach (ITcSmTreeItem tmpItem in m_viewTable.Values)
             {
-                Marshal.ReleaseComObject(tmpItem);
+                if (Marshal.IsComObject(tmpItem)) Marshal.ReleaseComObject(tmpItem);
             }
             m_viewTable.Clear();
         }
@@ -348,7 +348,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             // here. The structured view items are released separately by ReleaseViewTable.
             foreach (KeyValuePair<string, stObjectInfo> kvp in m_objTable)
             {
-                Marshal.ReleaseComObject(kvp.Value.treeItem);
+                if (Marshal.IsComObject(kvp.Value.treeItem)) Marshal.ReleaseComObject(kvp.Value.treeItem);
             }
             foreach (ITcSmTreeItem releaseObj in m_releaseObjList)
             {
@@ -356,7 +356,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 // released.
                 try
                 {
-                    Marshal.ReleaseComObject(releaseObj);
+                    if (Marshal.IsComObject(releaseObj)) Marshal.ReleaseComObject(releaseObj);
                 }
                 catch (Exception)
                 {

@@ -202,10 +202,10 @@ namespace TwinCAT.BACnet.ExtensionControls
 		/// </summary>
 		~BACnetServerSettings()
 		{
-			if ( _ipItem != null )
+			if ( _ipItem != null && Marshal.IsComObject(_ipItem) )
 				Marshal.ReleaseComObject(_ipItem);
 
-			if ( _ipSysMan != null )
+			if ( _ipSysMan != null && Marshal.IsComObject(_ipSysMan) )
 				Marshal.ReleaseComObject(_ipSysMan);
         }
 

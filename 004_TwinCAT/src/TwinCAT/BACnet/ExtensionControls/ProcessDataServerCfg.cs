@@ -51,7 +51,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         ~ProcessDataServerCfg()
         {
             // ipItem is only set in Init2, so it is null if the page was never initialised.
-            if (ipItem != null)
+            if (ipItem != null && Marshal.IsComObject(ipItem))
             {
                 Marshal.ReleaseComObject(ipItem);
             }            

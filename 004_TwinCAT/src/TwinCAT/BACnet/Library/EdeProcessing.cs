@@ -1319,7 +1319,7 @@ namespace TwinCAT.BACnet.Library
 
                         // Each variable is released right away so that COM references do not pile
                         // up over large trees.
-                        Marshal.ReleaseComObject(ipPlcVar);
+                        if (Marshal.IsComObject(ipPlcVar)) Marshal.ReleaseComObject(ipPlcVar);
                         ipPlcVar = null;
                     }
                     
@@ -1339,7 +1339,7 @@ namespace TwinCAT.BACnet.Library
                                 vendorAddress += "LINKOUT:" + ipPlcVar.Name + ":" + node.InnerText + " ";
                         }
 
-                        Marshal.ReleaseComObject(ipPlcVar);
+                        if (Marshal.IsComObject(ipPlcVar)) Marshal.ReleaseComObject(ipPlcVar);
                         ipPlcVar = null;
                     }
                     
