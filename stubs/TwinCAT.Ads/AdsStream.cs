@@ -13,7 +13,7 @@ namespace TwinCAT.Ads
         }
 
         /// <summary>
-        /// A stream of length zero bytes, which grows when written past its end.
+        /// A stream of length bytes, all zero, that grows when written past its end.
         /// </summary>
         public AdsStream(int length) : base(length)
         {

@@ -38,7 +38,7 @@ namespace TwinCAT.Ads
                     throw new FormatException(string.Format("{0}({1}): index offset missing", path, i + 1));
                 AdsDevice device = AddDevice(new AmsNetId(fields[0]), (int)ParseNumber(fields[1]));
                 if (fields.Length > 2)
-                    device.Write(ParseNumber(fields[2]), ParseNumber(fields[3]), ParseHex(string.Concat(fields, 4, fields.Length - 4)));
+                    device.Write(ParseNumber(fields[2]), ParseNumber(fields[3]), ParseHex(string.Join("", fields, 4, fields.Length - 4)));
             }
         }
 
@@ -51,6 +51,8 @@ namespace TwinCAT.Ads
 
         private static byte[] ParseHex(string hex)
         {
+            if (hex.Length % 2 != 0)
+                throw new FormatException("Data bytes are pairs of hex digits: " + hex);
             byte[] data = new byte[hex.Length / 2];
             for (int i = 0; i < data.Length; i++)
                 data[i] = byte.Parse(hex.Substring(2 * i, 2), NumberStyles.HexNumber);
