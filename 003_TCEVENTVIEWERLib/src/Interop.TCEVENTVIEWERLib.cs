@@ -78,7 +78,7 @@ namespace TCEVENTVIEWERLib {
     /// gets its own sink and its own Advise. The connection point is looked up on the first add and
     /// released when the last sink of any event type is removed.
     /// </summary>
-    internal sealed class _ITcEventViewEvents_EventProvider : _ITcEventViewEvents_Event, System.IDisposable {
+    internal sealed partial class _ITcEventViewEvents_EventProvider : _ITcEventViewEvents_Event, System.IDisposable {
         private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
         private System.Collections.ArrayList m_aEventSinkHelpers;
@@ -337,7 +337,6 @@ namespace TCEVENTVIEWERLib {
         }
 
         public void Dispose() {
-            this.Finalize();
             System.GC.SuppressFinalize(this);
         }
     }
@@ -428,7 +427,7 @@ namespace TCEVENTVIEWERLib {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EBEBBB52-E9C3-11D2-9FFD-00E01890498A")]
     [System.Runtime.InteropServices.TypeLibType(((System.Int16)(4160)))]
-    public interface ITcEventView {
+    public partial interface ITcEventView {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -512,7 +511,7 @@ namespace TCEVENTVIEWERLib {
     [System.Runtime.InteropServices.GuidAttribute("EBEBBB53-E9C3-11D2-9FFD-00E01890498A")]
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((System.Int16)(2)))]
     [System.Runtime.InteropServices.ComImportAttribute()]
-    public class TcEventViewClass : ITcEventView, TcEventView, _ITcEventViewEvents_Event {
+    public partial class TcEventViewClass : ITcEventView, TcEventView, _ITcEventViewEvents_Event {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -575,7 +574,7 @@ namespace TCEVENTVIEWERLib {
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("516BD11D-7E04-4422-ACD2-3A45DCBFBF9F")]
     [System.Runtime.InteropServices.TypeLibType(((System.Int16)(4160)))]
-    public interface ITcEventViewLight {
+    public partial interface ITcEventViewLight {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -617,7 +616,7 @@ namespace TCEVENTVIEWERLib {
     [System.Runtime.InteropServices.TypeLibTypeAttribute(((System.Int16)(2)))]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImportAttribute()]
-    public class TcEventViewLightClass : ITcEventViewLight, TcEventViewLight {
+    public partial class TcEventViewLightClass : ITcEventViewLight, TcEventViewLight {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
