@@ -13,7 +13,7 @@ namespace TCEVENTCONFIGLib
 	[ComSourceInterfaces("TCEVENTCONFIGLib._IEvtCfgParserEvents\0\0")]
 	[ComImport]
 	[Guid("C8D97BE4-EB0A-4415-A68E-5BB94E37FBB3")]
-	public class EvtCfgEcpxParserClass : IEvtCfgParser, EvtCfgEcpxParser, _IEvtCfgParserEvents_Event, IEvtCfgEcpxParser
+	public partial class EvtCfgEcpxParserClass : IEvtCfgParser, EvtCfgEcpxParser, _IEvtCfgParserEvents_Event, IEvtCfgEcpxParser
 	{
 		// Methods
 		[MethodImpl(MethodImplOptions.InternalCall)]

@@ -13,7 +13,7 @@ namespace TCEVENTCONFIGLib
 	[ComSourceInterfaces("TCEVENTCONFIGLib._IEvtEditorEvents\0\0")]
 	[ComImport]
 	[Guid("1BF713B9-8D2D-4CDF-80FB-18ACBD163672")]
-	public class EvtCfgEditorClass : IEvtCfgEditor, EvtCfgEditor, _IEvtEditorEvents_Event
+	public partial class EvtCfgEditorClass : IEvtCfgEditor, EvtCfgEditor, _IEvtEditorEvents_Event
 	{
 		// Methods
 		[MethodImpl(MethodImplOptions.InternalCall)]

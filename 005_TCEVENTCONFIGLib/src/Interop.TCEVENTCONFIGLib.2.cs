@@ -11,7 +11,7 @@ namespace TCEVENTCONFIGLib
 	/// first subscription and released when the last sink is removed. Every add and remove locks
 	/// this instance, so the list and the connection point always change together.
 	/// </summary>
-	internal sealed class _IEvtCfgEvents_EventProvider : _IEvtCfgEvents_Event, IDisposable
+	internal sealed partial class _IEvtCfgEvents_EventProvider : _IEvtCfgEvents_Event, IDisposable
 	{
 
 		// Methods

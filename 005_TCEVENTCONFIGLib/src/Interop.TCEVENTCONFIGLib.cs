@@ -40,7 +40,7 @@ namespace TCEVENTCONFIGLib
 	/// Maps .NET event add and remove onto Advise and Unadvise on the container's connection point,
 	/// keeping one sink per handler.
 	/// </summary>
-	internal sealed class _IEvtEditorEvents_EventProvider : _IEvtEditorEvents_Event, IDisposable
+	internal sealed partial class _IEvtEditorEvents_EventProvider : _IEvtEditorEvents_Event, IDisposable
 	{
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
@@ -354,7 +354,7 @@ namespace TCEVENTCONFIGLib
 	/// All ten events share one connection point and one list of sinks. Removing the last remaining
 	/// handler of any kind releases the connection point for every kind.
 	/// </summary>
-	internal sealed class _IEvtCfgParserEvents_EventProvider : _IEvtCfgParserEvents_Event, IDisposable
+	internal sealed partial class _IEvtCfgParserEvents_EventProvider : _IEvtCfgParserEvents_Event, IDisposable
 	{
 		private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
 
