@@ -144,8 +144,7 @@ namespace AsiExtensionCtrl
             
 
             // Child controls would otherwise swallow clicks. Each of them forwards Click and
-            // DoubleClick to this control, so the host sees one source. Controls listed twice
-            // raise the event twice per click.
+            // DoubleClick to this control, so the host sees one source.
             panel_Digital.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             panel_Analog.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             panel_Custom.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
@@ -159,21 +158,13 @@ namespace AsiExtensionCtrl
             progressBar_Analog3.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             progressBar_Analog4.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_Input0.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            pin_Input0.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
+            pin_Input3.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_Input1.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_Input2.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_output0.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_output1.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_output2.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             pin_output3.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            progressBar_Analog1.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            progressBar_Analog2.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            progressBar_Analog3.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            progressBar_Analog4.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            label_Analog1.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            label_Analog2.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            label_Analog3.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
-            label_Analog4.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             label_in.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             label_out.DoubleClick += new System.EventHandler(panel_Main_DoubleClick);
             panel_Digital.Click += new System.EventHandler(this.SlaveAddress_Click);
@@ -189,21 +180,13 @@ namespace AsiExtensionCtrl
             progressBar_Analog3.Click += new System.EventHandler(this.SlaveAddress_Click);
             progressBar_Analog4.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_Input0.Click += new System.EventHandler(this.SlaveAddress_Click);
-            pin_Input0.Click += new System.EventHandler(this.SlaveAddress_Click);
+            pin_Input3.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_Input1.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_Input2.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_output0.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_output1.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_output2.Click += new System.EventHandler(this.SlaveAddress_Click);
             pin_output3.Click += new System.EventHandler(this.SlaveAddress_Click);
-            progressBar_Analog1.Click += new System.EventHandler(this.SlaveAddress_Click);
-            progressBar_Analog2.Click += new System.EventHandler(this.SlaveAddress_Click);
-            progressBar_Analog3.Click += new System.EventHandler(this.SlaveAddress_Click);
-            progressBar_Analog4.Click += new System.EventHandler(this.SlaveAddress_Click);
-            label_Analog1.Click += new System.EventHandler(this.SlaveAddress_Click);
-            label_Analog2.Click += new System.EventHandler(this.SlaveAddress_Click);
-            label_Analog3.Click += new System.EventHandler(this.SlaveAddress_Click);
-            label_Analog4.Click += new System.EventHandler(this.SlaveAddress_Click);
             label_in.Click += new System.EventHandler(this.SlaveAddress_Click);
             label_out.Click += new System.EventHandler(this.SlaveAddress_Click);
 
@@ -544,8 +527,6 @@ namespace AsiExtensionCtrl
 
         void refreshView()
         {
-
-            float tmp = getScalingFactor();
 
             // HIDE shrinks the control to just the state light and address, 52 by 22 pixels, and
             // skips all panel logic.
@@ -1399,7 +1380,7 @@ namespace AsiExtensionCtrl
             if (m_NeedAnalogRefresh | force)
             {
                 refreshValues();
-                m_NeedDigitalRefresh = false;
+                m_NeedAnalogRefresh = false;
             }
         }
 
