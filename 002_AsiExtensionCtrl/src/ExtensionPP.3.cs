@@ -452,7 +452,6 @@ namespace AsiExtensionCtrl
                     tile.BackColor = SystemColors.ControlLight;
                 else
                     tile.BackColor = Color.FromKnownColor((KnownColor)(slave.SettingsModified ? MODIFIED_SLAVE_SETTINGS_COLOR : VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR));
-                tile.PeripheralFault = detected && slave.PeripheralFault;
                 tile.M4Support = m_arrASI_Status != null && m_arrASI_Status[STAT_M4SUPPORT_ACTIVE] ? 1 : 0;
                 tile.HexView = chkHexView.Checked;
                 tile.SlaveInfoData = detected ? slave.IDCode : slave.SlaveSettings._IDCode;
@@ -460,6 +459,7 @@ namespace AsiExtensionCtrl
                     tile.IoType = SlaveProcessDataControl2.IO_Type.HIDE;
                 else
                     tile.IoType = detected ? slave.IoType : SlaveProcessDataControl2.IO_Type.NOTYPE;
+                tile.PeripheralFault = detected && slave.PeripheralFault;
                 for (int i = 0; i < 4; ++i)
                 {
                     tile.setInputPinValue(i, slave.Inputs[i]);

@@ -1,0 +1,40 @@
+using System;
+using System.Windows.Forms;
+using AsiExtensionCtrl;
+using Xunit;
+
+namespace Tests.Asi
+{
+    [Collection("Asi")]
+    public class TileTests
+    {
+        // Every pin and analog bar hands on one click and one double-click (OpenSlaveInfo) to the tile.
+        [Fact]
+        public void ChildControlsRaiseTheTilesEventsOnce()
+        {
+            SlaveProcessDataControl2 tile = new SlaveProcessDataControl2 { SlaveTag = 9 };
+            int clicks = 0, opened = 0;
+            tile.Click += (s, e) => clicks++;
+            tile.OpenSlaveInfo += (s, tag) => opened += tag == 9 ? 1 : 0;
+            foreach (string name in new[] { "pin_Input0", "pin_Input3", "progressBar_Analog1", "label_Analog4" })
+            {
+                Control child = AsiPage.Get<Control>(tile, name);
+                AsiPage.Call(child, "OnClick", EventArgs.Empty);
+                AsiPage.Call(child, "OnDoubleClick", EventArgs.Empty);
+            }
+            Assert.Equal(4, clicks);
+            Assert.Equal(4, opened);
+        }
+
+        // An analog refresh leaves a pending digital redraw pending.
+        [Fact]
+        public void AnalogRefreshKeepsThePendingDigitalRefresh()
+        {
+            SlaveProcessDataControl2 tile = new SlaveProcessDataControl2();
+            tile.refreshDigitalData(true);
+            tile.setInputPinValue(1, true);
+            tile.refreshAnalogData(true);
+            Assert.True(AsiPage.Get<bool>(tile, "m_NeedDigitalRefresh"));
+        }
+    }
+}
