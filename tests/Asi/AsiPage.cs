@@ -22,7 +22,7 @@ namespace Tests.Asi
     /// </summary>
     public sealed class AsiPage : IDisposable
     {
-        public const string Master = "127.0.0.1.3.1";
+        public const string Master = "127.0.0.1.2.1";
         public const int Terminal = 1001;
         public const string Image = "127.0.0.1.1.1";
         public const int ImagePort = 300;
