@@ -405,13 +405,24 @@ namespace AsiExtensionCtrl
                 tile.SlaveTag = tag;
                 tile.SlaveAddrText = SlaveAddrText(tag);
                 tile.Margin = new Padding(4);
-                tile.ContextMenuStrip = cmsSlaveContextMenu;
+                SetContextMenu(tile);
                 tile.OpenSlaveInfo += new SlaveProcessDataControl2.openSlaveInfoEventHandler(OpenSlaveInfo);
                 tile.switchPanel(showAllSlaveIDCodesToolStripMenuItem.Checked ? -1 : 0);
                 (tag < ASI_SLAVE_RANGE_A ? flowLayoutPanel_A : flowLayoutPanel_B).Controls.Add(tile);
                 m_SlaveTiles[tag] = tile;
             }
             return m_SlaveTiles[tag];
+        }
+
+        /// <summary>
+        /// The slave context menu on the tile and on each of its parts, since not every platform
+        /// hands a part's right click on to the tile.
+        /// </summary>
+        private void SetContextMenu(Control control)
+        {
+            control.ContextMenuStrip = cmsSlaveContextMenu;
+            foreach (Control child in control.Controls)
+                SetContextMenu(child);
         }
 
         private static SlaveProcessDataControl2.StateColors SlaveStateColor(bool detected, bool active, bool projected)
