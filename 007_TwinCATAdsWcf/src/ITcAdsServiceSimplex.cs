@@ -9,15 +9,15 @@ namespace TwinCAT.Ads.Wcf
     /// </summary>
     [System.ServiceModel.ServiceContractAttribute(Namespace="http://privalix.com/TwinCAT/Ads/Wcf/TcAdsServiceSimplex", SessionMode=System.ServiceModel.SessionMode.NotAllowed)]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.UnexpectedErrorFault))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AdsTransMode))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AmsRouterState))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.StateInfo))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.AdsTransMode))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.AmsRouterState))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.StateInfo))]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.ArgumentErrorFault))]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorErrorFault))]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorFault))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AdsState))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AmsPort))]
-    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AdsReservedIndexOffset))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.AdsState))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.AmsPort))]
+    [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.Wcf.AdsReservedIndexOffset))]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AdsErrorCode))]
     [System.ServiceModel.ServiceKnownTypeAttribute(typeof(TwinCAT.Ads.AdsReservedIndexGroups))]
     internal interface ITcAdsServiceSimplex
@@ -66,7 +66,7 @@ namespace TwinCAT.Ads.Wcf
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.UnexpectedErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorFault))]
-        TwinCAT.Ads.DeviceInfo ReadDeviceInfo(string netId, int port);
+        TwinCAT.Ads.Wcf.DeviceInfo ReadDeviceInfo(string netId, int port);
         
         /// <summary>
         /// Returns the current ADS state and device state as a StateInfo, which is also the type
@@ -76,7 +76,7 @@ namespace TwinCAT.Ads.Wcf
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.UnexpectedErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorFault))]
-        TwinCAT.Ads.StateInfo ReadState(string netId, int port);
+        TwinCAT.Ads.Wcf.StateInfo ReadState(string netId, int port);
         
         /// <summary>
         /// Combined call: sends wrbuffer whole and returns rdLength bytes read back in the same
@@ -210,7 +210,7 @@ namespace TwinCAT.Ads.Wcf
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.UnexpectedErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorFault))]
-        void WriteControl(string netId, int port, TwinCAT.Ads.StateInfo stateInfo);
+        void WriteControl(string netId, int port, TwinCAT.Ads.Wcf.StateInfo stateInfo);
         
         /// <summary>
         /// State change that also sends length bytes of buffer starting at offset. It declares
@@ -221,6 +221,6 @@ namespace TwinCAT.Ads.Wcf
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.ArgumentErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorErrorFault))]
         [System.ServiceModel.FaultContractAttribute(typeof(TwinCAT.Ads.Wcf.ErrorFaults.AdsErrorFault))]
-        void WriteControl(string netId, int port, TwinCAT.Ads.StateInfo stateInfo, byte[] buffer, int offset, int length);
+        void WriteControl(string netId, int port, TwinCAT.Ads.Wcf.StateInfo stateInfo, byte[] buffer, int offset, int length);
     }
 }

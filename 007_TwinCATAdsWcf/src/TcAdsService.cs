@@ -272,7 +272,7 @@ namespace TwinCAT.Ads.Wcf
                 TcAdsClient adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = adsClient.ReadState();
-                stateInfo.AdsState = twinCATStateInfo.AdsState;
+                stateInfo.AdsState = (AdsState)twinCATStateInfo.AdsState;
                 stateInfo.DeviceState = twinCATStateInfo.DeviceState;
                 adsClient.Dispose();
             }
@@ -805,7 +805,7 @@ namespace TwinCAT.Ads.Wcf
                 TcAdsClient adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = new TwinCAT.Ads.StateInfo();
-                twinCATStateInfo.AdsState = (AdsState)stateInfo.AdsState;
+                twinCATStateInfo.AdsState = (TwinCAT.Ads.AdsState)stateInfo.AdsState;
                 twinCATStateInfo.DeviceState = stateInfo.DeviceState;
                 adsClient.WriteControl(twinCATStateInfo);
                 adsClient.Dispose();
@@ -845,7 +845,7 @@ namespace TwinCAT.Ads.Wcf
                 TcAdsClient adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = new TwinCAT.Ads.StateInfo();
-                twinCATStateInfo.AdsState = (AdsState)stateInfo.AdsState;
+                twinCATStateInfo.AdsState = (TwinCAT.Ads.AdsState)stateInfo.AdsState;
                 twinCATStateInfo.DeviceState = stateInfo.DeviceState;
                 adsClient.WriteControl(twinCATStateInfo, new AdsStream(buffer), offset, length);
                 adsClient.Dispose();
@@ -1161,7 +1161,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(variableName, new AdsStream(new byte[length]), transMode,
+                notificationHandle = adsClient.AddDeviceNotification(variableName, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode,
                                                                      cycleTime, maxDelay, userData);
                 lock (adsNotifiactionCache)
                 {
@@ -1208,7 +1208,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), transMode,
+                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode,
                                                                      cycleTime, maxDelay, userData);
                 lock (adsNotifiactionCache)
                 {
@@ -1255,7 +1255,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), transMode,
+                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode,
                                                                      cycleTime, maxDelay, userData);
                 lock (adsNotifiactionCache)
                 {
@@ -1307,7 +1307,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(variableName, new AdsStream(new byte[length]), transMode, cycleTime, maxDelay, userData);
+                notificationHandle = adsClient.AddDeviceNotification(variableName, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode, cycleTime, maxDelay, userData);
 
                 lock (bufferedAdsNotificationCache)
                 {
@@ -1357,7 +1357,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), transMode, cycleTime, maxDelay, userData);
+                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode, cycleTime, maxDelay, userData);
 
                 lock (bufferedAdsNotificationCache)
                 {
@@ -1407,7 +1407,7 @@ namespace TwinCAT.Ads.Wcf
                     adsClient.Connect(netId, port);
                     adsClientCache.Add(adsClient);
                 }
-                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), transMode, cycleTime, maxDelay, userData);
+                notificationHandle = adsClient.AddDeviceNotification(indexGroup, indexOffset, new AdsStream(new byte[length]), (TwinCAT.Ads.AdsTransMode)transMode, cycleTime, maxDelay, userData);
 
                 lock (bufferedAdsNotificationCache)
                 {
@@ -1538,7 +1538,7 @@ namespace TwinCAT.Ads.Wcf
             {
                 try
                 {
-                    sessionCallbackChannel.AmsRouterNotification(netId, port, e.State);
+                    sessionCallbackChannel.AmsRouterNotification(netId, port, (AmsRouterState)e.State);
                 }
                 catch
                 {
@@ -1585,7 +1585,7 @@ namespace TwinCAT.Ads.Wcf
             if (sessionCallbackChannel != null)
             {
                 StateInfo stateInfo = new StateInfo();
-                stateInfo.AdsState = e.State.AdsState;
+                stateInfo.AdsState = (AdsState)e.State.AdsState;
                 stateInfo.DeviceState = e.State.DeviceState;
                 try
                 {
