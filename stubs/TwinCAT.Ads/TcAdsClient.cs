@@ -52,9 +52,12 @@ namespace TwinCAT.Ads
             get { return m_port; }
         }
 
+        /// <summary>
+        /// An empty net id is the local one.
+        /// </summary>
         public void Connect(string netId, int srvPort)
         {
-            Connect(new AmsNetId(netId), srvPort);
+            Connect(netId.Length == 0 ? AmsNetId.Local : new AmsNetId(netId), srvPort);
         }
 
         public void Connect(AmsNetId netId, AmsPort port)

@@ -27,7 +27,7 @@ namespace TwinCAT.Ads.Wcf.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("C:\\TcAdsWcf_Log.txt")]
+        [global::System.Configuration.DefaultSettingValueAttribute("TcAdsWcf_Log.txt")]
         public string LogFilePath {
             get {
                 return ((string)(this["LogFilePath"]));
