@@ -1,4 +1,4 @@
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
     /// <summary>
     /// validFields records whether the optional device identifier is set.
@@ -6,10 +6,20 @@ namespace BACnetDefinitions
     public struct BACnetDeviceObjectReference
     {
         // used internal to assign optional values
-        private uint validFields;
+        public uint validFields;
         
         [Optional]
-        private BACnetObjectIdentifier deviceIdentifier;
-        private BACnetObjectIdentifier objectIdentifier;
+        public BACnetObjectIdentifier deviceIdentifier;
+        public BACnetObjectIdentifier objectIdentifier;
+
+        /// <summary>
+        /// A reference to an object of this device: only objectIdentifier (bit 2) is valid.
+        /// </summary>
+        public BACnetDeviceObjectReference(BACnetObjectIdentifier objectIdentifier)
+        {
+            validFields = 2;
+            deviceIdentifier = new BACnetObjectIdentifier();
+            this.objectIdentifier = objectIdentifier;
+        }
     }
 }

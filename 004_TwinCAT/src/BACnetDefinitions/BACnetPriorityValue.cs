@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
     /// <summary>
     /// Tagged union with the choice at offset 0 and every payload overlapping at offset 4. Read

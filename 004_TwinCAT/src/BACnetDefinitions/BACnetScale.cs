@@ -1,6 +1,6 @@
 using System.Runtime.InteropServices;
 
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
     /// <summary>
     /// Explicit layout: choice at offset 0 selects which of the overlapping scale fields is valid.

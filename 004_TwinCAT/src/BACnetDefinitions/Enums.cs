@@ -1,6 +1,6 @@
 using System.Xml.Serialization;
 
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
     /// <summary>
     /// Values 0 to 4 are fixed reason codes and must keep their numbers.

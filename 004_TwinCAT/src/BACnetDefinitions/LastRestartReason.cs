@@ -1,4 +1,4 @@
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
    /// <summary>
    /// Values are explicit from 0 to 7.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace BACnetDefinitions {
+namespace TwinCAT.BACnet.BACnetDefinitions {
 	/// <summary>
 	/// Maps each property to an option-level string and, optionally, to a writable flag; optTexts
 	/// is never filled here.

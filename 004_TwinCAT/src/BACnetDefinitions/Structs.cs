@@ -1,7 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
+using TwinCAT.BACnet.ExtensionHelper;
 
-namespace BACnetDefinitions
+namespace TwinCAT.BACnet.BACnetDefinitions
 {
     /// <summary>
     /// This is a union. choice at offset 0 says which of the members overlaid at offset 4 holds the
@@ -21,6 +22,35 @@ namespace BACnetDefinitions
         [FieldOffset(4)] public BACnetAddress_5 addr5;
         [FieldOffset(4)] public Null broadcast;
         [FieldOffset(12)] public UInt16 network_number;
+
+        /// <summary>
+        /// True if no address byte is set.
+        /// </summary>
+        public bool IsEmpty()
+        {
+            byte[] raw = Deserializer<BACnetAddress>.RawSerialize(this);
+            for (int i = 4; i < 12; i++)
+            {
+                if (raw[i] != 0)
+                    return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The address as text: one-byte addresses (ARCNET, MS/TP) as number, the others as hex
+        /// bytes separated by ':'.
+        /// </summary>
+        public string PrintAddress()
+        {
+            int[] lengths = new int[] { 6, 1, 1, 2, 6, 3, 4, 5, 0 };
+            if (choice == BACnetAddressChoice.Broadcast || (int)choice >= lengths.Length)
+                return "Broadcast";
+            byte[] raw = Deserializer<BACnetAddress>.RawSerialize(this);
+            if (lengths[(int)choice] == 1)
+                return raw[4].ToString();
+            return BitConverter.ToString(raw, 4, lengths[(int)choice]).Replace("-", ":");
+        }
    }
 
     public struct AlarmSummaryResponse

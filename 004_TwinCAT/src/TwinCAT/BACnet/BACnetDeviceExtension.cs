@@ -1538,7 +1538,7 @@ namespace TwinCAT.BACnet
 
             XmlHelper.WriteExtensionPara(clientDoc, "SUPPRP", true);
 
-            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.ReadPropertyMultiple))
+            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.SuppReadPropertyMultiple))
             {
                 XmlHelper.WriteExtensionPara(clientDoc, "SUPPRPM", true);
             }
@@ -1547,7 +1547,7 @@ namespace TwinCAT.BACnet
                 XmlHelper.WriteExtensionPara(clientDoc, "SUPPRPM", false);
             }
 
-            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.SubcribeCov))
+            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.SuppSubscribeCOV))
             {
                 XmlHelper.WriteExtensionPara(clientDoc, "SUPPCOV", true);
             }
@@ -1556,7 +1556,7 @@ namespace TwinCAT.BACnet
                 XmlHelper.WriteExtensionPara(clientDoc, "SUPPCOV", false);
             }
 
-            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.SubcribeCovProperty))
+            if (ExtensionHelper.BitFieldHelper.IsBitFieldBitSet(supp_svrs, (byte)BACnetServicesSupported.SuppSubscribeCOVProperty))
             {
                 XmlHelper.WriteExtensionPara(clientDoc, "SUPPCOVP", true);
             }

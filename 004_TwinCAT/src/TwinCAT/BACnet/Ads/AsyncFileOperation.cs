@@ -298,8 +298,8 @@ namespace TwinCAT.BACnet.Ads
                 // local network packet routed through the Net Layer.
             }
             uint maxSegments = 1;
-            if (remoteDeviceAddress.segmentsSupported == BACnetSegmentation.transmititAndReceive ||
-                remoteDeviceAddress.segmentsSupported == BACnetSegmentation.transmit)
+            if ((BACnetSegmentation)remoteDeviceAddress.segmentsSupported == BACnetSegmentation.segmented_both ||
+                (BACnetSegmentation)remoteDeviceAddress.segmentsSupported == BACnetSegmentation.segmented_transmit)
             {
                 maxSegments = remoteDeviceAddress.maxSegments;
                 // reasonable max segments limit

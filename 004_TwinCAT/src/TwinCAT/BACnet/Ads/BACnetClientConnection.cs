@@ -339,7 +339,7 @@ namespace TwinCAT.BACnet.Ads
 
             // The service enum value is used as a bit index into the ProtocolServicesSupported bit
             // string. False is written explicitly, so a true from an earlier read is replaced.
-            if (BitFieldHelper.IsBitFieldBitSet(GenericSvcs, (byte) BACnetServicesSupported.readPropertyMultiple))
+            if (BitFieldHelper.IsBitFieldBitSet(GenericSvcs, (byte) BACnetServicesSupported.SuppReadPropertyMultiple))
             {
                 TwinCAT.BACnet.ExtensionHelper.XmlHelper.WriteExtensionPara(xmlDoc, "SUPPRPM", true);
             }
@@ -349,7 +349,7 @@ namespace TwinCAT.BACnet.Ads
             }
 
             if (BitFieldHelper.IsBitFieldBitSet(GenericSvcs,
-                                                (byte) BACnetServicesSupported.subscribeCov))
+                                                (byte) BACnetServicesSupported.SuppSubscribeCOV))
             {
                 TwinCAT.BACnet.ExtensionHelper.XmlHelper.WriteExtensionPara(xmlDoc, "SUPPCOV", true);
             }
@@ -359,7 +359,7 @@ namespace TwinCAT.BACnet.Ads
             }
 
             if (BitFieldHelper.IsBitFieldBitSet(GenericSvcs,
-                    (byte)BACnetServicesSupported.subscribeCovProperty))
+                    (byte)BACnetServicesSupported.SuppSubscribeCOVProperty))
             {
                 TwinCAT.BACnet.ExtensionHelper.XmlHelper.WriteExtensionPara(xmlDoc, "SUPPCOVP", true);
             }

@@ -368,6 +368,47 @@ namespace TwinCAT.BACnet.BACnetDefinitions
         /// </summary>
         public static Int32 adsBACnetLongOut = 12000;
         #endregion
+
+        #region ADS index groups and offsets
+        /// <summary>
+        /// Index groups of the property services; the property id is added to them. Static fields
+        /// rather than constants, so that callers may cast them to Int32 as well as to UInt32.
+        /// </summary>
+        public class AdsReadWriteIndexGroup
+        {
+            /// <summary>
+            /// Read a property; the index offset is the object identifier.
+            /// </summary>
+            public static readonly UInt32 BACnetOffsetForPropRead = 0x80000000;
+            /// <summary>
+            /// Write a property; the write priority is added shifted by 26 bits.
+            /// </summary>
+            public static readonly UInt32 BACnetOffsetForPropWrite = 0x80000000;
+            /// <summary>
+            /// Read the write access of a property.
+            /// </summary>
+            public static readonly UInt32 BACnetOffsetForWriteAccessCfg = 0x80C00000;
+            /// <summary>
+            /// Read the properties of a read access specification (read property multiple).
+            /// </summary>
+            public static readonly UInt32 BACnetOffsetForReadAccessSpec = 0x82C00000;
+            /// <summary>
+            /// Read the log records of a log buffer.
+            /// </summary>
+            public static readonly UInt32 BACnetOffsetForLogRecordRead = 0x83800000;
+        }
+
+        /// <summary>
+        /// Index offsets; the instance number is added to them.
+        /// </summary>
+        public class AdsReadWriteIndexOffset
+        {
+            /// <summary>
+            /// Object list of a device: the object identifier of the device object (type 8).
+            /// </summary>
+            public static readonly UInt32 BACnetObjListOffs = 0x02000000;
+        }
+        #endregion
     }
 
 

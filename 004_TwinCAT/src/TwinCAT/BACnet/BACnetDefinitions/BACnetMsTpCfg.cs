@@ -55,5 +55,15 @@ namespace TwinCAT.BACnet.BACnetDefinitions
         /// </summary>
         public UInt32 baudRate;
 
+        /// <summary>
+        /// Bits of flags.
+        /// </summary>
+        public enum SER_ETCAT_FLAGS : uint
+        {
+            /// <summary>
+            /// The terminal may send on the bus (MS/TP master).
+            /// </summary>
+            FLAG_SENDING_ENABLED = 0x0001
+        }
     }
 }

@@ -378,7 +378,11 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 		OctedStringValue,
 		CharStringValue,
 		ObjectIdentifierValue,
-		EnumerationValue
+		EnumerationValue,
+		/// <summary>
+		/// Second name of NullValue.
+		/// </summary>
+		Null = NullValue
 	}
 	public enum EnumerationValueChoice : int
 	{

@@ -22,6 +22,18 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 		DISPLAYTYPE_FLOAT,
 		DISPLAYTYPE_BITFIELD,
 		DISPLAYTYPE_STRUCT,
-		DISPLAYTYPE_LIST
+		DISPLAYTYPE_LIST,
+		/// <summary>
+		/// Shown as text while the data type is not known; ParseHelper keeps such text as it is.
+		/// </summary>
+		DISPLAYTYPE_FALLBACK,
+		/// <summary>
+		/// Not shown at all.
+		/// </summary>
+		DISPLAYTYPE_NONE,
+		/// <summary>
+		/// Second name of DISPLAYTYPE_STRING, the display type of character strings.
+		/// </summary>
+		DISPLAYTYPE_CHAR = DISPLAYTYPE_STRING
 	}
 }

@@ -115,7 +115,7 @@ namespace TwinCAT.BACnet.Extension
                     uint logbufferSize = BACnetObjectConfiguration.ReadProperty<uint>(curDoc, BACnetPropertyIdentifier.BufferSize);
                     nMaxLogBufferSize = Math.Max(logbufferSize, nMaxLogBufferSize);                    
                 }
-                if (XmlHelper.ReadObjectType(curDoc) == (ushort)BACnetObjectType.TrendLogMultiple)
+                if (XmlHelper.ReadObjectType(curDoc) == (ushort)BACnetObjectType.TrendlogMultiple)
                 {
                     uint logbufferSize = BACnetObjectConfiguration.ReadProperty<uint>(curDoc, BACnetPropertyIdentifier.BufferSize);
                     nMaxLogBufferTLMSize = Math.Max(logbufferSize, nMaxLogBufferTLMSize);

@@ -1186,7 +1186,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 }
                 
                 if ( objType == (UInt16)BACnetObjectType.TrendLog
-                    || objType == (UInt16)BACnetObjectType.TrendLogMultiple
+                    || objType == (UInt16)BACnetObjectType.TrendlogMultiple
                     || objType == (UInt16)BACnetObjectType.EventLog)
                 {
                     bool containsLog = false;

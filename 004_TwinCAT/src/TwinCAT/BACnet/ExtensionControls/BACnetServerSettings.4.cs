@@ -737,7 +737,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     String xml1 = viewObj.ProduceXml(false);
                     XmlDocument doc = new XmlDocument();
                     doc.LoadXml(xml1);
-                    BACnetObjectIdentifier obj = new BACnetObjectIdentifier(GenerateNewID(BACnetObjectType.ObjTypeStructuredView));
+                    BACnetObjectIdentifier obj = new BACnetObjectIdentifier(GenerateNewID((ushort)BACnetObjectType.StructuredView));
                     XmlHelper.WriteParameterValue(doc, "TcIoBACnetPropCfg_PropObjectIdentifier", obj.objId);
                     XmlHelper.WriteParameterStringValue(doc, "TcIoBACnetPropCfg_PropObjectName", "IoBus_" + curId.ToString() + "_" + ioBusName);
                     XmlHelper.ConsumeParameters(viewObj, doc);

@@ -86,21 +86,21 @@ namespace TwinCAT.BACnet.ExtensionControls
             Icon Ack = new Icon(me.GetManifestResourceStream("TwinCAT.BACnet.Resources.Ack.ico"), new Size(16, 16));
             Icon COV = new Icon(me.GetManifestResourceStream("TwinCAT.BACnet.Resources.CovNotification.ico"), new Size(16, 16));
 
-            eventBitmaps[(int)BACnetEventState.normal] = GuiHelper.GetDrawImage(ToNormalEvent);
+            eventBitmaps[(int)BACnetEventState.state_normal] = GuiHelper.GetDrawImage(ToNormalEvent);
             eventBitmaps[(int)BACnetEventState.offnormal] = GuiHelper.GetDrawImage(ToOffnormalEvent);
             eventBitmaps[(int)BACnetEventState.fault] = GuiHelper.GetDrawImage(ToFaultEvent);
 
-            eventBitmaps[(int)BACnetEventState.highLimit] = GuiHelper.GetDrawImage(ToOffnormalEvent);
-            eventBitmaps[(int)BACnetEventState.lowLimit] = GuiHelper.GetDrawImage(ToOffnormalEvent);
-            eventBitmaps[(int)BACnetEventState.abnormal] = GuiHelper.GetDrawImage(ToOffnormalEvent);
+            eventBitmaps[(int)BACnetEventState.high_limit] = GuiHelper.GetDrawImage(ToOffnormalEvent);
+            eventBitmaps[(int)BACnetEventState.low_limit] = GuiHelper.GetDrawImage(ToOffnormalEvent);
+            eventBitmaps[(int)BACnetEventState.life_safety_alarm] = GuiHelper.GetDrawImage(ToOffnormalEvent);
 
-            alarmBitmaps[(int)BACnetEventState.normal] = GuiHelper.GetDrawImage(ToNormalAlarm);
+            alarmBitmaps[(int)BACnetEventState.state_normal] = GuiHelper.GetDrawImage(ToNormalAlarm);
             alarmBitmaps[(int)BACnetEventState.offnormal] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
             alarmBitmaps[(int)BACnetEventState.fault] = GuiHelper.GetDrawImage(ToFaultAlarm);
 
-            alarmBitmaps[(int)BACnetEventState.highLimit] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
-            alarmBitmaps[(int)BACnetEventState.lowLimit] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
-            alarmBitmaps[(int)BACnetEventState.abnormal] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
+            alarmBitmaps[(int)BACnetEventState.high_limit] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
+            alarmBitmaps[(int)BACnetEventState.low_limit] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
+            alarmBitmaps[(int)BACnetEventState.life_safety_alarm] = GuiHelper.GetDrawImage(ToOffnormalAlarm);
 
             ackedBitmap = GuiHelper.GetDrawImage(Acked);
             ackBitmap = GuiHelper.GetDrawImage(Ack);
@@ -282,7 +282,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                         byte idx=0;
                         switch (req.toState)
                         {
-                            case BACnetEventState.normal:
+                            case BACnetEventState.state_normal:
                                 idx = 2;
                                 break;
                             case BACnetEventState.fault:

@@ -204,7 +204,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             object oO = null;
 			// A type with a BACnet mapping other than NULL is tried as a leaf first; a non-null
 			// parse result ends the recursion.
-			if (t2 != BACnetDataTypes.BACNET_APPLICATION_TAG_NULL)
+			if (t2 != BACnetDataTypes.DataTypeNull)
 				oO = ParseHelper.ParseBACnetDataString(s, t2, 0);
 			if (oO != null)
 			{

@@ -755,7 +755,7 @@ namespace TwinCAT.BACnet.Library
 
                         // The device object is never created. It is always the first child of the
                         // client or server, and the row can only rename it.
-                        if (edeRows[i].objType == (ushort)BACnetObjectType.BACnetDevice)
+                        if (edeRows[i].objType == (ushort)BACnetObjectType.Device)
                         {
                             ipTargetItem = clientServer.get_Child(1);
 
