@@ -8,9 +8,9 @@ namespace TwinCAT.BACnet.BACnetDefinitions
     /// visible over BACnet, 800 to 999 are settings of the configuration only, ids above 1000
     /// are internal links of the process image (the special present values are 1043 to 1047,
     /// the present value priorities 2001 to 2016). ToString() of a member forms the TMC
-    /// parameter name (TcIoBACnetPropCfg_Prop + name); for the id with two spellings it gives
-    /// AckedTransitions with the present member count (Enum looks names up by binary search),
-    /// so adding members needs that checked again.
+    /// parameter name (TcIoBACnetPropCfg_Prop + name). For the id with two spellings it gives
+    /// AckedTransitions only while the enum has 191 to 254 members, since Enum finds the name by
+    /// a binary search over the sorted values; adding members needs that checked again.
     /// </summary>
     public enum BACnetPropertyIdentifier
     {
@@ -204,18 +204,20 @@ namespace TwinCAT.BACnet.BACnetDefinitions
         // proprietary properties, visible over BACnet
         ScaleOffset = 701,
         IoBusNr = 702,
-        IoModuleChn = 703,
-        ActivePriority = 704,
-        LastConfirmedServiceAccess = 705,
+        PersistentData = 703,
+        IoModuleNr = 704,
+        IoModuleChn = 705,
+        ActivePriority = 706,
+        LastConfirmedServiceAccess = 707,
+        ProcessId = 708,
         // proprietary settings
         FaultFallbackRealValue = 800,
         FaultFallbackBinaryValue = 801,
         OutOfServiceFallbackRealValue = 802,
         OutOfServiceFallbackBinaryValue = 803,
         TimeSynchronizationUseUTC = 804,
-        ProcessId = 805,
-        DeviceName = 806,
-        FileName = 807,
+        DeviceName = 805,
+        FileName = 806,
         RemoteCycleTimeRead = 810,
         RemoteCycleTimeWrite = 811,
         RemoteCovIncrement = 812,
@@ -223,13 +225,24 @@ namespace TwinCAT.BACnet.BACnetDefinitions
         RemoteFlagsRead = 814,
         RemoteFlagsWrite = 815,
         RemotePriority = 816,
-        // internal properties of the process image
+        // internal properties: I/O states and values, special present values, links of the
+        // device and its server and client
+        RawIoAnalogSignedValue = 1031,
+        RawIoAnalogUnsignedValue = 1032,
         RawIoStatus = 1033,
         RawIoECATState = 1034,
         RawIoWcState = 1035,
         RawIoStateOverride = 1036,
         RawIoStateOverrideInverted = 1037,
+        RawIoBinaryBoolValue = 1038,
+        RawIoBinaryEnumValue = 1039,
+        RawIoAnalogRealValue = 1040,
+        PresentValueBool = 1043,
+        PresentValueEnumerated = 1044,
         PresentValueReal = 1045,
+        PresentValueSigned = 1046,
+        PresentValueUnsigned = 1047,
+        SetProgramReadyState = 1048,
         DeviceId = 1049,
         AmsNetId = 1050,
         DeviceStatus = 1051,
