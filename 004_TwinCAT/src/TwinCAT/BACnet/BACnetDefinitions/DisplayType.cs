@@ -24,7 +24,7 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 		DISPLAYTYPE_STRUCT,
 		DISPLAYTYPE_LIST,
 		/// <summary>
-		/// Shown as text while the data type is not known; ParseHelper keeps such text as it is.
+		/// Values edited as plain text: ParseHelper keeps the text unparsed.
 		/// </summary>
 		DISPLAYTYPE_FALLBACK,
 		/// <summary>
