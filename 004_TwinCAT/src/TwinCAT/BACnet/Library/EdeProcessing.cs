@@ -755,7 +755,7 @@ namespace TwinCAT.BACnet.Library
 
                         // The device object is never created. It is always the first child of the
                         // client or server, and the row can only rename it.
-                        if (edeRows[i].objType == (ushort)BACnetObjectType.BACnetDevice)
+                        if (edeRows[i].objType == (ushort)BACnetObjectType.Device)
                         {
                             ipTargetItem = clientServer.get_Child(1);
 
@@ -1319,7 +1319,7 @@ namespace TwinCAT.BACnet.Library
 
                         // Each variable is released right away so that COM references do not pile
                         // up over large trees.
-                        Marshal.ReleaseComObject(ipPlcVar);
+                        if (Marshal.IsComObject(ipPlcVar)) Marshal.ReleaseComObject(ipPlcVar);
                         ipPlcVar = null;
                     }
                     
@@ -1339,7 +1339,7 @@ namespace TwinCAT.BACnet.Library
                                 vendorAddress += "LINKOUT:" + ipPlcVar.Name + ":" + node.InnerText + " ";
                         }
 
-                        Marshal.ReleaseComObject(ipPlcVar);
+                        if (Marshal.IsComObject(ipPlcVar)) Marshal.ReleaseComObject(ipPlcVar);
                         ipPlcVar = null;
                     }
                     
