@@ -79,7 +79,10 @@ namespace TwinCAT.BACnet.Ads
             Cancel,
             Complete,
             CompleteError,
-            CompleteCancel
+            CompleteCancel,
+            // Not started yet, under the names the GetProgress overrides read.
+            Idle = Init,
+            Waiting = Init
         }
     }
 }

@@ -5,8 +5,6 @@ using TwinCAT.BACnet.BACnetDefinitions;
 
 namespace TwinCAT.BACnet.Controls
 {
-    public delegate void ThreeStateUpdate(ThreeState newState);    
-    public delegate void DateTimeUpdate(DateTime newTime);
     /// <summary>
     /// One schedule entry: a time of day plus a button that cycles through three states. Only the
     /// time part of the picker is meaningful.

@@ -9,7 +9,6 @@ using System.Runtime.InteropServices;
 using TwinCAT.BACnet.BACnetDefinitions;
 using System.Diagnostics;
 using System.Reflection;
-using TwinCAT.BACnet.ExtensionCtrl;
 using TwinCAT.Ads;
 using System.Globalization;
 

@@ -12,10 +12,8 @@ using System.Threading;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.Xml;
-using TwinCAT.BACnet.Device;
 using TwinCAT.BACnet.BACnetDefinitions;
 using System.Runtime.InteropServices;
-using TwinCAT.BACnet.ExtensionHelper.ExtensionDataProcessing;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.Ads;
 
@@ -480,7 +478,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 writeP = 0;
                 // The task cycle time comes in 100 ns units, so dividing by 10000 gives ms, e.g.
                 // 100000 -> 10 ms. Integer division turns anything below 1 ms into 0.
-                taskCycleTimeMs = BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns((ITcSysManager)_ipSysMan, BACnetExtension.GetDeviceTreeItem(_ipItem)) / 10000;
+                taskCycleTimeMs = BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(_ipSysMan, BACnetExtension.GetDeviceTreeItem(_ipItem)) / 10000;
                 readCycleTime = 0;
                 writeCycleTime = 0;
 

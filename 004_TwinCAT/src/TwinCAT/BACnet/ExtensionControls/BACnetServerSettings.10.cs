@@ -7,7 +7,6 @@ namespace TwinCAT.BACnet.ExtensionControls
   using TCatSysManagerLib;
 
   using BACnet;
-  using TwinCAT.CommonUI;
   using TwinCAT.BACnet;
   using TwinCAT.BACnet.BACnetDefinitions;
   using TwinCAT.BACnet.Extension;

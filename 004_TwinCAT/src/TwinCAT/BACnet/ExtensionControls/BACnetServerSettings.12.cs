@@ -12,13 +12,8 @@ using TwinCAT.TypeSystem;
 using TCatSysManagerLib;
 using TwinCAT.BACnet;
 using TwinCAT.BACnet.BACnetDefinitions;
-using TwinCAT.BACnet.HelperControl;
 using TwinCAT.BACnet.ExtensionHelper;
 using TwinCAT.BACnet.Extension;
-using TwinCAT.BACnet.ExtensionControls.ExtensionServiceHelper;
-using TwinCAT.BACnet.Control.ObjectProperties;
-using TwinCAT.BACnet.ExtensionControls.ExtensionPropertyHelper;
-using TwinCAT.BACnet.ExtensionControls.ExtensionModeConfigurationHelper;
 namespace TwinCAT.BACnet.ExtensionControls
 {
 	public partial class BACnetServerSettings : System.Windows.Forms.UserControl, ITcSmExtensionPP3, ITcSmExtensionPP2, ITcSmExtensionPP

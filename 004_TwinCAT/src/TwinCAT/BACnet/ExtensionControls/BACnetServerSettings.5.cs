@@ -6,14 +6,11 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using ADS = TwinCAT.Ads;
 using System.Xml.XPath;
-using TwinCAT.BACnet.ExtensionDlls.PlcMapping;
 using TwinCAT.BACnet.Controls;
-using TwinCAT.BACnet.mastersimpleviewdll;
 using System.Xml;
 
 using TwinCAT.BACnet.ExtensionHelper;
 using TCatSysManagerLib;
-using TwinCAT.BACnet.ExtensionDlls.Matching;
 
 namespace TwinCAT.BACnet.ExtensionControls
 {

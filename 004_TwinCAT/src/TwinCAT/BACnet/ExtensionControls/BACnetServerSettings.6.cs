@@ -11,8 +11,6 @@ using TwinCAT.BACnet.ExtensionHelper;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.Extension;
-using TwinCAT.BACnet.BACnetEncoding;
-using TwinCAT.BACnet.BACnetObjects;
 
 
 namespace TwinCAT.BACnet.ExtensionControls

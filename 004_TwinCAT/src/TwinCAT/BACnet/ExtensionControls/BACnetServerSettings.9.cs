@@ -9,7 +9,6 @@ using System.Security.Permissions;
 using System.Runtime.InteropServices;
 using TCatSysManagerLib;
 using System.Reflection;
-using TcUtilities;
 
 namespace TwinCAT.BACnet.ExtensionControls
 {

@@ -12,7 +12,6 @@ using TwinCAT.BACnet.Controls;
 using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
-using TwinCAT.BACnet.Scanning;
 using TwinCAT.BACnet.Extension;
 using TCatSysManagerLib;
 using System.Net.NetworkInformation;

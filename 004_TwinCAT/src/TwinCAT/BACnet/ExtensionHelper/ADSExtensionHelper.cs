@@ -3,7 +3,6 @@ using System.Text;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
-using TwinCAT.BACnet.ExtensionData;
 
 namespace TwinCAT.BACnet.ExtensionHelper
 {

@@ -11,7 +11,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
     /// <summary>
     /// Public class with static helper methods 
     /// </summary>
-    public class XmlHelper
+    public static class XmlHelper
     {
         //for untf-8 datatypes it is important to use the same encoding type cross AddOns T3HmiSrv, BACnet used HEXBIN
         //for all strings with using HEXBIN it is necessary to know OID && BACnetProperty 
@@ -211,7 +211,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// Same steps as ConsumeParameters. DataAreas, Interfaces and Categories are removed, so
         /// only parameter content goes back to the item and those sections are not overwritten.
         /// </summary>
-        public static void ConsumeParameterValues(ITcSmTreeItem ipItem, XmlDocument doc)
+        public static void ConsumeParameterValues(this ITcSmTreeItem ipItem, XmlDocument doc)
         {
             XmlNode node = null;
             XmlNode nodeRoot = doc.SelectSingleNode("//Module");
@@ -724,7 +724,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// BitSize are each found exactly once. Otherwise nothing is written. For example, 5 bytes
         /// set Elements to 5 and BitSize to 40.
         /// </summary>
-        public static void WriteParameterHexData(XmlDocument doc, string varName, byte[] arrData)
+        public static void WriteParameterHexData(this XmlDocument doc, string varName, byte[] arrData)
         {
             XmlNodeList nodV = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Data");
             if (nodV.Count == 0)
@@ -758,7 +758,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, UInt16 data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, UInt16 data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -767,7 +767,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, UInt32 data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, UInt32 data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -776,7 +776,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, Int32 data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, Int32 data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -789,7 +789,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// The UInt64 overload writes to Data when present and otherwise to Value. Either way it
         /// writes decimal text, while ReadParameterValueUInt64 parses Data as hex.
         /// </summary>
-        public static void WriteParameterValue(XmlDocument doc, string varName, UInt64 data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, UInt64 data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Data");
             if (nod.Count == 1)
@@ -804,7 +804,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, Single data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, Single data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -815,7 +815,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, Double data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, Double data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -824,7 +824,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             }
         }
 
-        public static void WriteParameterValue(XmlDocument doc, string varName, string data)
+        public static void WriteParameterValue(this XmlDocument doc, string varName, string data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Value");
             if (nod.Count == 1)
@@ -865,7 +865,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// existing hex-bin parameter back into a STRING. For example, "abc" is 3 bytes and stays a
         /// STRING, while "ä" is 2 bytes and is stored as hex bytes.
         /// </summary>
-        public static void WriteParameterStringValue(XmlDocument doc, string varName, string data)
+        public static void WriteParameterStringValue(this XmlDocument doc, string varName, string data)
         {
             if (bUseUtf8HexBinStrings) //to save UTF-8 symbols and UNICODE, use HEXBIN instead of STRING
             {
@@ -924,7 +924,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
             WriteParameterStringBinValue(doc, varName, str.GetStreamData());
         }
 
-        public static void WriteParameterEnumValue(XmlDocument doc, string varName, string data)
+        public static void WriteParameterEnumValue(this XmlDocument doc, string varName, string data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/EnumText");
             if (nod.Count == 1)
@@ -1229,7 +1229,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// 2 elements gives 02 01. Any other count falls back to the Data hex, and the result is
         /// empty when nothing matches.
         /// </summary>
-        public static byte[] ReadParameterHexData(XmlDocument doc, string varName)
+        public static byte[] ReadParameterHexData(this XmlDocument doc, string varName)
         {
             XmlNodeList nodV = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Data");
             XmlNodeList nodS = doc.SelectNodes("//Parameter[./Name='" + varName + "']/ArrayInfo/Elements");

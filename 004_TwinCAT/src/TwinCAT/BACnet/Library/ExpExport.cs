@@ -5,7 +5,6 @@ using System.Text;
 using System.IO;
 
 using TwinCAT.BACnet.BACnetDefinitions;
-using TwinCAT.BACnet.Datatypes;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.Properties;
 using TwinCAT;
