@@ -61,4 +61,25 @@ namespace TwinCAT.BACnet.Serialization
         /// </summary>
         public List<BACnetObject> objects = new List<BACnetObject>();
     }
+
+    /// <summary>
+    /// Holds one BACnet object of a server or client with its properties
+    /// </summary>
+    public class BACnetObject
+    {
+        /// <summary>
+        /// BACnet object type, a 16-bit type code
+        /// </summary>
+        public ushort objType;
+
+        /// <summary>
+        /// Name of the BACnet object
+        /// </summary>
+        public string objName;
+
+        /// <summary>
+        /// The properties of the object
+        /// </summary>
+        public List<BACnetProperty> properties = new List<BACnetProperty>();
+    }
 }
