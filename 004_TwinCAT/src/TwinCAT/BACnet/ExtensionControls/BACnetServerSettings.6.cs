@@ -108,7 +108,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 if (treeItem != null)
                 {
                     bacName = treeItem.PathName;
-                    Marshal.ReleaseComObject(treeItem);
+                    if (Marshal.IsComObject(treeItem)) Marshal.ReleaseComObject(treeItem);
                 }
             }
 
@@ -331,7 +331,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         {
             foreach (ITcSmTreeItem tmpItem in m_viewTable.Values)
             {
-                Marshal.ReleaseComObject(tmpItem);
+                if (Marshal.IsComObject(tmpItem)) Marshal.ReleaseComObject(tmpItem);
             }
             m_viewTable.Clear();
         }
@@ -346,7 +346,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             // here. The structured view items are released separately by ReleaseViewTable.
             foreach (KeyValuePair<string, stObjectInfo> kvp in m_objTable)
             {
-                Marshal.ReleaseComObject(kvp.Value.treeItem);
+                if (Marshal.IsComObject(kvp.Value.treeItem)) Marshal.ReleaseComObject(kvp.Value.treeItem);
             }
             foreach (ITcSmTreeItem releaseObj in m_releaseObjList)
             {
@@ -354,7 +354,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 // released.
                 try
                 {
-                    Marshal.ReleaseComObject(releaseObj);
+                    if (Marshal.IsComObject(releaseObj)) Marshal.ReleaseComObject(releaseObj);
                 }
                 catch (Exception)
                 {
