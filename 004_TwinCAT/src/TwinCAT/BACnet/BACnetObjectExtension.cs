@@ -426,7 +426,7 @@ namespace TwinCAT.BACnet
                     string treeItemName = "(" + doc.SelectSingleNode("//Module/Name").InnerText + ")";
 
                     string objType_name = Enum.GetNames(typeof(BACnetObjectTypeShort)).GetValue((int)objType).ToString() + '_' + objId.GetInstanceId().ToString();
-                    BACnetObjectIdentifier objOldId = new BACnetObjectIdentifier(curId);
+                    BACnetObjectIdentifier objOldId = new BACnetObjectIdentifier((uint)curId);
 
                     string old_Objname =
                         Enum.GetNames(typeof(BACnetObjectTypeShort)).GetValue(objType).ToString()

@@ -212,7 +212,7 @@ namespace TwinCAT.BACnet
             // Object identifier = type << 22 | instance; type 8 with instance 0x051A2B3C &
             // 0x3FFFFF = 0x11A2B3C gives 0x0211A2B3C.
             child.Name = TwinCAT.BACnet.Extension.TreeItemNaming.GetTreeItemName("Privalix_" + (mac & 0x3FFFFF),
-                new BACnetDefinitions.BACnetObjectIdentifier((mac & 0x3FFFFF) + (8 << 22)));
+                new BACnetDefinitions.BACnetObjectIdentifier((uint)((mac & 0x3FFFFF) + (8 << 22))));
 
             // Reloaded because renaming the child changes its XML.
             val = child.ProduceXml(false);
@@ -308,7 +308,7 @@ namespace TwinCAT.BACnet
                 if (_ipTreeItem != null && childCnt != m_ChildCnt)
                 {
                     m_ChildCnt = childCnt;
-                    uint devObjCnt = ExtensionHelper.ExtHelper.GetDeviceObjectCount(_ipTreeItem.Parent);
+                    uint devObjCnt = (uint)ExtensionHelper.ExtHelper.GetDeviceObjectCount(_ipTreeItem.Parent);
                     // Above 1000 objects in the device, the maximum-object setting is raised.
                     if (devObjCnt > 1000)
                     {

@@ -435,7 +435,7 @@ namespace TwinCAT.BACnet.Extension
             ipItem.Parent.DeleteChild(ipItem.Name);
 
             // The tree item class id is the base 50725376 plus the object type read from the XML.
-            uint clsId = 50725376 + XmlHelper.ReadObjectType(doc);
+            uint clsId = 50725376u + XmlHelper.ReadObjectType(doc);
 
             ITcSmTreeItem newItem = newParent.CreateChild("", 48, "", clsId);
             string xml2 = newItem.ProduceXml(false);
@@ -588,7 +588,7 @@ namespace TwinCAT.BACnet.Extension
                 }
             }
 
-            if (viewMode ==  TreeViewMode.TREEVIEWMODE_DEFAULT)
+            if (viewMode ==  TreeViewMode.TREEVIEWMODE_PLAIN_NAMEUP)
             {
                 uint mainId = this.GetItemOTCID(ipItem);
 

@@ -230,7 +230,7 @@ namespace TwinCAT.BACnet.Extension
                         if (readClientConfigs[k].propId == 112)
                         {
                             if (readClientConfigs[k].GetReadMode() == PdReadMode.ConfirmedCov ||
-                                 readClientConfigs[k].GetReadMode() == PdReadMode.None)
+                                 readClientConfigs[k].GetReadMode() == PdReadMode.Invalid)
                             {
                                 // required
                                 readClientConfigs[k].flags = (UInt16)((readClientConfigs[k].flags & 0xFF00) + 0x0002);

@@ -944,7 +944,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 48 and the CLSID value select the structured-view item type; the new item gets a
             // freshly generated StructuredView object id.
             ITcSmTreeItem item = parent.CreateChild(name, 48, "", XmlHelper.GetRevCLSID(parent, 0x0306021D));
-            BACnetObjectIdentifier objId = new BACnetObjectIdentifier(GenerateNewID((uint)BACnetObjectType.StructuredView));
+            BACnetObjectIdentifier objId = new BACnetObjectIdentifier(GenerateNewID((ushort)BACnetObjectType.StructuredView));
             item.Name = Extension.TreeItemNaming.GetTreeItemName(name, objId);
             stat_createdObjects++;
             if (m_bReMap)

@@ -441,7 +441,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
             if (adsClient.IsConnected)
             {
-                CreateObjectCfg config;
+                CreateObjectCfg config = new CreateObjectCfg();
                 config.objType = (BACnetObjectType)objTypeBox.SelectedItem;
                 config.objId = GetSelectedObjectId();
                 // isRemoteObj true marks this request as a deletion; the same structure with false
@@ -516,7 +516,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
             if (adsClient.IsConnected)
             {
-                CreateObjectCfg config;
+                CreateObjectCfg config = new CreateObjectCfg();
                 config.objType = (BACnetObjectType)objTypeBox.SelectedItem;
                 config.objId = GetSelectedObjectId();
                 config.isRemoteObj = false;

@@ -291,7 +291,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 if (!usedIds.ContainsKey(itemId))
                     usedIds.Add(itemId, child);
 
-                stObjectInfo stObjInfo;
+                stObjectInfo stObjInfo = new stObjectInfo();
                 stObjInfo.objId = itemId;
                 stObjInfo.symName = symName;
                 stObjInfo.treeItem = child;
@@ -724,7 +724,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         /* ************************************************************************** */
         bool m_bTc3;
 
-        private TreeItemNameMode oldNameMode = TreeItemNameMode.PropertyIfNotEmpty;
+        private TreeItemNameMode oldNameMode = TreeItemNameMode.FULLTYPENAME;
         /* ************************************************************************** */
         bool m_bUseFullVarPath = false;
         int m_nProgressSteps = 0;

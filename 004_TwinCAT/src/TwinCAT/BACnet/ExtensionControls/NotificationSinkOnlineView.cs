@@ -359,7 +359,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     NotificationStatus status = Deserializer<NotificationStatus>.RawDeserialize(data);
 
 
-                    PropertyGridEntry PropertyGridEntry = new PropertyGridEntry(status.recvTime.ToString(), 170, "COVNotificationRequest");
+                    PropertyGridEntry PropertyGridEntry = new PropertyGridEntry(status.recvTime.ToString(), 170, "COVNotificationRequest", null);
                     PropertyGridEntry.bEventTime = true;
                     PropertyGridEntry.eDesc = new PropEntryDesc("COV Notification", "", BACnetDataTypes.DataTypeCOVNotificationRequest, BACnetPropertyIdentifier.All);
                     PropertyGridEntry.eventTime = status.recvTime;
@@ -424,7 +424,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                             tmpTime = status.recvTime;
                         }
                     }
-                    PropertyGridEntry PropertyGridEntry = new PropertyGridEntry(tmpTime.ToString(), 170, "EventNotificationRequest");
+                    PropertyGridEntry PropertyGridEntry = new PropertyGridEntry(tmpTime.ToString(), 170, "EventNotificationRequest", null);
                     PropertyGridEntry.bEventTime = true;
                     PropertyGridEntry.eventTime = tmpTime;
 
@@ -555,11 +555,11 @@ namespace TwinCAT.BACnet.ExtensionControls
                     // The reused row takes the latest acknowledgement state, because the old
                     // object would otherwise show a stale acked icon.
                     oldEntry.isInEditMode = propValue.isInEditMode;
-                    AddAndExpandRows(oldEntry, ref nNum);
+                    AddAndExpandRows(oldEntry, ref nNum, 0);
                 }
                 else
                 {
-                    AddAndExpandRows(propValue, ref nNum);
+                    AddAndExpandRows(propValue, ref nNum, 0);
                 }   
             }
             // remove remaining rows

@@ -208,7 +208,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// </summary>
         /// <param name="arrArr"></param>
         /// <returns></returns>
-        public static byte[] MergeArray(byte[][] arrArr)
+        public static byte[] MergeArray(params byte[][] arrArr)
         {
             // Any null inner array throws; empty inner arrays add nothing.
             int len = 0;
@@ -228,7 +228,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
         /// </summary>
         /// <param name="arrArr"></param>
         /// <returns></returns>
-        public static T[] MergeArray<T>(T[][] arrArr)
+        public static T[] MergeArray<T>(params T[][] arrArr)
         {
             int len = 0;
             for (int i = 0; i < arrArr.Length; i++)

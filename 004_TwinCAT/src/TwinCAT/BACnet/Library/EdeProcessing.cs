@@ -530,7 +530,7 @@ namespace TwinCAT.BACnet.Library
                 if (edeRow.propList.ContainsKey(propId))
                 {
                     PropEntryDesc propDesc = PropertyDescriptions.GetPropDesc((uint)propId);
-                    PropertyGridEntry propEntry = new PropertyGridEntry(propDesc.propName, (uint)propDesc.propType, propDesc.propType.ToString());
+                    PropertyGridEntry propEntry = new PropertyGridEntry(propDesc.propName, (uint)propDesc.propType, propDesc.propType.ToString(), null);
                     
                     propEntry.eDesc = propDesc;
                     // Empty cells leave the property untouched, and write failures are ignored per
@@ -1106,7 +1106,7 @@ namespace TwinCAT.BACnet.Library
                 // null.
                 if (connection == null)
                 {
-                    if (ObjectDescriptions.SupportedOfflineProps(objId.GetObjType()).Contains(prop))
+                    if (ObjectDescriptions.SupportedOfflineProps(objId.GetObjType(), false).Contains(prop))
                     {
                         return BACnetObjectConfiguration.ReadProperty(doc, prop);
                     }
@@ -1526,7 +1526,7 @@ namespace TwinCAT.BACnet.Library
 
                                     object value = connection.FormatOnlinePropertyValue(propDesc, prop.propData, (ushort)objId.GetObjType());
 
-                                    string s = propDesc.BACnetTypeToEdeString(value, (ushort)objId.GetObjType());
+                                    string s = propDesc.BACnetTypeToEdeString(value, (ushort)objId.GetObjType(), null);
 
                                     // The separator inside a value is swapped for the other one so
                                     // the value stays in a single cell. On import, AddCell
@@ -1553,7 +1553,7 @@ namespace TwinCAT.BACnet.Library
                             // The offline export takes every offline-supported property except
                             // those with fixed columns. Each property is handled separately, so
                             // one failure only drops that value.
-                            foreach (BACnetPropertyIdentifier prop in ObjectDescriptions.SupportedOfflineProps(objId.GetObjType()))
+                            foreach (BACnetPropertyIdentifier prop in ObjectDescriptions.SupportedOfflineProps(objId.GetObjType(), false))
                             {
                                 try
                                 {
@@ -1564,7 +1564,7 @@ namespace TwinCAT.BACnet.Library
 
                                     object value = BACnetObjectConfiguration.ReadProperty(xmlDoc, prop);
 
-                                    string s = propDesc.BACnetTypeToEdeString(value, (ushort)objId.GetObjType());
+                                    string s = propDesc.BACnetTypeToEdeString(value, (ushort)objId.GetObjType(), null);
 
                                     if (csvColSep == ";")
                                     {

@@ -8,6 +8,7 @@ using TwinCAT.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.Library;
+using TwinCAT.BACnet.Properties;
 
 namespace TwinCAT.BACnet.Library
 {
