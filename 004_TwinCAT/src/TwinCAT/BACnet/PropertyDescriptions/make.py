@@ -5,7 +5,7 @@ TwinCAT.BACnet.PropertyDescriptions.*.xml), one file per BACnet revision of vend
 The data is the older version's own tables (src/BACnetDefinitions: PropertyDescriptions.cs with the
 property table, option levels, writable flags and option texts; ObjectDescriptions.cs with the
 properties per object type; PropEntryDesc.cs with the data type and process data rules per object
-type), numbered with the enums of src/TwinCAT. Revision 9 adds the Structured View object and the
+type), numbered with the enums of src/TwinCAT (properties that enum does not name are left out). Revision 9 adds the Structured View object and the
 Event_Message_Texts property of the objects that report events. Run in this folder."""
 import re, os
 from xml.sax.saxutils import escape
@@ -100,6 +100,8 @@ def pd_out(ot, pid, attr):  # older PropEntryDesc.isProcessOutData for a local o
         return True
     return 'po' in attr
 
+skipped = set()
+
 def objects(rev):
     types = [t for t in OBJ if t in levels or t in online]
     if rev < 9:
@@ -109,8 +111,9 @@ def objects(rev):
         props += [p for p in levels.get(ot, {}) if p not in props]
         rows = []
         for pid in props:
-            if pid not in PID:
-                raise SystemExit('no property %s' % pid)
+            if pid not in PID:      # a property of the older version only
+                skipped.add(pid)
+                continue
             attr, dt = table.get(pid, ('', 'DataTypeNull'))
             lvl, wr = levels.get(ot, {}).get(pid, ('', False))
             rows.append((pid, data_type(ot, pid, dt), lvl, wr, pd_in(ot, pid, attr), pd_out(ot, pid, attr)))
@@ -147,3 +150,5 @@ def write(rev):
 
 write(6)
 write(9)
+if skipped:
+    print('left out (not in BACnetPropertyIdentifier):', ' '.join(sorted(skipped)))
