@@ -6,12 +6,12 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
-using BACnetExtensionCtrl.Controls;
-using BACnetExtensionCtrl.ExtentionHelper;
+using TwinCAT.BACnet.Controls;
+using TwinCAT.BACnet.ExtensionHelper;
 using TCatSysManagerLib;
-using BACnetDefinitions;
+using TwinCAT.BACnet.BACnetDefinitions;
 
-namespace BACnetExtensionCtrl
+namespace TwinCAT.BACnet.ExtensionControls
 {
     /// <summary>
     /// COM registration and the host locate this page by this Guid and ProgId. Changing either one
@@ -107,7 +107,7 @@ namespace BACnetExtensionCtrl
                 cBox.Checked = true;
 
                 // Non-optional properties are always reported, so their box cannot be changed.
-                if (!PropertyDescriptions.IsOptProp((BACnetObjectType)this.objType, prop))
+                if (!PropertyDescriptions.IsOptionalProperty((BACnetObjectType)this.objType, prop))
                     cBox.Enabled = false;
 
                 // update the event handler
@@ -254,7 +254,7 @@ namespace BACnetExtensionCtrl
             if (checkbox.Checked)
                 PropertyDescriptions.EnableProperty(actXmlDoc, (BACnetObjectType)objType, (BACnetPropertyIdentifier)checkbox.Tag);
             else
-                actXmlDoc = PropertyDescriptions.DisableProperty(actXmlDoc, this._ipItem, (BACnetObjectType)objType, (BACnetPropertyIdentifier)checkbox.Tag);
+                PropertyDescriptions.DisableProperty(actXmlDoc, this._ipItem, (BACnetObjectType)objType, (BACnetPropertyIdentifier)checkbox.Tag);
 
             // execute changes
             XmlHelper.ConsumeAll(this._ipItem, actXmlDoc);
@@ -276,9 +276,9 @@ namespace BACnetExtensionCtrl
             BACnetPropertyIdentifier propType = (BACnetPropertyIdentifier)(wBox.Tag as CheckBox).Tag;
 
             if (wBox.Checked)
-                PropertyDescriptions.EnablePropertyWriteProtection(actXmlDoc, this._ipItem, (BACnetObjectType)objType, propType);
+                PropertyDescriptions.EnablePropertyWriteProtection(actXmlDoc, (BACnetObjectType)objType, propType);
             else
-                actXmlDoc = PropertyDescriptions.DisablePropertyWriteProtection(actXmlDoc, this._ipItem, (BACnetObjectType)objType, propType);
+                PropertyDescriptions.DisablePropertyWriteProtection(actXmlDoc, (BACnetObjectType)objType, propType);
 
             // execute changes
             XmlHelper.ConsumeParameters(this._ipItem, actXmlDoc);

@@ -9,15 +9,15 @@ using System.Runtime.InteropServices;
 using TCatSysManagerLib;
 using Microsoft.Win32;
 using System.Collections;
-using BACnetDefinitions;
-using BACnetExtensionCtrl.ExtentionHelper;
-using BACnetExtensionCtrl.Controls;
+using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.ExtensionHelper;
+using TwinCAT.BACnet.Controls;
 using System.Diagnostics;
 
 
 
 
-namespace BACnetExtensionCtrl
+namespace TwinCAT.BACnet.ExtensionControls
 {
     // Register the assembly for COM interop
     [Guid("E640B8C3-345B-41f9-9572-439AAD33F9D6")]
