@@ -1,0 +1,17 @@
+using System.Windows.Forms;
+
+namespace TwinCAT.BACnet.Controls
+{
+    /// <summary>
+    /// Progress of the removal of a PLC automapping (BACnetServerSettings.RemovePlcMapping), which
+    /// runs on a worker thread and updates label and progressBar1 through Invoke. Cancel sets
+    /// DialogResult to Abort, which the worker polls; the worker then closes the dialog.
+    /// </summary>
+    public partial class UnMapProgressDialog : Form
+    {
+        public UnMapProgressDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}
