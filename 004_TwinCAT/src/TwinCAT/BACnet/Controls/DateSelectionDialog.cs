@@ -35,6 +35,7 @@ namespace TwinCAT.BACnet.Controls
             }
             else if (weekNDayButton.Checked)
             {
+                entry = new BACnetCalendarEntry();
                 entry.choice = BACnetCalendarEntryChoice.weekNDay;
                 entry.weekNDay = weekAndDayEntry.GetBACnetWeekNDayEntry();
             }
