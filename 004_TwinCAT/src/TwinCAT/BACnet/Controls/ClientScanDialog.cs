@@ -161,6 +161,19 @@ namespace TwinCAT.BACnet.Controls
         }
 
         /// <summary>
+        /// The scan shows the dialog modeless first and then modal. Mono's ShowDialog takes the
+        /// active form as the owner and disables it, which is then the dialog itself.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            if (Visible && !Enabled)
+            {
+                Enabled = true;
+            }
+            base.OnVisibleChanged(e);
+        }
+
+        /// <summary>
         /// A check box takes its new value only when the cell's edit ends; commit it at once, so
         /// that the selection read on "Add Clients" is the one shown.
         /// </summary>
