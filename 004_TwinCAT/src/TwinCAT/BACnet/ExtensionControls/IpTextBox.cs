@@ -63,6 +63,30 @@ namespace TwinCAT.BACnet.ExtensionControls
         }
 
         /// <summary>
+        /// The octets share the width the page gives the control, with the dots between them.
+        /// </summary>
+        protected override void OnLayout(LayoutEventArgs e)
+        {
+            base.OnLayout(e);
+            if (octets == null)
+                return;
+            int dotWidth = dot1.Width;
+            int octetWidth = Math.Max(1, (ClientSize.Width - 3 * dotWidth - 2) / 4);
+            int x = 1;
+            Label[] dots = { dot1, dot2, dot3 };
+            for (int i = 0; i < 4; i++)
+            {
+                octets[i].SetBounds(x, (ClientSize.Height - octets[i].Height) / 2, octetWidth, octets[i].Height);
+                x += octetWidth;
+                if (i < 3)
+                {
+                    dots[i].SetBounds(x, octets[i].Top, dotWidth, octets[i].Height);
+                    x += dotWidth;
+                }
+            }
+        }
+
+        /// <summary>
         /// Digits only; '.' (or a third digit) moves on to the next octet.
         /// </summary>
         private void octet_KeyPress(object sender, KeyPressEventArgs e)
