@@ -1,0 +1,368 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using TCatSysManagerLib;
+using TwinCAT.Ads;
+using TwinCAT.BACnet;
+using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.Controls;
+using TwinCAT.BACnet.ExtensionControls;
+using TwinCAT.BACnet.ExtensionHelper;
+using Xunit;
+
+namespace Tests.BACnet
+{
+    // The dialogs of the device, server and client pages, driven as a user does: the page's own
+    // code opens them, the test answers them from another thread, and the page's code takes the
+    // values entered on to the XML or the ADS call.
+    public class DialogsTests
+    {
+        // The stand-in ADS device of the BACnet device (port 65535) and of a client (28673).
+        const int ClientPort = 28673;
+
+        static DialogsTests()
+        {
+            string seed = Path.GetTempFileName();
+            File.WriteAllText(seed, "127.0.0.1.1.1 65535\n127.0.0.1.1.1 " + ClientPort + "\n");
+            AmsRouter.LoadSeedFile(seed);
+        }
+
+        static string V(string name, object value)
+        {
+            return "<Value><Name>" + name + "</Name><Value>" + value + "</Value></Value>";
+        }
+
+        // What the System Manager gives an item from its module description: parameter values.
+        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, uint classId, string values)
+        {
+            ITcSmTreeItem item = parent.CreateChild(name, 48, "", classId);
+            item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" + values +
+                            "</ParameterValues></Module></TcModuleInstance></TreeItem>");
+            return item;
+        }
+
+        // A BACnet/IP device on this machine's stand-in device.
+        static ITcSmTreeItem Device(TcSysManager sysMan)
+        {
+            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1", 147, "", 0x030A0001);
+            device.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x030A0001</CTCID><Parameters/><ParameterValues>" +
+                              "<Value><Name>TcIoOwnAmsNetId.netId</Name><Data>7F0000010101</Data></Value>" +
+                              "</ParameterValues></Module></TcModuleInstance></TreeItem>");
+            return device;
+        }
+
+        static ITcSmTreeItem Client(ITcSmTreeItem device)
+        {
+            return Item(device, "Client", 0x030A0120, V("BACnetClientConfiguration.ipAddr", 0) +
+                        V("BACnetClientConfiguration.bacNetId", 1001) + V("BACnetClientConfiguration.adsPort", ClientPort));
+        }
+
+        static XmlDocument Xml(ITcSmTreeItem item)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(item.ProduceXml(true));
+            return doc;
+        }
+
+        static byte[] ReadAds(int port, uint indexGroup)
+        {
+            TcAdsClient client = new TcAdsClient();
+            client.Connect(AmsNetId.Local, port);
+            AdsStream stream = new AdsStream(1000);
+            int length = client.Read(indexGroup, 0, stream);
+            return stream.ToArray().Take(length).ToArray();
+        }
+
+        // Waits on another thread for the first visible form of type T (named name, if given) and
+        // answers it on its own thread.
+        static void Answer<T>(Action<T> answer, string name = null) where T : Form
+        {
+            new Thread(() =>
+            {
+                for (int i = 0; i < 300; i++)
+                {
+                    T form = null;
+                    try
+                    {
+                        form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (name == null || f.GetType().Name == name));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                    }
+                    if (form != null)
+                    {
+                        Thread.Sleep(200);
+                        form.Invoke((MethodInvoker)(() => answer(form)));
+                        return;
+                    }
+                    Thread.Sleep(50);
+                }
+            }).Start();
+        }
+
+        // Closes the next message box (on Mono a form of its own) and hands on its caption.
+        static void AnswerMessage(Action<string> caption)
+        {
+            Answer<Form>(f => { caption(f.Text); f.Close(); }, "MessageBoxForm");
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        // Shows the page as the host does and runs the user's action on it.
+        static void OnPage(Control page, Action action)
+        {
+            using (Form host = new Form { Size = new System.Drawing.Size(1000, 800) })
+            {
+                page.Dock = DockStyle.Fill;
+                host.Controls.Add(page);
+                host.Show();
+                Application.DoEvents();
+                action();
+            }
+        }
+
+        // The scan lists the devices that answered; the checked ones become clients of the device
+        // with the address, id and UDP port of the scan, a device already a client is not added.
+        [Fact]
+        public void ScanAddsTheCheckedDevicesAsClients()
+        {
+            BACnetScanResult[] found =
+            {
+                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1001), ipAddress = unchecked((int)0xC0A80A0B), udpPort = 47808 },
+                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1002), ipAddress = unchecked((int)0xC0A80A0C), udpPort = 47809 },
+                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1003), ipAddress = unchecked((int)0xC0A80A0D), udpPort = 47810 },
+            };
+            TcAdsClient ads = new TcAdsClient();
+            ads.Connect(AmsNetId.Local, 65535);
+            ads.Write(0x80000007, 0xFFFFFFFF, new AdsStream(Deserializer<BACnetScanResult>.RawSerializeArray(found)));
+
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = Device(sysMan);
+            ITcSmTreeItem existing = Item(device, "Existing", 0x030A0120, V("BACnetClientConfiguration.bacNetId", 1003));
+            // A new client's module holds its configuration and the remote Device object.
+            sysMan.TreeItemCreated += item =>
+            {
+                if (item.Name != "BACnet Client")
+                    return;
+                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" + V("BACnetClientConfiguration.ipAddr", 0) +
+                                V("BACnetClientConfiguration.bacNetId", 0) + "</ParameterValues></Module></TcModuleInstance></TreeItem>");
+                Item(item, "Device", 0x030A0308, V("TcIoBACnetPropCfg_PropObjectIdentifier", 0));
+            };
+            BACnetDeviceExtension extension = new BACnetDeviceExtension();
+            extension.Init3(device, sysMan);
+
+            ClientScanDialog dialog = null;
+            int rows = 0, columns = 0, selected = 0;
+            Answer<ClientScanDialog>(d =>
+            {
+                dialog = d;
+                rows = d.clientScanDataGrid.Rows.Count;
+                columns = d.clientScanDataGrid.ColumnCount;
+                d.clientScanDataGrid[0, 1].Value = false;
+                selected = d.GetNrOfSelectedClients();
+                d.addClientsButton.PerformClick();
+            });
+            extension.ScanDevices(false, false, out bool reload);
+            for (int i = 0; i < 400 && (dialog == null || !dialog.IsDisposed); i++)
+                Thread.Sleep(50);
+
+            // Without the extended scan (stack 2.2 and older) the property columns go.
+            Assert.Equal(new[] { 3, 4, 1 }, new[] { rows, columns, selected });
+            Assert.True(dialog.IsDisposed);
+            Assert.Equal(2, device.ChildCount);
+            XmlDocument client = Xml(device.get_Child(2));
+            Assert.Equal(unchecked((int)0xC0A80A0B), XmlHelper.ReadParameterValueInt32(client, "BACnetClientConfiguration.ipAddr"));
+            Assert.Equal(1001, XmlHelper.ReadParameterValueInt32(client, "BACnetClientConfiguration.bacNetId"));
+            Assert.Equal(47808, XmlHelper.ReadParameterValueUInt16(client, "TcIoBACnetUdpPort"));
+            Assert.Equal(0x2000000u + 1001, XmlHelper.ReadParameterValueUInt32(Xml(device.get_Child(2).get_Child(1)), "TcIoBACnetPropCfg_PropObjectIdentifier"));
+        }
+
+        // Before activation a client's COV rate sets the device's advanced parameter of parallel
+        // COV subscriptions (persec / 10 + 1), added to the device with its id.
+        [Fact]
+        public void CheckConfigSetsTheAdvancedParameters()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = Device(sysMan);
+            BACnetDeviceExtension extension = new BACnetDeviceExtension();
+            extension.Init3(device, sysMan);
+            XmlDocument settings = XmlHelper.ProduceExtensionXml(extension, (ITcSmExtensionOwner)device);
+            XmlHelper.WriteExtensionPara(settings, "EXPERTMODE", true);
+            XmlHelper.WriteExtensionPara(settings, "CLIENTCUSTOMMODE", true);
+            XmlHelper.ConsumeExtensionXml(extension, (ITcSmExtensionOwner)device, settings);
+            ITcSmTreeItem client = Client(device);
+            settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)client);
+            XmlHelper.WriteExtensionPara(settings, "PERSEC", 45u);
+            XmlHelper.ConsumeExtensionXml(null, (ITcSmExtensionOwner)client, settings);
+
+            extension.CheckConfig();
+
+            XmlDocument doc = Xml(device);
+            Assert.Equal(5u, XmlHelper.ReadParameterValueUInt32(doc, "MAX_PARALLEL_COV_SUBS"));
+            Assert.Equal(5ul, new AdvancedSettingsDialog(device).ReadAdvancedParameter("MAX_PARALLEL_COV_SUBS"));
+        }
+
+        // The filter values entered from the system manager settings go to every analog input of
+        // the device's servers.
+        [Fact]
+        public void FilterSettingsReachTheAnalogInputs()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = Device(sysMan);
+            ITcSmTreeItem server = Item(device, "Server", 0x030A0110, "");
+            ITcSmTreeItem input = Item(server, "AI_1", 0x030A0300, V("TcIoBACnetPropCfg_PropObjectIdentifier", 1));
+            ITcSmTreeItem output = Item(server, "AO_1", 0x030A0301, V("TcIoBACnetPropCfg_PropObjectIdentifier", (1 << 22) + 1));
+            BACnetDeviceExtension extension = new BACnetDeviceExtension();
+            extension.Init3(device, sysMan);
+
+            SysManSettingsDialog dialog = new SysManSettingsDialog(extension, (ITcSmExtensionOwner)device, device);
+            dialog.Show();
+            Answer<FilterFaultdeadbandSettingsDialog>(d =>
+            {
+                d.filterCyclesBox.Text = "10";
+                d.faultdeadbandBox.Text = "0.5";
+                d.pt1DampFactorTextBox.Text = "0.25";
+                AnswerMessage(caption => { });
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            Find<CheckBox>(dialog, "filterEnableCheckbox").Checked = true;
+
+            XmlDocument doc = Xml(input);
+            Assert.Equal(10u, XmlHelper.ReadParameterValueUInt32(doc, "TcIoBACnetPropCfg_PropAvgFilterCycles"));
+            Assert.Equal(0.5f, XmlHelper.ReadParameterValueSingle(doc, "TcIoBACnetPropCfg_PropFaultDeadband"));
+            Assert.Equal(0.25f, XmlHelper.ReadParameterValueSingle(doc, "TcIoBACnetPropCfg_PropPt1DampFactor"));
+            Assert.False(XmlHelper.ValueParameterExists(Xml(output), "TcIoBACnetPropCfg_PropAvgFilterCycles"));
+            Assert.True(dialog.IsDisposed);
+        }
+
+        // The server's password is stored only when both entries match; a mismatch is refused
+        // with a message.
+        [Fact]
+        public void SetPasswordStoresTheServersPassword()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = Device(sysMan);
+            ITcSmTreeItem server = Item(device, "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            XmlDocument doc = Xml(server);
+            XmlHelper.AddParameterHexBin(doc, "TcIoBACnetPassword", 0x030A0046);
+            server.ConsumeXml(doc.OuterXml);
+            BACnetServerSettings page = new BACnetServerSettings();
+            string message = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                Answer<SetPasswordDialog>(d =>
+                {
+                    d.passwordTextbox.Text = "open sesame";
+                    d.passwordConfirmTextbox.Text = "open sesam";
+                    d.encodingComboBox.SelectedItem = StringEncodingTypes.USC2;
+                    AnswerMessage(caption =>
+                    {
+                        message = caption;
+                        d.BeginInvoke((MethodInvoker)(() =>
+                        {
+                            d.passwordConfirmTextbox.Text = "open sesame";
+                            ((Button)d.AcceptButton).PerformClick();
+                        }));
+                    });
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "setPasswordButton").PerformClick();
+            });
+
+            Assert.Equal("Set Password", message);
+            BACnetCharacterString password = new BACnetCharacterString();
+            password.SetStreamData(XmlHelper.ReadParameterHexData(Xml(server), "TcIoBACnetPassword"));
+            Assert.Equal("open sesame", password.stringData);
+            Assert.Equal(StringEncodingTypes.USC2, password.encoding);
+        }
+
+        // The password entered reaches the device's restart request.
+        [Fact]
+        public void ThePasswordReachesTheWarmStart()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem client = Client(Device(sysMan));
+            BACnetClientSettings page = new BACnetClientSettings();
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, client, null, true, false, 0x409);
+                Answer<GetPasswordDialog>(d =>
+                {
+                    Find<TextBox>(d, "passwordTextbox").Text = "secret";
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "warmStartButton").PerformClick();
+            });
+
+            byte[] request = ReadAds(ClientPort, 0x81800000);
+            Assert.EndsWith("secret", System.Text.Encoding.UTF8.GetString(request));
+        }
+
+        // The RPM limits entered are stored in the client's TcIoBACnetRpmCfg.
+        [Fact]
+        public void RpmSettingsReachTheClient()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem client = Client(Device(sysMan));
+            BACnetClientCyclicData page = new BACnetClientCyclicData();
+            decimal shown = 0;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, client, null, true, false, 0x409);
+                Answer<AdvancedClientSettingsDialog>(d =>
+                {
+                    shown = d.propPerRpmBox.Value;
+                    d.propPerRpmBox.Value = 20;
+                    d.maxRequestsBox.Value = 100;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "advancedRpmSettings").PerformClick();
+            });
+
+            TcIoRpmSettings settings = Deserializer<TcIoRpmSettings>.RawDeserialize(XmlHelper.ReadParameterHexData(Xml(client), "TcIoBACnetRpmCfg"));
+            Assert.Equal(80, shown);
+            Assert.Equal(20u, settings.propsPerReq);
+            Assert.Equal(100u, settings.maxRequests);
+        }
+
+        // The remote BBMD's address typed in the IP entry reaches the device's BBMD settings; an
+        // octet above 255 is refused with a message.
+        [Fact]
+        public void TheIpEntryReachesTheBbmdSettings()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = Device(sysMan);
+            XmlDocument doc = Xml(device);
+            XmlHelper.AddParameterHexBin(doc, "TcIoBACnetBBMDSettings", 0x030A0040);
+            XmlHelper.WriteParameterHexData(doc, "TcIoBACnetBBMDSettings", Deserializer<BBMDSettings>.RawSerialize(new BBMDSettings { registerRemote = true }));
+            device.ConsumeXml(doc.OuterXml);
+            BACnetDeviceBBMD page = new BACnetDeviceBBMD();
+            string message = null, clamped = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, device, null, true, false, 0x409);
+                page.SetActivate(true);
+                IpTextBox ipBox = Find<IpTextBox>(page, "ipBox");
+                string[] octets = { "192", "168", "0", "1" };
+                for (int i = 0; i < 4; i++)
+                    Find<TextBox>(ipBox, "octet" + (i + 1)).Text = octets[i];
+                AnswerMessage(text => message = text);
+                Find<TextBox>(ipBox, "octet2").Text = "300";
+                clamped = ipBox.Text;
+                Find<TextBox>(ipBox, "octet2").Text = "168";
+            });
+
+            Assert.Equal("IP Address", message);
+            Assert.Equal("192.255.0.1", clamped);
+            byte[] data = XmlHelper.ReadParameterHexData(Xml(device), "TcIoBACnetBBMDSettings");
+            Assert.Equal(0xC0A80001u, Deserializer<BBMDSettings>.RawDeserialize(data).remoteBBMDIp);
+        }
+    }
+}
