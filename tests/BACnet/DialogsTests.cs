@@ -7,6 +7,7 @@ using System.Xml;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using TwinCAT.BACnet;
+using TwinCAT.BACnet.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.ExtensionControls;
@@ -95,7 +96,18 @@ namespace Tests.BACnet
                     if (form != null)
                     {
                         Thread.Sleep(200);
-                        form.Invoke((MethodInvoker)(() => answer(form)));
+                        // A failed answer closes the form, and the test's checks then fail.
+                        form.Invoke((MethodInvoker)(() =>
+                        {
+                            try
+                            {
+                                answer(form);
+                            }
+                            catch (Exception)
+                            {
+                                form.Close();
+                            }
+                        }));
                         return;
                     }
                     Thread.Sleep(50);
@@ -281,6 +293,103 @@ namespace Tests.BACnet
             password.SetStreamData(XmlHelper.ReadParameterHexData(Xml(server), "TcIoBACnetPassword"));
             Assert.Equal("open sesame", password.stringData);
             Assert.Equal(StringEncodingTypes.USC2, password.encoding);
+        }
+
+        // The object chosen among the server device's dynamic objects fills the page's fields.
+        [Fact]
+        public void ViewObjectsFillsTheObjectFields()
+        {
+            // The device's advanced parameters size the object list (ap_HASHTABLE_MAX_OBJECTS).
+            TcAdsClient ads = new TcAdsClient();
+            ads.Connect(AmsNetId.Local, 65535);
+            ads.Write(0x8000001F, 0, new AdsStream(Deserializer<AdvancedParameters>.RawSerialize(new AdvancedParameters { ap_HASHTABLE_MAX_OBJECTS = 100 })));
+            ads = new TcAdsClient();
+            ads.Connect(AmsNetId.Local, ClientPort);
+            BACnetObjectIdentifier[] objects = { new BACnetObjectIdentifier(BACnetObjectType.Device, 1), new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 7) };
+            ads.Write(0x83400000, 0, new AdsStream(Deserializer<BACnetObjectIdentifier>.RawSerializeArray(objects)));
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            BACnetServerSettings page = new BACnetServerSettings();
+            int listed = 0;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.UpdateDeviceStatus();
+                Thread.Sleep(1000);
+                Answer<ViewClientObjectsDialog>(d =>
+                {
+                    listed = d.objListBox.Items.Count;
+                    d.objListBox.SelectedIndex = 1;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "viewObjectsButton").PerformClick();
+                Assert.Equal("7", Find<TextBox>(page, "objIdBox").Text);
+                Assert.Equal(BACnetObjectType.AnalogValue, Find<ComboBox>(page, "objTypeBox").SelectedItem);
+            });
+            Assert.Equal(2, listed);
+        }
+
+        // A series of objects is created on the client's device, each with its tree item.
+        [Fact]
+        public void CreateMultipleObjectsMakesTheSeries()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem client = Client(Device(sysMan));
+            sysMan.TreeItemCreated += item =>
+            {
+                if (item.Name.StartsWith("AnalogValue"))
+                    item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" +
+                                    V("TcIoBACnetPropCfg_PropObjectIdentifier", 0) + "</ParameterValues></Module></TcModuleInstance></TreeItem>");
+            };
+            BACnetClientSettings page = new BACnetClientSettings();
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, client, null, true, false, 0x409);
+                Answer<CreateMultipleRemteObjectsDialog>(d =>
+                {
+                    d.objTypeBox.SelectedItem = BACnetObjectType.AnalogValue;
+                    d.instIdBox.Value = 10;
+                    d.nrOfObjectsBox.Value = 3;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                // Shift + Create: the page's handler of a series.
+                typeof(BACnetClientSettings).GetMethod("BACnetClientSettings_CreateRemoteObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(page, new object[] { null, EventArgs.Empty });
+            });
+
+            Assert.Equal(new[] { "AnalogValue_10", "AnalogValue_11", "AnalogValue_12" },
+                         Enumerable.Range(1, client.ChildCount).Select(i => client.get_Child(i).Name));
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 12).objId,
+                         XmlHelper.ReadParameterValueUInt32(Xml(client.get_Child(3)), "TcIoBACnetPropCfg_PropObjectIdentifier"));
+            CreateObjectCfg last = Deserializer<CreateObjectCfg>.RawDeserialize(ReadAds(ClientPort, 0x80800000));
+            Assert.Equal(12u, last.objId.GetInstanceId());
+        }
+
+        // The progress dialog follows a backup of the client's device to its end.
+        [Fact]
+        public void BackupProgressShowsTheEnd()
+        {
+            // The device (instance 0 here) has one configuration file, cfg.bin, still empty.
+            TcAdsClient ads = new TcAdsClient();
+            ads.Connect(AmsNetId.Local, ClientPort);
+            BACnetObjectIdentifier file = new BACnetObjectIdentifier(BACnetObjectType.File, 1);
+            ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ConfigurationFiles, new BACnetObjectIdentifier(BACnetObjectType.Device, 0).objId, new AdsStream(BitConverter.GetBytes(file.objId)));
+            ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ObjectName, file.objId, new AdsStream(new BACnetCharacterString("cfg.bin").GetStreamData()));
+            string folder = Path.Combine(Path.GetTempPath(), "backup");
+            BackupRestoreProgressDialog dialog = new BackupRestoreProgressDialog();
+            AsyncBackupRestoreOperation backup = new BacnetClientConnection(AmsNetId.Local, ClientPort).StartBackup(new BACnetCharacterString("pw"), folder);
+            dialog.SetAsyncOperation(backup);
+            dialog.Show();
+            for (int i = 0; i < 100 && Find<Button>(dialog, "cancelButton").Text != "Ok"; i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+
+            Assert.Equal("Success", Find<GroupBox>(dialog, "progressGroupBox").Text);
+            Assert.True(File.Exists(Path.Combine(folder, "cfg.bin")));
+            Find<Button>(dialog, "cancelButton").PerformClick();
+            Assert.True(dialog.IsDisposed);
         }
 
         // The password entered reaches the device's restart request.
