@@ -295,6 +295,70 @@ namespace Tests.BACnet
             Assert.Equal(StringEncodingTypes.USC2, password.encoding);
         }
 
+        // The options of the I/O bus automapping shape the objects it creates: the first
+        // instance and the increment per module, and the coupler state left unlinked.
+        [Fact]
+        public void IoBusMappingOptionsShapeTheObjects()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            // A new binary input's module: its configuration and its present value output.
+            sysMan.TreeItemCreated += item =>
+            {
+                if (item.Parent != server)
+                    return;
+                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" +
+                                string.Concat(new[] { "ObjectIdentifier", "IoBusNr", "IoModuleNr", "IoModuleChn" }.Select(p => V("TcIoBACnetPropCfg_Prop" + p, 0))) +
+                                "<Value><Name>TcIoBACnetPropCfg_PropObjectName</Name><String/></Value><Value><Name>TcIoBACnetPropCfg_PropDeviceType</Name><String/></Value>" +
+                                "</ParameterValues></Module></TcModuleInstance></TreeItem>");
+                ((TcSmTreeItem)item).AddVar(1, "PresentValue");
+            };
+            ITcSmTreeItem ethercat = sysMan.LookupTreeItem("TIID").CreateChild("Device 2 (EtherCAT)", 111);
+            TcSmTreeItem coupler = (TcSmTreeItem)ethercat.CreateChild("Term 1 (EK1100)", 9099);
+            coupler.ProductCode = 0x04602C22;
+            foreach (string name in new[] { "State", "WcState", "InfoData", "EcatState" })
+                coupler.AddVar(0, name);
+            for (int t = 2; t <= 3; t++)
+            {
+                TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + t + " (EL1002)", 9099);
+                terminal.ProductCode = 0x03EA3052;
+                for (int c = 1; c <= 2; c++)
+                    terminal.AddVar(0, "Input " + c).ConsumeXml("<TreeItem><VarDef><VarType>BIT</VarType></VarDef></TreeItem>");
+            }
+
+            BACnetServerSettings page = new BACnetServerSettings();
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "ioBusMapDropBox").SelectedIndex = 1;
+                Answer<IoBusMappingDialog>(d =>
+                {
+                    d.startIdBox.Value = 100;
+                    d.modIncBox.Value = 10;
+                    d.createStructViewBox.Checked = false;
+                    d.linkCouplerStateBox.Checked = false;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "ecatMapButton").PerformClick();
+                for (int i = 0; i < 200 && server.ChildCount < 4; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+                for (int i = 0; i < 20; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+            });
+
+            uint[] instances = Enumerable.Range(1, server.ChildCount)
+                .Select(i => new BACnetObjectIdentifier(XmlHelper.ReadParameterValueUInt32(Xml(server.get_Child(i)), "TcIoBACnetPropCfg_PropObjectIdentifier")))
+                .Select(id => id.GetObjType() == BACnetObjectType.BinaryInput ? id.GetInstanceId() : 0).ToArray();
+            Assert.Equal(new uint[] { 100, 101, 110, 111 }, instances);
+            Assert.EndsWith("Term 2 (EL1002)^Inputs^Input 1", Xml(server.get_Child(1).get_Var(1, 1)).SelectSingleNode("//LinkedWith").InnerText);
+        }
+
         // The object chosen among the server device's dynamic objects fills the page's fields.
         [Fact]
         public void ViewObjectsFillsTheObjectFields()

@@ -12,6 +12,9 @@ namespace TwinCAT.BACnet.Controls
         public AutomappingProgressDialog()
         {
             InitializeComponent();
+            // The I/O bus mapping posts to the bar before the dialog is shown: the window exists
+            // from the start, on the thread that creates the dialog.
+            CreateHandle();
         }
     }
 }
