@@ -126,6 +126,14 @@ namespace Tests.BACnet
             return (T)parent.Controls.Find(name, true)[0];
         }
 
+        // Runs an event handler whose control neither the page's designer part nor the older
+        // version's holds, or one that runs on a modifier key (Shift + click).
+        static void Handler(object page, string name)
+        {
+            page.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(page, new object[] { null, EventArgs.Empty });
+        }
+
         // Shows the page as the host does and runs the user's action on it.
         static void OnPage(Control page, Action action)
         {
@@ -221,7 +229,7 @@ namespace Tests.BACnet
         }
 
         // The filter values entered from the system manager settings go to every analog input of
-        // the device's servers.
+        // the device's servers, and the settings dialog closes.
         [Fact]
         public void FilterSettingsReachTheAnalogInputs()
         {
@@ -243,7 +251,7 @@ namespace Tests.BACnet
                 AnswerMessage(caption => { });
                 ((Button)d.AcceptButton).PerformClick();
             });
-            Find<CheckBox>(dialog, "filterEnableCheckbox").Checked = true;
+            Handler(dialog, "filterEnableCheckbox_CheckedChanged");
 
             XmlDocument doc = Xml(input);
             Assert.Equal(10u, XmlHelper.ReadParameterValueUInt32(doc, "TcIoBACnetPropCfg_PropAvgFilterCycles"));
@@ -359,6 +367,67 @@ namespace Tests.BACnet
             Assert.EndsWith("Term 2 (EL1002)^Inputs^Input 1", Xml(server.get_Child(1).get_Var(1, 1)).SelectSingleNode("//LinkedWith").InnerText);
         }
 
+        // Removing a PLC project's mapping, shown in its progress dialog, deletes the objects the
+        // mapping created and its record, and keeps the other objects.
+        [Fact]
+        public void PlcUnmappingRemovesTheMappedObjects()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            ITcSmTreeItem mapped = Item(server, "AV_1", 0x030A0202, V("TcIoBACnetPropCfg_PropObjectIdentifier", (2 << 22) + 1));
+            Item(server, "AV_2", 0x030A0202, V("TcIoBACnetPropCfg_PropObjectIdentifier", (2 << 22) + 2));
+            server.ConsumeXml("<TreeItem><Xml><TcSmExtensions><TcSmExtension Guid=\"{3B366494-B268-44A5-9CE4-903DF126E973}\"><PlcMapping><ProjectName>Plc1</ProjectName>" +
+                              "<BACnetMappingObj>" + ((TcSmTreeItem)mapped).ItemId + "</BACnetMappingObj></PlcMapping></TcSmExtension></TcSmExtensions></Xml></TreeItem>");
+            sysMan.LookupTreeItem("TIPC").CreateChild("Plc1");
+
+            BACnetServerSettings page = new BACnetServerSettings();
+            bool shown = false;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "plcMapDropBox").SelectedItem = "Plc1 [mapped]";
+                Find<Button>(page, "plcUnmapButton").PerformClick();
+                for (int i = 0; i < 100 && Application.OpenForms.OfType<UnMapProgressDialog>().Any(); i++)
+                {
+                    shown = true;
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+            });
+
+            Assert.True(shown);
+            Assert.Equal(new[] { "AV_2" }, Enumerable.Range(1, server.ChildCount).Select(i => server.get_Child(i).Name));
+            Assert.Null(XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/PlcMapping"));
+        }
+
+        // A backup of the server's device lists the configuration files the device names.
+        [Fact]
+        public void BackupListsTheConfigurationFiles()
+        {
+            TcAdsClient ads = new TcAdsClient();
+            ads.Connect(AmsNetId.Local, 65535);
+            uint[] files = { (10u << 22) + 1, (10u << 22) + 2 };
+            ads.Write(0x8000009A, 0x02000000u + 5, new AdsStream(files.SelectMany(BitConverter.GetBytes).ToArray()));
+            for (int i = 0; i < files.Length; i++)
+                ads.Write(0x8000004D, files[i], new AdsStream(System.Text.Encoding.UTF8.GetBytes("cfg" + (i + 1) + ".bin")));
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 5) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            BACnetServerSettings page = new BACnetServerSettings();
+            string[] listed = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                Answer<BackupRestoreDialog>(d =>
+                {
+                    listed = Find<ListBox>(d, "cfgFileListBox").Items.Cast<string>().ToArray();
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Handler(page, "backupButton_Click");
+            });
+
+            Assert.Equal(new[] { "cfg1.bin", "cfg2.bin" }, listed);
+        }
+
         // The object chosen among the server device's dynamic objects fills the page's fields.
         [Fact]
         public void ViewObjectsFillsTheObjectFields()
@@ -417,8 +486,7 @@ namespace Tests.BACnet
                     ((Button)d.AcceptButton).PerformClick();
                 });
                 // Shift + Create: the page's handler of a series.
-                typeof(BACnetClientSettings).GetMethod("BACnetClientSettings_CreateRemoteObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(page, new object[] { null, EventArgs.Empty });
+                Handler(page, "BACnetClientSettings_CreateRemoteObjects");
             });
 
             Assert.Equal(new[] { "AnalogValue_10", "AnalogValue_11", "AnalogValue_12" },

@@ -45,7 +45,6 @@ namespace TwinCAT.BACnet.Controls
             this.shortidmode = new System.Windows.Forms.RadioButton();
             this.fulltypeMode = new System.Windows.Forms.RadioButton();
             this.switchToMsTpButton = new System.Windows.Forms.Button();
-            this.filterEnableCheckbox = new System.Windows.Forms.CheckBox();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -72,7 +71,7 @@ namespace TwinCAT.BACnet.Controls
             // okButton
             // 
             this.okButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.okButton.Location = new System.Drawing.Point(327, 308);
+            this.okButton.Location = new System.Drawing.Point(327, 285);
             this.okButton.Name = "okButton";
             this.okButton.Size = new System.Drawing.Size(75, 23);
             this.okButton.TabIndex = 2;
@@ -84,7 +83,7 @@ namespace TwinCAT.BACnet.Controls
             // 
             this.cancelButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.cancelButton.Location = new System.Drawing.Point(243, 308);
+            this.cancelButton.Location = new System.Drawing.Point(243, 285);
             this.cancelButton.Name = "cancelButton";
             this.cancelButton.Size = new System.Drawing.Size(75, 23);
             this.cancelButton.TabIndex = 3;
@@ -95,7 +94,7 @@ namespace TwinCAT.BACnet.Controls
             // switchToR9Box
             // 
             this.switchToR9Box.AutoSize = true;
-            this.switchToR9Box.Location = new System.Drawing.Point(8, 308);
+            this.switchToR9Box.Location = new System.Drawing.Point(8, 285);
             this.switchToR9Box.Name = "switchToR9Box";
             this.switchToR9Box.Size = new System.Drawing.Size(111, 23);
             this.switchToR9Box.TabIndex = 4;
@@ -223,7 +222,7 @@ namespace TwinCAT.BACnet.Controls
             // 
             // switchToMsTpButton
             // 
-            this.switchToMsTpButton.Location = new System.Drawing.Point(130, 308);
+            this.switchToMsTpButton.Location = new System.Drawing.Point(130, 285);
             this.switchToMsTpButton.Name = "switchToMsTpButton";
             this.switchToMsTpButton.Size = new System.Drawing.Size(104, 23);
             this.switchToMsTpButton.TabIndex = 11;
@@ -231,25 +230,13 @@ namespace TwinCAT.BACnet.Controls
             this.switchToMsTpButton.UseVisualStyleBackColor = true;
             this.switchToMsTpButton.Click += new System.EventHandler(this.switchToMsTpButton_Click);
             // 
-            // filterEnableCheckbox
-            // 
-            this.filterEnableCheckbox.AutoSize = true;
-            this.filterEnableCheckbox.Location = new System.Drawing.Point(12, 280);
-            this.filterEnableCheckbox.Name = "filterEnableCheckbox";
-            this.filterEnableCheckbox.Size = new System.Drawing.Size(300, 17);
-            this.filterEnableCheckbox.TabIndex = 12;
-            this.filterEnableCheckbox.Text = "Set filter and fault deadband of the analog inputs ...";
-            this.filterEnableCheckbox.UseVisualStyleBackColor = true;
-            this.filterEnableCheckbox.CheckedChanged += new System.EventHandler(this.filterEnableCheckbox_CheckedChanged);
-            // 
             // SysManSettingsDialog
             // 
             this.AcceptButton = this.okButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.cancelButton;
-            this.ClientSize = new System.Drawing.Size(413, 343);
-            this.Controls.Add(this.filterEnableCheckbox);
+            this.ClientSize = new System.Drawing.Size(413, 320);
             this.Controls.Add(this.switchToMsTpButton);
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.expertModeCheckBox);
@@ -290,6 +277,5 @@ namespace TwinCAT.BACnet.Controls
         private System.Windows.Forms.RadioButton puremode;
         private System.Windows.Forms.RadioButton shortmode;
         private System.Windows.Forms.Button switchToMsTpButton;
-        private System.Windows.Forms.CheckBox filterEnableCheckbox;
     }
 }
