@@ -367,6 +367,40 @@ namespace Tests.BACnet
             Assert.EndsWith("Term 2 (EL1002)^Inputs^Input 1", Xml(server.get_Child(1).get_Var(1, 1)).SelectSingleNode("//LinkedWith").InnerText);
         }
 
+        // A PLC automapping runs behind its progress dialog and ends with its summary in the log
+        // box (a project without symbols: nothing is created).
+        [Fact]
+        public void PlcMappingEndsWithItsSummary()
+        {
+            string tpy = Path.GetTempFileName();
+            File.WriteAllText(tpy, "<PlcProjectInfo><DataTypes/><Symbols/></PlcProjectInfo>");
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            sysMan.LookupTreeItem("TIPC").CreateChild("Plc1").ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
+            BACnetServerSettings page = new BACnetServerSettings();
+            string summary = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "plcMapDropBox").SelectedItem = "Plc1";
+                Answer<LogMessageBox>(d =>
+                {
+                    summary = d.Text + ": " + Find<TextBox>(d, "logTextBox").Text;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "plcMapButton").PerformClick();
+                for (int i = 0; i < 200 && summary == null; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+            });
+
+            Assert.StartsWith("Plc Mapping Summary: ", summary);
+            Assert.Contains("Plc mapping created objects:\t\t0\r\n", summary);
+            Assert.NotNull(XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/PlcMapping[ProjectName='Plc1']"));
+        }
+
         // Removing a PLC project's mapping, shown in its progress dialog, deletes the objects the
         // mapping created and its record, and keeps the other objects.
         [Fact]
