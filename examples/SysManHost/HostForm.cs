@@ -1,0 +1,208 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Drawing;
+using System.Windows.Forms;
+using TCatSysManagerLib;
+
+namespace SysManHost
+{
+    /// <summary>
+    /// The System Manager's window: the tree, the property pages of the selected item in tabs, the
+    /// items to add, the item commands, and a log of what failed.
+    /// </summary>
+    public class HostForm : Form
+    {
+        private readonly ExtensionHost host;
+        private readonly TreeView tree = new TreeView { Dock = DockStyle.Fill, HideSelection = false };
+        private readonly TabControl pages = new TabControl { Dock = DockStyle.Fill };
+        private readonly ListBox log = new ListBox { Dock = DockStyle.Bottom, Height = 90 };
+        private readonly ToolStripMenuItem scan = new ToolStripMenuItem("Scan");
+        private bool refreshPosted;
+        // The item whose pages the tabs show.
+        private ITcSmTreeItem shownItem;
+
+        public HostForm(ExtensionHost host)
+        {
+            this.host = host;
+            Text = "System Manager (stand-in) - " + host.SysMan.GetTargetNetId();
+            Size = new Size(1200, 820);
+
+            MenuStrip menu = new MenuStrip();
+            ToolStripMenuItem add = new ToolStripMenuItem("Add");
+            add.DropDownItems.Add("BACnet/IP device", null, (s, e) => Run(() => RefreshTree(host.AddBACnetDevice(false))));
+            add.DropDownItems.Add("BACnet MS/TP device", null, (s, e) => Run(() => RefreshTree(host.AddBACnetDevice(true))));
+            add.DropDownItems.Add("AS-i master (EL6201)", null, (s, e) => Run(() => RefreshTree(host.AddAsiMaster())));
+            ToolStripMenuItem item = new ToolStripMenuItem("Item");
+            scan.Click += (s, e) => Command(x => { x.ScanDevices(false, false, out bool reload); return "scanned"; });
+            item.DropDownItems.Add(scan);
+            item.DropDownItems.Add("Check configuration", null, (s, e) => Command(x => "CheckConfig " + x.CheckConfig()));
+            item.DropDownItems.Add("Recalc", null, (s, e) => Command(x => { x.Recalc(out bool update); return "recalculated"; }));
+            item.DropDownItems.Add("Freshup", null, (s, e) => Command(x => { x.Freshup(); return "freshed up"; }));
+            item.DropDownOpening += (s, e) => scan.Enabled = TreeExtension() != null && TreeExtension().IsScanDevicesAvailable();
+            menu.Items.Add(add);
+            menu.Items.Add(item);
+
+            SplitContainer split = new SplitContainer { Dock = DockStyle.Fill, FixedPanel = FixedPanel.Panel1 };
+            split.Panel1.Controls.Add(tree);
+            split.Panel2.Controls.Add(pages);
+            Controls.Add(split);
+            split.SplitterDistance = 360;
+            Controls.Add(log);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+
+            tree.BeforeSelect += (s, e) => { if (e.Node.Tag != shownItem) LeavePage(); };
+            tree.AfterSelect += (s, e) => { if (SelectedItem != shownItem) ShowPages(); };
+            pages.Deselecting += (s, e) => LeavePage();
+            pages.Selected += (s, e) => { if (shownItem != null) Activate(pages.SelectedTab, true); };
+            host.Log += Print;
+            // Extensions and pages add children while they run: the tree is rebuilt afterwards.
+            host.SysMan.TreeItemCreated += x => PostRefresh();
+            RefreshTree();
+        }
+
+        private void Print(string text)
+        {
+            Console.WriteLine(text);
+            log.TopIndex = log.Items.Add(text);
+        }
+
+        private void Run(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception ex)
+            {
+                Print(ex.GetType().Name + ": " + ex.Message);
+            }
+        }
+
+        private ITcSmTreeItem SelectedItem => tree.SelectedNode?.Tag as ITcSmTreeItem;
+
+        private ITcSmTreeItemExtension TreeExtension() =>
+            SelectedItem == null ? null : host.Extension(SelectedItem) as ITcSmTreeItemExtension;
+
+        /// <summary>Runs an item command of the selected item's extension, where it has them.</summary>
+        private void Command(Func<ITcSmTreeItemExtension, string> command)
+        {
+            ITcSmTreeItemExtension extension = TreeExtension();
+            if (extension == null)
+            {
+                Print((SelectedItem?.Name ?? "No item") + ": no item commands");
+                return;
+            }
+            LeavePage();
+            Run(() => Print(SelectedItem.Name + ": " + command(extension)));
+            RefreshTree();
+            ShowPages();
+        }
+
+        private void PostRefresh()
+        {
+            if (refreshPosted || !IsHandleCreated)
+                return;
+            refreshPosted = true;
+            BeginInvoke((Action)(() => RefreshTree()));
+        }
+
+        /// <summary>Rebuilds the tree from the System Manager's items and selects the given or the selected item.</summary>
+        private void RefreshTree(ITcSmTreeItem select = null)
+        {
+            refreshPosted = false;
+            ITcSmTreeItem selected = select ?? SelectedItem;
+            tree.BeginUpdate();
+            tree.Nodes.Clear();
+            foreach (string root in new[] { "TIID", "TIRT", "TIPC", "TIRR" })
+                tree.Nodes.Add(Node(host.SysMan.LookupTreeItem(root)));
+            tree.ExpandAll();
+            tree.EndUpdate();
+            tree.SelectedNode = selected == null ? null : Find(tree.Nodes, selected);
+            if (tree.SelectedNode == null && shownItem != null)
+                ShowPages();
+        }
+
+        private static TreeNode Node(ITcSmTreeItem item)
+        {
+            TreeNode node = new TreeNode(item.Name) { Tag = item };
+            for (int i = 1; i <= item.ChildCount; i++)
+                node.Nodes.Add(Node(item.get_Child(i)));
+            return node;
+        }
+
+        private static TreeNode Find(TreeNodeCollection nodes, ITcSmTreeItem item)
+        {
+            foreach (TreeNode node in nodes)
+            {
+                if (node.Tag == item)
+                    return node;
+                TreeNode found = Find(node.Nodes, item);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Asks the item's extension for its pages and shows each in a tab; a page whose ProgId no
+        /// part registers yet shows a tab naming it.
+        /// </summary>
+        private void ShowPages()
+        {
+            shownItem = null;
+            List<TabPage> old = pages.TabPages.Cast<TabPage>().ToList();
+            pages.TabPages.Clear();
+            foreach (TabPage tab in old)
+                tab.Dispose();
+            ITcSmTreeItem item = SelectedItem;
+            if (item == null)
+                return;
+            foreach (string progId in host.PageProgIds(item))
+            {
+                TabPage tab = new TabPage(progId);
+                try
+                {
+                    Control page = host.CreatePage(item, progId);
+                    page.Dock = DockStyle.Fill;
+                    tab.Text = ((ITcSmExtensionPP)page).Caption;
+                    tab.Controls.Add(page);
+                }
+                catch (Exception ex)
+                {
+                    bool missing = ExtensionHost.IsMissing(ex);
+                    tab.Controls.Add(new Label
+                    {
+                        Dock = DockStyle.Fill,
+                        Text = missing ? progId + " is not there yet (no part registers it)." : progId + ": " + ex.Message
+                    });
+                    if (!missing)
+                        Print(item.Name + ": " + progId + ": " + ex.Message);
+                }
+                pages.TabPages.Add(tab);
+            }
+            shownItem = item;
+            Activate(pages.SelectedTab, true);
+        }
+
+        private static ITcSmExtensionPP Page(TabPage tab) =>
+            tab != null && tab.Controls.Count > 0 ? tab.Controls[0] as ITcSmExtensionPP : null;
+
+        private void Activate(TabPage tab, bool active)
+        {
+            if (Page(tab) is ITcSmExtensionPP3 page)
+                Run(() => page.SetActivate(active));
+        }
+
+        /// <summary>Leaving a page stores what it shows (UpdateData(true)) and deactivates it.</summary>
+        private void LeavePage()
+        {
+            ITcSmExtensionPP page = Page(pages.SelectedTab);
+            if (page == null || shownItem == null)
+                return;
+            Run(() => page.UpdateData(true));
+            Activate(pages.SelectedTab, false);
+        }
+    }
+}

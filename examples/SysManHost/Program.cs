@@ -1,0 +1,30 @@
+using System;
+using System.Configuration;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using TwinCAT.Ads;
+
+namespace SysManHost
+{
+    /// <summary>
+    /// Starts the host: the parts' extensions and pages join by their ProgIds, the target is the
+    /// net id of the settings, and its stand-in devices get their memory from the seed file.
+    /// </summary>
+    internal static class Program
+    {
+        [STAThread]
+        private static void Main()
+        {
+            string seedFile = ConfigurationManager.AppSettings["SeedFile"];
+            if (!string.IsNullOrEmpty(seedFile))
+                AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, seedFile));
+
+            ExtensionHost host = new ExtensionHost(Assembly.Load("TwinCAT.BACnet"), Assembly.Load("AsiExtensionCtrl"));
+            host.SysMan.SetTargetNetId(ConfigurationManager.AppSettings["TargetNetId"]);
+
+            Application.EnableVisualStyles();
+            Application.Run(new HostForm(host));
+        }
+    }
+}
