@@ -120,15 +120,7 @@ namespace SysManHost
         /// </summary>
         private void OnTreeItemCreated(ITcSmTreeItem item)
         {
-            TcSmTreeItem smItem = (TcSmTreeItem)item;
-            if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_BOX && newBoxType != null)
-            {
-                smItem.ItemSubTypeName = newBoxType;
-                newBoxType = null;
-            }
-            if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
-                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x" + classId.ToString("X8") + "</CTCID></Module></TcModuleInstance></TreeItem>");
-
+            Describe((TcSmTreeItem)item);
             string progId = ExtensionProgId(item);
             if (progId == null)
                 return;
@@ -149,6 +141,40 @@ namespace SysManHost
 
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>
         public static bool IsMissing(Exception ex) => ex is COMException com && com.ErrorCode == unchecked((int)0x800401F3);
+
+        /// <summary>
+        /// What the System Manager takes from the descriptions of devices and terminals: the module
+        /// class of a BACnet device; the AmsNetId of an EtherCAT master (its device number + 1 in
+        /// the fifth byte of the target's net id, as BACnetDeviceConnection counts devices); the
+        /// EtherCAT address of a terminal (1000 + its position) and, for the EL6201, the variables
+        /// of its control PDO, bits of the target's process image.
+        /// </summary>
+        private void Describe(TcSmTreeItem item)
+        {
+            ITcSmTreeItem parent = item.Parent;
+            if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
+                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x" + classId.ToString("X8") + "</CTCID></Module></TcModuleInstance></TreeItem>");
+            if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
+            {
+                string[] netId = SysMan.GetTargetNetId().Split('.');
+                netId[4] = (parent.ChildCount + 1).ToString();
+                item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>" + string.Join(".", netId) + "</AmsNetId></DeviceDef></TreeItem>");
+            }
+            if (item.ItemType != (int)TREEITEMTYPES.TREEITEMTYPE_BOX || parent.ItemSubType != EtherCATDevice)
+                return;
+            item.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><PhysAddr>" + (1000 + parent.ChildCount) + "</PhysAddr></Info></Slave></EtherCAT></TreeItem>");
+            if (newBoxType == null)
+                return;
+            item.ItemSubTypeName = newBoxType;
+            newBoxType = null;
+            if (!item.ItemSubTypeName.StartsWith("EL6201"))
+                return;
+            string[] controls = { "Auto Programming Enable", "Offline Mode", "Data Exchange Active", "Go Protected Mode",
+                                  "Go Configuration Mode", "Power24 Mode", "M4-Slave Support" };
+            for (int i = 0; i < controls.Length; i++)
+                item.AddVar(1, controls[i]).ConsumeXml("<TreeItem><VarDef><AdsInfo><NetId>" + SysMan.GetTargetNetId() +
+                    "</NetId><Port>300</Port><IndexGroup>61489</IndexGroup><IndexOffset>" + i + "</IndexOffset></AdsInfo></VarDef></TreeItem>");
+        }
 
         public ITcSmExtension Extension(ITcSmTreeItem item)
         {

@@ -9,15 +9,14 @@ namespace SysManHost
 {
     /// <summary>
     /// Starts the host: the parts' extensions and pages join by their ProgIds, the target is the
-    /// net id of the settings, and its stand-in devices get their memory from the seed file.
+    /// net id of the settings, and its stand-in devices get their memory from the seed files.
     /// </summary>
     internal static class Program
     {
         [STAThread]
         private static void Main()
         {
-            string seedFile = ConfigurationManager.AppSettings["SeedFile"];
-            if (!string.IsNullOrEmpty(seedFile))
+            foreach (string seedFile in ConfigurationManager.AppSettings["SeedFile"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, seedFile));
 
             ExtensionHost host = new ExtensionHost(Assembly.Load("TwinCAT.BACnet"), Assembly.Load("AsiExtensionCtrl"));
