@@ -12,7 +12,6 @@ using TwinCAT.BACnet.Controls;
 using System.Threading;
 using System.Xml;
 using System.Xml.Serialization;
-using TwinCAT.BACnet.Scanning;
 using TwinCAT.BACnet.Extension;
 using TCatSysManagerLib;
 using System.Net.NetworkInformation;
@@ -292,7 +291,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 if (!usedIds.ContainsKey(itemId))
                     usedIds.Add(itemId, child);
 
-                stObjectInfo stObjInfo;
+                stObjectInfo stObjInfo = new stObjectInfo();
                 stObjInfo.objId = itemId;
                 stObjInfo.symName = symName;
                 stObjInfo.treeItem = child;
@@ -725,7 +724,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         /* ************************************************************************** */
         bool m_bTc3;
 
-        private TreeItemNameMode oldNameMode = TreeItemNameMode.PropertyIfNotEmpty;
+        private TreeItemNameMode oldNameMode = TreeItemNameMode.FULLTYPENAME;
         /* ************************************************************************** */
         bool m_bUseFullVarPath = false;
         int m_nProgressSteps = 0;
