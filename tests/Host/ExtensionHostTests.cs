@@ -8,7 +8,7 @@ namespace Tests.Host
     public class ExtensionHostTests
     {
         // The host creates the AS-i master's box through the extension that serves it (the EL6201
-        // terminal), which accepts it, and asks it for its page.
+        // terminal), which accepts it, asks it for its page and creates the page by its ProgId.
         [Fact]
         public void AsiMasterBoxJoinsThroughItsExtension()
         {
@@ -17,6 +17,7 @@ namespace Tests.Host
 
             Assert.IsType<AsiExtension>(host.Extension(box));
             Assert.Equal(new[] { "AsiExtension.ExtensionPP" }, host.PageProgIds(box));
+            Assert.IsType<AsiExtensionCtrl.ExtensionPP>(host.CreatePage(box, "AsiExtension.ExtensionPP"));
         }
     }
 }
