@@ -38,6 +38,8 @@ namespace SysManHost
         // BACnetServerSettings names the boxes of an EK1100).
         public const int EtherCATDevice = 111, EtherCATBox = 9099;
 
+        private static readonly XmlDocument moduleClasses = LoadModuleClasses();
+
         private readonly Dictionary<ITcSmTreeItem, ITcSmExtension> extensions = new Dictionary<ITcSmTreeItem, ITcSmExtension>();
         // The terminal type of the box being added, which the System Manager knows from the
         // terminal's description when it creates the item.
@@ -136,15 +138,24 @@ namespace SysManHost
             catch (Exception ex)
             {
                 Log?.Invoke(item.Name + ": " + progId + (IsMissing(ex) ? " is not there yet" : ": " + ex.Message));
+                if (!IsMissing(ex))
+                    Console.WriteLine(ex);
             }
         }
 
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>
         public static bool IsMissing(Exception ex) => ex is COMException com && com.ErrorCode == unchecked((int)0x800401F3);
 
+        private static XmlDocument LoadModuleClasses()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(typeof(ExtensionHost).Assembly.GetManifestResourceStream("SysManHost.ModuleClasses.xml"));
+            return doc;
+        }
+
         /// <summary>
         /// What the System Manager takes from the descriptions of devices and terminals: the module
-        /// class of a BACnet device; the AmsNetId of an EtherCAT master (its device number + 1 in
+        /// class of a BACnet device and the module of a class (ModuleClasses.xml); the AmsNetId of an EtherCAT master (its device number + 1 in
         /// the fifth byte of the target's net id, as BACnetDeviceConnection counts devices); the
         /// EtherCAT address of a terminal (1000 + its position) and, for the EL6201, the variables
         /// of its control PDO, bits of the target's process image.
@@ -154,6 +165,8 @@ namespace SysManHost
             ITcSmTreeItem parent = item.Parent;
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
                 item.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x" + classId.ToString("X8") + "</CTCID></Module></TcModuleInstance></TreeItem>");
+            if (ClassId(item) != 0)
+                DescribeModule(item, ClassId(item));
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
             {
                 string[] netId = SysMan.GetTargetNetId().Split('.');
@@ -174,6 +187,47 @@ namespace SysManHost
             for (int i = 0; i < controls.Length; i++)
                 item.AddVar(1, controls[i]).ConsumeXml("<TreeItem><VarDef><AdsInfo><NetId>" + SysMan.GetTargetNetId() +
                     "</NetId><Port>300</Port><IndexGroup>61489</IndexGroup><IndexOffset>" + i + "</IndexOffset></AdsInfo></VarDef></TreeItem>");
+        }
+
+        /// <summary>
+        /// The module's name and its parameters, declared and with their defaults, from the entries
+        /// of ModuleClasses.xml that match the class id's low word; the longest Id names the module.
+        /// </summary>
+        private static void DescribeModule(ITcSmTreeItem item, uint classId)
+        {
+            string id = (classId & 0xFFFF).ToString("X4");
+            XmlDocument doc = new XmlDocument();
+            XmlElement module = (XmlElement)doc.AppendChild(doc.CreateElement("TreeItem"))
+                .AppendChild(doc.CreateElement("TcModuleInstance")).AppendChild(doc.CreateElement("Module"));
+            XmlNode name = module.AppendChild(doc.CreateElement("Name"));
+            XmlNode parameters = module.AppendChild(doc.CreateElement("Parameters"));
+            XmlNode values = module.AppendChild(doc.CreateElement("ParameterValues"));
+            foreach (XmlElement entry in moduleClasses.SelectNodes("/ModuleClasses/Class"))
+            {
+                if (!id.StartsWith(entry.GetAttribute("Id")))
+                    continue;
+                if (entry.GetAttribute("Id").Length == 4 || name.InnerText == "")
+                    name.InnerText = entry.GetAttribute("Name");
+                foreach (XmlElement p in entry.SelectNodes("Parameter"))
+                {
+                    XmlNode declaration = parameters.AppendChild(doc.CreateElement("Parameter"));
+                    declaration.AppendChild(doc.CreateElement("Name")).InnerText = p.GetAttribute("Name");
+                    declaration.AppendChild(doc.CreateElement("BaseType")).InnerText = p.GetAttribute("BaseType");
+                    XmlNode value = values.AppendChild(doc.CreateElement("Value"));
+                    value.AppendChild(doc.CreateElement("Name")).InnerText = p.GetAttribute("Name");
+                    foreach (string kind in new[] { "Value", "EnumText", "String", "Data" })
+                        if (p.HasAttribute(kind))
+                            value.AppendChild(doc.CreateElement(kind)).InnerText = p.GetAttribute(kind);
+                    if (p.HasAttribute("Data"))
+                    {
+                        int bytes = p.GetAttribute("Data").Length / 2;
+                        declaration.AppendChild(doc.CreateElement("ArrayInfo")).AppendChild(doc.CreateElement("Elements")).InnerText = bytes.ToString();
+                        declaration.AppendChild(doc.CreateElement("BitSize")).InnerText = (bytes * 8).ToString();
+                    }
+                }
+            }
+            if (name.InnerText != "")
+                item.ConsumeXml(doc.OuterXml);
         }
 
         public ITcSmExtension Extension(ITcSmTreeItem item)

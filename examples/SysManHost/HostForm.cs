@@ -153,6 +153,9 @@ namespace SysManHost
         {
             shownItem = null;
             List<TabPage> old = pages.TabPages.Cast<TabPage>().ToList();
+            // Mono's TabControl fails to remove a tab that holds the focus: the tabs are emptied first.
+            foreach (TabPage tab in old)
+                tab.Controls.Clear();
             pages.TabPages.Clear();
             foreach (TabPage tab in old)
                 tab.Dispose();
