@@ -121,7 +121,8 @@ namespace TCatSysManagerLib
         /// the item's own, and every other element replaces or joins the stored one of its name
         /// (elements that repeat, such as parameter values, are replaced as a group), so sections
         /// left out of the document are kept. A ChangeParent document moves the item under the
-        /// item of that ItemId.
+        /// item of that ItemId. The variables of a data area (Inputs, Outputs) are those of its
+        /// symbols.
         /// </summary>
         public void ConsumeXml(string bstrXML)
         {
@@ -144,6 +145,16 @@ namespace TCatSysManagerLib
             foreach (XmlNode link in root.SelectNodes("VarDef/LinkedWith"))
                 link.ParentNode.RemoveChild(link);
             Merge(sections.DocumentElement, root, true);
+            for (int x = 0; x < 2; x++)
+            {
+                XmlNode area = sections.SelectSingleNode("//DataArea[Name='" + (x == 0 ? "Inputs" : "Outputs") + "']");
+                if (area == null)
+                    continue;
+                List<string> names = area.SelectNodes("Symbol/Name").Cast<XmlNode>().Select(n => n.InnerText).ToList();
+                vars[x].RemoveAll(v => !names.Contains(v.Name));
+                foreach (string name in names.Where(n => FindVar(x, n) == null))
+                    AddVar(x, name);
+            }
         }
 
         private static void Merge(XmlElement target, XmlElement source, bool isRoot)

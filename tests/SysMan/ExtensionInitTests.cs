@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using AsiExtensionCtrl;
 using TCatSysManagerLib;
+using TwinCAT.BACnet;
 using Xunit;
 
 namespace Tests.SysMan
@@ -19,6 +20,27 @@ namespace Tests.SysMan
             new AsiExtension().Init(box);
             COMException e = Assert.Throws<COMException>(() => new AsiExtension().Init(device));
             Assert.Equal(unchecked((int)0x80070057), e.ErrorCode);
+        }
+
+        // The BACnet notification sink's Init gives a new sink (ADS port 0) its ADS port and
+        // process id, writing them into the item's parameters, and names it; the item's next
+        // ProduceXml holds them.
+        [Fact]
+        public void NotificationSinkInitWritesItsItem()
+        {
+            TcSysManager sysMan = new TcSysManager();
+            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (BACnet)", 147);
+            ITcSmTreeItem sink = device.CreateChild("NotificationSink", 48, "", 0x030A0130);
+            sink.ConsumeXml("<TreeItem><TcModuleInstance><Module><ParameterValues>" +
+                "<Value><Name>TcIoBACnetAdsPort</Name><Value>0</Value></Value>" +
+                "<Value><Name>TcIoBACnetProcessId</Name><Value>0</Value></Value></ParameterValues></Module></TcModuleInstance></TreeItem>");
+
+            new BACnetNotificationSinkExtension().Init3(sink, sysMan);
+
+            string xml = sink.ProduceXml();
+            Assert.Contains("<ItemName>NSINK_10000 (Notification Sink)</ItemName>", xml);
+            Assert.Contains("<Value><Name>TcIoBACnetAdsPort</Name><Value>1000</Value></Value>", xml);
+            Assert.Contains("<Value><Name>TcIoBACnetProcessId</Name><Value>10000</Value></Value>", xml);
         }
     }
 }

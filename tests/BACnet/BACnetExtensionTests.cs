@@ -1,0 +1,82 @@
+using System.IO;
+using TCatSysManagerLib;
+using TwinCAT.BACnet;
+using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.Extension;
+using Xunit;
+
+namespace Tests.BACnet
+{
+    [Collection("BACnetTree")]
+    public class BACnetExtensionTests
+    {
+        // Both automation calls add a BACnet device to the I/O devices, each of its revision.
+        [Fact]
+        public void CreateDeviceMakesTheDeviceItem()
+        {
+            BACnetTree tree = new BACnetTree();
+
+            ITcSmTreeItem first = BACnetExtension.CreateBACnetDevice(tree.SysMan);
+            ITcSmTreeItem rev12 = BACnetExtension.CreateBACnetDeviceRev12(tree.SysMan);
+
+            Assert.Same(first, tree.SysMan.LookupTreeItem("TIID").get_Child(1));
+            Assert.Equal(new[] { 131, 147 }, new[] { first.ItemSubType, rev12.ItemSubType });
+        }
+
+        // A PLC project's TPY (Symbols with BACnet attributes; IGroup 0xF020 the PLC's inputs,
+        // 0xF030 its outputs): a local object becomes an object of the server, a remote one
+        // (BACnet_DeviceId) an object of a client device made for it, and each BACnet_<property>
+        // links the PLC variable with the object's process data of that property.
+        [Fact]
+        public void PlcAutomappingCreatesObjectsAndLinks()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = tree.AddServer();
+            string tpy = Path.GetTempFileName();
+            File.WriteAllText(tpy, "<PlcProjectInfo><Symbols>" +
+                "<Symbol><Name>.fTemp</Name><Type>REAL</Type><IGroup>61488</IGroup><IOffset>0</IOffset><BitSize>32</BitSize><Properties>" +
+                "<Property><Name>BACnet_ObjectType</Name><Value>AV</Value></Property>" +
+                "<Property><Name>BACnet_ObjectIdentifier</Name><Value>7</Value></Property>" +
+                "<Property><Name>BACnet_PresentValue</Name><Value></Value></Property></Properties></Symbol>" +
+                "<Symbol><Name>.fOutside</Name><Type>REAL</Type><IGroup>61472</IGroup><IOffset>0</IOffset><BitSize>32</BitSize><Properties>" +
+                "<Property><Name>BACnet_DeviceId</Name><Value>20</Value></Property>" +
+                "<Property><Name>BACnet_ObjectType</Name><Value>AI</Value></Property>" +
+                "<Property><Name>BACnet_ObjectIdentifier</Name><Value>1</Value></Property>" +
+                "<Property><Name>BACnet_PresentValue</Name><Value></Value></Property></Properties></Symbol>" +
+                "</Symbols></PlcProjectInfo>");
+            // A TwinCAT 3 PLC project (any type but IECLZS), with the variables of the TPY.
+            TcSmTreeItem plc = (TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1", 600);
+            plc.ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
+            plc.AddVar(1, ".fTemp").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
+            plc.AddVar(0, ".fOutside").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
+
+            string log = BACnetExtension.ExecuteAutomapping(tree.SysMan, server, plc);
+
+            Assert.Equal("", log);
+            ITcSmTreeItem av = server.LookupChild("fTemp (BACnet Analog Value Object)");
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 7), BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(av, BACnetPropertyIdentifier.ObjectIdentifier));
+            Assert.Contains("<LinkedWith>TIPC^Plc1^Outputs^.fTemp</LinkedWith>", av.get_Var(1, 1).ProduceXml());
+            ITcSmTreeItem ai = server.Parent.LookupChild("Device_20 (BACnet Client 20)").LookupChild("AI_1 (Remote BACnet Analog Input Object)");
+            Assert.Contains("<LinkedWith>TIPC^Plc1^Inputs^.fOutside</LinkedWith>", ai.get_Var(0, 1).ProduceXml());
+            File.Delete(tpy);
+        }
+
+        // Events of an .ics file fill a calendar's date list: one date for a one-day event (DTEND
+        // is exclusive), a range for longer ones; importing again adds no duplicates.
+        [Fact]
+        public void ICalImportFillsTheDateList()
+        {
+            ITcSmTreeItem calendar = BACnetServerConfiguration.CreateObject(new BACnetTree().AddServer(), BACnetObjectType.Calendar, 1u);
+            string ics = Path.GetTempFileName();
+            File.WriteAllText(ics, "BEGIN:VCALENDAR\r\nBEGIN:VEVENT\r\nDTSTART;VALUE=DATE:20240101\r\nDTEND;VALUE=DATE:20240102\r\nEND:VEVENT\r\n" +
+                "BEGIN:VEVENT\r\nDTEND;VALUE=DATE:20241227\r\nDTSTART;VALUE=DATE:20241224\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+
+            BACnetExtension.ImportICS(ics, calendar);
+            BACnetExtension.ImportICS(ics, calendar);
+
+            BACnetCalendarEntry[] dates = BACnetObjectConfiguration.ReadProperty<BACnetCalendarEntry[]>(calendar, BACnetPropertyIdentifier.Datelist);
+            Assert.Equal(new[] { "01.01.2024", "24.12.2024-26.12.2024" }, System.Array.ConvertAll(dates, d => d.ToString()));
+            File.Delete(ics);
+        }
+    }
+}
