@@ -144,6 +144,26 @@ namespace TCatSysManagerLib
             foreach (XmlNode link in root.SelectNodes("VarDef/LinkedWith"))
                 link.ParentNode.RemoveChild(link);
             Merge(sections.DocumentElement, root, true);
+            SyncVars();
+        }
+
+        /// <summary>
+        /// The symbols of the module's data areas Inputs and Outputs are the item's variables: a
+        /// new symbol adds one (its VarType the symbol's type), a removed symbol drops it.
+        /// </summary>
+        private void SyncVars()
+        {
+            for (int x = 0; x < 2; x++)
+            {
+                XmlNode area = sections.SelectSingleNode("/TreeItem/TcModuleInstance/Module/DataAreas/DataArea[Name='" + (x == 0 ? "Inputs" : "Outputs") + "']");
+                if (area == null)
+                    continue;
+                List<string> names = area.SelectNodes("Symbol/Name").Cast<XmlNode>().Select(n => n.InnerText).ToList();
+                vars[x].RemoveAll(v => !names.Contains(v.Name));
+                foreach (XmlNode symbol in area.SelectNodes("Symbol"))
+                    if (FindVar(x, symbol["Name"].InnerText) == null)
+                        AddVar(x, symbol["Name"].InnerText).ConsumeXml("<TreeItem><VarDef><VarType>" + symbol["BaseType"]?.InnerText + "</VarType></VarDef></TreeItem>");
+            }
         }
 
         private static void Merge(XmlElement target, XmlElement source, bool isRoot)

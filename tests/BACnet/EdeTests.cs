@@ -1,0 +1,72 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using TCatSysManagerLib;
+using TwinCAT.BACnet.Controls;
+using TwinCAT.BACnet.Extension;
+using TwinCAT.BACnet.Library;
+using Xunit;
+
+namespace Tests.BACnet
+{
+    public class EdeTests
+    {
+        private const string Header = "#keyname,device obj.-instance,object-name,object-type,object-instance,description,present-value-default," +
+            "min-present-value,max-present-value,settable,supports COV,hi-limit,low-limit,state-text-reference,unit-code,vendor-specific-address";
+
+        // An EDE file imported into a device with server 42 creates its objects (a structured
+        // keyname a view, another device id a client); the export with the options of the export
+        // dialog writes the same rows, state texts and links.
+        [Fact]
+        public void ImportedObjectsExportTheSameRows()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 42);
+            string value = tree.AddTerminal(0x0C1E3052, 0, "Value", "INT16").PathName;
+            string output = tree.AddTerminal(0x07D23052, 1, "Output", "BIT").PathName;
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "EdeTests")).FullName + "/";
+            string[] rows =
+            {
+                "Plant,42,Plant,8,42,,,,,N,Y,,,,,",
+                "CurrentConfig.xml,42,CurrentConfig.xml,10,0,,,,,N,Y,,,,,",
+                "Hall^Temp,42,Temp,0,1,Room temperature,,0,50,N,Y,30,10,,62,LINKIN:PresentValue:" + value,
+                "Fan,42,Fan,4,1,Supply fan,active,,,Y,Y,,,1,,LINKOUT:PresentValue_Priority16:" + output,
+                "Mode,42,Mode,19,1,,2,,,Y,Y,,,2,,",
+            };
+            File.WriteAllLines(dir + "plant_EDE.csv", new[] { Header }.Concat(rows).Concat(new[] { "Setpoint,7,Setpoint,2,3,,,,,Y,Y,,,,," }));
+            File.WriteAllLines(dir + "plant_StateTexts.csv", new[] { "#Reference Number,Text 1,Text 2,Text 3", "1,Off,On", "2,Auto,Manual,Off" });
+
+            EdeProcessing import = new EdeProcessing(device, server, tree.SysMan, dir + "plant_EDE.csv", true, false, true, true, false);
+            import.StartImport();
+            import.m_thread.Join();
+            Assert.Equal(new[] { "Privalix_42 (BACnet Server)", "Device_7 (BACnet Client 7)" }, Names(device));
+            Assert.Equal(new[] { "Plant", "CurrentConfig.xml", "BACnetOnline_6.bootdata", "Hall", "Fan", "Mode" }, Names(server).Select(ValidVarName.TrimObjectName));
+            Assert.Equal("Setpoint", ValidVarName.TrimObjectName(Names(device.get_Child(2))[1]));
+
+            EdeExportDialog dialog = new EdeExportDialog();
+            dialog.SetDevice(device);
+            dialog.Show();
+            dialog.targetDirTextBox.Text = dir + "export.csv";
+            dialog.linkInfoCheckBox.Checked = true;
+            dialog.structKeynamesCheckbox.Checked = true;
+            dialog.AcceptButton.PerformClick();
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            EdeProcessing export = new EdeProcessing(device, dialog.GetSelectectClientServer(device), tree.SysMan, dialog.targetDirTextBox.Text,
+                dialog.useOptionalColsCheckBox.Checked, dialog.useOnlineDataCheckBox.Checked, dialog.writeLimitsCheckbox.Checked,
+                dialog.linkInfoCheckBox.Checked, dialog.includeAllCheckbox.Checked, dialog.excludePlcLinks.Checked, dialog.inclStructViewCheckbox.Checked)
+            { bCreateStructKeys = dialog.structKeynamesCheckbox.Checked };
+            export.StartExport();
+            export.m_thread.Join();
+
+            string[] exported = File.ReadAllLines(dir + "export_EDE.csv");
+            Assert.Equal(rows, exported.SkipWhile(r => !r.StartsWith("#keyname")).Skip(1).Where(r => !r.StartsWith("BACnetOnline_")));
+            Assert.Equal(new[] { "1,Off,On", "2,Auto,Manual,Off" }, File.ReadAllLines(dir + "export_StateTexts.csv").Where(r => !r.StartsWith("#")).Select(r => r.TrimEnd(',')));
+        }
+
+        private static string[] Names(ITcSmTreeItem item)
+        {
+            return Enumerable.Range(1, item.ChildCount).Select(i => item.get_Child(i).Name).ToArray();
+        }
+    }
+}
