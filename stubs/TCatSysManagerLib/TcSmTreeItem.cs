@@ -121,8 +121,7 @@ namespace TCatSysManagerLib
         /// the item's own, and every other element replaces or joins the stored one of its name
         /// (elements that repeat, such as parameter values, are replaced as a group), so sections
         /// left out of the document are kept. A ChangeParent document moves the item under the
-        /// item of that ItemId. The variables of a data area (Inputs, Outputs) are those of its
-        /// symbols.
+        /// item of that ItemId.
         /// </summary>
         public void ConsumeXml(string bstrXML)
         {
@@ -145,15 +144,25 @@ namespace TCatSysManagerLib
             foreach (XmlNode link in root.SelectNodes("VarDef/LinkedWith"))
                 link.ParentNode.RemoveChild(link);
             Merge(sections.DocumentElement, root, true);
+            SyncVars();
+        }
+
+        /// <summary>
+        /// The symbols of the module's data areas Inputs and Outputs are the item's variables: a
+        /// new symbol adds one (its VarType the symbol's type), a removed symbol drops it.
+        /// </summary>
+        private void SyncVars()
+        {
             for (int x = 0; x < 2; x++)
             {
-                XmlNode area = sections.SelectSingleNode("//DataArea[Name='" + (x == 0 ? "Inputs" : "Outputs") + "']");
+                XmlNode area = sections.SelectSingleNode("/TreeItem/TcModuleInstance/Module/DataAreas/DataArea[Name='" + (x == 0 ? "Inputs" : "Outputs") + "']");
                 if (area == null)
                     continue;
                 List<string> names = area.SelectNodes("Symbol/Name").Cast<XmlNode>().Select(n => n.InnerText).ToList();
                 vars[x].RemoveAll(v => !names.Contains(v.Name));
-                foreach (string name in names.Where(n => FindVar(x, n) == null))
-                    AddVar(x, name);
+                foreach (XmlNode symbol in area.SelectNodes("Symbol"))
+                    if (FindVar(x, symbol["Name"].InnerText) == null)
+                        AddVar(x, symbol["Name"].InnerText).ConsumeXml("<TreeItem><VarDef><VarType>" + symbol["BaseType"]?.InnerText + "</VarType></VarDef></TreeItem>");
             }
         }
 

@@ -31,7 +31,7 @@ namespace Tests.BACnet
         public void PlcAutomappingCreatesObjectsAndLinks()
         {
             BACnetTree tree = new BACnetTree();
-            ITcSmTreeItem server = tree.AddServer();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(), 12);
             string tpy = Path.GetTempFileName();
             File.WriteAllText(tpy, "<PlcProjectInfo><Symbols>" +
                 "<Symbol><Name>.fTemp</Name><Type>REAL</Type><IGroup>61488</IGroup><IOffset>0</IOffset><BitSize>32</BitSize><Properties>" +
@@ -66,7 +66,7 @@ namespace Tests.BACnet
         [Fact]
         public void ICalImportFillsTheDateList()
         {
-            ITcSmTreeItem calendar = BACnetServerConfiguration.CreateObject(new BACnetTree().AddServer(), BACnetObjectType.Calendar, 1u);
+            ITcSmTreeItem calendar = BACnetServerConfiguration.CreateObject(BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(), 12), BACnetObjectType.Calendar, 1u);
             string ics = Path.GetTempFileName();
             File.WriteAllText(ics, "BEGIN:VCALENDAR\r\nBEGIN:VEVENT\r\nDTSTART;VALUE=DATE:20240101\r\nDTEND;VALUE=DATE:20240102\r\nEND:VEVENT\r\n" +
                 "BEGIN:VEVENT\r\nDTEND;VALUE=DATE:20241227\r\nDTSTART;VALUE=DATE:20241224\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");

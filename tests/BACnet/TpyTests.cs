@@ -11,13 +11,14 @@ namespace Tests.BACnet
     public class TpyTests
     {
         // Both builders write one TPY per child of the device (here the server); its routing
-        // info is the device's net id and the server's ADS port, and every object gets a symbol
-        // per online property, addressed by property (IGroup) and object id (IOffset). The older
-        // builder names the symbols after the whole tree item name.
+        // info is the device's own net id (0.0.0.0.2.1, which the target completes) and the
+        // server's ADS port, and every object gets a symbol per online property, addressed by
+        // property (IGroup) and object id (IOffset). The older builder names the symbols after
+        // the whole tree item name.
         [Fact]
         public void TpyOfAServerHoldsItsObjects()
         {
-            ITcSmTreeItem server = new BACnetTree().AddServer();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(), 12);
             BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogValue, 3u);
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
@@ -29,7 +30,7 @@ namespace Tests.BACnet
             {
                 XmlDocument tpy = new XmlDocument();
                 tpy.Load(Path.Combine(dir, file));
-                Assert.Equal("127.0.0.1.2.1", tpy.SelectSingleNode("//AdsInfo/NetId").InnerText);
+                Assert.Equal("0.0.0.0.2.1", tpy.SelectSingleNode("//AdsInfo/NetId").InnerText);
                 Assert.Equal("1000", tpy.SelectSingleNode("//AdsInfo/Port").InnerText);
                 string name = file == "new_1.tpy" ? "AV_3" : "AV_3_(BACnet_Analog_Value_Object)";
                 XmlNode symbol = tpy.SelectSingleNode("//Symbols/Symbol[Name='" + name + ".PresentValue']");

@@ -43,7 +43,7 @@ namespace Tests.BACnet
         [Fact]
         public void WbpFileReadBackPrintsItsEntries()
         {
-            ITcSmTreeItem server = new BACnetTree().AddServer();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(), 12);
             BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogValue, 3u);
             string file = Path.GetTempFileName();
             File.WriteAllBytes(file, WbpFile(new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 3).objId, 21.5f));
