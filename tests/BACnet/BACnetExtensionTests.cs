@@ -32,7 +32,8 @@ namespace Tests.BACnet
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(), 12);
-            string tpy = Path.GetTempFileName();
+            string project = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".plcproj");
+            string tpy = Path.ChangeExtension(project, ".tpy");
             File.WriteAllText(tpy, "<PlcProjectInfo><Symbols>" +
                 "<Symbol><Name>.fTemp</Name><Type>REAL</Type><IGroup>61488</IGroup><IOffset>0</IOffset><BitSize>32</BitSize><Properties>" +
                 "<Property><Name>BACnet_ObjectType</Name><Value>AV</Value></Property>" +
@@ -44,9 +45,10 @@ namespace Tests.BACnet
                 "<Property><Name>BACnet_ObjectIdentifier</Name><Value>1</Value></Property>" +
                 "<Property><Name>BACnet_PresentValue</Name><Value></Value></Property></Properties></Symbol>" +
                 "</Symbols></PlcProjectInfo>");
-            // A TwinCAT 3 PLC project (any type but IECLZS), with the variables of the TPY.
+            // A TwinCAT 3 PLC project (any type but IECLZS; its TPY beside the project file), with
+            // the variables of the TPY.
             TcSmTreeItem plc = (TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1", 600);
-            plc.ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
+            plc.ConsumeXml("<TreeItem><PlcProjectDef><ProjectPath>" + project + "</ProjectPath></PlcProjectDef></TreeItem>");
             plc.AddVar(1, ".fTemp").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
             plc.AddVar(0, ".fOutside").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
 
