@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Xml;
 using TCatSysManagerLib;
+using TwinCAT.BACnet.BACnetDefinitions;
 
 namespace SysManHost
 {
@@ -37,8 +38,6 @@ namespace SysManHost
         // The EtherCAT master device and the sub type of its terminals (9099, as
         // BACnetServerSettings names the boxes of an EK1100).
         public const int EtherCATDevice = 111, EtherCATBox = 9099;
-
-        private static readonly XmlDocument moduleClasses = LoadModuleClasses();
 
         private readonly Dictionary<ITcSmTreeItem, ITcSmExtension> extensions = new Dictionary<ITcSmTreeItem, ITcSmExtension>();
         // The terminal type of the box being added, which the System Manager knows from the
@@ -146,27 +145,23 @@ namespace SysManHost
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>
         public static bool IsMissing(Exception ex) => ex is COMException com && com.ErrorCode == unchecked((int)0x800401F3);
 
-        private static XmlDocument LoadModuleClasses()
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.Load(typeof(ExtensionHost).Assembly.GetManifestResourceStream("SysManHost.ModuleClasses.xml"));
-            return doc;
-        }
-
         /// <summary>
-        /// What the System Manager takes from the descriptions of devices and terminals: the module
-        /// class of a BACnet device and the module of a class (ModuleClasses.xml); the AmsNetId of an EtherCAT master (its device number + 1 in
-        /// the fifth byte of the target's net id, as BACnetDeviceConnection counts devices); the
-        /// EtherCAT address of a terminal (1000 + its position) and, for the EL6201, the variables
-        /// of its control PDO, bits of the target's process image.
+        /// What the System Manager takes from the descriptions of devices, terminals and modules: the
+        /// module of a BACnet device (its class by sub type, its own net id) and of the BACnet items;
+        /// a device's net id is the target's with the device number + 1 in the fifth byte (as
+        /// BACnetDeviceConnection counts devices), given the BACnet device as a relative one
+        /// (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the EtherCAT address of a terminal
+        /// (1000 + its position) and, for the EL6201, the variables of its control PDO, bits of the
+        /// target's process image.
         /// </summary>
         private void Describe(TcSmTreeItem item)
         {
             ITcSmTreeItem parent = item.Parent;
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
-                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x" + classId.ToString("X8") + "</CTCID></Module></TcModuleInstance></TreeItem>");
-            if (ClassId(item) != 0)
-                DescribeModule(item, ClassId(item));
+                item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
+                    Param("TcIoOwnAmsNetId.netId", "Data", "00000000" + (parent.ChildCount + 1).ToString("X2") + "01") + Param("IoCaller", "Value", "0")));
+            if (item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX && ClassId(item) != 0)
+                item.ConsumeXml(BACnetModule(ClassId(item)));
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
             {
                 string[] netId = SysMan.GetTargetNetId().Split('.');
@@ -190,44 +185,90 @@ namespace SysManHost
         }
 
         /// <summary>
-        /// The module's name and its parameters, declared and with their defaults, from the entries
-        /// of ModuleClasses.xml that match the class id's low word; the longest Id names the module.
+        /// The module of a BACnet class: server (0110), client (0120), notification sink (0130), local
+        /// objects (02tt, tt the object type) with a parameter per property of the type in the
+        /// driver's description of the revision (030A: 9, else 6), remote objects (03tt, FFFF).
         /// </summary>
-        private static void DescribeModule(ITcSmTreeItem item, uint classId)
+        private static string BACnetModule(uint classId)
         {
-            string id = (classId & 0xFFFF).ToString("X4");
-            XmlDocument doc = new XmlDocument();
-            XmlElement module = (XmlElement)doc.AppendChild(doc.CreateElement("TreeItem"))
-                .AppendChild(doc.CreateElement("TcModuleInstance")).AppendChild(doc.CreateElement("Module"));
-            XmlNode name = module.AppendChild(doc.CreateElement("Name"));
-            XmlNode parameters = module.AppendChild(doc.CreateElement("Parameters"));
-            XmlNode values = module.AppendChild(doc.CreateElement("ParameterValues"));
-            foreach (XmlElement entry in moduleClasses.SelectNodes("/ModuleClasses/Class"))
+            uint cls = classId & 0xFFFF;
+            if (cls == 0x0110)
+                return Module(classId, "BACnet Server", Param("BACnetServerConfiguration.bacNetId", "Value", "0") +
+                    Param("BACnetServerConfiguration.adsPort", "Value", "0") + Param("TcIoBACnetConfigurationId", "Data", "00000000000000000000000000000000"));
+            if (cls == 0x0120)
+                return Module(classId, "BACnet Client", Param("BACnetClientConfiguration.bacNetId", "Value", "0") +
+                    Param("BACnetClientConfiguration.adsPort", "Value", "0") + Param("BACnetClientConfiguration.ipAddr", "Value", "0"));
+            if (cls == 0x0130)
+                return Module(classId, "BACnet Notification Sink", Param("TcIoBACnetAdsPort", "Value", "0") + Param("TcIoBACnetProcessId", "Value", "0"));
+            BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
+            PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
+            BACnetDescription desc = BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + (classId >> 16 == 0x030A ? 9u : 6u)];
+            if (cls >> 8 != 2 || !desc.objs.ContainsKey(type))
+                return Module(classId, cls == 0xFFFF ? "Remote Object" : "Remote" + type, Param("IsRemoteObj", "EnumText", "TRUE") +
+                    Param("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0") + Param("TcIoBACnetPropCfg_PropObjectType", "Value", ((uint)type).ToString()));
+            string parameters = Param("IsRemoteObj", "EnumText", "FALSE");
+            foreach (BACnetPropertyDescriptionEx prop in desc.objs[type].props.Values)
             {
-                if (!id.StartsWith(entry.GetAttribute("Id")))
-                    continue;
-                if (entry.GetAttribute("Id").Length == 4 || name.InnerText == "")
-                    name.InnerText = entry.GetAttribute("Name");
-                foreach (XmlElement p in entry.SelectNodes("Parameter"))
+                string name = "TcIoBACnetPropCfg_Prop" + prop.propId;
+                switch (PropertyDescriptions.GetPropDesc(prop.propId).DispType((ushort)type))
                 {
-                    XmlNode declaration = parameters.AppendChild(doc.CreateElement("Parameter"));
-                    declaration.AppendChild(doc.CreateElement("Name")).InnerText = p.GetAttribute("Name");
-                    declaration.AppendChild(doc.CreateElement("BaseType")).InnerText = p.GetAttribute("BaseType");
-                    XmlNode value = values.AppendChild(doc.CreateElement("Value"));
-                    value.AppendChild(doc.CreateElement("Name")).InnerText = p.GetAttribute("Name");
-                    foreach (string kind in new[] { "Value", "EnumText", "String", "Data" })
-                        if (p.HasAttribute(kind))
-                            value.AppendChild(doc.CreateElement(kind)).InnerText = p.GetAttribute(kind);
-                    if (p.HasAttribute("Data"))
-                    {
-                        int bytes = p.GetAttribute("Data").Length / 2;
-                        declaration.AppendChild(doc.CreateElement("ArrayInfo")).AppendChild(doc.CreateElement("Elements")).InnerText = bytes.ToString();
-                        declaration.AppendChild(doc.CreateElement("BitSize")).InnerText = (bytes * 8).ToString();
-                    }
+                    case DisplayType.DISPLAYTYPE_STRING:
+                        parameters += Param(name, "String", "");
+                        break;
+                    case DisplayType.DISPLAYTYPE_BOOLEAN:
+                        parameters += Param(name, "EnumText", "FALSE");
+                        break;
+                    case DisplayType.DISPLAYTYPE_OBJID:
+                        // -1 marks a new object, which its extension gives an identifier.
+                        parameters += Param(name, "Value", prop.propId == BACnetPropertyIdentifier.ObjectIdentifier ? "-1" : "0");
+                        break;
+                    case DisplayType.DISPLAYTYPE_OBJTYPE:
+                        parameters += Param(name, "Value", ((uint)type).ToString());
+                        break;
+                    case DisplayType.DISPLAYTYPE_UINT:
+                    case DisplayType.DISPLAYTYPE_FLOAT:
+                    case DisplayType.DISPLAYTYPE_ENUM:
+                    case DisplayType.DISPLAYTYPE_BITFIELD:
+                        parameters += Param(name, "Value", "0");
+                        break;
+                    default:
+                        parameters += Param(name, "Data", "");
+                        break;
                 }
             }
-            if (name.InnerText != "")
-                item.ConsumeXml(doc.OuterXml);
+            return Module(classId, type.ToString(), parameters);
+        }
+
+        /// <summary>
+        /// A parameter's declaration (the PTCID is filled in by Module) and its value, separated by
+        /// '|'; a Data value is a byte array.
+        /// </summary>
+        private static string Param(string name, string kind, string value)
+        {
+            string type = kind == "String" ? "STRING(0)" : kind == "EnumText" ? "BOOL" : kind == "Data" ? "BYTE" : "UDINT";
+            string array = kind == "Data" ? "<ArrayInfo><LBound>0</LBound><Elements>" + value.Length / 2 + "</Elements></ArrayInfo><BitSize>" + value.Length * 4 + "</BitSize>" : "";
+            return "<Parameter><Name>" + name + "</Name><BaseType>" + type + "</BaseType><PTCID>#x{0:X8}</PTCID>" + array + "</Parameter>" +
+                   "|<Value><Name>" + name + "</Name><" + kind + ">" + value + "</" + kind + "></Value>";
+        }
+
+        /// <summary>
+        /// The module instance: name, class, the parameters (PTCIDs from 0x0100 in the class's
+        /// revision) with their values, and empty Inputs and Outputs data areas.
+        /// </summary>
+        private static string Module(uint classId, string name, string parameters)
+        {
+            string declarations = "", values = "";
+            string[] list = parameters.Split(new[] { "<Parameter>" }, StringSplitOptions.RemoveEmptyEntries);
+            for (int i = 0; i < list.Length; i++)
+            {
+                string[] parts = list[i].Split('|');
+                declarations += string.Format("<Parameter>" + parts[0], (classId & 0xFFFF0000) + 0x0100 + i);
+                values += parts[1];
+            }
+            return "<TreeItem><TcModuleInstance><Module><Name>" + name + "</Name><CTCID>#x" + classId.ToString("X8") + "</CTCID>" +
+                   "<Parameters>" + declarations + "</Parameters><ParameterValues>" + values + "</ParameterValues>" +
+                   "<DataAreas><DataArea><Name>Inputs</Name><ByteSize>0</ByteSize></DataArea><DataArea><Name>Outputs</Name><ByteSize>0</ByteSize></DataArea></DataAreas>" +
+                   "</Module></TcModuleInstance></TreeItem>";
         }
 
         public ITcSmExtension Extension(ITcSmTreeItem item)
