@@ -4,11 +4,13 @@ using System.Windows.Forms;
 using TCatSysManagerLib;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.Extension;
+using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Library;
 using Xunit;
 
 namespace Tests.BACnet
 {
+    [Collection(BACnetTree.Collection)]
     public class EdeTests
     {
         private const string Header = "#keyname,device obj.-instance,object-name,object-type,object-instance,description,present-value-default," +
@@ -16,15 +18,15 @@ namespace Tests.BACnet
 
         // An EDE file imported into a device with server 42 creates its objects (a structured
         // keyname a view, another device id a client); the export with the options of the export
-        // dialog writes the same rows, state texts and links.
+        // dialog writes the same rows, state texts and links (those to the PLC left out).
         [Fact]
         public void ImportedObjectsExportTheSameRows()
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 42);
-            string value = tree.AddTerminal(0x0C1E3052, 0, "Value", "INT16").PathName;
-            string output = tree.AddTerminal(0x07D23052, 1, "Output", "BIT").PathName;
+            string value = BACnetTree.Var(tree.AddTerminal(0x0C1E3052), 0, "Value", "INT16").PathName;
+            string output = BACnetTree.Var(tree.AddTerminal(0x07D23052), 1, "Output", "BIT").PathName;
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "EdeTests")).FullName + "/";
             string[] rows =
             {
@@ -44,11 +46,16 @@ namespace Tests.BACnet
             Assert.Equal(new[] { "Plant", "CurrentConfig.xml", "BACnetOnline_6.bootdata", "Hall", "Fan", "Mode" }, Names(server).Select(ValidVarName.TrimObjectName));
             Assert.Equal("Setpoint", ValidVarName.TrimObjectName(Names(device.get_Child(2))[1]));
 
+            // a link to the PLC, which the export leaves out
+            TcSmTreeItem plcVar = BACnetTree.Var((TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc"), 1, "roomTemp", "INT16");
+            tree.SysMan.LinkVariables(plcVar.PathName, server.get_Child(4).get_Child(1).PathName + "^Inputs^PresentValue");
+
             EdeExportDialog dialog = new EdeExportDialog();
             dialog.SetDevice(device);
             dialog.Show();
             dialog.targetDirTextBox.Text = dir + "export.csv";
             dialog.linkInfoCheckBox.Checked = true;
+            dialog.excludePlcLinks.Checked = true;
             dialog.structKeynamesCheckbox.Checked = true;
             dialog.AcceptButton.PerformClick();
             Assert.Equal(DialogResult.OK, dialog.DialogResult);
@@ -62,6 +69,23 @@ namespace Tests.BACnet
             string[] exported = File.ReadAllLines(dir + "export_EDE.csv");
             Assert.Equal(rows, exported.SkipWhile(r => !r.StartsWith("#keyname")).Skip(1).Where(r => !r.StartsWith("BACnetOnline_")));
             Assert.Equal(new[] { "1,Off,On", "2,Auto,Manual,Off" }, File.ReadAllLines(dir + "export_StateTexts.csv").Where(r => !r.StartsWith("#")).Select(r => r.TrimEnd(',')));
+        }
+
+        // With the dialog's online option, names, descriptions and units come from the device.
+        [Fact]
+        public void OnlineExportReadsTheDevice()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(3), 43);
+            BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput, 5u);
+            BACnetTree.Seed("127.0.0.1.3.1 1000 0x8000004D 5 4F757473696465", "127.0.0.1.3.1 1000 0x8000001C 5 66726F6D20646576696365",
+                            "127.0.0.1.3.1 1000 0x80000075 5 3E000000");
+            string file = Path.Combine(Path.GetTempPath(), "EdeOnline.csv");
+
+            EdeProcessing export = new EdeProcessing(server.Parent, server, tree.SysMan, file, true, true, false, false, false, false, false) { bCreateStructKeys = true };
+            export.StartExport();
+            export.m_thread.Join();
+            Assert.Contains("AI_5,43,Outside,0,5,from device,,,,N,Y,,,,62,", File.ReadAllLines(file.Replace(".csv", "_EDE.csv")));
         }
 
         private static string[] Names(ITcSmTreeItem item)

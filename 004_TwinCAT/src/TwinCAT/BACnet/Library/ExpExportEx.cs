@@ -127,9 +127,9 @@ namespace TwinCAT.BACnet.Library
 
                         if (serverId != null) //server
                         {
-                            // A name is picked among those used so far. A second server gives
-                            // "Device_1".
-                            devInstance = CheckVarName("Device", usedObjNames, null);
+                            // Named after the adapter like every global of it, e.g.
+                            // "Device_1_Device", so the servers of several adapters don't collide.
+                            devInstance = CheckVarName(adapterName + "Device", usedObjNames, null);
                             usedObjNames.Add(devInstance);
                             varList.AppendLine("(* Server " + subItem.Name + " (BACnetId = " + serverId + ") *)");
                             varList.AppendLine("\t" + devInstance + ": FB_BACnet_" + BACnetObjectType.Device + ";");
