@@ -23,7 +23,7 @@ namespace Tests.BACnet
         /// The test collection of the classes that build trees: they run one at a time, since the
         /// extensions keep state in statics (the naming mode, the checks an import suspends).
         /// </summary>
-        public const string Collection = "BACnet tree";
+        public const string Collection = "BACnetTree";
 
         public readonly TcSysManager SysMan = new TcSysManager();
         private readonly ProgIdRegistry registry = new ProgIdRegistry();
