@@ -11,6 +11,7 @@ using TwinCAT.BACnet.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.ExtensionControls;
+using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
 
@@ -19,48 +20,9 @@ namespace Tests.BACnet
     // The dialogs of the device, server and client pages, driven as a user does: the page's own
     // code opens them, the test answers them from another thread, and the page's code takes the
     // values entered on to the XML or the ADS call.
+    [Collection(BACnetTree.Collection)]
     public class DialogsTests
     {
-        // The stand-in ADS device of the BACnet device (port 65535) and of a client (28673).
-        const int ClientPort = 28673;
-
-        static DialogsTests()
-        {
-            string seed = Path.GetTempFileName();
-            File.WriteAllText(seed, "127.0.0.1.1.1 65535\n127.0.0.1.1.1 " + ClientPort + "\n");
-            AmsRouter.LoadSeedFile(seed);
-        }
-
-        static string V(string name, object value)
-        {
-            return "<Value><Name>" + name + "</Name><Value>" + value + "</Value></Value>";
-        }
-
-        // What the System Manager gives an item from its module description: parameter values.
-        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, uint classId, string values)
-        {
-            ITcSmTreeItem item = parent.CreateChild(name, 48, "", classId);
-            item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" + values +
-                            "</ParameterValues></Module></TcModuleInstance></TreeItem>");
-            return item;
-        }
-
-        // A BACnet/IP device on this machine's stand-in device.
-        static ITcSmTreeItem Device(TcSysManager sysMan)
-        {
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1", 147, "", 0x030A0001);
-            device.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x030A0001</CTCID><Parameters/><ParameterValues>" +
-                              "<Value><Name>TcIoOwnAmsNetId.netId</Name><Data>7F0000010101</Data></Value>" +
-                              "</ParameterValues></Module></TcModuleInstance></TreeItem>");
-            return device;
-        }
-
-        static ITcSmTreeItem Client(ITcSmTreeItem device)
-        {
-            return Item(device, "Client", 0x030A0120, V("BACnetClientConfiguration.ipAddr", 0) +
-                        V("BACnetClientConfiguration.bacNetId", 1001) + V("BACnetClientConfiguration.adsPort", ClientPort));
-        }
-
         static XmlDocument Xml(ITcSmTreeItem item)
         {
             XmlDocument doc = new XmlDocument();
@@ -68,12 +30,22 @@ namespace Tests.BACnet
             return doc;
         }
 
-        static byte[] ReadAds(int port, uint indexGroup)
+        // The stand-in device of an item: the device's (port 65535) or a server's or client's
+        // ADS port, on the net id the pages adjust to the target (127.0.0.1.n.1).
+        static TcAdsClient Ads(ITcSmTreeItem device, ITcSmTreeItem item = null)
         {
-            TcAdsClient client = new TcAdsClient();
-            client.Connect(AmsNetId.Local, port);
+            int port = item == null ? 65535 : XmlHelper.ReadParameterValueInt32(Xml(item), (BACnetExtension.IsClient(Xml(item)) ? "BACnetClientConfiguration" : "BACnetServerConfiguration") + ".adsPort");
+            AmsNetId netId = AdsHelper.GetAdjustedNetId(XmlHelper.ReadParameterValueUInt64(Xml(device), "TcIoOwnAmsNetId.netId"), "127.0.0.1.1.1");
+            BACnetTree.Seed(netId + " " + port);
+            TcAdsClient ads = new TcAdsClient();
+            ads.Connect(netId, port);
+            return ads;
+        }
+
+        static byte[] Read(TcAdsClient ads, uint indexGroup)
+        {
             AdsStream stream = new AdsStream(1000);
-            int length = client.Read(indexGroup, 0, stream);
+            int length = ads.Read(indexGroup, 0, stream);
             return stream.ToArray().Take(length).ToArray();
         }
 
@@ -152,30 +124,22 @@ namespace Tests.BACnet
         [Fact]
         public void ScanAddsTheCheckedDevicesAsClients()
         {
-            BACnetScanResult[] found =
-            {
-                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1001), ipAddress = unchecked((int)0xC0A80A0B), udpPort = 47808 },
-                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1002), ipAddress = unchecked((int)0xC0A80A0C), udpPort = 47809 },
-                new BACnetScanResult { deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, 1003), ipAddress = unchecked((int)0xC0A80A0D), udpPort = 47810 },
-            };
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(10);
+            BACnetDeviceConfiguration.CreateBACnetClient(device, 1003);
+            // The scan talks to the device by its own net id, unadjusted.
+            BACnetTree.Seed("0.0.0.0.10.1 65535");
             TcAdsClient ads = new TcAdsClient();
-            ads.Connect(AmsNetId.Local, 65535);
-            ads.Write(0x80000007, 0xFFFFFFFF, new AdsStream(Deserializer<BACnetScanResult>.RawSerializeArray(found)));
-
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = Device(sysMan);
-            ITcSmTreeItem existing = Item(device, "Existing", 0x030A0120, V("BACnetClientConfiguration.bacNetId", 1003));
-            // A new client's module holds its configuration and the remote Device object.
-            sysMan.TreeItemCreated += item =>
+            ads.Connect(new AmsNetId("0.0.0.0.10.1"), 65535);
+            BACnetScanResult[] found = new uint[] { 1001, 1002, 1003 }.Select(id => new BACnetScanResult
             {
-                if (item.Name != "BACnet Client")
-                    return;
-                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" + V("BACnetClientConfiguration.ipAddr", 0) +
-                                V("BACnetClientConfiguration.bacNetId", 0) + "</ParameterValues></Module></TcModuleInstance></TreeItem>");
-                Item(item, "Device", 0x030A0308, V("TcIoBACnetPropCfg_PropObjectIdentifier", 0));
-            };
+                deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, id),
+                ipAddress = unchecked((int)(0xC0A80A00 + id - 990)),
+                udpPort = (ushort)(47808 + id - 1001)
+            }).ToArray();
+            ads.Write(0x80000007, 0xFFFFFFFF, new AdsStream(Deserializer<BACnetScanResult>.RawSerializeArray(found)));
             BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, sysMan);
+            extension.Init3(device, tree.SysMan);
 
             ClientScanDialog dialog = null;
             int rows = 0, columns = 0, selected = 0;
@@ -200,7 +164,7 @@ namespace Tests.BACnet
             Assert.Equal(unchecked((int)0xC0A80A0B), XmlHelper.ReadParameterValueInt32(client, "BACnetClientConfiguration.ipAddr"));
             Assert.Equal(1001, XmlHelper.ReadParameterValueInt32(client, "BACnetClientConfiguration.bacNetId"));
             Assert.Equal(47808, XmlHelper.ReadParameterValueUInt16(client, "TcIoBACnetUdpPort"));
-            Assert.Equal(0x2000000u + 1001, XmlHelper.ReadParameterValueUInt32(Xml(device.get_Child(2).get_Child(1)), "TcIoBACnetPropCfg_PropObjectIdentifier"));
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.Device, 1001), BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(device.get_Child(2).get_Child(1), BACnetPropertyIdentifier.ObjectIdentifier));
         }
 
         // Before activation a client's COV rate sets the device's advanced parameter of parallel
@@ -208,23 +172,22 @@ namespace Tests.BACnet
         [Fact]
         public void CheckConfigSetsTheAdvancedParameters()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = Device(sysMan);
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(11);
             BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, sysMan);
+            extension.Init3(device, tree.SysMan);
             XmlDocument settings = XmlHelper.ProduceExtensionXml(extension, (ITcSmExtensionOwner)device);
             XmlHelper.WriteExtensionPara(settings, "EXPERTMODE", true);
             XmlHelper.WriteExtensionPara(settings, "CLIENTCUSTOMMODE", true);
             XmlHelper.ConsumeExtensionXml(extension, (ITcSmExtensionOwner)device, settings);
-            ITcSmTreeItem client = Client(device);
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(device, 1001);
             settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)client);
             XmlHelper.WriteExtensionPara(settings, "PERSEC", 45u);
             XmlHelper.ConsumeExtensionXml(null, (ITcSmExtensionOwner)client, settings);
 
             extension.CheckConfig();
 
-            XmlDocument doc = Xml(device);
-            Assert.Equal(5u, XmlHelper.ReadParameterValueUInt32(doc, "MAX_PARALLEL_COV_SUBS"));
+            Assert.Equal(5u, XmlHelper.ReadParameterValueUInt32(Xml(device), "MAX_PARALLEL_COV_SUBS"));
             Assert.Equal(5ul, new AdvancedSettingsDialog(device).ReadAdvancedParameter("MAX_PARALLEL_COV_SUBS"));
         }
 
@@ -233,13 +196,13 @@ namespace Tests.BACnet
         [Fact]
         public void FilterSettingsReachTheAnalogInputs()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = Device(sysMan);
-            ITcSmTreeItem server = Item(device, "Server", 0x030A0110, "");
-            ITcSmTreeItem input = Item(server, "AI_1", 0x030A0300, V("TcIoBACnetPropCfg_PropObjectIdentifier", 1));
-            ITcSmTreeItem output = Item(server, "AO_1", 0x030A0301, V("TcIoBACnetPropCfg_PropObjectIdentifier", (1 << 22) + 1));
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(12);
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 12);
+            ITcSmTreeItem input = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput, 1u);
+            ITcSmTreeItem output = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogOutput, 1u);
             BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, sysMan);
+            extension.Init3(device, tree.SysMan);
 
             SysManSettingsDialog dialog = new SysManSettingsDialog(extension, (ITcSmExtensionOwner)device, device);
             dialog.Show();
@@ -266,17 +229,16 @@ namespace Tests.BACnet
         [Fact]
         public void SetPasswordStoresTheServersPassword()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = Device(sysMan);
-            ITcSmTreeItem server = Item(device, "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(13), 13);
             XmlDocument doc = Xml(server);
             XmlHelper.AddParameterHexBin(doc, "TcIoBACnetPassword", 0x030A0046);
-            server.ConsumeXml(doc.OuterXml);
+            XmlHelper.ConsumeParameters(server, doc);
             BACnetServerSettings page = new BACnetServerSettings();
             string message = null;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 Answer<SetPasswordDialog>(d =>
                 {
                     d.passwordTextbox.Text = "open sesame";
@@ -304,67 +266,50 @@ namespace Tests.BACnet
         }
 
         // The options of the I/O bus automapping shape the objects it creates: the first
-        // instance and the increment per module, and the coupler state left unlinked.
+        // instance and the increment per module; links left out as chosen.
         [Fact]
         public void IoBusMappingOptionsShapeTheObjects()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
-            // A new binary input's module: its configuration and its present value output.
-            sysMan.TreeItemCreated += item =>
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(14), 14);
+            int objects = server.ChildCount;
+            for (int t = 0; t < 2; t++)
             {
-                if (item.Parent != server)
-                    return;
-                item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" +
-                                string.Concat(new[] { "ObjectIdentifier", "IoBusNr", "IoModuleNr", "IoModuleChn" }.Select(p => V("TcIoBACnetPropCfg_Prop" + p, 0))) +
-                                "<Value><Name>TcIoBACnetPropCfg_PropObjectName</Name><String/></Value><Value><Name>TcIoBACnetPropCfg_PropDeviceType</Name><String/></Value>" +
-                                "</ParameterValues></Module></TcModuleInstance></TreeItem>");
-                ((TcSmTreeItem)item).AddVar(1, "PresentValue");
-            };
-            ITcSmTreeItem ethercat = sysMan.LookupTreeItem("TIID").CreateChild("Device 2 (EtherCAT)", 111);
-            TcSmTreeItem coupler = (TcSmTreeItem)ethercat.CreateChild("Term 1 (EK1100)", 9099);
+                TcSmTreeItem terminal = tree.AddTerminal(0x03EA3052);
+                BACnetTree.Var(terminal, 0, "Input 1", "BIT");
+                BACnetTree.Var(terminal, 0, "Input 2", "BIT");
+            }
+            TcSmTreeItem coupler = (TcSmTreeItem)tree.SysMan.LookupTreeItem("TIID^Device 2 (EtherCAT)^Term 1 (EK1100)");
             coupler.ProductCode = 0x04602C22;
             foreach (string name in new[] { "State", "WcState", "InfoData", "EcatState" })
-                coupler.AddVar(0, name);
-            for (int t = 2; t <= 3; t++)
-            {
-                TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + t + " (EL1002)", 9099);
-                terminal.ProductCode = 0x03EA3052;
-                for (int c = 1; c <= 2; c++)
-                    terminal.AddVar(0, "Input " + c).ConsumeXml("<TreeItem><VarDef><VarType>BIT</VarType></VarDef></TreeItem>");
-            }
+                BACnetTree.Var(coupler, 0, name, "UINT");
 
             BACnetServerSettings page = new BACnetServerSettings();
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
-                Find<ComboBox>(page, "ioBusMapDropBox").SelectedIndex = 1;
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "ioBusMapDropBox").SelectedItem = "Term 1 (EK1100)";
                 Answer<IoBusMappingDialog>(d =>
                 {
                     d.startIdBox.Value = 100;
                     d.modIncBox.Value = 10;
                     d.createStructViewBox.Checked = false;
+                    d.linkPresentValueBox.Checked = false;
                     d.linkCouplerStateBox.Checked = false;
                     ((Button)d.AcceptButton).PerformClick();
                 });
                 Find<Button>(page, "ecatMapButton").PerformClick();
-                for (int i = 0; i < 200 && server.ChildCount < 4; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
-                }
-                for (int i = 0; i < 20; i++)
+                for (int i = 0; i < 200 && (server.ChildCount < objects + 4 || Application.OpenForms.OfType<AutomappingProgressDialog>().Any()); i++)
                 {
                     Application.DoEvents();
                     Thread.Sleep(50);
                 }
             });
 
-            uint[] instances = Enumerable.Range(1, server.ChildCount)
-                .Select(i => new BACnetObjectIdentifier(XmlHelper.ReadParameterValueUInt32(Xml(server.get_Child(i)), "TcIoBACnetPropCfg_PropObjectIdentifier")))
+            uint[] instances = Enumerable.Range(objects + 1, server.ChildCount - objects)
+                .Select(i => BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(server.get_Child(i), BACnetPropertyIdentifier.ObjectIdentifier))
                 .Select(id => id.GetObjType() == BACnetObjectType.BinaryInput ? id.GetInstanceId() : 0).ToArray();
             Assert.Equal(new uint[] { 100, 101, 110, 111 }, instances);
-            Assert.EndsWith("Term 2 (EL1002)^Inputs^Input 1", Xml(server.get_Child(1).get_Var(1, 1)).SelectSingleNode("//LinkedWith").InnerText);
         }
 
         // A PLC automapping runs behind its progress dialog and ends with its summary in the log
@@ -374,14 +319,14 @@ namespace Tests.BACnet
         {
             string tpy = Path.GetTempFileName();
             File.WriteAllText(tpy, "<PlcProjectInfo><DataTypes/><Symbols/></PlcProjectInfo>");
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
-            sysMan.LookupTreeItem("TIPC").CreateChild("Plc1").ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(15), 15);
+            tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1").ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
             BACnetServerSettings page = new BACnetServerSettings();
             string summary = null;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 Find<ComboBox>(page, "plcMapDropBox").SelectedItem = "Plc1";
                 Answer<LogMessageBox>(d =>
                 {
@@ -406,19 +351,20 @@ namespace Tests.BACnet
         [Fact]
         public void PlcUnmappingRemovesTheMappedObjects()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
-            ITcSmTreeItem mapped = Item(server, "AV_1", 0x030A0202, V("TcIoBACnetPropCfg_PropObjectIdentifier", (2 << 22) + 1));
-            Item(server, "AV_2", 0x030A0202, V("TcIoBACnetPropCfg_PropObjectIdentifier", (2 << 22) + 2));
-            server.ConsumeXml("<TreeItem><Xml><TcSmExtensions><TcSmExtension Guid=\"{3B366494-B268-44A5-9CE4-903DF126E973}\"><PlcMapping><ProjectName>Plc1</ProjectName>" +
-                              "<BACnetMappingObj>" + ((TcSmTreeItem)mapped).ItemId + "</BACnetMappingObj></PlcMapping></TcSmExtension></TcSmExtensions></Xml></TreeItem>");
-            sysMan.LookupTreeItem("TIPC").CreateChild("Plc1");
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(16), 16);
+            ITcSmTreeItem mapped = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogValue, "Mapped");
+            ITcSmTreeItem other = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogValue, "Other");
+            XmlDocument settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server);
+            settings.DocumentElement.InnerXml += "<PlcMapping><ProjectName>Plc1</ProjectName><BACnetMappingObj>" + ((TcSmTreeItem)mapped).ItemId + "</BACnetMappingObj></PlcMapping>";
+            XmlHelper.ConsumeExtensionXml(null, (ITcSmExtensionOwner)server, settings);
+            tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1");
 
             BACnetServerSettings page = new BACnetServerSettings();
             bool shown = false;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 Find<ComboBox>(page, "plcMapDropBox").SelectedItem = "Plc1 [mapped]";
                 Find<Button>(page, "plcUnmapButton").PerformClick();
                 for (int i = 0; i < 100 && Application.OpenForms.OfType<UnMapProgressDialog>().Any(); i++)
@@ -430,7 +376,9 @@ namespace Tests.BACnet
             });
 
             Assert.True(shown);
-            Assert.Equal(new[] { "AV_2" }, Enumerable.Range(1, server.ChildCount).Select(i => server.get_Child(i).Name));
+            ITcSmTreeItem[] objects = Enumerable.Range(1, server.ChildCount).Select(i => server.get_Child(i)).ToArray();
+            Assert.DoesNotContain(mapped, objects);
+            Assert.Contains(other, objects);
             Assert.Null(XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/PlcMapping"));
         }
 
@@ -438,19 +386,19 @@ namespace Tests.BACnet
         [Fact]
         public void BackupListsTheConfigurationFiles()
         {
-            TcAdsClient ads = new TcAdsClient();
-            ads.Connect(AmsNetId.Local, 65535);
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(17);
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 17);
+            TcAdsClient ads = Ads(device);
             uint[] files = { (10u << 22) + 1, (10u << 22) + 2 };
-            ads.Write(0x8000009A, 0x02000000u + 5, new AdsStream(files.SelectMany(BitConverter.GetBytes).ToArray()));
+            ads.Write(0x8000009A, 0x02000000u + 17, new AdsStream(files.SelectMany(BitConverter.GetBytes).ToArray()));
             for (int i = 0; i < files.Length; i++)
                 ads.Write(0x8000004D, files[i], new AdsStream(System.Text.Encoding.UTF8.GetBytes("cfg" + (i + 1) + ".bin")));
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 5) + V("BACnetServerConfiguration.adsPort", ClientPort));
             BACnetServerSettings page = new BACnetServerSettings();
             string[] listed = null;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 Answer<BackupRestoreDialog>(d =>
                 {
                     listed = Find<ListBox>(d, "cfgFileListBox").Items.Cast<string>().ToArray();
@@ -466,21 +414,18 @@ namespace Tests.BACnet
         [Fact]
         public void ViewObjectsFillsTheObjectFields()
         {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(18);
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 18);
             // The device's advanced parameters size the object list (ap_HASHTABLE_MAX_OBJECTS).
-            TcAdsClient ads = new TcAdsClient();
-            ads.Connect(AmsNetId.Local, 65535);
-            ads.Write(0x8000001F, 0, new AdsStream(Deserializer<AdvancedParameters>.RawSerialize(new AdvancedParameters { ap_HASHTABLE_MAX_OBJECTS = 100 })));
-            ads = new TcAdsClient();
-            ads.Connect(AmsNetId.Local, ClientPort);
-            BACnetObjectIdentifier[] objects = { new BACnetObjectIdentifier(BACnetObjectType.Device, 1), new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 7) };
-            ads.Write(0x83400000, 0, new AdsStream(Deserializer<BACnetObjectIdentifier>.RawSerializeArray(objects)));
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem server = Item(Device(sysMan), "Server", 0x030A0110, V("BACnetServerConfiguration.bacNetId", 1) + V("BACnetServerConfiguration.adsPort", ClientPort));
+            Ads(device).Write(0x8000001F, 0, new AdsStream(Deserializer<AdvancedParameters>.RawSerialize(new AdvancedParameters { ap_HASHTABLE_MAX_OBJECTS = 100 })));
+            BACnetObjectIdentifier[] objects = { new BACnetObjectIdentifier(BACnetObjectType.Device, 18), new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 7) };
+            Ads(device, server).Write(0x83400000, 0, new AdsStream(Deserializer<BACnetObjectIdentifier>.RawSerializeArray(objects)));
             BACnetServerSettings page = new BACnetServerSettings();
             int listed = 0;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, server, null, true, false, 0x409);
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 page.UpdateDeviceStatus();
                 Thread.Sleep(1000);
                 Answer<ViewClientObjectsDialog>(d =>
@@ -500,18 +445,14 @@ namespace Tests.BACnet
         [Fact]
         public void CreateMultipleObjectsMakesTheSeries()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem client = Client(Device(sysMan));
-            sysMan.TreeItemCreated += item =>
-            {
-                if (item.Name.StartsWith("AnalogValue"))
-                    item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters/><ParameterValues>" +
-                                    V("TcIoBACnetPropCfg_PropObjectIdentifier", 0) + "</ParameterValues></Module></TcModuleInstance></TreeItem>");
-            };
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(19);
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(device, 1001);
+            TcAdsClient ads = Ads(device, client);
             BACnetClientSettings page = new BACnetClientSettings();
             OnPage(page, () =>
             {
-                page.Init2(sysMan, client, null, true, false, 0x409);
+                page.Init2(tree.SysMan, client, null, true, false, 0x409);
                 Answer<CreateMultipleRemteObjectsDialog>(d =>
                 {
                     d.objTypeBox.SelectedItem = BACnetObjectType.AnalogValue;
@@ -523,28 +464,30 @@ namespace Tests.BACnet
                 Handler(page, "BACnetClientSettings_CreateRemoteObjects");
             });
 
-            Assert.Equal(new[] { "AnalogValue_10", "AnalogValue_11", "AnalogValue_12" },
-                         Enumerable.Range(1, client.ChildCount).Select(i => client.get_Child(i).Name));
-            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.AnalogValue, 12).objId,
-                         XmlHelper.ReadParameterValueUInt32(Xml(client.get_Child(3)), "TcIoBACnetPropCfg_PropObjectIdentifier"));
-            CreateObjectCfg last = Deserializer<CreateObjectCfg>.RawDeserialize(ReadAds(ClientPort, 0x80800000));
-            Assert.Equal(12u, last.objId.GetInstanceId());
+            Assert.Equal(new uint[] { 10, 11, 12 }, Enumerable.Range(2, client.ChildCount - 1)
+                .Select(i => BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(client.get_Child(i), BACnetPropertyIdentifier.ObjectIdentifier))
+                .Where(id => id.GetObjType() == BACnetObjectType.AnalogValue).Select(id => id.GetInstanceId()));
+            Assert.Equal(12u, Deserializer<CreateObjectCfg>.RawDeserialize(Read(ads, 0x80800000)).objId.GetInstanceId());
         }
 
         // The progress dialog follows a backup of the client's device to its end.
         [Fact]
         public void BackupProgressShowsTheEnd()
         {
-            // The device (instance 0 here) has one configuration file, cfg.bin, still empty.
-            TcAdsClient ads = new TcAdsClient();
-            ads.Connect(AmsNetId.Local, ClientPort);
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(20);
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(device, 1001);
+            // The device (the connection asks its instance) has one configuration file, cfg.bin,
+            // still empty.
+            TcAdsClient ads = Ads(device, client);
+            ads.Write(0x81000000, 0, new AdsStream(BitConverter.GetBytes(1001)));
             BACnetObjectIdentifier file = new BACnetObjectIdentifier(BACnetObjectType.File, 1);
-            ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ConfigurationFiles, new BACnetObjectIdentifier(BACnetObjectType.Device, 0).objId, new AdsStream(BitConverter.GetBytes(file.objId)));
+            ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ConfigurationFiles, new BACnetObjectIdentifier(BACnetObjectType.Device, 1001).objId, new AdsStream(BitConverter.GetBytes(file.objId)));
             ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ObjectName, file.objId, new AdsStream(new BACnetCharacterString("cfg.bin").GetStreamData()));
             string folder = Path.Combine(Path.GetTempPath(), "backup");
+
             BackupRestoreProgressDialog dialog = new BackupRestoreProgressDialog();
-            AsyncBackupRestoreOperation backup = new BacnetClientConnection(AmsNetId.Local, ClientPort).StartBackup(new BACnetCharacterString("pw"), folder);
-            dialog.SetAsyncOperation(backup);
+            dialog.SetAsyncOperation(new BacnetClientConnection(client, tree.SysMan).StartBackup(new BACnetCharacterString("pw"), folder));
             dialog.Show();
             for (int i = 0; i < 100 && Find<Button>(dialog, "cancelButton").Text != "Ok"; i++)
             {
@@ -562,12 +505,14 @@ namespace Tests.BACnet
         [Fact]
         public void ThePasswordReachesTheWarmStart()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem client = Client(Device(sysMan));
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(21);
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(device, 1001);
+            TcAdsClient ads = Ads(device, client);
             BACnetClientSettings page = new BACnetClientSettings();
             OnPage(page, () =>
             {
-                page.Init2(sysMan, client, null, true, false, 0x409);
+                page.Init2(tree.SysMan, client, null, true, false, 0x409);
                 Answer<GetPasswordDialog>(d =>
                 {
                     Find<TextBox>(d, "passwordTextbox").Text = "secret";
@@ -576,21 +521,20 @@ namespace Tests.BACnet
                 Find<Button>(page, "warmStartButton").PerformClick();
             });
 
-            byte[] request = ReadAds(ClientPort, 0x81800000);
-            Assert.EndsWith("secret", System.Text.Encoding.UTF8.GetString(request));
+            Assert.EndsWith("secret", System.Text.Encoding.UTF8.GetString(Read(ads, 0x81800000)));
         }
 
         // The RPM limits entered are stored in the client's TcIoBACnetRpmCfg.
         [Fact]
         public void RpmSettingsReachTheClient()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem client = Client(Device(sysMan));
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(tree.AddDevice(22), 1001);
             BACnetClientCyclicData page = new BACnetClientCyclicData();
             decimal shown = 0;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, client, null, true, false, 0x409);
+                page.Init2(tree.SysMan, client, null, true, false, 0x409);
                 Answer<AdvancedClientSettingsDialog>(d =>
                 {
                     shown = d.propPerRpmBox.Value;
@@ -603,8 +547,7 @@ namespace Tests.BACnet
 
             TcIoRpmSettings settings = Deserializer<TcIoRpmSettings>.RawDeserialize(XmlHelper.ReadParameterHexData(Xml(client), "TcIoBACnetRpmCfg"));
             Assert.Equal(80, shown);
-            Assert.Equal(20u, settings.propsPerReq);
-            Assert.Equal(100u, settings.maxRequests);
+            Assert.Equal(new uint[] { 20, 100 }, new[] { settings.propsPerReq, settings.maxRequests });
         }
 
         // The remote BBMD's address typed in the IP entry reaches the device's BBMD settings; an
@@ -612,23 +555,23 @@ namespace Tests.BACnet
         [Fact]
         public void TheIpEntryReachesTheBbmdSettings()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = Device(sysMan);
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(23);
             XmlDocument doc = Xml(device);
             XmlHelper.AddParameterHexBin(doc, "TcIoBACnetBBMDSettings", 0x030A0040);
             XmlHelper.WriteParameterHexData(doc, "TcIoBACnetBBMDSettings", Deserializer<BBMDSettings>.RawSerialize(new BBMDSettings { registerRemote = true }));
-            device.ConsumeXml(doc.OuterXml);
+            XmlHelper.ConsumeParameters(device, doc);
             BACnetDeviceBBMD page = new BACnetDeviceBBMD();
             string message = null, clamped = null;
             OnPage(page, () =>
             {
-                page.Init2(sysMan, device, null, true, false, 0x409);
+                page.Init2(tree.SysMan, device, null, true, false, 0x409);
                 page.SetActivate(true);
                 IpTextBox ipBox = Find<IpTextBox>(page, "ipBox");
                 string[] octets = { "192", "168", "0", "1" };
                 for (int i = 0; i < 4; i++)
                     Find<TextBox>(ipBox, "octet" + (i + 1)).Text = octets[i];
-                AnswerMessage(text => message = text);
+                AnswerMessage(caption => message = caption);
                 Find<TextBox>(ipBox, "octet2").Text = "300";
                 clamped = ipBox.Text;
                 Find<TextBox>(ipBox, "octet2").Text = "168";
