@@ -56,7 +56,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dot1.Size = new System.Drawing.Size(10, 13);
             this.dot1.TabIndex = 1;
             this.dot1.Text = ".";
-            this.dot1.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+            this.dot1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // octet2
             // 
@@ -78,7 +78,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dot2.Size = new System.Drawing.Size(10, 13);
             this.dot2.TabIndex = 3;
             this.dot2.Text = ".";
-            this.dot2.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+            this.dot2.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // octet3
             // 
@@ -100,7 +100,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dot3.Size = new System.Drawing.Size(10, 13);
             this.dot3.TabIndex = 5;
             this.dot3.Text = ".";
-            this.dot3.TextAlign = System.Drawing.ContentAlignment.BottomCenter;
+            this.dot3.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
             // octet4
             // 

@@ -80,7 +80,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 x += octetWidth;
                 if (i < 3)
                 {
-                    dots[i].SetBounds(x, octets[i].Top, dotWidth, octets[i].Height);
+                    dots[i].SetBounds(x, 0, dotWidth, ClientSize.Height);
                     x += dotWidth;
                 }
             }
