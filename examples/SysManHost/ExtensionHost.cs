@@ -159,7 +159,9 @@ namespace SysManHost
             ITcSmTreeItem parent = item.Parent;
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
                 item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
-                    Param("TcIoOwnAmsNetId.netId", "Data", "00000000" + (parent.ChildCount + 1).ToString("X2") + "01") + Param("IoCaller", "Value", "0")));
+                    Param("TcIoOwnAmsNetId.netId", "Data", "00000000" + (parent.ChildCount + 1).ToString("X2") + "01") + Param("IoCaller", "Value", "0") +
+                    // BBMDSettings: no BBMD, tables of 16 entries, TTL 1200 s, UDP port 47808; no BDT entries
+                    Param("TcIoBACnetBBMDSettings", "Data", "000000000000000000000000100000001000000000000000B004C0BA")));
             if (item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX && ClassId(item) != 0)
                 item.ConsumeXml(BACnetModule(ClassId(item)));
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
@@ -194,7 +196,8 @@ namespace SysManHost
             uint cls = classId & 0xFFFF;
             if (cls == 0x0110)
                 return Module(classId, "BACnet Server", Param("BACnetServerConfiguration.bacNetId", "Value", "0") +
-                    Param("BACnetServerConfiguration.adsPort", "Value", "0") + Param("TcIoBACnetConfigurationId", "Data", "00000000000000000000000000000000"));
+                    Param("BACnetServerConfiguration.adsPort", "Value", "0") + Param("TcIoBACnetConfigurationId", "Data", "00000000000000000000000000000000") +
+                    Param("TcIoBACnetPassword", "Data", ""));
             if (cls == 0x0120)
                 return Module(classId, "BACnet Client", Param("BACnetClientConfiguration.bacNetId", "Value", "0") +
                     Param("BACnetClientConfiguration.adsPort", "Value", "0") + Param("BACnetClientConfiguration.ipAddr", "Value", "0"));

@@ -47,6 +47,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.octet1.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.octet1.TextChanged += new System.EventHandler(this.octet_TextChanged);
             this.octet1.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.octet_KeyPress);
+            this.octet1.Enter += new System.EventHandler(this.octet_Enter);
             // 
             // dot1
             // 
@@ -69,6 +70,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.octet2.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.octet2.TextChanged += new System.EventHandler(this.octet_TextChanged);
             this.octet2.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.octet_KeyPress);
+            this.octet2.Enter += new System.EventHandler(this.octet_Enter);
             // 
             // dot2
             // 
@@ -91,6 +93,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.octet3.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.octet3.TextChanged += new System.EventHandler(this.octet_TextChanged);
             this.octet3.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.octet_KeyPress);
+            this.octet3.Enter += new System.EventHandler(this.octet_Enter);
             // 
             // dot3
             // 
@@ -113,6 +116,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.octet4.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
             this.octet4.TextChanged += new System.EventHandler(this.octet_TextChanged);
             this.octet4.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.octet_KeyPress);
+            this.octet4.Enter += new System.EventHandler(this.octet_Enter);
             // 
             // IpTextBox
             // 

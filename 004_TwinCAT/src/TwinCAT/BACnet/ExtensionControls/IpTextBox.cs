@@ -96,7 +96,8 @@ namespace TwinCAT.BACnet.ExtensionControls
             if (e.KeyChar == '.')
             {
                 e.Handled = true;
-                if (index < 3 && octet.Text.Length > 0)
+                // Not after a third digit moved on, which leaves the next octet selected.
+                if (index < 3 && octet.Text.Length > 0 && octet.SelectionLength < octet.Text.Length)
                 {
                     octets[index + 1].Focus();
                     octets[index + 1].SelectAll();
@@ -106,6 +107,16 @@ namespace TwinCAT.BACnet.ExtensionControls
             {
                 e.Handled = true;
             }
+        }
+
+        /// <summary>
+        /// An octet entered is selected, so that typing replaces it; posted, as the click that
+        /// enters it places the caret afterwards.
+        /// </summary>
+        private void octet_Enter(object sender, EventArgs e)
+        {
+            TextBox octet = (TextBox)sender;
+            BeginInvoke(new MethodInvoker(octet.SelectAll));
         }
 
         private void octet_TextChanged(object sender, EventArgs e)
