@@ -64,7 +64,7 @@ namespace TwinCAT.BACnet.Controls
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(472, 57);
+            this.ClientSize = new System.Drawing.Size(472, 61);
             this.ControlBox = false;
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.progressGroupBox);

@@ -235,7 +235,7 @@ namespace TwinCAT.BACnet.Controls
             this.disableInstrinsicPropsCheckBox.Name = "disableInstrinsicPropsCheckBox";
             this.disableInstrinsicPropsCheckBox.Size = new System.Drawing.Size(300, 17);
             this.disableInstrinsicPropsCheckBox.TabIndex = 3;
-            this.disableInstrinsicPropsCheckBox.Text = "Disable intrinsic reporting (Event_Enable) of the objects";
+            this.disableInstrinsicPropsCheckBox.Text = "Disable intrinsic reporting (event enable) of the objects";
             this.disableInstrinsicPropsCheckBox.UseVisualStyleBackColor = true;
             // 
             // label3
