@@ -2276,6 +2276,26 @@ namespace TwinCAT.BACnet.ExtensionControls
         /// Escape cancels the cell edit and is consumed, so it does not reach the host window. In
         /// any other case the key is passed on.
         /// </summary>
+        /// <summary>
+        /// Mono's grid inserts the cell given by dataGridView1[column, row] = cell instead of
+        /// replacing the one there; the cell pushed aside is dropped, so a row keeps one cell a
+        /// column.
+        /// </summary>
+        private void dataGridView1_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
+        {
+            for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
+            {
+                DataGridViewCellCollection cells = dataGridView1.Rows[i].Cells;
+                cells.CollectionChanged += delegate(object o, CollectionChangeEventArgs c)
+                {
+                    if (cells.Count > dataGridView1.ColumnCount)
+                    {
+                        cells.RemoveAt(((DataGridViewCell)c.Element).ColumnIndex + 1);
+                    }
+                };
+            }
+        }
+
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData == Keys.Escape)
@@ -2393,6 +2413,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dataGridView1.SelectionMode = DataGridViewSelectionMode.CellSelect;
             this.dataGridView1.MultiSelect = false;
             this.dataGridView1.Size = new System.Drawing.Size(150, 150);
+            this.dataGridView1.RowsAdded += new DataGridViewRowsAddedEventHandler(this.dataGridView1_RowsAdded);
             this.dataGridView1.TabIndex = 0;
             dataGridViewCellStyle2.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F);
             this.dataGridView1.AlternatingRowsDefaultCellStyle = dataGridViewCellStyle2;
