@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml;
 using TCatSysManagerLib;
@@ -10,32 +11,36 @@ namespace TwinCAT.BACnet.Controls
 {
     /// <summary>
     /// Picks the recipient to add to a notification class: a notification sink of the device, or
-    /// another notification class object below the device. Each entry holds the path of names
+    /// another notification class object below the device. Each entry keeps the path of names
     /// from the device down to its item.
     /// </summary>
     public partial class NotificationClassRecipientWizard : Form
     {
+        private List<string[]> recipientPaths = new List<string[]>();
+
         public NotificationClassRecipientWizard(ITcSmTreeItem ipDevice)
         {
             InitializeComponent();
 
-            FillRecipients(ipDevice, "");
+            FillRecipients(ipDevice, new List<string>());
         }
 
-        private void FillRecipients(ITcSmTreeItem ipItem, string path)
+        private void FillRecipients(ITcSmTreeItem ipItem, List<string> path)
         {
             for (int i = 0; i < ipItem.ChildCount; i++)
             {
                 // get_Child is 1-based.
                 ITcSmTreeItem item = ipItem.get_Child(i + 1);
-                string itemPath = path + item.Name;
+                List<string> itemPath = new List<string>(path);
+                itemPath.Add(item.Name);
                 XmlDocument doc = BACnetExtension.GetXml(item);
                 if (BACnetExtension.IsNotificationSink(doc) ||
                     XmlHelper.ReadObjectType(doc) == (UInt16)BACnetObjectType.NotificationClass)
                 {
-                    recipientListBox.Items.Add(itemPath);
+                    recipientListBox.Items.Add(item.Name);
+                    recipientPaths.Add(itemPath.ToArray());
                 }
-                FillRecipients(item, itemPath + "^");
+                FillRecipients(item, itemPath);
             }
         }
 
@@ -44,12 +49,12 @@ namespace TwinCAT.BACnet.Controls
         /// </summary>
         public ITcSmTreeItem GetSelectedNotificationClass(ITcSmTreeItem ipDevice)
         {
-            if (recipientListBox.SelectedItem == null)
+            if (recipientListBox.SelectedIndex < 0)
             {
                 return null;
             }
             ITcSmTreeItem item = ipDevice;
-            foreach (string name in ((string)recipientListBox.SelectedItem).Split('^'))
+            foreach (string name in recipientPaths[recipientListBox.SelectedIndex])
             {
                 item = item.LookupChild(name);
             }
