@@ -56,7 +56,6 @@ namespace TwinCAT.BACnet.Controls
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.ClientSize = new System.Drawing.Size(150, 21);
             this.Controls.Add(this.checkedListBox1);
             this.Controls.Add(this.dropDownButton);

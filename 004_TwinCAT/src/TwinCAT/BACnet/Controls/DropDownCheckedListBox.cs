@@ -39,9 +39,17 @@ namespace TwinCAT.BACnet.Controls
             dropDownButton.Text = string.Join(", ", items.ToArray());
         }
 
+        /// <summary>
+        /// Opens or closes the list; the list's height is given back when it closes, since an
+        /// auto sized form only grows.
+        /// </summary>
         private void dropDownButton_Click(object sender, EventArgs e)
         {
             checkedListBox1.Visible = !checkedListBox1.Visible;
+            if (!checkedListBox1.Visible)
+            {
+                Height = dropDownButton.Height;
+            }
         }
 
         private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
