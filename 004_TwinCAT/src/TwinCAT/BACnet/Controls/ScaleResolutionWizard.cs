@@ -35,8 +35,11 @@ namespace TwinCAT.BACnet.Controls
             {
             }
 
-            value1Box.Value = (decimal)(raw1Box.Value * (decimal)m_resolution + (decimal)m_scale);
-            value2Box.Value = (decimal)(raw2Box.Value * (decimal)m_resolution + (decimal)m_scale);
+            // Both points are worked out first, as each new value is calculated with at once.
+            decimal value1 = raw1Box.Value * (decimal)m_resolution + (decimal)m_scale;
+            decimal value2 = raw2Box.Value * (decimal)m_resolution + (decimal)m_scale;
+            value1Box.Value = value1;
+            value2Box.Value = value2;
             Calculate();
         }
 
