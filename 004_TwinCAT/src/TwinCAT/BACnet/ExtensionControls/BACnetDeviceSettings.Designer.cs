@@ -116,7 +116,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.ipGroupBox.Controls.Add(this.writeIpButton);
             this.ipGroupBox.Location = new System.Drawing.Point(12, 72);
             this.ipGroupBox.Name = "ipGroupBox";
-            this.ipGroupBox.Size = new System.Drawing.Size(260, 160);
+            this.ipGroupBox.Size = new System.Drawing.Size(285, 162);
             this.ipGroupBox.TabIndex = 1;
             this.ipGroupBox.TabStop = false;
             this.ipGroupBox.Text = "IP Settings";
@@ -134,7 +134,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             // label2
             // 
             this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(10, 48);
+            this.label2.Location = new System.Drawing.Point(10, 49);
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(58, 13);
             this.label2.TabIndex = 1;
@@ -144,15 +144,15 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 
             this.ipAddrBox.BackColor = System.Drawing.SystemColors.Window;
             this.ipAddrBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.ipAddrBox.Location = new System.Drawing.Point(95, 45);
+            this.ipAddrBox.Location = new System.Drawing.Point(95, 44);
             this.ipAddrBox.Name = "ipAddrBox";
-            this.ipAddrBox.Size = new System.Drawing.Size(150, 20);
+            this.ipAddrBox.Size = new System.Drawing.Size(167, 23);
             this.ipAddrBox.TabIndex = 2;
             // 
             // label3
             // 
             this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(10, 76);
+            this.label3.Location = new System.Drawing.Point(10, 77);
             this.label3.Name = "label3";
             this.label3.Size = new System.Drawing.Size(70, 13);
             this.label3.TabIndex = 3;
@@ -162,15 +162,15 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 
             this.subnetMaskBox.BackColor = System.Drawing.SystemColors.Window;
             this.subnetMaskBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.subnetMaskBox.Location = new System.Drawing.Point(95, 73);
+            this.subnetMaskBox.Location = new System.Drawing.Point(95, 72);
             this.subnetMaskBox.Name = "subnetMaskBox";
-            this.subnetMaskBox.Size = new System.Drawing.Size(150, 20);
+            this.subnetMaskBox.Size = new System.Drawing.Size(167, 23);
             this.subnetMaskBox.TabIndex = 4;
             // 
             // label4
             // 
             this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point(10, 104);
+            this.label4.Location = new System.Drawing.Point(10, 105);
             this.label4.Name = "label4";
             this.label4.Size = new System.Drawing.Size(49, 13);
             this.label4.TabIndex = 5;
@@ -180,16 +180,16 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 
             this.gatewayBox.BackColor = System.Drawing.SystemColors.Window;
             this.gatewayBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
-            this.gatewayBox.Location = new System.Drawing.Point(95, 101);
+            this.gatewayBox.Location = new System.Drawing.Point(95, 100);
             this.gatewayBox.Name = "gatewayBox";
-            this.gatewayBox.Size = new System.Drawing.Size(150, 20);
+            this.gatewayBox.Size = new System.Drawing.Size(167, 23);
             this.gatewayBox.TabIndex = 6;
             // 
             // writeIpButton
             // 
-            this.writeIpButton.Location = new System.Drawing.Point(95, 128);
+            this.writeIpButton.Location = new System.Drawing.Point(95, 131);
             this.writeIpButton.Name = "writeIpButton";
-            this.writeIpButton.Size = new System.Drawing.Size(150, 23);
+            this.writeIpButton.Size = new System.Drawing.Size(167, 23);
             this.writeIpButton.TabIndex = 7;
             this.writeIpButton.Text = "Write to Device";
             this.writeIpButton.UseVisualStyleBackColor = true;
@@ -201,9 +201,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.timeGroupBox.Controls.Add(this.daylightSavingsBox);
             this.timeGroupBox.Controls.Add(this.label5);
             this.timeGroupBox.Controls.Add(this.utcOffsetBox);
-            this.timeGroupBox.Location = new System.Drawing.Point(280, 72);
+            this.timeGroupBox.Location = new System.Drawing.Point(305, 72);
             this.timeGroupBox.Name = "timeGroupBox";
-            this.timeGroupBox.Size = new System.Drawing.Size(252, 100);
+            this.timeGroupBox.Size = new System.Drawing.Size(227, 100);
             this.timeGroupBox.TabIndex = 2;
             this.timeGroupBox.TabStop = false;
             this.timeGroupBox.Text = "Time";
@@ -258,9 +258,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 
             this.amsGroupBox.Controls.Add(this.amsNetIdBox);
             this.amsGroupBox.Controls.Add(this.relativeAmsNetIdBox);
-            this.amsGroupBox.Location = new System.Drawing.Point(280, 178);
+            this.amsGroupBox.Location = new System.Drawing.Point(305, 180);
             this.amsGroupBox.Name = "amsGroupBox";
-            this.amsGroupBox.Size = new System.Drawing.Size(252, 54);
+            this.amsGroupBox.Size = new System.Drawing.Size(227, 54);
             this.amsGroupBox.TabIndex = 3;
             this.amsGroupBox.TabStop = false;
             this.amsGroupBox.Text = "AMS Net Id";
@@ -270,15 +270,15 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.amsNetIdBox.Location = new System.Drawing.Point(10, 21);
             this.amsNetIdBox.Name = "amsNetIdBox";
             this.amsNetIdBox.ReadOnly = true;
-            this.amsNetIdBox.Size = new System.Drawing.Size(125, 20);
+            this.amsNetIdBox.Size = new System.Drawing.Size(100, 20);
             this.amsNetIdBox.TabIndex = 0;
             // 
             // relativeAmsNetIdBox
             // 
             this.relativeAmsNetIdBox.AutoSize = true;
-            this.relativeAmsNetIdBox.Location = new System.Drawing.Point(145, 23);
+            this.relativeAmsNetIdBox.Location = new System.Drawing.Point(115, 23);
             this.relativeAmsNetIdBox.Name = "relativeAmsNetIdBox";
-            this.relativeAmsNetIdBox.Size = new System.Drawing.Size(95, 17);
+            this.relativeAmsNetIdBox.Size = new System.Drawing.Size(108, 17);
             this.relativeAmsNetIdBox.TabIndex = 1;
             this.relativeAmsNetIdBox.Text = "Relative to target";
             this.relativeAmsNetIdBox.UseVisualStyleBackColor = true;

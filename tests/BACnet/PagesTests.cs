@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using TCatSysManagerLib;
+using TwinCAT.Ads;
+using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.ExtensionControls;
+using TwinCAT.BACnet.ExtensionHelper;
+using Xunit;
+
+namespace Tests.BACnet
+{
+    /// <summary>
+    /// The property pages of issue 9 on items of the stand-in tree, each with the module
+    /// parameters the System Manager gives it from its description.
+    /// </summary>
+    public class PagesTests
+    {
+        const uint DeviceClass = 0x030A0001, ServerClass = 0x030A0110, SinkClass = 0x030A0130, AnalogInputClass = 0x030A0200;
+
+        readonly TcSysManager sysMan = new TcSysManager();
+
+        // A value "TRUE"/"FALSE" is an enumeration, "#..." hex data, any other a number.
+        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, int subType, uint classId, params string[] values)
+        {
+            ITcSmTreeItem item = parent.CreateChild(name, subType, "", classId);
+            StringBuilder parameters = new StringBuilder(), parameterValues = new StringBuilder();
+            for (int i = 0; i < values.Length; i += 2)
+            {
+                string value = values[i + 1];
+                string kind = value == "TRUE" || value == "FALSE" ? "EnumText" : value.StartsWith("#") ? "Data" : "Value";
+                if (kind == "Data")
+                {
+                    value = value.Substring(1);
+                    parameters.AppendFormat("<Parameter><Name>{0}</Name><ArrayInfo><Elements>{1}</Elements></ArrayInfo><BitSize>{2}</BitSize></Parameter>",
+                                            values[i], value.Length / 2, value.Length * 4);
+                }
+                parameterValues.AppendFormat("<Value><Name>{0}</Name><{1}>{2}</{1}></Value>", values[i], kind, value);
+            }
+            item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters>" + parameters + "</Parameters><ParameterValues>" + parameterValues +
+                            "</ParameterValues><DataAreas><DataArea><Name>Inputs</Name><ByteSize>0</ByteSize></DataArea>" +
+                            "<DataArea><Name>Outputs</Name><ByteSize>0</ByteSize></DataArea></DataAreas></Module></TcModuleInstance></TreeItem>");
+            return item;
+        }
+
+        // The device 127.0.0.1.2.1 of the target 127.0.0.1.1.1, reachable on the given ports.
+        ITcSmTreeItem Device(params int[] ports)
+        {
+            string seed = Path.GetTempFileName();
+            File.WriteAllLines(seed, ports.Select(p => "127.0.0.1.2.1 " + p).ToArray());
+            AmsRouter.LoadSeedFile(seed);
+            File.Delete(seed);
+            return Item(sysMan.LookupTreeItem("TIID"), "Device 1 (BACnet Revision 12)", 147, DeviceClass,
+                        "TcIoOwnAmsNetId.netId", "#0201", "TcIoIpSettings.IpAddress", "-1062731775", "TcIoIpSettings.SubnetMask", "-256",
+                        "TcIoIpSettings.Gateway", "0", "TcIoIpSettings.ManualSettings", "FALSE");
+        }
+
+        static ITcSmTreeItem AnalogInput(ITcSmTreeItem parent, string name, uint instance, params string[] values)
+        {
+            return Item(parent, name, 48, AnalogInputClass, new[] { "TcIoBACnetPropCfg_PropObjectIdentifier", instance.ToString(),
+                        "TcIoBACnetPropCfg_PropObjectName", "#" + BitConverter.ToString(Encoding.ASCII.GetBytes(name)).Replace("-", "") }.Concat(values).ToArray());
+        }
+
+        static T Field<T>(object page, string name)
+        {
+            for (Type t = page.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+                if (f != null)
+                    return (T)f.GetValue(page);
+            }
+            throw new MissingFieldException(name);
+        }
+
+        // What a click on the control runs.
+        static void Click(object page, string handler, object sender = null)
+        {
+            page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { sender, EventArgs.Empty });
+        }
+
+        static XmlDocument Xml(ITcSmTreeItem item)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(item.ProduceXml(true));
+            return doc;
+        }
+
+        static ushort[] PropertyIds(ITcSmTreeItem item, string parameter)
+        {
+            return Deserializer<ushort>.RawDeserializeArray(XmlHelper.ReadParameterHexData(Xml(item), parameter));
+        }
+
+        [Fact]
+        public void DeviceSettingsStoreTheIpSettingsAndWriteThemToTheDevice()
+        {
+            ITcSmTreeItem device = Device(65535);
+            BACnetDeviceSettings page = new BACnetDeviceSettings();
+            page.Init2(sysMan, device, null, true, true, 0x409);
+            IpTextBox ipAddrBox = Field<IpTextBox>(page, "ipAddrBox");
+            Assert.Equal("192.168.0.1", ipAddrBox.Text);
+            Assert.True(Field<CheckBox>(page, "osIpSettingsBox").Checked);
+            Assert.False(ipAddrBox.Enabled);
+
+            Field<CheckBox>(page, "osIpSettingsBox").Checked = false;
+            ipAddrBox.Text = "192.168.0.20";
+            XmlDocument doc = Xml(device);
+            Assert.Equal("TRUE", XmlHelper.ReadParameterValueEnum(doc, "TcIoIpSettings.ManualSettings"));
+            Assert.Equal(unchecked((int)0xC0A80014), XmlHelper.ReadParameterValueInt32(doc, "TcIoIpSettings.IpAddress"));
+
+            Click(page, "writeIpButton_Click");
+            TcAdsClient client = new TcAdsClient();
+            client.Connect("127.0.0.1.2.1", 65535);
+            AdsStream stream = new AdsStream(16);
+            client.Read(0x8000000D, 0, stream);
+            TcIoIpSettings written = Deserializer<TcIoIpSettings>.RawDeserialize(stream.ToArray());
+            Assert.Equal(unchecked((int)0xC0A80014), written.ipAddr);
+            Assert.Equal(-256, written.subMask);
+            Assert.Equal(1, written.manualSettings);
+        }
+
+        [Fact]
+        public void ObjectOverviewShowsTheSettingsOfflineAndTheDeviceValuesOnline()
+        {
+            ITcSmTreeItem device = Device(47808);
+            ITcSmTreeItem server = Item(device, "Server", 48, ServerClass, "BACnetServerConfiguration.adsPort", "47808");
+            AnalogInput(server, "Room", 1, "TcIoBACnetPropCfg_PropPresentValue", "20.5");
+            AnalogInput(server, "Floor", 2, "TcIoBACnetPropCfg_PropPresentValue", "18");
+            // The device's values of the overview's properties (group 0x80000000 + property, offset
+            // the object identifier): four zero bytes, but 21.5 as the present value of AI 2.
+            List<string> values = new List<string>();
+            foreach (int prop in new[] { 28, 35, 36, 52, 75, 77, 81, 85, 111, 117 })
+                for (int obj = 1; obj <= 2; obj++)
+                    values.Add(string.Format("127.0.0.1.2.1 47808 0x800000{0:X2} {1} 00000000", prop, obj));
+            values.Add("127.0.0.1.2.1 47808 0x80000055 2 " + BitConverter.ToString(BitConverter.GetBytes(21.5f)).Replace("-", ""));
+            string seed = Path.GetTempFileName();
+            File.WriteAllLines(seed, values.ToArray());
+            AmsRouter.LoadSeedFile(seed);
+            File.Delete(seed);
+
+            BACnetObjectOverview offline = new BACnetOfflineObjectsOverview();
+            BACnetObjectOverview online = new BACnetObjectOverview();
+            foreach (BACnetObjectOverview page in new[] { offline, online })
+            {
+                page.Init2(sysMan, server, null, true, true, 0x409);
+                page.SetActivate(true);
+            }
+            DataGridView offlineGrid = Field<DataGridView>(offline, "dataGridView1");
+            DataGridView onlineGrid = Field<DataGridView>(online, "dataGridView1");
+            int presentValue = onlineGrid.Columns.Cast<DataGridViewColumn>().First(c => (BACnetPropertyIdentifier)c.Tag == BACnetPropertyIdentifier.PresentValue).Index;
+
+            Assert.Equal(2, offlineGrid.Rows.Count);
+            Assert.Equal("Room", offlineGrid[0, 0].Value.ToString());
+            Assert.Equal("18", offlineGrid[presentValue, 1].Value.ToString());
+            Assert.Equal("21.5", onlineGrid[presentValue, 1].Value.ToString());
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.AnalogInput, 2), ((OverviewGridItemDesc)onlineGrid[presentValue, 1].Value).objId);
+        }
+
+        [Fact]
+        public void ProcessDataPagesMakeRemotePropertiesInputsAndOutputs()
+        {
+            ITcSmTreeItem client = Item(Device(), "Client", 48, 0x030A0120);
+            ITcSmTreeItem remote = AnalogInput(client, "Remote", 3, "IsRemoteObj", "TRUE",
+                                               "TcIoBACnetClientPdInCfg", "#", "TcIoBACnetClientPdOutCfg", "#");
+            string presentValue = PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.PresentValue).propName;
+
+            ProcessInDataSettings inPage = new ProcessInDataSettings();
+            inPage.Init2(sysMan, remote, null, true, true, 0x409);
+            ProcessDataRead read = Field<List<ProcessDataRead>>(inPage, "m_rows").Single(r => r.propName.Text == presentValue);
+            read.checkEnable.Checked = true;
+            Click(read, "checkEnable_CheckStateChanged");
+
+            ProcessOutDataSettings outPage = new ProcessOutDataSettings();
+            outPage.Init2(sysMan, remote, null, true, true, 0x409);
+            ProcessDataWrite write = Field<List<ProcessDataWrite>>(outPage, "m_rows").Single(r => r.propName.Text == presentValue);
+            write.checkEnable.Checked = true;
+            Click(write, "checkEnable_CheckStateChanged");
+
+            XmlDocument doc = Xml(remote);
+            Assert.Equal(0u, XmlHelper.GetSymbolBitOffs(doc, "Inputs", "PresentValue"));
+            Assert.Equal(0u, XmlHelper.GetSymbolBitOffs(doc, "Outputs", presentValue));
+            Assert.Equal(85, Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetClientPdInCfg")).Single().propId);
+            Assert.Equal(85, Deserializer<ClientPDOutCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetClientPdOutCfg")).Single().propId);
+
+            // The pages show the settings anew when they are shown again.
+            inPage.SetActivate(true);
+            Assert.True(Field<List<ProcessDataRead>>(inPage, "m_rows").Single(r => r.propName.Text == presentValue).checkEnable.Checked);
+        }
+
+        // An optional property goes alone; one of a numbered option level takes its whole group.
+        [Fact]
+        public void PropertyCfgDisablesOptionalProperties()
+        {
+            ITcSmTreeItem server = Item(Device(), "Server", 48, ServerClass);
+            ITcSmTreeItem input = AnalogInput(server, "Room", 1);
+            BACnetObjectPropertyCfg page = new BACnetObjectPropertyCfg();
+            page.Init2(sysMan, input, null, true, true, 0x409);
+            List<CheckBox> boxes = Field<List<Control>>(page, "m_PropControls").OfType<CheckBox>().ToList();
+            Assert.False(boxes.Single(b => (BACnetPropertyIdentifier)b.Tag == BACnetPropertyIdentifier.ObjectName).Enabled);
+
+            foreach (BACnetPropertyIdentifier prop in new[] { BACnetPropertyIdentifier.Description, BACnetPropertyIdentifier.TimeDelay })
+            {
+                CheckBox box = boxes.Single(b => (BACnetPropertyIdentifier)b.Tag == prop);
+                box.Checked = false;
+                Click(page, "cBox_CheckedChanged", box);
+            }
+            ushort[] disabled = PropertyIds(input, "TcIoBACnetOptionalPropertyCfg");
+            Assert.Equal(new ushort[] { 0, 17, 25, 28, 35, 45, 52, 59, 72, 113, 130 }, disabled.OrderBy(p => p).ToArray());
+            Assert.False(boxes.Single(b => (BACnetPropertyIdentifier)b.Tag == BACnetPropertyIdentifier.HighLimit).Checked);
+        }
+
+        [Fact]
+        public void NotificationSinkSettingsAddSubscriptionsOfTheSinksProcess()
+        {
+            ITcSmTreeItem sink = Item(Device(), "NotificationSink", 48, SinkClass,
+                                      "TcIoBACnetProcessId", "7", "TcIoBACnetAdsPort", "47900", "EventNotificatonListSize", "16",
+                                      "CovNotificatonListSize", "16", "TcIoBACnetEventAutoAck", "FALSE", "TcIoBACnetCovAutoAck", "FALSE",
+                                      "CovSubsscriptions", "#");
+            NotificationSinkSettings page = new NotificationSinkSettings();
+            page.Init2(sysMan, sink, null, true, true, 0x409);
+            page.SetActivate(true);
+            Click(page, "addSubsscriptionToolStripMenuItem_Click");
+            Click(page, "addSubsscriptionToolStripMenuItem_Click");
+
+            SubscribeCOVPropertyRequest[] subscriptions = Deserializer<SubscribeCOVPropertyRequest>.RawDeserializeArray(XmlHelper.ReadParameterHexData(Xml(sink), "CovSubsscriptions"));
+            Assert.Equal(2, subscriptions.Length);
+            Assert.All(subscriptions, s => Assert.Equal(7u, s.subscriberProcessIdentifier));
+            Assert.Equal(2, Field<List<PropertyGridEntry>>(page, "m_properties").Count);
+        }
+    }
+}
