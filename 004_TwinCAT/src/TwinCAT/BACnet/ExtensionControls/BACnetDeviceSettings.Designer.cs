@@ -116,7 +116,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.ipGroupBox.Controls.Add(this.writeIpButton);
             this.ipGroupBox.Location = new System.Drawing.Point(12, 72);
             this.ipGroupBox.Name = "ipGroupBox";
-            this.ipGroupBox.Size = new System.Drawing.Size(285, 162);
+            this.ipGroupBox.Size = new System.Drawing.Size(300, 162);
             this.ipGroupBox.TabIndex = 1;
             this.ipGroupBox.TabStop = false;
             this.ipGroupBox.Text = "IP Settings";
@@ -146,7 +146,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.ipAddrBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.ipAddrBox.Location = new System.Drawing.Point(95, 44);
             this.ipAddrBox.Name = "ipAddrBox";
-            this.ipAddrBox.Size = new System.Drawing.Size(167, 23);
+            this.ipAddrBox.Size = new System.Drawing.Size(190, 23);
             this.ipAddrBox.TabIndex = 2;
             // 
             // label3
@@ -164,7 +164,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.subnetMaskBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.subnetMaskBox.Location = new System.Drawing.Point(95, 72);
             this.subnetMaskBox.Name = "subnetMaskBox";
-            this.subnetMaskBox.Size = new System.Drawing.Size(167, 23);
+            this.subnetMaskBox.Size = new System.Drawing.Size(190, 23);
             this.subnetMaskBox.TabIndex = 4;
             // 
             // label4
@@ -182,14 +182,14 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.gatewayBox.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.gatewayBox.Location = new System.Drawing.Point(95, 100);
             this.gatewayBox.Name = "gatewayBox";
-            this.gatewayBox.Size = new System.Drawing.Size(167, 23);
+            this.gatewayBox.Size = new System.Drawing.Size(190, 23);
             this.gatewayBox.TabIndex = 6;
             // 
             // writeIpButton
             // 
             this.writeIpButton.Location = new System.Drawing.Point(95, 131);
             this.writeIpButton.Name = "writeIpButton";
-            this.writeIpButton.Size = new System.Drawing.Size(167, 23);
+            this.writeIpButton.Size = new System.Drawing.Size(190, 23);
             this.writeIpButton.TabIndex = 7;
             this.writeIpButton.Text = "Write to Device";
             this.writeIpButton.UseVisualStyleBackColor = true;
@@ -201,9 +201,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.timeGroupBox.Controls.Add(this.daylightSavingsBox);
             this.timeGroupBox.Controls.Add(this.label5);
             this.timeGroupBox.Controls.Add(this.utcOffsetBox);
-            this.timeGroupBox.Location = new System.Drawing.Point(305, 72);
+            this.timeGroupBox.Location = new System.Drawing.Point(320, 72);
             this.timeGroupBox.Name = "timeGroupBox";
-            this.timeGroupBox.Size = new System.Drawing.Size(227, 100);
+            this.timeGroupBox.Size = new System.Drawing.Size(212, 100);
             this.timeGroupBox.TabIndex = 2;
             this.timeGroupBox.TabStop = false;
             this.timeGroupBox.Text = "Time";
@@ -258,9 +258,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             // 
             this.amsGroupBox.Controls.Add(this.amsNetIdBox);
             this.amsGroupBox.Controls.Add(this.relativeAmsNetIdBox);
-            this.amsGroupBox.Location = new System.Drawing.Point(305, 180);
+            this.amsGroupBox.Location = new System.Drawing.Point(320, 180);
             this.amsGroupBox.Name = "amsGroupBox";
-            this.amsGroupBox.Size = new System.Drawing.Size(227, 54);
+            this.amsGroupBox.Size = new System.Drawing.Size(212, 54);
             this.amsGroupBox.TabIndex = 3;
             this.amsGroupBox.TabStop = false;
             this.amsGroupBox.Text = "AMS Net Id";
@@ -270,17 +270,17 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.amsNetIdBox.Location = new System.Drawing.Point(10, 21);
             this.amsNetIdBox.Name = "amsNetIdBox";
             this.amsNetIdBox.ReadOnly = true;
-            this.amsNetIdBox.Size = new System.Drawing.Size(100, 20);
+            this.amsNetIdBox.Size = new System.Drawing.Size(90, 20);
             this.amsNetIdBox.TabIndex = 0;
             // 
             // relativeAmsNetIdBox
             // 
             this.relativeAmsNetIdBox.AutoSize = true;
-            this.relativeAmsNetIdBox.Location = new System.Drawing.Point(115, 23);
+            this.relativeAmsNetIdBox.Location = new System.Drawing.Point(105, 23);
             this.relativeAmsNetIdBox.Name = "relativeAmsNetIdBox";
-            this.relativeAmsNetIdBox.Size = new System.Drawing.Size(108, 17);
+            this.relativeAmsNetIdBox.Size = new System.Drawing.Size(104, 17);
             this.relativeAmsNetIdBox.TabIndex = 1;
-            this.relativeAmsNetIdBox.Text = "Relative to target";
+            this.relativeAmsNetIdBox.Text = "Relative";
             this.relativeAmsNetIdBox.UseVisualStyleBackColor = true;
             // 
             // createGroupBox

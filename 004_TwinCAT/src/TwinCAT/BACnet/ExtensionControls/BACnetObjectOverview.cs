@@ -93,6 +93,8 @@ namespace TwinCAT.BACnet.ExtensionControls
                 column.HeaderText = PropertyDescriptions.GetPropDesc((uint)prop).propName;
                 column.Tag = prop;
                 column.SortMode = DataGridViewColumnSortMode.NotSortable;
+                // Wide enough for the images of four flags.
+                column.MinimumWidth = 84;
                 dataGridView1.Columns.Add(column);
             }
         }

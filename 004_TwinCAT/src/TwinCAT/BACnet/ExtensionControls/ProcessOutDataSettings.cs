@@ -83,6 +83,8 @@ namespace TwinCAT.BACnet.ExtensionControls
                 {
                     ProcessDataWrite row = new ProcessDataWrite(desc, ipItem, doc);
                     row.propName.Text = desc.propName;
+                    // Each row keeps its own height in the list.
+                    row.AutoSize = false;
                     row.Dock = DockStyle.Top;
                     // Rows docked to the top stack the last added uppermost, so they are inserted
                     // in reverse to show in the order of the object description.
