@@ -68,8 +68,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             {
                 Bitmap bmp = new Bitmap(16, 16);
                 using (Graphics g = Graphics.FromImage(bmp))
+                using (Brush brush = new SolidBrush(fill[i / bits]))
                 {
-                    g.FillRectangle(new SolidBrush(fill[i / bits]), 2, 2, 12, 12);
+                    g.FillRectangle(brush, 2, 2, 12, 12);
                     g.DrawRectangle(Pens.Black, 2, 2, 11, 11);
                 }
                 images[i] = bmp;
