@@ -152,7 +152,7 @@ namespace SysManHost
         /// BACnetDeviceConnection counts devices), given the BACnet device as a relative one
         /// (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the EtherCAT address of a terminal
         /// (1000 + its position) and, for the EL6201, the variables of its control PDO, bits of the
-        /// target's process image.
+        /// target's process image; the EL6201 answers its command objects (stubs/EL6201Terminal).
         /// </summary>
         private void Describe(TcSmTreeItem item)
         {
@@ -182,6 +182,9 @@ namespace SysManHost
             for (int i = 0; i < controls.Length; i++)
                 item.AddVar(1, controls[i]).ConsumeXml("<TreeItem><VarDef><AdsInfo><NetId>" + SysMan.GetTargetNetId() +
                     "</NetId><Port>300</Port><IndexGroup>61489</IndexGroup><IndexOffset>" + i + "</IndexOffset></AdsInfo></VarDef></TreeItem>");
+            XmlDocument master = new XmlDocument();
+            master.LoadXml(parent.ProduceXml());
+            EL6201Terminal.Firmware.Attach(master.SelectSingleNode("/TreeItem/DeviceDef/AmsNetId").InnerText, 1000 + parent.ChildCount);
         }
 
         /// <summary>

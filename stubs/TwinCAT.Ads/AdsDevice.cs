@@ -1,5 +1,6 @@
 // Stand-in for an ADS device behind the router: a memory keyed by index group and offset, symbols,
-// an ADS state and device notifications, all in-process.
+// an ADS state and device notifications, all in-process; a host may give it the behaviour of a
+// device's firmware (WriteHandler).
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -46,6 +47,11 @@ namespace TwinCAT.Ads
 
         public StateInfo State { get; set; }
 
+        /// <summary>
+        /// Called after each write that stores data, with its index group, offset and data.
+        /// </summary>
+        public Action<long, long, byte[]> WriteHandler { get; set; }
+
         private static KeyValuePair<uint, uint> Key(long indexGroup, long indexOffset)
         {
             return new KeyValuePair<uint, uint>((uint)indexGroup, (uint)indexOffset);
@@ -91,6 +97,9 @@ namespace TwinCAT.Ads
             }
             foreach (Notification notification in changed)
                 Send(notification);
+            Action<long, long, byte[]> handler = WriteHandler;
+            if (handler != null)
+                handler(indexGroup, indexOffset, data);
         }
 
         private static bool Same(byte[] a, byte[] b)

@@ -42,6 +42,16 @@ namespace TwinCAT.Ads
             }
         }
 
+        /// <summary>
+        /// Gives the device at net id and port the behaviour of its firmware: after each write that
+        /// stores data, the handler gets the index group, index offset and data, and answers in the
+        /// device's memory as the device would. One handler a device; a later one replaces it.
+        /// </summary>
+        public static void SetWriteHandler(string netId, int port, Action<long, long, byte[]> handler)
+        {
+            AddDevice(new AmsNetId(netId), port).WriteHandler = handler;
+        }
+
         private static long ParseNumber(string text)
         {
             if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))

@@ -18,7 +18,8 @@ namespace Tests.Asi
 
     /// <summary>
     /// The AS-i page as the host shows it: an EL6201 box under an EtherCAT master in the stand-in
-    /// tree, its control PDO variables, the stand-in terminal seeded from the shipped seed file.
+    /// tree, its control PDO variables, the stand-in terminal seeded from the shipped seed file and
+    /// answering its command objects.
     /// </summary>
     public sealed class AsiPage : IDisposable
     {
@@ -38,6 +39,7 @@ namespace Tests.Asi
         {
             string dir = Path.GetDirectoryName(new Uri(typeof(AsiPage).Assembly.CodeBase).LocalPath);
             AmsRouter.LoadSeedFile(Path.Combine(dir, "..", "..", "..", "002_AsiExtensionCtrl", "EL6201-seed.txt"));
+            EL6201Terminal.Firmware.Attach(Master, Terminal);
             TcSysManager sysMan = new TcSysManager();
             ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", 111);
             device.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>" + Master + "</AmsNetId></DeviceDef></TreeItem>");

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Text;
 using System.Windows.Forms;
 using AsiExtensionCtrl;
 using TwinCAT.Ads;
@@ -10,48 +9,48 @@ namespace Tests.Asi
     [Collection("Asi")]
     public class CommandTests
     {
-        // "Change address" sends the addressing call (0x2000 cmd 7) and shows the terminal's answer:
-        // success, or the text of its error code.
+        // "Change address" moves the slave through the terminal's addressing call (0x2000 cmd 7)
+        // and shows the terminal's answer: success and the slave at its new address, or the text of
+        // its error code.
         [Fact]
-        public void ChangeAddressSendsTheAddressingCall()
+        public void ChangeAddressMovesTheSlave()
         {
             using (AsiPage asi = new AsiPage())
             {
-                byte seq = (byte)(AsiPage.ReadSdo(0x2000, 1, 4)[0] + 1);
-                AsiPage.WriteSdo(0x2000, 3, seq, 7, 6, 0);
+                SlaveData[] slaves = asi.Get<SlaveData[]>("m_SlaveData");
                 AsiPage.Call(asi.Page, "ChangeAddress", 5, 6);
-                Assert.Equal(new byte[] { seq, 7, 5, 6 }, AsiPage.ReadSdo(0x2000, 1, 4));
+                Assert.Equal(7, AsiPage.ReadSdo(0x2000, 1, 4)[1]);
                 Assert.Equal("5A -> 6A: Address modification was successful.", asi.Get<ToolStripStatusLabel>("lblStatusMessages").Text);
+                Assert.True(slaves[6].Detected && slaves[6].PeripheralFault && !slaves[5].Detected);
+                Assert.Equal(0xFu, slaves[6].IDCode.sExtIdCode2);
 
-                AsiPage.WriteSdo(0x2000, 3, (byte)(seq + 1), 0x87, 6, 0x36);
-                AsiPage.Call(asi.Page, "ChangeAddress", 5, 6);
+                AsiPage.Call(asi.Page, "ChangeAddress", 6, 1);
                 Assert.Equal(new[] { "Change address" }, asi.Answered);
+                AsiPage.Call(asi.Page, "ChangeAddress", 6, 5);
+                Assert.True(slaves[5].Detected && !slaves[6].Detected);
             }
         }
 
-        // The slave info writes the parameter (0x2000 cmd 4) and reads a string through 0x2010.
+        // The slave info writes the parameter (0x2000 cmd 4) and writes and reads a string through
+        // 0x2010.
         [Fact]
-        public void SlaveInfoWritesParameterAndReadsStrings()
+        public void SlaveInfoWritesParameterAndStrings()
         {
             using (AsiPage asi = new AsiPage())
             using (SlaveInfoForm info = new SlaveInfoForm(asi.Get<ASiDataExchange>("m_cAsiDataExchange"), 2, asi.Get<SlaveData[]>("m_SlaveData")[2]))
             {
-                byte seq = (byte)(AsiPage.ReadSdo(0x2000, 1, 4)[0] + 1);
-                AsiPage.WriteSdo(0x2000, 3, seq, 4, 2, 0x0F);
                 AsiPage.Call(info, "WriteParameter_Click", null, null);
-                Assert.Equal(new byte[] { seq, 4, 2, 0x0F }, AsiPage.ReadSdo(0x2000, 1, 4));
+                Assert.Equal(new byte[] { 4, 2, 0x0F }, AsiPage.ReadSdo(0x2000, 1, 4).Skip(1));
                 Assert.Equal("Parameter 0xF written", AsiPage.Get<Label>(info, "label_Result").Text);
 
-                // the terminal's answer: request, status, response (result 0, the string from byte 8)
-                seq = (byte)(AsiPage.ReadSdo(0x2010, 1, 256)[0] + 1);
-                byte[] all = new byte[514];
-                all[0] = seq; all[1] = 7; all[2] = 2;
-                all[257] = seq; all[258] = 7; all[259] = 2;
-                Encoding.ASCII.GetBytes("S-7.A.E").CopyTo(all, 265);
-                AsiPage.Write(AsiPage.Master, AsiPage.Terminal, 0xF302, AsiPage.Sdo(0x2010, 1, true), all);
+                TextBox text = AsiPage.Get<TextBox>(info, "textBox_String");
+                text.Text = "P-1.2";
+                AsiPage.Call(info, "WriteString_Click", new Button { Text = "Write String Parameter" }, null);
+                text.Text = "";
+                AsiPage.Get<ComboBox>(info, "cboStringCmd").SelectedItem = ExtensionPP.ASI_StringCmd.ReadParameterString;
                 AsiPage.Call(info, "ReadString_Click", null, null);
-                Assert.Equal(new byte[] { seq, 7, 2 }, AsiPage.ReadSdo(0x2010, 1, 256).Take(3));
-                Assert.Equal("S-7.A.E", AsiPage.Get<TextBox>(info, "textBox_String").Text);
+                Assert.Equal("P-1.2", text.Text);
+                Assert.Equal("Done", AsiPage.Get<Label>(info, "label_Result").Text);
             }
         }
 
