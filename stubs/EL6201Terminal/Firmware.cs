@@ -76,7 +76,8 @@ namespace EL6201Terminal
 
         /// <summary>
         /// Request: sequence, command, slave tag (0..31 A, 33..63 B), data. The addressing call
-        /// answers with the new address, write parameter with the parameter the slave took.
+        /// answers with the new address, write parameter with the parameter the slave took; other
+        /// commands are not carried out (result 4).
         /// </summary>
         private void Command(byte[] request)
         {
