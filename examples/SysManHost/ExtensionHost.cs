@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -147,21 +148,28 @@ namespace SysManHost
 
         /// <summary>
         /// What the System Manager takes from the descriptions of devices, terminals and modules: the
-        /// module of a BACnet device (its class by sub type, its own net id) and of the BACnet items;
-        /// a device's net id is the target's with the device number + 1 in the fifth byte (as
-        /// BACnetDeviceConnection counts devices), given the BACnet device as a relative one
-        /// (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the EtherCAT address of a terminal
-        /// (1000 + its position) and, for the EL6201, the variables of its control PDO, bits of the
-        /// target's process image; the EL6201 answers its command objects (stubs/EL6201Terminal).
+        /// module of a BACnet device (its class by sub type, its own net id), its net id and adapter,
+        /// and the modules of the BACnet items; a device's net id is the target's with the device
+        /// number + 1 in the fifth byte (as BACnetDeviceConnection counts devices), given the BACnet
+        /// device as a relative one (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the
+        /// EtherCAT address of a terminal (1000 + its position) and, for the EL6201, the variables
+        /// of its control PDO, bits of the target's process image; the EL6201 answers its command
+        /// objects (stubs/EL6201Terminal).
         /// </summary>
         private void Describe(TcSmTreeItem item)
         {
             ITcSmTreeItem parent = item.Parent;
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
+            {
+                int n = parent.ChildCount + 1;
                 item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
-                    Param("TcIoOwnAmsNetId.netId", "Data", "00000000" + (parent.ChildCount + 1).ToString("X2") + "01") + Param("IoCaller", "Value", "0") +
-                    // BBMDSettings: no BBMD, tables of 16 entries, TTL 1200 s, UDP port 47808; no BDT entries
-                    Param("TcIoBACnetBBMDSettings", "Data", "000000000000000000000000100000001000000000000000B004C0BA")));
+                    new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001])));
+                // The MS/TP device's bus is an EtherCAT terminal, the IP device's an adapter: the
+                // host's stand-in adapter, whose MAC gives the device's server the id 5.
+                item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>0.0.0.0." + n + ".1</AmsNetId><AddressInfo>" + (classId == 0x030A0002 ?
+                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000000</DeviceData></Pnp>") +
+                    "</AddressInfo></DeviceDef></TreeItem>");
+            }
             if (item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX && ClassId(item) != 0)
                 item.ConsumeXml(BACnetModule(ClassId(item)));
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
@@ -189,87 +197,113 @@ namespace SysManHost
             EL6201Terminal.Firmware.Attach(master.SelectSingleNode("/TreeItem/DeviceDef/AmsNetId").InnerText, 1000 + parent.ChildCount);
         }
 
+        // The parameters of the BACnet modules as the driver's class descriptions declare them, by
+        // the low word of the class id (0x0200 for every local object, 0x0300 for every remote
+        // one): name, kind of value (Value a number, EnumText a BOOL, Data bytes in hex) and
+        // default. They are those that the extensions and pages read and write as given; those
+        // that they add where missing (queues, MS/TP, routing, UDP port, sink client, optional
+        // properties, ...) are optional and left out.
+        private static readonly Dictionary<uint, (string name, string kind, string value)[]> parameters = new Dictionary<uint, (string, string, string)[]>
+        {
+            // Devices (IP and MS/TP; and the own net id, per device): no task of their own, IP
+            // settings and time of the OS; BBMD settings: no BBMD, tables of 16 entries, TTL
+            // 1200 s, UDP port 47808, no BDT entries.
+            { 0x0001, new[] { ("IoCaller", "Value", "0"), ("AsyncTaskId", "Value", "0"), ("AsyncTaskPrio", "Value", "0"),
+                ("TcIoIpSettings.IpAddress", "Value", "0"), ("TcIoIpSettings.SubnetMask", "Value", "0"), ("TcIoIpSettings.Gateway", "Value", "0"),
+                ("TcIoIpSettings.ManualSettings", "EnumText", "FALSE"), ("TcIoBACnetUseOsTimeCfg", "EnumText", "TRUE"),
+                ("TcIoBACnetDaySavingsState", "EnumText", "FALSE"), ("TcIoBACnetUtcOffset", "Value", "0"),
+                ("TcIoBACnetBBMDSettings", "Data", "000000000000000000000000100000001000000000000000B004C0BA") } },
+            // Server: id and ADS port (given by its extension), configuration id, password, no
+            // persistence of online data.
+            { 0x0110, new[] { ("BACnetServerConfiguration.bacNetId", "Value", "0"), ("BACnetServerConfiguration.adsPort", "Value", "0"),
+                ("TcIoBACnetConfigurationId", "Data", "00000000000000000000000000000000"), ("TcIoBACnetPassword", "Data", ""),
+                ("TcIoBACnetPersistSrvData", "EnumText", "FALSE"), ("TcIoBACnetUseUSV", "EnumText", "FALSE"), ("TcIoBACnetPersistInterval", "Value", "0") } },
+            // Client: the remote device's id and IP address, ADS port (given when created).
+            { 0x0120, new[] { ("BACnetClientConfiguration.bacNetId", "Value", "0"), ("BACnetClientConfiguration.adsPort", "Value", "0"),
+                ("BACnetClientConfiguration.ipAddr", "Value", "0") } },
+            // Notification sink: ADS port and process id (given by its extension), queues of 16
+            // notifications, no automatic acknowledgement, no COV subscriptions.
+            { 0x0130, new[] { ("TcIoBACnetAdsPort", "Value", "0"), ("TcIoBACnetProcessId", "Value", "0"),
+                ("EventNotificatonListSize", "Value", "16"), ("CovNotificatonListSize", "Value", "16"),
+                ("TcIoBACnetEventAutoAck", "EnumText", "FALSE"), ("TcIoBACnetCovAutoAck", "EnumText", "FALSE"), ("CovSubsscriptions", "Data", "") } },
+            // Objects: the configuration of their process data (none), besides their properties.
+            { 0x0200, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetPdInCfg", "Data", ""), ("TcIoBACnetPdOutCfg", "Data", "") } },
+            { 0x0300, new[] { ("IsRemoteObj", "EnumText", "TRUE"), ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"),
+                ("TcIoBACnetClientPdInCfg", "Data", ""), ("TcIoBACnetClientPdOutCfg", "Data", "") } },
+        };
+
         /// <summary>
         /// The module of a BACnet class: server (0110), client (0120), notification sink (0130), local
         /// objects (02tt, tt the object type) with a parameter per property of the type in the
-        /// driver's description of the revision (030A: 9, else 6), remote objects (03tt, FFFF).
+        /// driver's description of the revision (030A: 9, else 6), remote objects (03tt, FFFF) with
+        /// their identifier and type.
         /// </summary>
         private static string BACnetModule(uint classId)
         {
             uint cls = classId & 0xFFFF;
-            if (cls == 0x0110)
-                return Module(classId, "BACnet Server", Param("BACnetServerConfiguration.bacNetId", "Value", "0") +
-                    Param("BACnetServerConfiguration.adsPort", "Value", "0") + Param("TcIoBACnetConfigurationId", "Data", "00000000000000000000000000000000") +
-                    Param("TcIoBACnetPassword", "Data", ""));
-            if (cls == 0x0120)
-                return Module(classId, "BACnet Client", Param("BACnetClientConfiguration.bacNetId", "Value", "0") +
-                    Param("BACnetClientConfiguration.adsPort", "Value", "0") + Param("BACnetClientConfiguration.ipAddr", "Value", "0"));
-            if (cls == 0x0130)
-                return Module(classId, "BACnet Notification Sink", Param("TcIoBACnetAdsPort", "Value", "0") + Param("TcIoBACnetProcessId", "Value", "0"));
+            if (cls == 0x0110 || cls == 0x0120 || cls == 0x0130)
+                return Module(classId, cls == 0x0110 ? "BACnet Server" : cls == 0x0120 ? "BACnet Client" : "BACnet Notification Sink", parameters[cls]);
             BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
             PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
             BACnetDescription desc = BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + (classId >> 16 == 0x030A ? 9u : 6u)];
             if (cls >> 8 != 2 || !desc.objs.ContainsKey(type))
-                return Module(classId, cls == 0xFFFF ? "Remote Object" : "Remote" + type, Param("IsRemoteObj", "EnumText", "TRUE") +
-                    Param("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0") + Param("TcIoBACnetPropCfg_PropObjectType", "Value", ((uint)type).ToString()));
-            string parameters = Param("IsRemoteObj", "EnumText", "FALSE");
+                return Module(classId, cls == 0xFFFF ? "Remote Object" : "Remote" + type, parameters[0x0300].Append(("TcIoBACnetPropCfg_PropObjectType", "Value", ((uint)type).ToString())));
+            var properties = new List<(string, string, string)>(parameters[0x0200]);
             foreach (BACnetPropertyDescriptionEx prop in desc.objs[type].props.Values)
             {
-                string name = "TcIoBACnetPropCfg_Prop" + prop.propId;
-                switch (PropertyDescriptions.GetPropDesc(prop.propId).DispType((ushort)type))
+                PropEntryDesc propDesc = PropertyDescriptions.GetPropDesc(prop.propId);
+                string kind = "Data", value = "";
+                switch (propDesc.DispType((ushort)type))
                 {
                     case DisplayType.DISPLAYTYPE_STRING:
-                        parameters += Param(name, "String", "");
+                        kind = "String";
                         break;
                     case DisplayType.DISPLAYTYPE_BOOLEAN:
-                        parameters += Param(name, "EnumText", "FALSE");
+                        kind = "EnumText";
+                        value = "FALSE";
                         break;
                     case DisplayType.DISPLAYTYPE_OBJID:
-                        // -1 marks a new object, which its extension gives an identifier.
-                        parameters += Param(name, "Value", prop.propId == BACnetPropertyIdentifier.ObjectIdentifier ? "-1" : "0");
-                        break;
                     case DisplayType.DISPLAYTYPE_OBJTYPE:
-                        parameters += Param(name, "Value", ((uint)type).ToString());
-                        break;
                     case DisplayType.DISPLAYTYPE_UINT:
                     case DisplayType.DISPLAYTYPE_FLOAT:
                     case DisplayType.DISPLAYTYPE_ENUM:
                     case DisplayType.DISPLAYTYPE_BITFIELD:
-                        parameters += Param(name, "Value", "0");
+                        kind = "Value";
+                        value = "0";
                         break;
-                    default:
-                        parameters += Param(name, "Data", "");
+                    case DisplayType.DISPLAYTYPE_DATETIME:
+                    case DisplayType.DISPLAYTYPE_STRUCT:
+                        // A date, time or structure holds the bytes of its type, zeros.
+                        Type data = propDesc.GetDotNetType((ushort)type);
+                        if (data.IsValueType && !propDesc.isArray((ushort)type))
+                            value = new string('0', 2 * Marshal.SizeOf(data));
                         break;
                 }
+                // A new object has the identifier -1, which its extension replaces, and the type of its class.
+                if (prop.propId == BACnetPropertyIdentifier.ObjectIdentifier)
+                    value = "-1";
+                else if (prop.propId == BACnetPropertyIdentifier.ObjectType)
+                    value = ((uint)type).ToString();
+                properties.Add(("TcIoBACnetPropCfg_Prop" + prop.propId, kind, value));
             }
-            return Module(classId, type.ToString(), parameters);
+            return Module(classId, type.ToString(), properties);
         }
 
         /// <summary>
-        /// A parameter's declaration (the PTCID is filled in by Module) and its value, separated by
-        /// '|'; a Data value is a byte array.
+        /// The module instance: name, class, the parameters' declarations (PTCIDs from 0x0100 in the
+        /// class's revision; a Data parameter is a byte array) and values, and empty Inputs and
+        /// Outputs data areas.
         /// </summary>
-        private static string Param(string name, string kind, string value)
-        {
-            string type = kind == "String" ? "STRING(0)" : kind == "EnumText" ? "BOOL" : kind == "Data" ? "BYTE" : "UDINT";
-            string array = kind == "Data" ? "<ArrayInfo><LBound>0</LBound><Elements>" + value.Length / 2 + "</Elements></ArrayInfo><BitSize>" + value.Length * 4 + "</BitSize>" : "";
-            return "<Parameter><Name>" + name + "</Name><BaseType>" + type + "</BaseType><PTCID>#x{0:X8}</PTCID>" + array + "</Parameter>" +
-                   "|<Value><Name>" + name + "</Name><" + kind + ">" + value + "</" + kind + "></Value>";
-        }
-
-        /// <summary>
-        /// The module instance: name, class, the parameters (PTCIDs from 0x0100 in the class's
-        /// revision) with their values, and empty Inputs and Outputs data areas.
-        /// </summary>
-        private static string Module(uint classId, string name, string parameters)
+        private static string Module(uint classId, string name, IEnumerable<(string name, string kind, string value)> parameters)
         {
             string declarations = "", values = "";
-            string[] list = parameters.Split(new[] { "<Parameter>" }, StringSplitOptions.RemoveEmptyEntries);
-            for (int i = 0; i < list.Length; i++)
+            uint ptcid = (classId & 0xFFFF0000) + 0x0100;
+            foreach ((string para, string kind, string value) in parameters)
             {
-                string[] parts = list[i].Split('|');
-                declarations += string.Format("<Parameter>" + parts[0], (classId & 0xFFFF0000) + 0x0100 + i);
-                values += parts[1];
+                string type = kind == "String" ? "STRING(0)" : kind == "EnumText" ? "BOOL" : kind == "Data" ? "BYTE" : "UDINT";
+                declarations += "<Parameter><Name>" + para + "</Name><BaseType>" + type + "</BaseType><PTCID>#x" + (ptcid++).ToString("X8") + "</PTCID>" +
+                    (kind == "Data" ? "<ArrayInfo><LBound>0</LBound><Elements>" + value.Length / 2 + "</Elements></ArrayInfo><BitSize>" + value.Length * 4 + "</BitSize>" : "") + "</Parameter>";
+                values += "<Value><Name>" + para + "</Name><" + kind + ">" + value + "</" + kind + "></Value>";
             }
             return "<TreeItem><TcModuleInstance><Module><Name>" + name + "</Name><CTCID>#x" + classId.ToString("X8") + "</CTCID>" +
                    "<Parameters>" + declarations + "</Parameters><ParameterValues>" + values + "</ParameterValues>" +

@@ -67,9 +67,11 @@ namespace TwinCAT.Ads
 
         /// <summary>
         /// Sets the target only, as an ADS client does: a missing device shows on the first call.
+        /// A disposed client connects anew (the pages dispose their client and connect it again).
         /// </summary>
         public void Connect(AmsNetId netId, int srvPort)
         {
+            Disposed = false;
             m_netId = netId;
             m_port = srvPort;
             AmsRouter.AddClient(this);
