@@ -231,9 +231,6 @@ namespace Tests.BACnet
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(13), 13);
-            XmlDocument doc = Xml(server);
-            XmlHelper.AddParameterHexBin(doc, "TcIoBACnetPassword", 0x030A0046);
-            XmlHelper.ConsumeParameters(server, doc);
             BACnetServerSettings page = new BACnetServerSettings();
             string message = null;
             OnPage(page, () =>
@@ -558,7 +555,6 @@ namespace Tests.BACnet
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice(23);
             XmlDocument doc = Xml(device);
-            XmlHelper.AddParameterHexBin(doc, "TcIoBACnetBBMDSettings", 0x030A0040);
             XmlHelper.WriteParameterHexData(doc, "TcIoBACnetBBMDSettings", Deserializer<BBMDSettings>.RawSerialize(new BBMDSettings { registerRemote = true }));
             XmlHelper.ConsumeParameters(device, doc);
             BACnetDeviceBBMD page = new BACnetDeviceBBMD();

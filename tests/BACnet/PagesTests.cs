@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Windows.Forms;
 using System.Xml;
+using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
@@ -17,53 +16,33 @@ namespace Tests.BACnet
 {
     /// <summary>
     /// The property pages of issue 9 on items of the stand-in tree, each with the module
-    /// parameters the System Manager gives it from its description.
+    /// parameters the System Manager gives it from its description (the host example's, without
+    /// the extensions: the pages are tried alone).
     /// </summary>
     public class PagesTests
     {
-        const uint DeviceClass = 0x030A0001, ServerClass = 0x030A0110, SinkClass = 0x030A0130, AnalogInputClass = 0x030A0200;
+        const uint ServerClass = 0x030A0110, SinkClass = 0x030A0130, AnalogInputClass = 0x030A0200, RemoteAnalogInputClass = 0x030A0300;
 
-        readonly TcSysManager sysMan = new TcSysManager();
+        readonly ExtensionHost host = new ExtensionHost();
 
-        // A value "TRUE"/"FALSE" is an enumeration, "#..." hex data, any other a number.
-        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, int subType, uint classId, params string[] values)
+        TcSysManager sysMan => host.SysMan;
+
+        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, uint classId, params string[] values)
         {
-            ITcSmTreeItem item = parent.CreateChild(name, subType, "", classId);
-            StringBuilder parameters = new StringBuilder(), parameterValues = new StringBuilder();
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                string value = values[i + 1];
-                string kind = value == "TRUE" || value == "FALSE" ? "EnumText" : value.StartsWith("#") ? "Data" : "Value";
-                if (kind == "Data")
-                {
-                    value = value.Substring(1);
-                    parameters.AppendFormat("<Parameter><Name>{0}</Name><ArrayInfo><Elements>{1}</Elements></ArrayInfo><BitSize>{2}</BitSize></Parameter>",
-                                            values[i], value.Length / 2, value.Length * 4);
-                }
-                parameterValues.AppendFormat("<Value><Name>{0}</Name><{1}>{2}</{1}></Value>", values[i], kind, value);
-            }
-            item.ConsumeXml("<TreeItem><TcModuleInstance><Module><Parameters>" + parameters + "</Parameters><ParameterValues>" + parameterValues +
-                            "</ParameterValues><DataAreas><DataArea><Name>Inputs</Name><ByteSize>0</ByteSize></DataArea>" +
-                            "<DataArea><Name>Outputs</Name><ByteSize>0</ByteSize></DataArea></DataAreas></Module></TcModuleInstance></TreeItem>");
-            return item;
+            return BACnetTree.Set(parent.CreateChild(name, 48, "", classId), values);
         }
 
         // The device 127.0.0.1.2.1 of the target 127.0.0.1.1.1, reachable on the given ports.
         ITcSmTreeItem Device(params int[] ports)
         {
-            string seed = Path.GetTempFileName();
-            File.WriteAllLines(seed, ports.Select(p => "127.0.0.1.2.1 " + p).ToArray());
-            AmsRouter.LoadSeedFile(seed);
-            File.Delete(seed);
-            return Item(sysMan.LookupTreeItem("TIID"), "Device 1 (BACnet Revision 12)", 147, DeviceClass,
-                        "TcIoOwnAmsNetId.netId", "#0201", "TcIoIpSettings.IpAddress", "-1062731775", "TcIoIpSettings.SubnetMask", "-256",
-                        "TcIoIpSettings.Gateway", "0", "TcIoIpSettings.ManualSettings", "FALSE");
+            BACnetTree.Seed(ports.Select(p => "127.0.0.1.2.1 " + p).ToArray());
+            return BACnetTree.Set(host.AddBACnetDevice(false), "TcIoIpSettings.IpAddress", "-1062731775", "TcIoIpSettings.SubnetMask", "-256");
         }
 
         static ITcSmTreeItem AnalogInput(ITcSmTreeItem parent, string name, uint instance, params string[] values)
         {
-            return Item(parent, name, 48, AnalogInputClass, new[] { "TcIoBACnetPropCfg_PropObjectIdentifier", instance.ToString(),
-                        "TcIoBACnetPropCfg_PropObjectName", "#" + BitConverter.ToString(Encoding.ASCII.GetBytes(name)).Replace("-", "") }.Concat(values).ToArray());
+            return Item(parent, name, AnalogInputClass, new[] { "TcIoBACnetPropCfg_PropObjectIdentifier", instance.ToString(),
+                        "TcIoBACnetPropCfg_PropObjectName", name }.Concat(values).ToArray());
         }
 
         static T Field<T>(object page, string name)
@@ -127,7 +106,7 @@ namespace Tests.BACnet
         public void ObjectOverviewShowsTheSettingsOfflineAndTheDeviceValuesOnline()
         {
             ITcSmTreeItem device = Device(47808);
-            ITcSmTreeItem server = Item(device, "Server", 48, ServerClass, "BACnetServerConfiguration.adsPort", "47808");
+            ITcSmTreeItem server = Item(device, "Server", ServerClass, "BACnetServerConfiguration.adsPort", "47808");
             AnalogInput(server, "Room", 1, "TcIoBACnetPropCfg_PropPresentValue", "20.5");
             AnalogInput(server, "Floor", 2, "TcIoBACnetPropCfg_PropPresentValue", "18");
             // The device's values of the overview's properties (group 0x80000000 + property, offset
@@ -137,10 +116,7 @@ namespace Tests.BACnet
                 for (int obj = 1; obj <= 2; obj++)
                     values.Add(string.Format("127.0.0.1.2.1 47808 0x800000{0:X2} {1} 00000000", prop, obj));
             values.Add("127.0.0.1.2.1 47808 0x80000055 2 " + BitConverter.ToString(BitConverter.GetBytes(21.5f)).Replace("-", ""));
-            string seed = Path.GetTempFileName();
-            File.WriteAllLines(seed, values.ToArray());
-            AmsRouter.LoadSeedFile(seed);
-            File.Delete(seed);
+            BACnetTree.Seed(values.ToArray());
 
             BACnetObjectOverview offline = new BACnetOfflineObjectsOverview();
             BACnetObjectOverview online = new BACnetObjectOverview();
@@ -163,9 +139,8 @@ namespace Tests.BACnet
         [Fact]
         public void ProcessDataPagesMakeRemotePropertiesInputsAndOutputs()
         {
-            ITcSmTreeItem client = Item(Device(), "Client", 48, 0x030A0120);
-            ITcSmTreeItem remote = AnalogInput(client, "Remote", 3, "IsRemoteObj", "TRUE",
-                                               "TcIoBACnetClientPdInCfg", "#", "TcIoBACnetClientPdOutCfg", "#");
+            ITcSmTreeItem client = Item(Device(), "Client", 0x030A0120);
+            ITcSmTreeItem remote = Item(client, "Remote", RemoteAnalogInputClass, "TcIoBACnetPropCfg_PropObjectIdentifier", "3");
             string presentValue = PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.PresentValue).propName;
 
             ProcessInDataSettings inPage = new ProcessInDataSettings();
@@ -195,7 +170,7 @@ namespace Tests.BACnet
         [Fact]
         public void PropertyCfgDisablesOptionalProperties()
         {
-            ITcSmTreeItem server = Item(Device(), "Server", 48, ServerClass);
+            ITcSmTreeItem server = Item(Device(), "Server", ServerClass);
             ITcSmTreeItem input = AnalogInput(server, "Room", 1);
             BACnetObjectPropertyCfg page = new BACnetObjectPropertyCfg();
             page.Init2(sysMan, input, null, true, true, 0x409);
@@ -216,10 +191,7 @@ namespace Tests.BACnet
         [Fact]
         public void NotificationSinkSettingsAddSubscriptionsOfTheSinksProcess()
         {
-            ITcSmTreeItem sink = Item(Device(), "NotificationSink", 48, SinkClass,
-                                      "TcIoBACnetProcessId", "7", "TcIoBACnetAdsPort", "47900", "EventNotificatonListSize", "16",
-                                      "CovNotificatonListSize", "16", "TcIoBACnetEventAutoAck", "FALSE", "TcIoBACnetCovAutoAck", "FALSE",
-                                      "CovSubsscriptions", "#");
+            ITcSmTreeItem sink = Item(Device(), "NotificationSink", SinkClass, "TcIoBACnetProcessId", "7", "TcIoBACnetAdsPort", "47900");
             NotificationSinkSettings page = new NotificationSinkSettings();
             page.Init2(sysMan, sink, null, true, true, 0x409);
             page.SetActivate(true);
