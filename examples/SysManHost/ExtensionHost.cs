@@ -205,9 +205,9 @@ namespace SysManHost
         // properties, ...) are optional and left out.
         private static readonly Dictionary<uint, (string name, string kind, string value)[]> parameters = new Dictionary<uint, (string, string, string)[]>
         {
-            // Devices (IP and MS/TP; and the own net id, per device): no task of their own, IP
-            // settings and time of the OS; BBMD settings: no BBMD, tables of 16 entries, TTL
-            // 1200 s, UDP port 47808, no BDT entries.
+            // Devices (IP and MS/TP), besides their own net id: no task of their own, IP settings
+            // and time of the OS; BBMD settings: no BBMD, tables of 16 entries, TTL 1200 s, UDP
+            // port 47808, no BDT entries.
             { 0x0001, new[] { ("IoCaller", "Value", "0"), ("AsyncTaskId", "Value", "0"), ("AsyncTaskPrio", "Value", "0"),
                 ("TcIoIpSettings.IpAddress", "Value", "0"), ("TcIoIpSettings.SubnetMask", "Value", "0"), ("TcIoIpSettings.Gateway", "Value", "0"),
                 ("TcIoIpSettings.ManualSettings", "EnumText", "FALSE"), ("TcIoBACnetUseOsTimeCfg", "EnumText", "TRUE"),
