@@ -9,7 +9,8 @@ namespace SysManHost
 {
     /// <summary>
     /// Starts the host: the parts' extensions and pages join by their ProgIds, the target is the
-    /// net id of the settings, and its stand-in devices get their memory from the seed files.
+    /// net id of the settings, its stand-in devices get their memory from the seed files and its
+    /// files are those of the folder FileRoot.
     /// </summary>
     internal static class Program
     {
@@ -18,6 +19,8 @@ namespace SysManHost
         {
             foreach (string seedFile in ConfigurationManager.AppSettings["SeedFile"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, seedFile));
+
+            AmsRouter.SetFileRoot(ConfigurationManager.AppSettings["TargetNetId"], Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["FileRoot"]));
 
             ExtensionHost host = new ExtensionHost(Assembly.Load("TwinCAT.BACnet"), Assembly.Load("AsiExtensionCtrl"));
             host.SysMan.SetTargetNetId(ConfigurationManager.AppSettings["TargetNetId"]);

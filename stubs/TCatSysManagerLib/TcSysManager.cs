@@ -17,6 +17,7 @@ namespace TCatSysManagerLib
         {
             foreach (string name in new[] { "TIID", "TIRT", "TIPC", "TIRR" })
                 roots.Add(new TcSmTreeItem(this, null, name, 0, 0) { created = true });
+            SetTargetNetId(targetNetId);
         }
 
         /// <summary>The answer every TcMessageBox of the tree gives.</summary>
@@ -94,6 +95,11 @@ namespace TCatSysManagerLib
 
         public string GetTargetNetId() => targetNetId;
 
-        public void SetTargetNetId(string netId) => targetNetId = netId;
+        /// <summary>The route settings (TIRR) name the target too.</summary>
+        public void SetTargetNetId(string netId)
+        {
+            targetNetId = netId;
+            roots[3].ConsumeXml("<TreeItem><RoutePrj><Target>" + netId + "</Target></RoutePrj></TreeItem>");
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for an ADS device behind the router: a memory keyed by index group and offset, symbols,
 // an ADS state and device notifications, all in-process; a host may give it the behaviour of a
-// device's firmware (WriteHandler).
+// device's firmware (WriteHandler); the system service port has the target's files.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -21,6 +21,8 @@ namespace TwinCAT.Ads
             public Timer Timer;
         }
 
+        private const long TARGETINFO = 700;
+
         private static int s_lastNotificationHandle;
 
         private readonly Dictionary<KeyValuePair<uint, uint>, byte[]> m_memory = new Dictionary<KeyValuePair<uint, uint>, byte[]>();
@@ -35,6 +37,8 @@ namespace TwinCAT.Ads
             Version v = typeof(AdsDevice).Assembly.GetName().Version;
             Version = new AdsVersion((byte)v.Major, (byte)v.Minor, (short)v.Build);
             State = new StateInfo(AdsState.Run, 0);
+            if (port == (int)AmsPort.SystemService)
+                Files = new SystemServiceFiles();
         }
 
         public AmsNetId NetId { get; private set; }
@@ -48,6 +52,11 @@ namespace TwinCAT.Ads
         public StateInfo State { get; set; }
 
         /// <summary>
+        /// The file access of the system service; null on other ports.
+        /// </summary>
+        public SystemServiceFiles Files { get; private set; }
+
+        /// <summary>
         /// Called after each write that stores data, with its index group, offset and data.
         /// </summary>
         public Action<long, long, byte[]> WriteHandler { get; set; }
@@ -59,6 +68,8 @@ namespace TwinCAT.Ads
 
         /// <summary>
         /// What is stored at the address, at most length bytes; length zeros where nothing is.
+        /// The system service answers a read of 4 bytes of its target description (index group
+        /// 700) with the description's size.
         /// </summary>
         public byte[] Read(long indexGroup, long indexOffset, int length)
         {
@@ -67,6 +78,8 @@ namespace TwinCAT.Ads
                 byte[] stored;
                 if (!m_memory.TryGetValue(Key(indexGroup, indexOffset), out stored))
                     return new byte[length];
+                if (Files != null && indexGroup == TARGETINFO && length == 4)
+                    return BitConverter.GetBytes(stored.Length);
                 byte[] data = new byte[Math.Min(length, stored.Length)];
                 Array.Copy(stored, data, data.Length);
                 return data;

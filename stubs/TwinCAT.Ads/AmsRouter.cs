@@ -1,5 +1,5 @@
 // Stand-in for the ADS router: it finds the in-process device for a net id and port, and a host
-// seeds the devices' memory from a text file.
+// seeds the devices' memory from a text file and gives a target its files.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -50,6 +50,17 @@ namespace TwinCAT.Ads
         public static void SetWriteHandler(string netId, int port, Action<long, long, byte[]> handler)
         {
             AddDevice(new AmsNetId(netId), port).WriteHandler = handler;
+        }
+
+        /// <summary>
+        /// Gives the target of the net id its files: the system service's file functions work on
+        /// the folder given (generic names under it, the boot paths under its subfolder Boot), which
+        /// is created if missing.
+        /// </summary>
+        public static void SetFileRoot(string netId, string path)
+        {
+            Directory.CreateDirectory(Path.Combine(path, "Boot"));
+            AddDevice(new AmsNetId(netId), (int)AmsPort.SystemService).Files.Root = path;
         }
 
         private static long ParseNumber(string text)

@@ -11,6 +11,8 @@ namespace TwinCAT.Ads
         TargetPortNotFound = 0x6,
         TargetMachineNotFound = 0x7,
         DeviceInvalidOffset = 0x703,
+        DeviceInvalidAccess = 0x704,
+        DeviceNotFound = 0x70C,
         DeviceSymbolNotFound = 0x710,
         DeviceNotifyHandleInvalid = 0x714,
         ClientSyncTimeOut = 0x745

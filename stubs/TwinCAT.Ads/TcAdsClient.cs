@@ -149,12 +149,18 @@ namespace TwinCAT.Ads
         }
 
         /// <summary>
-        /// Sends the write data as the request; the answer is what the device holds at the address.
+        /// Sends the write data as the request; the answer is what the device holds at the address,
+        /// or, for the system service's file functions, what they give.
         /// </summary>
         public int ReadWrite(long indexGroup, long indexOffset, AdsStream rdDataStream, int rdOffset, int rdLength,
                              AdsStream wrDataStream, int wrOffset, int wrLength)
         {
-            return Read(indexGroup, indexOffset, rdDataStream, rdOffset, rdLength);
+            AdsDevice device = Device;
+            if (device.Files == null || !SystemServiceFiles.Serves(indexGroup))
+                return Read(indexGroup, indexOffset, rdDataStream, rdOffset, rdLength);
+            byte[] data = device.Files.ReadWrite(indexGroup, indexOffset, rdLength, CopyOut(wrDataStream, wrOffset, wrLength));
+            CopyInto(rdDataStream, rdOffset, data);
+            return data.Length;
         }
 
         public int CreateVariableHandle(string variableName)
@@ -234,6 +240,8 @@ namespace TwinCAT.Ads
 
         private static void CopyInto(AdsStream stream, int offset, byte[] data)
         {
+            if (data.Length == 0)
+                return;
             long position = stream.Position;
             stream.Position = offset;
             stream.Write(data, 0, data.Length);
@@ -243,7 +251,8 @@ namespace TwinCAT.Ads
         private static byte[] CopyOut(AdsStream stream, int offset, int length)
         {
             byte[] data = new byte[length];
-            Array.Copy(stream.GetBuffer(), offset, data, 0, length);
+            if (length > 0)
+                Array.Copy(stream.GetBuffer(), offset, data, 0, length);
             return data;
         }
     }

@@ -51,7 +51,7 @@ namespace Tests.BACnet
 
         // Waits on another thread for the first visible form of type T (named name, if given) and
         // answers it on its own thread.
-        static void Answer<T>(Action<T> answer, string name = null) where T : Form
+        internal static void Answer<T>(Action<T> answer, string name = null) where T : Form
         {
             new Thread(() =>
             {
@@ -88,12 +88,12 @@ namespace Tests.BACnet
         }
 
         // Closes the next message box (on Mono a form of its own) and hands on its caption.
-        static void AnswerMessage(Action<string> caption)
+        internal static void AnswerMessage(Action<string> caption)
         {
             Answer<Form>(f => { caption(f.Text); f.Close(); }, "MessageBoxForm");
         }
 
-        static T Find<T>(Control parent, string name) where T : Control
+        internal static T Find<T>(Control parent, string name) where T : Control
         {
             return (T)parent.Controls.Find(name, true)[0];
         }
@@ -107,7 +107,7 @@ namespace Tests.BACnet
         }
 
         // Shows the page as the host does and runs the user's action on it.
-        static void OnPage(Control page, Action action)
+        internal static void OnPage(Control page, Action action)
         {
             using (Form host = new Form { Size = new System.Drawing.Size(1000, 800) })
             {

@@ -535,6 +535,7 @@ namespace TwinCAT.BACnet
                                     if (MessageBox.Show("OPC Ua Server and BACnet should not run in parallel. Do you like to disable OPC Ua server? (A reboot is required to activate new settings.)", "Warning", MessageBoxButtons.YesNo) == DialogResult.Yes)
                                     {
                                         AdsFileHelper.MoveFile(new AmsNetId(this._ipSysMan.GetTargetNetId()), @"\Hard Disk\System\TcOpcUaSrv.exe", @"\Hard Disk\System\_TcOpcUaSrv.exe");
+                                        AdsFileHelper.pathMode = 0x40000;
 
                                         // After the user agrees, the server file is renamed,
                                         // recalc is re-enabled, and false is returned, so the
