@@ -170,13 +170,13 @@ namespace Tests.BACnet
 
             ProcessInDataSettings inPage = new ProcessInDataSettings();
             inPage.Init2(sysMan, remote, null, true, true, 0x409);
-            ProcessDataRead read = Field<List<ProcessDataRead>>(inPage, "m_rows").Single(r => r.propName.Text == presentValue);
+            ProcessDataRead read = Field<List<UserControl>>(inPage, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue);
             read.checkEnable.Checked = true;
             Click(read, "checkEnable_CheckStateChanged");
 
             ProcessOutDataSettings outPage = new ProcessOutDataSettings();
             outPage.Init2(sysMan, remote, null, true, true, 0x409);
-            ProcessDataWrite write = Field<List<ProcessDataWrite>>(outPage, "m_rows").Single(r => r.propName.Text == presentValue);
+            ProcessDataWrite write = Field<List<UserControl>>(outPage, "m_rows").OfType<ProcessDataWrite>().Single(r => r.propName.Text == presentValue);
             write.checkEnable.Checked = true;
             Click(write, "checkEnable_CheckStateChanged");
 
@@ -188,7 +188,7 @@ namespace Tests.BACnet
 
             // The pages show the settings anew when they are shown again.
             inPage.SetActivate(true);
-            Assert.True(Field<List<ProcessDataRead>>(inPage, "m_rows").Single(r => r.propName.Text == presentValue).checkEnable.Checked);
+            Assert.True(Field<List<UserControl>>(inPage, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue).checkEnable.Checked);
         }
 
         // An optional property goes alone; one of a numbered option level takes its whole group.

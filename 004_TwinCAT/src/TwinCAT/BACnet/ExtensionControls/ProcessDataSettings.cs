@@ -13,6 +13,31 @@ using TwinCAT.BACnet.ExtensionHelper;
 namespace TwinCAT.BACnet.ExtensionControls
 {
     /// <summary>
+    /// Process input data of a remote object: one ProcessDataRead row per property that the
+    /// object type reads into the Inputs area (read mode, cycle time, COV resubscription and
+    /// increment). Each row writes its changes to the tree item itself.
+    /// </summary>
+    [ProgId("ProcessInDataSettings.ExtensionPP")]
+    [Guid("6D1E0C52-8B7A-4F0B-9C3D-2A5E71B4D801")]
+    [ComVisible(true)]
+    public class ProcessInDataSettings : ProcessDataSettings
+    {
+        public override string Caption
+        {
+            get { return "Process Data In"; }
+        }
+
+        protected override UserControl CreateRow(PropEntryDesc desc, ushort objType, XmlDocument doc)
+        {
+            if (!desc.isProcessInData(objType, true))
+                return null;
+            ProcessDataRead row = new ProcessDataRead(desc, ipItem, doc);
+            row.propName.Text = desc.propName;
+            return row;
+        }
+    }
+
+    /// <summary>
     /// Process output data of a remote object: one ProcessDataWrite row per property that the
     /// object type writes from the Outputs area (periodic write or write on change, cycle time,
     /// priority of commandable properties). Each row writes its changes to the tree item itself.
@@ -20,17 +45,38 @@ namespace TwinCAT.BACnet.ExtensionControls
     [ProgId("ProcessOutDataSettings.ExtensionPP")]
     [Guid("6D1E0C52-8B7A-4F0B-9C3D-2A5E71B4D802")]
     [ComVisible(true)]
-    public class ProcessOutDataSettings : UserControl, ITcSmExtensionPP3
+    public class ProcessOutDataSettings : ProcessDataSettings
     {
-        ITcSmTreeItem ipItem;
-        List<ProcessDataWrite> m_rows = new List<ProcessDataWrite>();
+        public override string Caption
+        {
+            get { return "Process Data Out"; }
+        }
 
-        public ProcessOutDataSettings()
+        protected override UserControl CreateRow(PropEntryDesc desc, ushort objType, XmlDocument doc)
+        {
+            if (!desc.isProcessOutData(objType, true))
+                return null;
+            ProcessDataWrite row = new ProcessDataWrite(desc, ipItem, doc);
+            row.propName.Text = desc.propName;
+            return row;
+        }
+    }
+
+    /// <summary>
+    /// The process data pages of a remote object: one row per process data property of the
+    /// object type, made by the page of the direction.
+    /// </summary>
+    public abstract class ProcessDataSettings : UserControl, ITcSmExtensionPP3
+    {
+        protected ITcSmTreeItem ipItem;
+        List<UserControl> m_rows = new List<UserControl>();
+
+        protected ProcessDataSettings()
         {
             InitializeComponent();
         }
 
-        ~ProcessOutDataSettings()
+        ~ProcessDataSettings()
         {
             if (ipItem != null && Marshal.IsComObject(ipItem))
             {
@@ -38,10 +84,10 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
         }
 
-        public string Caption
-        {
-            get { return "Process Data Out"; }
-        }
+        public abstract string Caption { get; }
+
+        /// <summary>The row of the property, or null where it is no process data of this direction.</summary>
+        protected abstract UserControl CreateRow(PropEntryDesc desc, ushort objType, XmlDocument doc);
 
         public void Init(ITcSysManager2 ipSysMan, ITcSmTreeItem ipItem, ITcSmExtension ipExtension)
         {
@@ -67,7 +113,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             ushort objType = XmlHelper.ReadObjectType(doc);
 
             this.SuspendLayout();
-            foreach (ProcessDataWrite row in m_rows)
+            foreach (UserControl row in m_rows)
             {
                 rowPanel.Controls.Remove(row);
                 row.Dispose();
@@ -78,11 +124,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             {
                 if (!PropertyDescriptions.PropDescExists((uint)prop))
                     continue;
-                PropEntryDesc desc = PropertyDescriptions.GetPropDesc((uint)prop);
-                if (desc.isProcessOutData(objType, true))
+                UserControl row = CreateRow(PropertyDescriptions.GetPropDesc((uint)prop), objType, doc);
+                if (row != null)
                 {
-                    ProcessDataWrite row = new ProcessDataWrite(desc, ipItem, doc);
-                    row.propName.Text = desc.propName;
                     // Each row keeps its own height in the list.
                     row.AutoSize = false;
                     row.Dock = DockStyle.Top;
@@ -186,12 +230,12 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.rowPanel.Size = new System.Drawing.Size(480, 360);
             this.rowPanel.TabIndex = 0;
             // 
-            // ProcessOutDataSettings
+            // ProcessDataSettings
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.rowPanel);
-            this.Name = "ProcessOutDataSettings";
+            this.Name = "ProcessDataSettings";
             this.Size = new System.Drawing.Size(480, 360);
             this.ResumeLayout(false);
         }
