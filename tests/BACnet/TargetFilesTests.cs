@@ -56,7 +56,8 @@ namespace Tests.BACnet
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(20), 20);
             string boot = Path.Combine(Target(tree, "127.0.0.1.120.1"), "Boot");
-            string[] files = { OnlineFile(server) + ExtensionCtrl.wbpExtStr, OnlineFile(server) + ExtensionCtrl.wbpExtStrT, "BACnetOnline_1" + ExtensionCtrl.wbpExtStr };
+            string[] files = { OnlineFile(server) + ExtensionCtrl.wbpExtStr, OnlineFile(server) + ExtensionCtrl.wbpExtStrT, "BACnetOnline_1" + ExtensionCtrl.wbpExtStr,
+                               "BACnet_LastRestoreTime" + ExtensionCtrl.bootprjStr };
             foreach (string file in files)
                 File.WriteAllBytes(Path.Combine(boot, file), new byte[] { 1, 2 });
             BACnetServerSettings page = new BACnetServerSettings();

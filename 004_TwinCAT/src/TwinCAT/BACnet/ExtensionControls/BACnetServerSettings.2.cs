@@ -820,9 +820,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             // "BACnetOnline_1A2" plus the extension.
             bool file = AdsFileHelper.FileExits(amsNetId, "BACnetOnline_" + itemId.ToString("X") + ExtensionCtrl.wbpExtStr);
             bool fileT = AdsFileHelper.FileExits(amsNetId, "BACnetOnline_" + itemId.ToString("X") + ExtensionCtrl.wbpExtStrT);
-            // The existence check uses the name with ".wbp", while the message and the deletion
-            // use bootprjStr as the extension.
-            bool fileR = AdsFileHelper.FileExits(amsNetId, "BACnet_LastRestoreTime.wbp");
+            bool fileR = AdsFileHelper.FileExits(amsNetId, "BACnet_LastRestoreTime" + ExtensionCtrl.bootprjStr);
             if (file || fileT || fileR)
             {
                 string _strMsg = "BACnet online data files (" + ExtensionCtrl.wbpExtStr + ") have been found: \n\n";
