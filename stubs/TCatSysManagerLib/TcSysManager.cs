@@ -95,7 +95,7 @@ namespace TCatSysManagerLib
 
         public string GetTargetNetId() => targetNetId;
 
-        /// <summary>The target, which the route settings (TIRR) name as their project's target.</summary>
+        /// <summary>The route settings (TIRR) name the target too.</summary>
         public void SetTargetNetId(string netId)
         {
             targetNetId = netId;
