@@ -167,7 +167,7 @@ namespace SysManHost
                 // The MS/TP device's bus is an EtherCAT terminal, the IP device's an adapter: the
                 // host's stand-in adapter, whose MAC gives the device's server the id 5.
                 item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>0.0.0.0." + n + ".1</AmsNetId><AddressInfo>" + (classId == 0x030A0002 ?
-                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000000</DeviceData></Pnp>") +
+                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
                     "</AddressInfo></DeviceDef></TreeItem>");
             }
             if (item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX && ClassId(item) != 0)

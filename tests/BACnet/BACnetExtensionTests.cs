@@ -1,8 +1,10 @@
 using System.IO;
+using System.Xml;
 using TCatSysManagerLib;
 using TwinCAT.BACnet;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Extension;
+using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
 
 namespace Tests.BACnet
@@ -21,6 +23,19 @@ namespace Tests.BACnet
 
             Assert.Same(first, tree.SysMan.LookupTreeItem("TIID").get_Child(1));
             Assert.Equal(new[] { 131, 147 }, new[] { first.ItemSubType, rev12.ItemSubType });
+        }
+
+        // The device page's server takes its id from the adapter's MAC (bytes 2..5, a 22-bit
+        // instance) as the server extension does, so that the device object's id is a Device's.
+        [Fact]
+        public void ServerOfTheDevicePageIsNamedAfterTheAdapter()
+        {
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(30, "00 01 05 12 34 56"));
+
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(server.get_Child(1).ProduceXml());
+            Assert.Equal("Privalix_1193046 (BACnet Server)", server.Name);
+            Assert.Equal(0x02000000 + 0x123456, XmlHelper.ReadParameterValueInt32(doc, "TcIoBACnetPropCfg_PropObjectIdentifier"));
         }
 
         // A PLC project's TPY (Symbols with BACnet attributes; IGroup 0xF020 the PLC's inputs,

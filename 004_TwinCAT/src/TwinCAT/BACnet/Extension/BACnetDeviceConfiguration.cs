@@ -187,9 +187,9 @@ namespace TwinCAT.BACnet.Extension
         public static ITcSmTreeItem CreateBACnetServer(ITcSmTreeItem ipDevice)
         {
             byte[] adapterMac = Network.GetBACnetDeviceAdapterMac(null, ipDevice);
-            // The device id is read from MAC bytes 2..5, little-endian. The MAC must be at least 6
-            // bytes long.
-            Int32 iDeviceId = System.BitConverter.ToInt32(adapterMac, 2);
+            // The device id is read from MAC bytes 2..5, high byte first, as a 22-bit instance
+            // number, as the server extension reads it. The MAC must be at least 6 bytes long.
+            Int32 iDeviceId = ((adapterMac[2] << 24) | (adapterMac[3] << 16) | (adapterMac[4] << 8) | adapterMac[5]) & 0x3FFFFF;
             return CreateBACnetServer(ipDevice, iDeviceId);
         }
 
