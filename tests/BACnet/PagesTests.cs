@@ -102,6 +102,26 @@ namespace Tests.BACnet
             Assert.Equal(1, written.manualSettings);
         }
 
+        // The diagnosis page shows each statistic once, also when a second read (the update
+        // timer's) comes before the first one is drawn on the page's thread.
+        [Fact]
+        public void DeviceStatisticsShowEachStatisticOnce()
+        {
+            ITcSmTreeItem device = Device(65535);
+            BACnetTree.Seed("127.0.0.1.2.1 65535 0x8000002F 0 00000000 C0A8000A C0BA 0000 01000000 04000000 00000000 08000000 03000000 01000000 78000000 00000000 00000000 60090000 00000000 0F000000 00000000");
+            BACnetDeviceStatistics page = new BACnetDeviceStatistics();
+            page.CreateControl();
+            page.Init2(sysMan, device, null, true, true, 0x409);
+
+            page.UpdateOnlineOfflineData(false, new TcAdsClient());
+            page.UpdateOnlineOfflineData(false, new TcAdsClient());
+            Application.DoEvents();
+
+            string[] names = Field<DataGridView>(page, "dataGridView1").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value.ToString()).ToArray();
+            Assert.Contains("ConfirmedServices", names);
+            Assert.Equal(names.Distinct(), names);
+        }
+
         [Fact]
         public void ObjectOverviewShowsTheSettingsOfflineAndTheDeviceValuesOnline()
         {

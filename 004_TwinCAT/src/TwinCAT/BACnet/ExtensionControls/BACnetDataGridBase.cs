@@ -2273,15 +2273,11 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
         }
         /// <summary>
-        /// Escape cancels the cell edit and is consumed, so it does not reach the host window. In
-        /// any other case the key is passed on.
-        /// </summary>
-        /// <summary>
         /// Mono's grid inserts the cell given by dataGridView1[column, row] = cell instead of
         /// replacing the one there; the cell pushed aside is dropped, so a row keeps one cell a
-        /// column.
+        /// column. Pages that make a grid of their own hook it up too.
         /// </summary>
-        private void dataGridView1_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
+        protected void dataGridView1_RowsAdded(object sender, DataGridViewRowsAddedEventArgs e)
         {
             for (int i = e.RowIndex; i < e.RowIndex + e.RowCount; i++)
             {
@@ -2296,6 +2292,10 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
         }
 
+        /// <summary>
+        /// Escape cancels the cell edit and is consumed, so it does not reach the host window. In
+        /// any other case the key is passed on.
+        /// </summary>
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (keyData == Keys.Escape)

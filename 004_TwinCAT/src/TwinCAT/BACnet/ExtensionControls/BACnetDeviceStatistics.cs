@@ -127,7 +127,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         private void AddOrUpdateClientInfo(ClientStatistics[] clientStat)
         {
             bool bFound = false;
-            foreach(PropertyGridEntry entry in rowDesc.Values)
+            foreach(PropertyGridEntry entry in m_properties)
             {
                 if(entry.propName == "ClientInfo")
                 {
@@ -148,7 +148,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         private void AddOrUpdateNonPrivalixClientInfo(ClientStatistics clientStat)
         {
             bool bFound = false;
-            foreach (PropertyGridEntry entry in rowDesc.Values)
+            foreach (PropertyGridEntry entry in m_properties)
             {
                 if (entry.propName == "ClientInfo")
                 {
@@ -263,7 +263,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                         }
 
                         bool bpropFound = false;
-                        foreach (PropertyGridEntry entry in rowDesc.Values)
+                        foreach (PropertyGridEntry entry in m_properties)
                         {
                             if (entry.propName == finfo.Name)
                             {
@@ -790,6 +790,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dataGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView1.Location = new System.Drawing.Point(8, 21);
             this.dataGridView1.Name = "dataGridView1";
+            this.dataGridView1.RowsAdded += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(this.dataGridView1_RowsAdded);
             this.dataGridView1.ReadOnly = true;
             this.dataGridView1.Size = new System.Drawing.Size(744, 395);
             this.dataGridView1.TabIndex = 0;

@@ -945,6 +945,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             this.dataGridView1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.dataGridView1.Location = new System.Drawing.Point(8, 21);
             this.dataGridView1.Name = "dataGridView1";
+            this.dataGridView1.RowsAdded += new System.Windows.Forms.DataGridViewRowsAddedEventHandler(this.dataGridView1_RowsAdded);
             this.dataGridView1.ReadOnly = true;
             this.dataGridView1.Size = new System.Drawing.Size(744, 395);
             this.dataGridView1.TabIndex = 0;
