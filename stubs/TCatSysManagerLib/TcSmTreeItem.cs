@@ -84,7 +84,7 @@ namespace TCatSysManagerLib
         {
             if (ItemId == id)
                 return this;
-            foreach (TcSmTreeItem c in children)
+            foreach (TcSmTreeItem c in children.Concat(vars[0]).Concat(vars[1]))
             {
                 TcSmTreeItem found = c.FindById(id);
                 if (found != null)

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace TCatSysManagerLib
 {
@@ -46,12 +47,14 @@ namespace TCatSysManagerLib
 
         /// <summary>
         /// Resolves "ROOT^child^...^child"; "Inputs^name" and "Outputs^name" after an item name
-        /// its variable. Returns null when a part is missing.
+        /// its variable; a first part such as "TIVA(17)" or "TITO(42)" is the item of that ItemId.
+        /// Returns null when a part is missing.
         /// </summary>
         private TcSmTreeItem Find(string path)
         {
             string[] parts = path.Split('^');
-            TcSmTreeItem item = roots.Find(r => r.Name == parts[0]);
+            Match byId = Regex.Match(parts[0], @"^TI\w\w\((\d+)\)$");
+            TcSmTreeItem item = byId.Success ? FindById(int.Parse(byId.Groups[1].Value)) : roots.Find(r => r.Name == parts[0]);
             for (int i = 1; item != null && i < parts.Length; i++)
             {
                 int x = parts[i] == "Inputs" ? 0 : (parts[i] == "Outputs" ? 1 : -1);

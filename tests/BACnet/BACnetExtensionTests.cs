@@ -41,9 +41,12 @@ namespace Tests.BACnet
         // A PLC project's TPY (Symbols with BACnet attributes; IGroup 0xF020 the PLC's inputs,
         // 0xF030 its outputs): a local object becomes an object of the server, a remote one
         // (BACnet_DeviceId) an object of a client device made for it, and each BACnet_<property>
-        // links the PLC variable with the object's process data of that property.
-        [Fact]
-        public void PlcAutomappingCreatesObjectsAndLinks()
+        // links the PLC variable with the object's process data of that property. A TwinCAT 2
+        // project (IECLZS) links by item id ("TIVA(n)", "TITO(n)"), any other by tree path.
+        [Theory]
+        [InlineData(600)]
+        [InlineData((int)TREEITEMTYPES.TREEITEMTYPE_IECLZS)]
+        public void PlcAutomappingCreatesObjectsAndLinks(int projectType)
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(), 12);
@@ -60,9 +63,8 @@ namespace Tests.BACnet
                 "<Property><Name>BACnet_ObjectIdentifier</Name><Value>1</Value></Property>" +
                 "<Property><Name>BACnet_PresentValue</Name><Value></Value></Property></Properties></Symbol>" +
                 "</Symbols></PlcProjectInfo>");
-            // A TwinCAT 3 PLC project (any type but IECLZS; its TPY beside the project file), with
-            // the variables of the TPY.
-            TcSmTreeItem plc = (TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1", 600);
+            // The PLC project (its TPY beside the project file), with the variables of the TPY.
+            TcSmTreeItem plc = (TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1", projectType);
             plc.ConsumeXml("<TreeItem><PlcProjectDef><ProjectPath>" + project + "</ProjectPath></PlcProjectDef></TreeItem>");
             plc.AddVar(1, ".fTemp").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
             plc.AddVar(0, ".fOutside").ConsumeXml("<TreeItem><VarDef><VarBitSize>32</VarBitSize></VarDef></TreeItem>");
