@@ -170,8 +170,9 @@ namespace SysManHost
                     "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
                     "</AddressInfo></DeviceDef></TreeItem>");
             }
-            if (item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX && ClassId(item) != 0)
-                item.ConsumeXml(BACnetModule(ClassId(item)));
+            uint moduleClass = item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX ? ClassId(item) : 0;
+            if (moduleClass != 0)
+                item.ConsumeXml(BACnetModule(item, moduleClass));
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
             {
                 string[] netId = SysMan.GetTargetNetId().Split('.');
@@ -235,17 +236,18 @@ namespace SysManHost
         /// <summary>
         /// The module of a BACnet class: server (0110), client (0120), notification sink (0130), local
         /// objects (02tt, tt the object type) with a parameter per property of the type in the
-        /// driver's description of the revision (030A: 9, else 6), remote objects (03tt, FFFF) with
-        /// their identifier and type.
+        /// driver's description of the item's revision, remote objects (03tt, FFFF) with their
+        /// identifier and type.
         /// </summary>
-        private static string BACnetModule(uint classId)
+        private static string BACnetModule(ITcSmTreeItem item, uint classId)
         {
             uint cls = classId & 0xFFFF;
             if (cls == 0x0110 || cls == 0x0120 || cls == 0x0130)
                 return Module(classId, cls == 0x0110 ? "BACnet Server" : cls == 0x0120 ? "BACnet Client" : "BACnet Notification Sink", parameters[cls]);
             BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
+            // The first use of PropertyDescriptions fills the revisions' descriptions.
             PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
-            BACnetDescription desc = BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + (classId >> 16 == 0x030A ? 9u : 6u)];
+            BACnetDescription desc = BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + BACnetDescription.GetRevision(item)];
             if (cls >> 8 != 2 || !desc.objs.ContainsKey(type))
                 return Module(classId, cls == 0xFFFF ? "Remote Object" : "Remote" + type, parameters[0x0300].Append(("TcIoBACnetPropCfg_PropObjectType", "Value", ((uint)type).ToString())));
             var properties = new List<(string, string, string)>(parameters[0x0200]);

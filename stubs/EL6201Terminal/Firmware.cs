@@ -199,19 +199,24 @@ namespace EL6201Terminal
             return ReadSdo(Info(tag), InfoSub(tag) + 1, false, 1)[0] & 0x0F;
         }
 
+        private static int DiagIndex(int tag)
+        {
+            return DIAG + tag % ASI_SLAVE_RANGE_A * 16;
+        }
+
         /// <summary>The diagnosis of the A or B slave at the tag's number.</summary>
         private byte[] Diag(int tag)
         {
             byte[] data = new byte[DIAG_SIZE];
-            Array.Copy(ReadSdo(DIAG + tag % ASI_SLAVE_RANGE_A * 16, 1, true, 2 * DIAG_SIZE), tag / ASI_SLAVE_RANGE_A * DIAG_SIZE, data, 0, DIAG_SIZE);
+            Array.Copy(ReadSdo(DiagIndex(tag), 1, true, 2 * DIAG_SIZE), tag / ASI_SLAVE_RANGE_A * DIAG_SIZE, data, 0, DIAG_SIZE);
             return data;
         }
 
         private void SetDiag(int tag, byte[] data)
         {
-            byte[] both = ReadSdo(DIAG + tag % ASI_SLAVE_RANGE_A * 16, 1, true, 2 * DIAG_SIZE);
+            byte[] both = ReadSdo(DiagIndex(tag), 1, true, 2 * DIAG_SIZE);
             data.CopyTo(both, tag / ASI_SLAVE_RANGE_A * DIAG_SIZE);
-            WriteSdo(DIAG + tag % ASI_SLAVE_RANGE_A * 16, 1, true, both);
+            WriteSdo(DiagIndex(tag), 1, true, both);
         }
 
         private bool Detected(int tag)

@@ -272,10 +272,10 @@ namespace TCatSysManagerLib
             return node;
         }
 
-        /// <summary>Answers with the system manager's MessageBoxAnswer, which the host sets.</summary>
+        /// <summary>Asks nobody: the answer is neither OK nor Yes.</summary>
         public TCMESSAGEBOX_RESULT TcMessageBox(string text, TCMESSAGEBOX_TYPE type)
         {
-            return sysMan.MessageBoxAnswer;
+            return default(TCMESSAGEBOX_RESULT);
         }
     }
 }

@@ -21,9 +21,6 @@ namespace TCatSysManagerLib
             SetTargetNetId(targetNetId);
         }
 
-        /// <summary>The answer every TcMessageBox of the tree gives.</summary>
-        public TCMESSAGEBOX_RESULT MessageBoxAnswer { get; set; }
-
         /// <summary>
         /// Raised by CreateChild for each new item, while the item still has no path: the host
         /// creates the item's extensions here.

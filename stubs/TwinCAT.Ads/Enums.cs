@@ -80,11 +80,4 @@ namespace TwinCAT.Ads
         /// </summary>
         SymbolValueByHandle = 0xF005
     }
-
-    /// <summary>
-    /// Index offsets reserved for every ADS device.
-    /// </summary>
-    public enum AdsReservedIndexOffset
-    {
-    }
 }
