@@ -105,7 +105,7 @@ namespace TwinCAT.BACnet.Ads
             #region Basic properties
 
             this.GetObjectList();
-            List<BACnetObjectIdentifier> objLis = new List<BACnetObjectIdentifier>(this.GetObjectList());
+            BACnetObjectIdentifier[] objLis = this.GetObjectList();
             foreach (BACnetObjectIdentifier id in objLis)
             {
                 BACnetObjectInfo info = treeItemHelper.GetObjectInfoByObjectId(id);
