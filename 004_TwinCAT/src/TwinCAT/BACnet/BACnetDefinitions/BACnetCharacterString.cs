@@ -75,7 +75,7 @@ namespace TwinCAT.BACnet.BACnetDefinitions
             {
                 len = Math.Min(BitConverter.ToUInt16(data, 2), data.Length - 4);
             }
-            stringData = GetEncoder(encoding).GetString(data, 4, len);
+            stringData = len > 0 ? GetEncoder(encoding).GetString(data, 4, len) : "";
             return true;
         }
 
