@@ -378,11 +378,7 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 		OctedStringValue,
 		CharStringValue,
 		ObjectIdentifierValue,
-		EnumerationValue,
-		/// <summary>
-		/// Second name of NullValue.
-		/// </summary>
-		Null = NullValue
+		EnumerationValue
 	}
 	public enum EnumerationValueChoice : int
 	{

@@ -3419,7 +3419,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     BACnetDefinitions.BACnetTimeValue templVal = new BACnetTimeValue();
 
                     templVal.DefaultInit(((List<BACnetDefinitions.PropertyGridEntry>)(m_properties)));
-                    if (templVal.value.choice != BACnetValueChoice.BoolValue && templVal.value.choice != BACnetValueChoice.EnumerationValue && templVal.value.choice != BACnetValueChoice.Null)
+                    if (templVal.value.choice != BACnetValueChoice.BoolValue && templVal.value.choice != BACnetValueChoice.EnumerationValue && templVal.value.choice != BACnetValueChoice.NullValue)
                     {
                         isSimple = false;
                     }
@@ -3440,7 +3440,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                                     isSimple = false;
                                 }
                             }
-                            else if (timeVal.value.choice != BACnetValueChoice.BoolValue && timeVal.value.choice != BACnetValueChoice.Null)
+                            else if (timeVal.value.choice != BACnetValueChoice.BoolValue && timeVal.value.choice != BACnetValueChoice.NullValue)
                             {
                                 isSimple = false;
                             }
@@ -3466,7 +3466,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     BACnetDefinitions.BACnetTimeValue templVal = new BACnetTimeValue();
 
                     templVal.DefaultInit(((List<BACnetDefinitions.PropertyGridEntry>)(m_properties)));
-                    if (templVal.value.choice != BACnetValueChoice.BoolValue && templVal.value.choice != BACnetValueChoice.EnumerationValue && templVal.value.choice != BACnetValueChoice.Null)
+                    if (templVal.value.choice != BACnetValueChoice.BoolValue && templVal.value.choice != BACnetValueChoice.EnumerationValue && templVal.value.choice != BACnetValueChoice.NullValue)
                     {
                         isSimple = false;
                     }
@@ -3487,7 +3487,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                                     isSimple = false;
                                 }
                             }
-                            else if (timeVal.value.choice != BACnetValueChoice.BoolValue && timeVal.value.choice != BACnetValueChoice.Null)
+                            else if (timeVal.value.choice != BACnetValueChoice.BoolValue && timeVal.value.choice != BACnetValueChoice.NullValue)
                             {
                                 isSimple = false;
                             }
@@ -3798,7 +3798,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                         templVal.DefaultInit(((List<BACnetDefinitions.PropertyGridEntry>)(m_properties)));
 
                         // A Null default leaves the wizard's value mode unchanged.
-                        if (templVal.value.choice != BACnetValueChoice.Null)
+                        if (templVal.value.choice != BACnetValueChoice.NullValue)
                         {
                                 dlg.SetBacnetValueMode(templVal.value.choice);
                         }
@@ -3832,7 +3832,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
 						templVal.DefaultInit(((List<BACnetDefinitions.PropertyGridEntry>)(m_properties)));
 
-						if (templVal.value.choice != BACnetValueChoice.Null)
+						if (templVal.value.choice != BACnetValueChoice.NullValue)
 						{
 							dlg.SetBacnetValueMode(templVal.value.choice);
 						}
