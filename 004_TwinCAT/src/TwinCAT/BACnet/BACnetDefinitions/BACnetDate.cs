@@ -97,7 +97,8 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 
         /// <summary>
         /// Counts 100 ms steps since 1.1.1900; the count wraps around UInt32, so only differences
-        /// and equality of two values are meaningful. A date with wildcards counts as day 0.
+        /// and equality of two values are meaningful. A date that is no real day (a wildcard month or
+        /// day) counts as day 0.
         /// </summary>
         public UInt32 Get100msValue()
         {
