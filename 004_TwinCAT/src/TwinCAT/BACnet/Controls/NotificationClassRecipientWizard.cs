@@ -11,36 +11,33 @@ namespace TwinCAT.BACnet.Controls
 {
     /// <summary>
     /// Picks the recipient to add to a notification class: a notification sink of the device, or
-    /// another notification class object below the device. Each entry keeps the path of names
-    /// from the device down to its item.
+    /// another notification class object below the device.
     /// </summary>
     public partial class NotificationClassRecipientWizard : Form
     {
-        private List<string[]> recipientPaths = new List<string[]>();
+        private List<ITcSmTreeItem> recipients = new List<ITcSmTreeItem>();
 
         public NotificationClassRecipientWizard(ITcSmTreeItem ipDevice)
         {
             InitializeComponent();
 
-            FillRecipients(ipDevice, new List<string>());
+            FillRecipients(ipDevice);
         }
 
-        private void FillRecipients(ITcSmTreeItem ipItem, List<string> path)
+        private void FillRecipients(ITcSmTreeItem ipItem)
         {
             for (int i = 0; i < ipItem.ChildCount; i++)
             {
                 // get_Child is 1-based.
                 ITcSmTreeItem item = ipItem.get_Child(i + 1);
-                List<string> itemPath = new List<string>(path);
-                itemPath.Add(item.Name);
                 XmlDocument doc = BACnetExtension.GetXml(item);
                 if (BACnetExtension.IsNotificationSink(doc) ||
                     XmlHelper.ReadObjectType(doc) == (UInt16)BACnetObjectType.NotificationClass)
                 {
                     recipientListBox.Items.Add(item.Name);
-                    recipientPaths.Add(itemPath.ToArray());
+                    recipients.Add(item);
                 }
-                FillRecipients(item, itemPath);
+                FillRecipients(item);
             }
         }
 
@@ -49,16 +46,7 @@ namespace TwinCAT.BACnet.Controls
         /// </summary>
         public ITcSmTreeItem GetSelectedNotificationClass(ITcSmTreeItem ipDevice)
         {
-            if (recipientListBox.SelectedIndex < 0)
-            {
-                return null;
-            }
-            ITcSmTreeItem item = ipDevice;
-            foreach (string name in recipientPaths[recipientListBox.SelectedIndex])
-            {
-                item = item.LookupChild(name);
-            }
-            return item;
+            return recipientListBox.SelectedIndex < 0 ? null : recipients[recipientListBox.SelectedIndex];
         }
     }
 }
