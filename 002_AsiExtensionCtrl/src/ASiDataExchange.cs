@@ -14,35 +14,35 @@ namespace AsiExtensionCtrl
         public const int ASI_MAX_SLAVE_COUNT = 64;
         public const int ASI_SLAVE_RANGE_A = 32;
 
-        private const int UPDATE_TIMER_REFRESH_ONLINE = 750;
-        private const int UPDATE_TIMER_REFRESH_OFFLINE = 2000;
-        private const int VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR = 91;
-        private const int MODIFIED_SLAVE_SETTINGS_COLOR = 134;
-        private const int SLAVE_SETTINGS_DATA_FILTER = 15;
+        internal const int UPDATE_TIMER_REFRESH_ONLINE = 750;
+        internal const int UPDATE_TIMER_REFRESH_OFFLINE = 2000;
+        internal const int VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR = 91;
+        internal const int MODIFIED_SLAVE_SETTINGS_COLOR = 134;
+        internal const int SLAVE_SETTINGS_DATA_FILTER = 15;
         private const int VALUE_ACTIVATING_FILTER = 128;
 
         private const int CTRL_AUTO_PROG_ENABLE = 0;
         private const int CTRL_GO_OFFLINE_MODE = 1;
-        private const int CTRL_DATA_EXCH_ACTIVE = 2;
-        private const int CTRL_GO_PROTECT_MODE = 3;
-        private const int CTRL_GO_CONFIG_MODE = 4;
-        private const int CTRL_TOGGLE_POWER24_MODE = 5;
-        private const int CTRL_TOGGLE_M4SLAVE_SUPPORT = 6;
+        internal const int CTRL_DATA_EXCH_ACTIVE = 2;
+        internal const int CTRL_GO_PROTECT_MODE = 3;
+        internal const int CTRL_GO_CONFIG_MODE = 4;
+        internal const int CTRL_TOGGLE_POWER24_MODE = 5;
+        internal const int CTRL_TOGGLE_M4SLAVE_SUPPORT = 6;
         private const int CTRL_DATA_SIZE = 7;
 
-        private const int STAT_CONFIG_OK = 0;
-        private const int STAT_POWER_FAIL = 1;
+        internal const int STAT_CONFIG_OK = 0;
+        internal const int STAT_POWER_FAIL = 1;
         private const int STAT_AUTO_ADDR_ENABLE = 2;
         private const int STAT_AUTO_ADDR_AVAILABLE = 3;
-        private const int STAT_PROTECT_MODE_ACTIVE = 4;
+        internal const int STAT_PROTECT_MODE_ACTIVE = 4;
         private const int STAT_SLAVE_WITH_ADDR_0 = 5;
-        private const int STAT_OFFLINE_READY = 6;
-        private const int STAT_NORMAL_OP = 7;
+        internal const int STAT_OFFLINE_READY = 6;
+        internal const int STAT_NORMAL_OP = 7;
         private const int STAT_SYNC_ERROR = 13;
-        private const int STAT_POWER24_ENABLED = 11;
+        internal const int STAT_POWER24_ENABLED = 11;
         private const int STAT_POWER24_FAIL = 12;
-        private const int STAT_M4SUPPORT_ACTIVE = 8;
-        private const int STAT_DATA_SIZE = 14;
+        internal const int STAT_M4SUPPORT_ACTIVE = 8;
+        internal const int STAT_DATA_SIZE = 14;
         #endregion
 
         #region constructor

@@ -176,30 +176,31 @@ namespace AsiExtensionCtrl
         private const int ASI_MAX_SLAVE_COUNT = ASiDataExchange.ASI_MAX_SLAVE_COUNT;
         private const int ASI_SLAVE_RANGE_A = ASiDataExchange.ASI_SLAVE_RANGE_A;
 
-        private const int UPDATE_TIMER_REFRESH_ONLINE = 750;
-        private const int UPDATE_TIMER_REFRESH_OFFLINE = 2000;
+        private const int UPDATE_TIMER_REFRESH_ONLINE = ASiDataExchange.UPDATE_TIMER_REFRESH_ONLINE;
+        private const int UPDATE_TIMER_REFRESH_OFFLINE = ASiDataExchange.UPDATE_TIMER_REFRESH_OFFLINE;
         // KnownColor.LightBlue and KnownColor.PapayaWhip, the back colours of the tiles in advanced mode.
-        private const int VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR = 91;
-        private const int MODIFIED_SLAVE_SETTINGS_COLOR = 134;
-        private const int SLAVE_SETTINGS_DATA_FILTER = 15;
+        private const int VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR = ASiDataExchange.VALID_SLAVE_SETTINGS_AT_STARTUP_COLOR;
+        private const int MODIFIED_SLAVE_SETTINGS_COLOR = ASiDataExchange.MODIFIED_SLAVE_SETTINGS_COLOR;
+        private const int SLAVE_SETTINGS_DATA_FILTER = ASiDataExchange.SLAVE_SETTINGS_DATA_FILTER;
 
-        // Control bits (0xF200 sub 1..7) and status bits (0xF100 sub 1..14) by index, as in ASiDataExchange.
-        private const int CTRL_DATA_EXCH_ACTIVE = 2;
-        private const int CTRL_GO_PROTECT_MODE = 3;
-        private const int CTRL_GO_CONFIG_MODE = 4;
-        private const int CTRL_TOGGLE_POWER24_MODE = 5;
-        private const int CTRL_TOGGLE_M4SLAVE_SUPPORT = 6;
+        // Control bits (0xF200 sub 1..7) and status bits (0xF100 sub 1..14) by index, taken from
+        // ASiDataExchange; CTRL_STARTUP_SIZE and STAT_ASI_PHASE are the page's own.
+        private const int CTRL_DATA_EXCH_ACTIVE = ASiDataExchange.CTRL_DATA_EXCH_ACTIVE;
+        private const int CTRL_GO_PROTECT_MODE = ASiDataExchange.CTRL_GO_PROTECT_MODE;
+        private const int CTRL_GO_CONFIG_MODE = ASiDataExchange.CTRL_GO_CONFIG_MODE;
+        private const int CTRL_TOGGLE_POWER24_MODE = ASiDataExchange.CTRL_TOGGLE_POWER24_MODE;
+        private const int CTRL_TOGGLE_M4SLAVE_SUPPORT = ASiDataExchange.CTRL_TOGGLE_M4SLAVE_SUPPORT;
         private const int CTRL_STARTUP_SIZE = 5;
 
-        private const int STAT_CONFIG_OK = 0;
-        private const int STAT_POWER_FAIL = 1;
-        private const int STAT_PROTECT_MODE_ACTIVE = 4;
-        private const int STAT_OFFLINE_READY = 6;
-        private const int STAT_NORMAL_OP = 7;
-        private const int STAT_M4SUPPORT_ACTIVE = 8;
+        private const int STAT_CONFIG_OK = ASiDataExchange.STAT_CONFIG_OK;
+        private const int STAT_POWER_FAIL = ASiDataExchange.STAT_POWER_FAIL;
+        private const int STAT_PROTECT_MODE_ACTIVE = ASiDataExchange.STAT_PROTECT_MODE_ACTIVE;
+        private const int STAT_OFFLINE_READY = ASiDataExchange.STAT_OFFLINE_READY;
+        private const int STAT_NORMAL_OP = ASiDataExchange.STAT_NORMAL_OP;
+        private const int STAT_M4SUPPORT_ACTIVE = ASiDataExchange.STAT_M4SUPPORT_ACTIVE;
         private const int STAT_ASI_PHASE = 9;
-        private const int STAT_POWER24_ENABLED = 11;
-        private const int STAT_DATA_SIZE = 14;
+        private const int STAT_POWER24_ENABLED = ASiDataExchange.STAT_POWER24_ENABLED;
+        private const int STAT_DATA_SIZE = ASiDataExchange.STAT_DATA_SIZE;
 
         // The terminal's settings (nominal configuration) 0x8pp0, its info data (actual configuration)
         // 0x9pp0, analog inputs 0x6pp0 and outputs 0x7pp0, pp = slave number; subindex 0x20 the first
