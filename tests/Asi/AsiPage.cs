@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using AsiExtensionCtrl;
+using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using Xunit;
@@ -17,9 +18,9 @@ namespace Tests.Asi
     }
 
     /// <summary>
-    /// The AS-i page as the host shows it: an EL6201 box under an EtherCAT master in the stand-in
-    /// tree, its control PDO variables, the stand-in terminal seeded from the shipped seed file and
-    /// answering its command objects.
+    /// The AS-i page as the host shows it: an EL6201 box that the host example's ExtensionHost adds
+    /// under an EtherCAT master, with its control PDO variables and the extension that serves it,
+    /// the stand-in terminal seeded from the shipped seed file and answering its command objects.
     /// </summary>
     public sealed class AsiPage : IDisposable
     {
@@ -29,6 +30,7 @@ namespace Tests.Asi
         public const int ImagePort = 300;
         public const long ImageGroup = 0xF031;
 
+        public readonly ExtensionHost Host = new ExtensionHost(typeof(AsiExtension).Assembly);
         public readonly TcSmTreeItem Box;
         public readonly AsiExtensionCtrl.ExtensionPP Page = new AsiExtensionCtrl.ExtensionPP();
         public readonly Form Form = new Form();
@@ -37,27 +39,22 @@ namespace Tests.Asi
 
         public AsiPage(bool linkedProtectedMode = false)
         {
-            string dir = Path.GetDirectoryName(new Uri(typeof(AsiPage).Assembly.CodeBase).LocalPath);
-            AmsRouter.LoadSeedFile(Path.Combine(dir, "..", "..", "..", "002_AsiExtensionCtrl", "EL6201-seed.txt"));
-            EL6201Terminal.Firmware.Attach(Master, Terminal);
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", 111);
-            device.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>" + Master + "</AmsNetId></DeviceDef></TreeItem>");
-            Box = (TcSmTreeItem)device.CreateChild("Term 1 (EL6201)", 9099);
-            Box.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><PhysAddr>" + Terminal + "</PhysAddr></Info></Slave></EtherCAT></TreeItem>");
-            for (int i = 0; i < 7; i++)
-                Box.AddVar(1, "Control " + i).ConsumeXml("<TreeItem><VarDef><AdsInfo><NetId>" + Image + "</NetId><Port>" + ImagePort + "</Port><IndexGroup>"
-                                                         + ImageGroup + "</IndexGroup><IndexOffset>" + i + "</IndexOffset></AdsInfo></VarDef></TreeItem>");
+            // The host adds the EtherCAT master (Master, the target's net id with 2 in the fifth
+            // byte), the EL6201 box at 1001 with its control variables in the target's process
+            // image (port 300, 0xF031) and attaches the terminal's firmware; the seed file first.
+            Host.Log += message => throw new InvalidOperationException(message);
+            AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EL6201-seed.txt"));
+            Box = (TcSmTreeItem)Host.AddAsiMaster();
             if (linkedProtectedMode)
             {
-                ((TcSmTreeItem)sysMan.LookupTreeItem("TIID").CreateChild("Task")).AddVar(0, "GoProtected");
-                sysMan.LinkVariables(Box.get_Var(1, 4).PathName, "TIID^Task^Inputs^GoProtected");
+                ((TcSmTreeItem)Host.SysMan.LookupTreeItem("TIID").CreateChild("Task")).AddVar(0, "GoProtected");
+                Host.SysMan.LinkVariables(Box.get_Var(1, 4).PathName, "TIID^Task^Inputs^GoProtected");
             }
             Page.Dock = DockStyle.Fill;
             Form.ClientSize = new System.Drawing.Size(1200, 700);
             Form.Controls.Add(Page);
             Form.Show();
-            Page.Init2(sysMan, Box, new AsiExtension(), true, false, 0x409);
+            Page.Init2(Host.SysMan, Box, Host.Extension(Box), true, false, 0x409);
             // Message boxes are answered Yes (OK) as a user would, and their captions kept.
             answer.Tick += (s, e) =>
             {
