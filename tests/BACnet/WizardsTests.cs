@@ -1,8 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml;
+using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
@@ -20,45 +19,27 @@ namespace Tests.BACnet
         // The class ids of the server, the notification sink and the objects (plus the object type).
         const uint Server = 0x03060110, Sink = 0x03060130, Objects = 50725376;
 
-        static string V(string name, object value)
-        {
-            return "<Value><Name>" + name + "</Name><Value>" + value + "</Value></Value>";
-        }
+        readonly ExtensionHost host = new ExtensionHost();
 
         static string ObjId(BACnetObjectType type, uint instance)
         {
-            return V("TcIoBACnetPropCfg_PropObjectIdentifier", new BACnetObjectIdentifier(type, instance).objId);
+            return new BACnetObjectIdentifier(type, instance).objId.ToString();
         }
 
-        // A BACnet item with the module parameters the System Manager would give it from its class
-        // (the stand-in tree gives the class id only): the values, and byte array parameters.
-        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, uint classId, string values, params string[] dataParameters)
+        // A BACnet item of the device's revision with the module parameters the host gives its
+        // class, and the values given (pairs of name and value, as BACnetTree.Set takes them).
+        static ITcSmTreeItem Item(ITcSmTreeItem parent, string name, uint classId, params string[] values)
         {
-            ITcSmTreeItem item = parent.CreateChild(name, 48, "", XmlHelper.GetRevCLSID(parent, classId));
-            XmlDocument doc = BACnetExtension.GetXml(item);
-            XmlNode module = doc.SelectSingleNode("//Module");
-            module.AppendChild(doc.CreateElement("Parameters"));
-            module.AppendChild(doc.CreateElement("ParameterValues")).InnerXml = values;
-            foreach (string dataParameter in dataParameters)
-            {
-                XmlHelper.AddParameterHexBin(doc, dataParameter, 0);
-            }
-            item.ConsumeXml(doc.OuterXml);
-            return item;
+            return BACnetTree.Set(parent.CreateChild(name, 48, "", XmlHelper.GetRevCLSID(parent, classId)), values);
         }
 
-        // A BACnet/IP device whose own net id is the target's; the ADS devices of the given ports
-        // are added to the stand-in router.
-        static ITcSmTreeItem Device(params int[] ports)
+        // A BACnet/IP device that the host describes, 127.0.0.1.2.1 of the target 127.0.0.1.1.1
+        // (without the extensions: the wizards are tried alone); the ADS devices of the given
+        // ports are added to the stand-in router.
+        ITcSmTreeItem Device(params int[] ports)
         {
-            ITcSmTreeItem device = new TcSysManager().LookupTreeItem("TIID").CreateChild("Device 1", 147);
-            device.ConsumeXml("<TreeItem><TcModuleInstance><Module><CTCID>#x030A0001</CTCID><ParameterValues><Value>" +
-                "<Name>TcIoOwnAmsNetId.netId</Name><Data>0101</Data></Value></ParameterValues></Module></TcModuleInstance></TreeItem>");
-            string seed = Path.GetTempFileName();
-            File.WriteAllLines(seed, ports.Select(port => "127.0.0.1.1.1 " + port).ToArray());
-            AmsRouter.LoadSeedFile(seed);
-            File.Delete(seed);
-            return device;
+            BACnetTree.Seed(ports.Select(port => "127.0.0.1.2.1 " + port).ToArray());
+            return host.SysMan.LookupTreeItem("TIID").CreateChild("Device 1", ExtensionHost.BACnetDeviceIp);
         }
 
         static T Find<T>(Control parent, string name) where T : Control
@@ -77,10 +58,10 @@ namespace Tests.BACnet
         [Fact]
         public void ExceptionScheduleComesBackFromTheEntriesIntoTheXml()
         {
-            ITcSmTreeItem server = Item(Device(), "Server", Server, "");
-            Item(server, "Holidays", Objects + (uint)BACnetObjectType.Calendar, ObjId(BACnetObjectType.Calendar, 3));
+            ITcSmTreeItem server = Item(Device(), "Server", Server);
+            Item(server, "Holidays", Objects + (uint)BACnetObjectType.Calendar, "TcIoBACnetPropCfg_PropObjectIdentifier", ObjId(BACnetObjectType.Calendar, 3));
             ITcSmTreeItem schedule = Item(server, "Schedule", Objects + (uint)BACnetObjectType.Schedule,
-                ObjId(BACnetObjectType.Schedule, 1), "TcIoBACnetPropCfg_PropExceptionSchedule");
+                "TcIoBACnetPropCfg_PropObjectIdentifier", ObjId(BACnetObjectType.Schedule, 1));
 
             BACnetSpecialEventList events = new BACnetSpecialEventList();
             BACnetTimeValueList day = new BACnetTimeValueList();
@@ -145,9 +126,9 @@ namespace Tests.BACnet
         public void AckTransitionAcknowledgesThroughTheSink()
         {
             ITcSmTreeItem device = Device(0x7A01, 0x7A02);
-            ITcSmTreeItem server = Item(device, "Server", Server, V("BACnetServerConfiguration.adsPort", 0x7A01) + V("BACnetServerConfiguration.bacNetId", 1234));
-            ITcSmTreeItem input = Item(server, "AI_3", Objects + (uint)BACnetObjectType.AnalogInput, ObjId(BACnetObjectType.AnalogInput, 3));
-            Item(device, "Sink", Sink, V("TcIoBACnetAdsPort", 0x7A02) + V("TcIoBACnetProcessId", 77));
+            ITcSmTreeItem server = Item(device, "Server", Server, "BACnetServerConfiguration.adsPort", 0x7A01.ToString(), "BACnetServerConfiguration.bacNetId", "1234");
+            ITcSmTreeItem input = Item(server, "AI_3", Objects + (uint)BACnetObjectType.AnalogInput, "TcIoBACnetPropCfg_PropObjectIdentifier", ObjId(BACnetObjectType.AnalogInput, 3));
+            Item(device, "Sink", Sink, "TcIoBACnetAdsPort", 0x7A02.ToString(), "TcIoBACnetProcessId", "77");
 
             BACnetTimeStamp[] stamps = new BACnetTimeStamp[3];
             for (int i = 0; i < 3; i++)
@@ -156,14 +137,14 @@ namespace Tests.BACnet
                 stamps[i].dateTime = new BACnetDateTime(new BACnetDate(new DateTime(2025, 3, 10 + i)), new BACnetTime(9, 15, 0, 0));
             }
             TcAdsClient ads = new TcAdsClient();
-            ads.Connect("127.0.0.1.1.1", 0x7A01);
+            ads.Connect("127.0.0.1.2.1", 0x7A01);
             uint objId = new BACnetObjectIdentifier(BACnetObjectType.AnalogInput, 3).objId;
             ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.AckedTransitions, objId, new AdsStream(new byte[] { 5, 0xA0 }));
             ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.EventTimeStamps, objId, new AdsStream(BACnetObjectProperties.SerializeOnlineData(
                 PropertyDescriptions.GetPropDesc((uint)BACnetPropertyIdentifier.EventTimeStamps), stamps, 0)));
             ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.EventState, objId, new AdsStream(BitConverter.GetBytes((uint)BACnetEventState.fault)));
 
-            using (AckTransitionWizardDialog dialog = new AckTransitionWizardDialog(input, new TcSysManager()))
+            using (AckTransitionWizardDialog dialog = new AckTransitionWizardDialog(input, host.SysMan))
             {
                 Assert.False(Find<CheckBox>(dialog, "toOffNormalBox").Enabled);
                 Assert.False(Find<CheckBox>(dialog, "toNormalBox").Enabled);
@@ -176,7 +157,7 @@ namespace Tests.BACnet
             }
 
             ads = new TcAdsClient();
-            ads.Connect("127.0.0.1.1.1", 0x7A02);
+            ads.Connect("127.0.0.1.2.1", 0x7A02);
             AdsStream stream = new AdsStream(1000);
             int length = ads.Read(0x0B, 0, stream);
             EventNotificationRequest ack = new EventNotificationRequest();
@@ -194,10 +175,10 @@ namespace Tests.BACnet
         public void RecipientWizardGivesTheChosenSinkOrClass()
         {
             ITcSmTreeItem device = Device();
-            ITcSmTreeItem server = Item(device, "Server", Server, "");
-            Item(server, "Alarms", Objects + (uint)BACnetObjectType.NotificationClass, "");
-            Item(server, "AI_1", Objects + (uint)BACnetObjectType.AnalogInput, "");
-            ITcSmTreeItem sink = Item(device, "Sink", Sink, "");
+            ITcSmTreeItem server = Item(device, "Server", Server);
+            Item(server, "Alarms", Objects + (uint)BACnetObjectType.NotificationClass);
+            Item(server, "AI_1", Objects + (uint)BACnetObjectType.AnalogInput);
+            ITcSmTreeItem sink = Item(device, "Sink", Sink);
 
             using (NotificationClassRecipientWizard wizard = new NotificationClassRecipientWizard(device))
             {
@@ -215,8 +196,8 @@ namespace Tests.BACnet
         [Fact]
         public void ScaleResolutionFromTwoPoints()
         {
-            ITcSmTreeItem input = Item(Item(Device(), "Server", Server, ""), "AI_1", Objects + (uint)BACnetObjectType.AnalogInput,
-                V("TcIoBACnetPropCfg_PropResolution", 0.5) + V("TcIoBACnetPropCfg_PropScaleOffset", 2));
+            ITcSmTreeItem input = Item(Item(Device(), "Server", Server), "AI_1", Objects + (uint)BACnetObjectType.AnalogInput,
+                "TcIoBACnetPropCfg_PropResolution", "0.5", "TcIoBACnetPropCfg_PropScaleOffset", "2");
             using (ScaleResolutionWizard wizard = new ScaleResolutionWizard(BACnetObjectType.AnalogInput, input))
             {
                 Assert.Equal(0.5f, wizard.m_resolution);

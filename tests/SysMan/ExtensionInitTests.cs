@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using AsiExtensionCtrl;
+using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.BACnet;
 using Xunit;
@@ -28,14 +29,12 @@ namespace Tests.SysMan
         [Fact]
         public void NotificationSinkInitWritesItsItem()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (BACnet)", 147);
-            ITcSmTreeItem sink = device.CreateChild("NotificationSink", 48, "", 0x030A0130);
-            sink.ConsumeXml("<TreeItem><TcModuleInstance><Module><ParameterValues>" +
-                "<Value><Name>TcIoBACnetAdsPort</Name><Value>0</Value></Value>" +
-                "<Value><Name>TcIoBACnetProcessId</Name><Value>0</Value></Value></ParameterValues></Module></TcModuleInstance></TreeItem>");
+            // The host gives the sink its module (ADS port and process id 0) but, joined by no
+            // part, no extension: the test initialises one.
+            ExtensionHost host = new ExtensionHost();
+            ITcSmTreeItem sink = host.AddBACnetDevice(false).CreateChild("NotificationSink", 48, "", 0x030A0130);
 
-            new BACnetNotificationSinkExtension().Init3(sink, sysMan);
+            new BACnetNotificationSinkExtension().Init3(sink, host.SysMan);
 
             string xml = sink.ProduceXml();
             Assert.Contains("<ItemName>NSINK_10000 (Notification Sink)</ItemName>", xml);
