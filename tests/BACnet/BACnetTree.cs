@@ -41,7 +41,11 @@ namespace Tests.BACnet
         {
             ITcSmTreeItem device = Host.AddBACnetDevice(false);
             device.ConsumeXml("<TreeItem><DeviceDef><AddressInfo><Pnp><DeviceData>" + mac.Replace(" ", "") + "</DeviceData></Pnp></AddressInfo></DeviceDef></TreeItem>");
-            return Set(device, "TcIoOwnAmsNetId.netId", "#00000000" + n.ToString("X2") + "01");
+            Set(device, "TcIoOwnAmsNetId.netId", "#00000000" + n.ToString("X2") + "01");
+            // The host initialised the device's extension with the net id it gave the device; it
+            // reads the device's settings again.
+            ((ITcSmExtension4)Host.Extension(device)).Init3(device, SysMan);
+            return device;
         }
 
         /// <summary>

@@ -138,8 +138,7 @@ namespace Tests.BACnet
                 udpPort = (ushort)(47808 + id - 1001)
             }).ToArray();
             ads.Write(0x80000007, 0xFFFFFFFF, new AdsStream(Deserializer<BACnetScanResult>.RawSerializeArray(found)));
-            BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, tree.SysMan);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
 
             ClientScanDialog dialog = null;
             int rows = 0, columns = 0, selected = 0;
@@ -174,8 +173,7 @@ namespace Tests.BACnet
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice(11);
-            BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, tree.SysMan);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
             XmlDocument settings = XmlHelper.ProduceExtensionXml(extension, (ITcSmExtensionOwner)device);
             XmlHelper.WriteExtensionPara(settings, "EXPERTMODE", true);
             XmlHelper.WriteExtensionPara(settings, "CLIENTCUSTOMMODE", true);
@@ -201,8 +199,7 @@ namespace Tests.BACnet
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(device, 12);
             ITcSmTreeItem input = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput, 1u);
             ITcSmTreeItem output = BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogOutput, 1u);
-            BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, tree.SysMan);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
 
             SysManSettingsDialog dialog = new SysManSettingsDialog(extension, (ITcSmExtensionOwner)device, device);
             dialog.Show();

@@ -149,8 +149,7 @@ namespace Tests.BACnet
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice(23);
-            BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, tree.SysMan);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
             string system = Path.Combine(Target(tree, "127.0.0.1.123.1"), "Hard Disk", "System");
             Directory.CreateDirectory(system);
             File.WriteAllBytes(Path.Combine(system, "TcOpcUaSrv.exe"), new byte[] { 1, 2 });
