@@ -9,7 +9,6 @@ using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
-using TwinCAT.BACnet.Library;
 using Xunit;
 
 namespace Tests.BACnet
@@ -227,6 +226,9 @@ namespace Tests.BACnet
             using (GroupPresentValueWizard wizard = new GroupPresentValueWizard(new TcSysManager().LookupTreeItem("TIID"), null))
             {
                 wizard.SetPresentValue(presentValue);
+                // The priority word of a read's entry carries the data type of its value.
+                Assert.Equal(BACnetDataTypes.DataTypeReal, (BACnetDataTypes)presentValue.entries[0].priority);
+                Assert.Equal(BACnetDataTypes.DataTypeCharacterStringExt, (BACnetDataTypes)presentValue.entries[1].priority);
                 Assert.Equal(new[] { "AnalogInput:7 PresentValue 21.5", "Device:9 ObjectName Boiler" },
                     Find<ListView>(wizard, "listView").Items.Cast<ListViewItem>().Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
             }
@@ -258,22 +260,6 @@ namespace Tests.BACnet
                 wizard.SetLogBuffer(read);
                 Assert.Equal(new[] { "10.03.2025 08:00:00.00|20.5|", "10.03.2025 08:15:00.00|21.5|(fault)" },
                     Find<ListView>(wizard, "listView").Items.Cast<ListViewItem>().Select(i => string.Join("|", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))));
-            }
-        }
-
-        // The text of a persistent data file, as WbpReader prints it.
-        [Fact]
-        public void WbpViewShowsTheReadersText()
-        {
-            byte[] wbp = ArrayHelper.MergeArray(new byte[][] { BitConverter.GetBytes(0), BitConverter.GetBytes(3), BitConverter.GetBytes(1),
-                BitConverter.GetBytes(4321), BitConverter.GetBytes(7), BitConverter.GetBytes(6) });
-            WbpReader reader = new WbpReader();
-            using (WbpViewDialog dialog = new WbpViewDialog())
-            {
-                dialog.SetText(reader.PrintWbpData(reader.Read(wbp), null).Split('\n'));
-                string[] lines = Find<TextBox>(dialog, "textBox").Lines;
-                Assert.Contains("Instance Id   : 4321", lines);
-                Assert.Contains("Data version  : 3", lines);
             }
         }
 

@@ -9,16 +9,13 @@ namespace Tests.SysMan
 {
     public class ExtensionInitTests
     {
-        // The host initialises the AS-i extension for the master's EtherCAT box; any other item
-        // is refused with E_INVALIDARG.
+        // The AS-i extension refuses any item but a box (the master's EtherCAT device here) with
+        // E_INVALIDARG; the host's tests show it accepting the EL6201 box.
         [Fact]
         public void AsiExtensionServesBoxesOnly()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", 111);
-            ITcSmTreeItem box = device.CreateChild("Term 1 (EL6201)");
+            ITcSmTreeItem device = new TcSysManager().LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", ExtensionHost.EtherCATDevice);
 
-            new AsiExtension().Init(box);
             COMException e = Assert.Throws<COMException>(() => new AsiExtension().Init(device));
             Assert.Equal(unchecked((int)0x80070057), e.ErrorCode);
         }
