@@ -12,11 +12,6 @@ using Xunit;
 
 namespace Tests.Asi
 {
-    [CollectionDefinition("Asi", DisableParallelization = true)]
-    public class AsiCollection
-    {
-    }
-
     /// <summary>
     /// The AS-i page as the host shows it: an EL6201 box that the host example's ExtensionHost adds
     /// under an EtherCAT master, with its control PDO variables and the extension that serves it,

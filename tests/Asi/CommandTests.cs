@@ -6,7 +6,6 @@ using Xunit;
 
 namespace Tests.Asi
 {
-    [Collection("Asi")]
     public class CommandTests
     {
         // "Change address" moves the slave through the terminal's addressing call (0x2000 cmd 7)

@@ -6,7 +6,6 @@ using static AsiExtensionCtrl.SlaveProcessDataControl2;
 
 namespace Tests.Asi
 {
-    [Collection("Asi")]
     public class OverviewTests
     {
         // The tiles show the terminal's lists: 1A projected and activated, 5A detected only with a

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace Tests.Asi
 {
-    [Collection("Asi")]
     public class ProjectTests
     {
         // "Project all detected Slaves": the detected slaves' settings (address, projected bit, codes)

@@ -5,7 +5,6 @@ using Xunit;
 
 namespace Tests.Asi
 {
-    [Collection("Asi")]
     public class TileTests
     {
         // Every pin and analog bar hands on one click and one double-click (OpenSlaveInfo) to the tile.

@@ -9,7 +9,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection("BACnetTree")]
     public class BACnetExtensionTests
     {
         // Both automation calls add a BACnet device to the I/O devices, each of its revision.

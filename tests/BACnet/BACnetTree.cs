@@ -17,12 +17,6 @@ namespace Tests.BACnet
     /// </summary>
     internal class BACnetTree
     {
-        /// <summary>
-        /// The test collection of the classes that build trees: they run one at a time, since the
-        /// extensions keep state in statics (the naming mode, the checks an import suspends).
-        /// </summary>
-        public const string Collection = "BACnetTree";
-
         public readonly ExtensionHost Host = new ExtensionHost(typeof(BACnetDeviceExtension).Assembly);
 
         public TcSysManager SysMan => Host.SysMan;

@@ -20,7 +20,6 @@ namespace Tests.BACnet
     // The dialogs of the device, server and client pages, driven as a user does: the page's own
     // code opens them, the test answers them from another thread, and the page's code takes the
     // values entered on to the XML or the ADS call.
-    [Collection(BACnetTree.Collection)]
     public class DialogsTests
     {
         static XmlDocument Xml(ITcSmTreeItem item)

@@ -10,7 +10,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection(BACnetTree.Collection)]
     public class EdeTests
     {
         private const string Header = "#keyname,device obj.-instance,object-name,object-type,object-instance,description,present-value-default," +

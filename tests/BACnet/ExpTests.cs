@@ -9,7 +9,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection(BACnetTree.Collection)]
     public class ExpTests
     {
         private static ITcSmTreeItem AddServer(BACnetTree tree, byte n, int id)

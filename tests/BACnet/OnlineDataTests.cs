@@ -5,7 +5,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection(BACnetTree.Collection)]
     public class OnlineDataTests
     {
         // The values the device reports as changed (present value and description of AI 1) are

@@ -21,7 +21,6 @@ namespace Tests.BACnet
 {
     // The jobs that work on the target's files through the system service: each test has a
     // target of its own, whose files are those of a new folder.
-    [Collection(BACnetTree.Collection)]
     public class TargetFilesTests
     {
         // The target's folder; the boot path is its subfolder Boot.

@@ -7,7 +7,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection("BACnetTree")]
     public class TpyTests
     {
         // Both builders write one TPY per child of the device (here the server); its routing

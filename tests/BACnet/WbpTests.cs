@@ -8,7 +8,6 @@ using Xunit;
 
 namespace Tests.BACnet
 {
-    [Collection("BACnetTree")]
     public class WbpTests
     {
         private static readonly Guid configId = new Guid("5d624bf3-e0e5-4648-9c6d-ff5beaa8775f");
