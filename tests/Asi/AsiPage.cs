@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using AsiExtensionCtrl;
 using SysManHost;
@@ -69,25 +68,15 @@ namespace Tests.Asi
             Form.Dispose();
         }
 
-        public static T Get<T>(object o, string field)
-        {
-            return (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-        }
-
         public T Get<T>(string field)
         {
-            return Get<T>(Page, field);
-        }
-
-        public static object Call(object o, string method, params object[] args)
-        {
-            return o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+            return Helpers.Field<T>(Page, field);
         }
 
         /// <summary>A handler of the page, called as its control calls it.</summary>
         public void Click(string handler)
         {
-            Call(Page, handler, Page, EventArgs.Empty);
+            Helpers.Click(Page, handler, Page);
         }
 
         public SlaveProcessDataControl2 Tile(int tag)

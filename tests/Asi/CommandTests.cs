@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using AsiExtensionCtrl;
 using TwinCAT.Ads;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Asi
 {
@@ -17,15 +18,15 @@ namespace Tests.Asi
             using (AsiPage asi = new AsiPage())
             {
                 SlaveData[] slaves = asi.Get<SlaveData[]>("m_SlaveData");
-                AsiPage.Call(asi.Page, "ChangeAddress", 5, 6);
+                Call(asi.Page, "ChangeAddress", 5, 6);
                 Assert.Equal(7, AsiPage.ReadSdo(0x2000, 1, 4)[1]);
                 Assert.Equal("5A -> 6A: Address modification was successful.", asi.Get<ToolStripStatusLabel>("lblStatusMessages").Text);
                 Assert.True(slaves[6].Detected && slaves[6].PeripheralFault && !slaves[5].Detected);
                 Assert.Equal(0xFu, slaves[6].IDCode.sExtIdCode2);
 
-                AsiPage.Call(asi.Page, "ChangeAddress", 6, 1);
+                Call(asi.Page, "ChangeAddress", 6, 1);
                 Assert.Equal(new[] { "Change address" }, asi.Answered);
-                AsiPage.Call(asi.Page, "ChangeAddress", 6, 5);
+                Call(asi.Page, "ChangeAddress", 6, 5);
                 Assert.True(slaves[5].Detected && !slaves[6].Detected);
             }
         }
@@ -38,18 +39,18 @@ namespace Tests.Asi
             using (AsiPage asi = new AsiPage())
             using (SlaveInfoForm info = new SlaveInfoForm(asi.Get<ASiDataExchange>("m_cAsiDataExchange"), 2, asi.Get<SlaveData[]>("m_SlaveData")[2]))
             {
-                AsiPage.Call(info, "WriteParameter_Click", null, null);
+                Call(info, "WriteParameter_Click", null, null);
                 Assert.Equal(new byte[] { 4, 2, 0x0F }, AsiPage.ReadSdo(0x2000, 1, 4).Skip(1));
-                Assert.Equal("Parameter 0xF written", AsiPage.Get<Label>(info, "label_Result").Text);
+                Assert.Equal("Parameter 0xF written", Field<Label>(info, "label_Result").Text);
 
-                TextBox text = AsiPage.Get<TextBox>(info, "textBox_String");
+                TextBox text = Field<TextBox>(info, "textBox_String");
                 text.Text = "P-1.2";
-                AsiPage.Call(info, "WriteString_Click", new Button { Text = "Write String Parameter" }, null);
+                Call(info, "WriteString_Click", new Button { Text = "Write String Parameter" }, null);
                 text.Text = "";
-                AsiPage.Get<ComboBox>(info, "cboStringCmd").SelectedItem = ExtensionPP.ASI_StringCmd.ReadParameterString;
-                AsiPage.Call(info, "ReadString_Click", null, null);
+                Field<ComboBox>(info, "cboStringCmd").SelectedItem = ExtensionPP.ASI_StringCmd.ReadParameterString;
+                Call(info, "ReadString_Click", null, null);
                 Assert.Equal("P-1.2", text.Text);
-                Assert.Equal("Done", AsiPage.Get<Label>(info, "label_Result").Text);
+                Assert.Equal("Done", Field<Label>(info, "label_Result").Text);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using AsiExtensionCtrl;
 using Xunit;
 using static AsiExtensionCtrl.SlaveProcessDataControl2;
+using static Tests.Helpers;
 
 namespace Tests.Asi
 {
@@ -42,17 +43,17 @@ namespace Tests.Asi
         {
             using (AsiPage asi = new AsiPage())
             {
-                Assert.Equal(new[] { true, false, true, false }, AsiPage.Get<bool[]>(asi.Tile(1), "_InputPins").Take(4));
-                Assert.Equal(new[] { true, true, false, false }, AsiPage.Get<bool[]>(asi.Tile(1), "_OutputPins").Take(4));
-                Assert.Equal(new[] { true, false, false, false }, AsiPage.Get<bool[]>(asi.Tile(34), "_InputPins").Take(4));
+                Assert.Equal(new[] { true, false, true, false }, Field<bool[]>(asi.Tile(1), "_InputPins").Take(4));
+                Assert.Equal(new[] { true, true, false, false }, Field<bool[]>(asi.Tile(1), "_OutputPins").Take(4));
+                Assert.Equal(new[] { true, false, false, false }, Field<bool[]>(asi.Tile(34), "_InputPins").Take(4));
 
                 asi.Get<ToolStripMenuItem>("showProcessDataToolStripMenuItem").Checked = true;
                 asi.Click("button_ScanPDO_Click");
                 asi.Click("refreshToolStripMenuItem_Click");
                 Assert.Equal(IO_Type.ANALOG_IN, asi.Tile(3).IoType);
                 Assert.True(asi.Tile(3).IsAnalogSlave);
-                Assert.Equal("0x1234", AsiPage.Get<Label>(asi.Tile(3), "label_Analog1").Text);
-                Assert.Equal("0x800", AsiPage.Get<Label>(asi.Tile(3), "label_Analog2").Text);
+                Assert.Equal("0x1234", Field<Label>(asi.Tile(3), "label_Analog1").Text);
+                Assert.Equal("0x800", Field<Label>(asi.Tile(3), "label_Analog2").Text);
             }
         }
 

@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows.Forms;
 using TwinCAT.Ads;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Asi
 {
@@ -73,13 +74,13 @@ namespace Tests.Asi
                 typeof(AsiExtensionCtrl.ExtensionPP).GetField("m_ContextTile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(asi.Page, asi.Tile(1));
                 asi.Get<ToolStripMenuItem>("slaveInProjectToolStripMenuItem").Checked = true;
                 asi.Click("slaveInProjectToolStripMenuItem_Click");
-                AsiPage.Call(asi.Page, "SaveSettingsToFile", file);
+                Call(asi.Page, "SaveSettingsToFile", file);
                 asi.Click("button_DelFromStartUp_Click");
             }
             using (AsiPage asi = new AsiPage())
             {
                 Assert.False(asi.Tile(1).IsProjected);
-                AsiPage.Call(asi.Page, "LoadSettingsFromFile", file);
+                Call(asi.Page, "LoadSettingsFromFile", file);
                 Assert.Equal(new[] { "8010:01=0110", "8010:20=07", "8010:21=00", "8010:22=0f", "8010:23=0e" }, asi.StartUpEntries());
                 Assert.True(asi.Tile(1).IsProjected && asi.Tile(1).IsProjectedAsStartup);
             }

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using AsiExtensionCtrl;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.Asi
 {
@@ -17,9 +18,9 @@ namespace Tests.Asi
             tile.OpenSlaveInfo += (s, tag) => opened += tag == 9 ? 1 : 0;
             foreach (string name in new[] { "pin_Input0", "pin_Input3", "progressBar_Analog1", "label_Analog4" })
             {
-                Control child = AsiPage.Get<Control>(tile, name);
-                AsiPage.Call(child, "OnClick", EventArgs.Empty);
-                AsiPage.Call(child, "OnDoubleClick", EventArgs.Empty);
+                Control child = Field<Control>(tile, name);
+                Call(child, "OnClick", EventArgs.Empty);
+                Call(child, "OnDoubleClick", EventArgs.Empty);
             }
             Assert.Equal(4, clicks);
             Assert.Equal(4, opened);
@@ -33,7 +34,7 @@ namespace Tests.Asi
             tile.refreshDigitalData(true);
             tile.setInputPinValue(1, true);
             tile.refreshAnalogData(true);
-            Assert.True(AsiPage.Get<bool>(tile, "m_NeedDigitalRefresh"));
+            Assert.True(Field<bool>(tile, "m_NeedDigitalRefresh"));
         }
     }
 }

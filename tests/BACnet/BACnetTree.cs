@@ -68,10 +68,10 @@ namespace Tests.BACnet
         public TcSmTreeItem AddTerminal(int productCode)
         {
             ITcSmTreeItem io = SysMan.LookupTreeItem("TIID");
-            ITcSmTreeItem master = Enumerable.Range(1, io.ChildCount).Select(i => io.get_Child(i)).FirstOrDefault(d => d.ItemSubType == 111)
-                ?? io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", 111);
-            ITcSmTreeItem coupler = master.ChildCount > 0 ? master.get_Child(1) : master.CreateChild("Term 1 (EK1100)", 9099);
-            TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + (coupler.ChildCount + 2), 9099);
+            ITcSmTreeItem master = Enumerable.Range(1, io.ChildCount).Select(i => io.get_Child(i)).FirstOrDefault(d => d.ItemSubType == ExtensionHost.EtherCATDevice)
+                ?? io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", ExtensionHost.EtherCATDevice);
+            ITcSmTreeItem coupler = master.ChildCount > 0 ? master.get_Child(1) : master.CreateChild("Term 1 (EK1100)", ExtensionHost.EtherCATBox);
+            TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + (coupler.ChildCount + 2), ExtensionHost.EtherCATBox);
             terminal.ProductCode = productCode;
             return terminal;
         }

@@ -14,6 +14,7 @@ using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.BACnet
 {
@@ -22,13 +23,6 @@ namespace Tests.BACnet
     // values entered on to the XML or the ADS call.
     public class DialogsTests
     {
-        static XmlDocument Xml(ITcSmTreeItem item)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(item.ProduceXml(true));
-            return doc;
-        }
-
         // The stand-in device of an item: the device's (port 65535) or a server's or client's
         // ADS port, on the net id the pages adjust to the target (127.0.0.1.n.1).
         static TcAdsClient Ads(ITcSmTreeItem device, ITcSmTreeItem item = null)
@@ -90,19 +84,6 @@ namespace Tests.BACnet
         internal static void AnswerMessage(Action<string> caption)
         {
             Answer<Form>(f => { caption(f.Text); f.Close(); }, "MessageBoxForm");
-        }
-
-        internal static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
-        // Runs an event handler whose control neither the page's designer part nor the older
-        // version's holds, or one that runs on a modifier key (Shift + click).
-        static void Handler(object page, string name)
-        {
-            page.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .Invoke(page, new object[] { null, EventArgs.Empty });
         }
 
         // Shows the page as the host does and runs the user's action on it.
@@ -210,7 +191,7 @@ namespace Tests.BACnet
                 AnswerMessage(caption => { });
                 ((Button)d.AcceptButton).PerformClick();
             });
-            Handler(dialog, "filterEnableCheckbox_CheckedChanged");
+            Click(dialog, "filterEnableCheckbox_CheckedChanged");
 
             XmlDocument doc = Xml(input);
             Assert.Equal(10u, XmlHelper.ReadParameterValueUInt32(doc, "TcIoBACnetPropCfg_PropAvgFilterCycles"));
@@ -397,7 +378,7 @@ namespace Tests.BACnet
                     listed = Find<ListBox>(d, "cfgFileListBox").Items.Cast<string>().ToArray();
                     ((Button)d.AcceptButton).PerformClick();
                 });
-                Handler(page, "backupButton_Click");
+                Click(page, "backupButton_Click");
             });
 
             Assert.Equal(new[] { "cfg1.bin", "cfg2.bin" }, listed);
@@ -454,7 +435,7 @@ namespace Tests.BACnet
                     ((Button)d.AcceptButton).PerformClick();
                 });
                 // Shift + Create: the page's handler of a series.
-                Handler(page, "BACnetClientSettings_CreateRemoteObjects");
+                Click(page, "BACnetClientSettings_CreateRemoteObjects");
             });
 
             Assert.Equal(new uint[] { 10, 11, 12 }, Enumerable.Range(2, client.ChildCount - 1)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using SysManHost;
@@ -11,6 +10,7 @@ using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.BACnet
 {
@@ -43,30 +43,6 @@ namespace Tests.BACnet
         {
             return Item(parent, name, AnalogInputClass, new[] { "TcIoBACnetPropCfg_PropObjectIdentifier", instance.ToString(),
                         "TcIoBACnetPropCfg_PropObjectName", name }.Concat(values).ToArray());
-        }
-
-        static T Field<T>(object page, string name)
-        {
-            for (Type t = page.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (f != null)
-                    return (T)f.GetValue(page);
-            }
-            throw new MissingFieldException(name);
-        }
-
-        // What a click on the control runs.
-        static void Click(object page, string handler, object sender = null)
-        {
-            page.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { sender, EventArgs.Empty });
-        }
-
-        static XmlDocument Xml(ITcSmTreeItem item)
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml(item.ProduceXml(true));
-            return doc;
         }
 
         static ushort[] PropertyIds(ITcSmTreeItem item, string parameter)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -16,6 +15,7 @@ using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
 using static Tests.BACnet.DialogsTests;
+using static Tests.Helpers;
 
 namespace Tests.BACnet
 {
@@ -114,12 +114,9 @@ namespace Tests.BACnet
                 page.Init2(tree.SysMan, file, null, true, false, 0x409);
                 page.UpdateOnlineOfflineData(false);
                 Application.DoEvents();
-                const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
-                int row = ((Dictionary<int, PropertyGridEntry>)typeof(BACnetDataGridBase).GetField("rowDesc", own).GetValue(page))
-                    .First(r => r.Value.eDesc.propType == BACnetPropertyIdentifier.ObjectName).Key;
+                int row = Field<Dictionary<int, PropertyGridEntry>>(page, "rowDesc").First(r => r.Value.eDesc.propType == BACnetPropertyIdentifier.ObjectName).Key;
                 Answer<WbpViewDialog>(d => { lines = Find<TextBox>(d, "textBox").Lines; d.Close(); });
-                typeof(BACnetObjectProperties).GetMethod("dataGridView1_CellMouseDoubleClick", own).Invoke(page, new object[] { null,
-                    new DataGridViewCellMouseEventArgs(2, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
+                Call(page, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(2, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
             });
 
             Assert.Contains("Instance Id   : 4321", lines);

@@ -10,6 +10,7 @@ using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
+using static Tests.Helpers;
 
 namespace Tests.BACnet
 {
@@ -39,11 +40,6 @@ namespace Tests.BACnet
         {
             BACnetTree.Seed(ports.Select(port => "127.0.0.1.2.1 " + port).ToArray());
             return host.SysMan.LookupTreeItem("TIID").CreateChild("Device 1", ExtensionHost.BACnetDeviceIp);
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
         }
 
         static string Text(BACnetSpecialEventList events)
