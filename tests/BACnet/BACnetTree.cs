@@ -17,12 +17,6 @@ namespace Tests.BACnet
     /// </summary>
     internal class BACnetTree
     {
-        /// <summary>
-        /// The test collection of the classes that build trees: they run one at a time, since the
-        /// extensions keep state in statics (the naming mode, the checks an import suspends).
-        /// </summary>
-        public const string Collection = "BACnetTree";
-
         public readonly ExtensionHost Host = new ExtensionHost(typeof(BACnetDeviceExtension).Assembly);
 
         public TcSysManager SysMan => Host.SysMan;
@@ -41,7 +35,11 @@ namespace Tests.BACnet
         {
             ITcSmTreeItem device = Host.AddBACnetDevice(false);
             device.ConsumeXml("<TreeItem><DeviceDef><AddressInfo><Pnp><DeviceData>" + mac.Replace(" ", "") + "</DeviceData></Pnp></AddressInfo></DeviceDef></TreeItem>");
-            return Set(device, "TcIoOwnAmsNetId.netId", "#00000000" + n.ToString("X2") + "01");
+            Set(device, "TcIoOwnAmsNetId.netId", "#00000000" + n.ToString("X2") + "01");
+            // The host initialised the device's extension with the net id it gave the device; it
+            // reads the device's settings again.
+            ((ITcSmExtension4)Host.Extension(device)).Init3(device, SysMan);
+            return device;
         }
 
         /// <summary>
@@ -70,10 +68,10 @@ namespace Tests.BACnet
         public TcSmTreeItem AddTerminal(int productCode)
         {
             ITcSmTreeItem io = SysMan.LookupTreeItem("TIID");
-            ITcSmTreeItem master = Enumerable.Range(1, io.ChildCount).Select(i => io.get_Child(i)).FirstOrDefault(d => d.ItemSubType == 111)
-                ?? io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", 111);
-            ITcSmTreeItem coupler = master.ChildCount > 0 ? master.get_Child(1) : master.CreateChild("Term 1 (EK1100)", 9099);
-            TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + (coupler.ChildCount + 2), 9099);
+            ITcSmTreeItem master = Enumerable.Range(1, io.ChildCount).Select(i => io.get_Child(i)).FirstOrDefault(d => d.ItemSubType == ExtensionHost.EtherCATDevice)
+                ?? io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", ExtensionHost.EtherCATDevice);
+            ITcSmTreeItem coupler = master.ChildCount > 0 ? master.get_Child(1) : master.CreateChild("Term 1 (EK1100)", ExtensionHost.EtherCATBox);
+            TcSmTreeItem terminal = (TcSmTreeItem)coupler.CreateChild("Term " + (coupler.ChildCount + 2), ExtensionHost.EtherCATBox);
             terminal.ProductCode = productCode;
             return terminal;
         }

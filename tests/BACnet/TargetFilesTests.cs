@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml;
@@ -16,12 +15,12 @@ using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
 using static Tests.BACnet.DialogsTests;
+using static Tests.Helpers;
 
 namespace Tests.BACnet
 {
     // The jobs that work on the target's files through the system service: each test has a
     // target of its own, whose files are those of a new folder.
-    [Collection(BACnetTree.Collection)]
     public class TargetFilesTests
     {
         // The target's folder; the boot path is its subfolder Boot.
@@ -115,12 +114,9 @@ namespace Tests.BACnet
                 page.Init2(tree.SysMan, file, null, true, false, 0x409);
                 page.UpdateOnlineOfflineData(false);
                 Application.DoEvents();
-                const BindingFlags own = BindingFlags.NonPublic | BindingFlags.Instance;
-                int row = ((Dictionary<int, PropertyGridEntry>)typeof(BACnetDataGridBase).GetField("rowDesc", own).GetValue(page))
-                    .First(r => r.Value.eDesc.propType == BACnetPropertyIdentifier.ObjectName).Key;
+                int row = Field<Dictionary<int, PropertyGridEntry>>(page, "rowDesc").First(r => r.Value.eDesc.propType == BACnetPropertyIdentifier.ObjectName).Key;
                 Answer<WbpViewDialog>(d => { lines = Find<TextBox>(d, "textBox").Lines; d.Close(); });
-                typeof(BACnetObjectProperties).GetMethod("dataGridView1_CellMouseDoubleClick", own).Invoke(page, new object[] { null,
-                    new DataGridViewCellMouseEventArgs(2, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)) });
+                Call(page, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(2, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
             });
 
             Assert.Contains("Instance Id   : 4321", lines);
@@ -149,8 +145,7 @@ namespace Tests.BACnet
         {
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice(23);
-            BACnetDeviceExtension extension = new BACnetDeviceExtension();
-            extension.Init3(device, tree.SysMan);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
             string system = Path.Combine(Target(tree, "127.0.0.1.123.1"), "Hard Disk", "System");
             Directory.CreateDirectory(system);
             File.WriteAllBytes(Path.Combine(system, "TcOpcUaSrv.exe"), new byte[] { 1, 2 });

@@ -1,5 +1,6 @@
 using System.Runtime.InteropServices;
 using AsiExtensionCtrl;
+using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.BACnet;
 using Xunit;
@@ -8,16 +9,13 @@ namespace Tests.SysMan
 {
     public class ExtensionInitTests
     {
-        // The host initialises the AS-i extension for the master's EtherCAT box; any other item
-        // is refused with E_INVALIDARG.
+        // The AS-i extension refuses any item but a box (the master's EtherCAT device here) with
+        // E_INVALIDARG; the host's tests show it accepting the EL6201 box.
         [Fact]
         public void AsiExtensionServesBoxesOnly()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", 111);
-            ITcSmTreeItem box = device.CreateChild("Term 1 (EL6201)");
+            ITcSmTreeItem device = new TcSysManager().LookupTreeItem("TIID").CreateChild("Device 1 (EtherCAT)", ExtensionHost.EtherCATDevice);
 
-            new AsiExtension().Init(box);
             COMException e = Assert.Throws<COMException>(() => new AsiExtension().Init(device));
             Assert.Equal(unchecked((int)0x80070057), e.ErrorCode);
         }
@@ -28,14 +26,12 @@ namespace Tests.SysMan
         [Fact]
         public void NotificationSinkInitWritesItsItem()
         {
-            TcSysManager sysMan = new TcSysManager();
-            ITcSmTreeItem device = sysMan.LookupTreeItem("TIID").CreateChild("Device 1 (BACnet)", 147);
-            ITcSmTreeItem sink = device.CreateChild("NotificationSink", 48, "", 0x030A0130);
-            sink.ConsumeXml("<TreeItem><TcModuleInstance><Module><ParameterValues>" +
-                "<Value><Name>TcIoBACnetAdsPort</Name><Value>0</Value></Value>" +
-                "<Value><Name>TcIoBACnetProcessId</Name><Value>0</Value></Value></ParameterValues></Module></TcModuleInstance></TreeItem>");
+            // The host gives the sink its module (ADS port and process id 0) but, joined by no
+            // part, no extension: the test initialises one.
+            ExtensionHost host = new ExtensionHost();
+            ITcSmTreeItem sink = host.AddBACnetDevice(false).CreateChild("NotificationSink", 48, "", 0x030A0130);
 
-            new BACnetNotificationSinkExtension().Init3(sink, sysMan);
+            new BACnetNotificationSinkExtension().Init3(sink, host.SysMan);
 
             string xml = sink.ProduceXml();
             Assert.Contains("<ItemName>NSINK_10000 (Notification Sink)</ItemName>", xml);
