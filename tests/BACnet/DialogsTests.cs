@@ -107,10 +107,10 @@ namespace Tests.BACnet
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem device = tree.AddDevice(10);
             BACnetDeviceConfiguration.CreateBACnetClient(device, 1003);
-            // The scan talks to the device by its own net id, unadjusted.
-            BACnetTree.Seed("0.0.0.0.10.1 65535");
+            // The scan talks to the device by its net id on the target.
+            BACnetTree.Seed("127.0.0.1.10.1 65535");
             TcAdsClient ads = new TcAdsClient();
-            ads.Connect(new AmsNetId("0.0.0.0.10.1"), 65535);
+            ads.Connect(new AmsNetId("127.0.0.1.10.1"), 65535);
             BACnetScanResult[] found = new uint[] { 1001, 1002, 1003 }.Select(id => new BACnetScanResult
             {
                 deviceObjIdentifier = new BACnetObjectIdentifier(BACnetObjectType.Device, id),

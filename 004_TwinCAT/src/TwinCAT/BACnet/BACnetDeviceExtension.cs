@@ -191,7 +191,7 @@ namespace TwinCAT.BACnet
 
             XmlDocument deviceXml = BACnetExtension.GetXml(ipItem);
             m_bIsMsTpDevice = BACnetDeviceConfiguration.IsMsTpDevice(deviceXml);
-            m_AmsNetId = BACnetDeviceConfiguration.GetAmsNetId(deviceXml);
+            m_AmsNetId = BACnetDeviceConfiguration.GetAbsoluteTargetAmsNetId(deviceXml, ipSysMan);
 
             // An item with no path and an IoCaller of 0 is treated as a new device, and its task
             // cycle time is set on the next Recalc.
