@@ -95,7 +95,8 @@ namespace TCatSysManagerLib
 
         /// <summary>
         /// The item alone (bRecursive is not followed): ItemName, PathName, ItemType, ItemSubType,
-        /// ItemId, the stored sections, and for a linked variable one VarDef/LinkedWith per link.
+        /// ItemId, the stored sections, the path of the terminal that a device's EtherCATDeviceId
+        /// names, and for a linked variable one VarDef/LinkedWith per link.
         /// </summary>
         public string ProduceXml(bool bRecursive = false)
         {
@@ -107,6 +108,11 @@ namespace TCatSysManagerLib
                 root.AppendChild(doc.CreateElement(identity[i])).InnerText = values[i];
             foreach (XmlNode n in sections.DocumentElement.ChildNodes)
                 root.AppendChild(doc.ImportNode(n, true));
+            // A device on an EtherCAT terminal (AddressInfo/Ecat) names the terminal of its id.
+            XmlNode ecat = root.SelectSingleNode("DeviceDef/AddressInfo/Ecat[EtherCATDeviceId!=0]");
+            TcSmTreeItem terminal = ecat == null ? null : sysMan.FindById(int.Parse(ecat["EtherCATDeviceId"].InnerText));
+            if (terminal != null)
+                (ecat["EtherCATDeviceName"] ?? ecat.AppendChild(doc.CreateElement("EtherCATDeviceName"))).InnerText = terminal.PathName;
             if (links.Count > 0)
             {
                 XmlNode varDef = root.SelectSingleNode("VarDef") ?? root.AppendChild(doc.CreateElement("VarDef"));
@@ -162,8 +168,33 @@ namespace TCatSysManagerLib
                 vars[x].RemoveAll(v => !names.Contains(v.Name));
                 foreach (XmlNode symbol in area.SelectNodes("Symbol"))
                     if (FindVar(x, symbol["Name"].InnerText) == null)
-                        AddVar(x, symbol["Name"].InnerText).ConsumeXml("<TreeItem><VarDef><VarType>" + symbol["BaseType"]?.InnerText + "</VarType></VarDef></TreeItem>");
+                        SetVarType(AddVar(x, symbol["Name"].InnerText), symbol["BaseType"]?.InnerText);
             }
+        }
+
+        /// <summary>
+        /// Gives the variable its type and, where the module declares the type (DataTypes), the
+        /// type's elements as sub variables: an array's elements "Name[i]" and a structure's
+        /// SubItems, each again by its type; their paths continue the variable's.
+        /// </summary>
+        private void SetVarType(TcSmTreeItem v, string type)
+        {
+            v.ConsumeXml("<TreeItem><VarDef><VarType>" + type + "</VarType></VarDef></TreeItem>");
+            XmlNode dataType = sections.SelectSingleNode("/TreeItem/TcModuleInstance/Module/DataTypes/DataType[Name='" + type + "']");
+            if (dataType == null)
+                return;
+            XmlNode array = dataType["ArrayInfo"];
+            for (int i = 0; array != null && i < int.Parse(array["Elements"].InnerText); i++)
+                SetVarType(v.AddSubVar(v.Name + "[" + (int.Parse(array["LBound"].InnerText) + i) + "]"), dataType["BaseType"].InnerText);
+            foreach (XmlNode sub in dataType.SelectNodes("SubItem"))
+                SetVarType(v.AddSubVar(sub["Name"].InnerText), sub["Type"].InnerText);
+        }
+
+        private TcSmTreeItem AddSubVar(string name)
+        {
+            TcSmTreeItem v = new TcSmTreeItem(sysMan, this, name, 0, 0) { created = true };
+            children.Add(v);
+            return v;
         }
 
         private static void Merge(XmlElement target, XmlElement source, bool isRoot)
