@@ -1,12 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using System.Security;
 using System.Windows.Forms;
 using System.Xml;
 using TCatSysManagerLib;
 using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.ExtensionControls;
+using TwinCAT.BACnet.ExtensionHelper;
 
 namespace SysManHost
 {
@@ -103,17 +107,75 @@ namespace SysManHost
         }
 
         /// <summary>Adds an EL6201 terminal to the first EtherCAT master, which is added if there is none.</summary>
-        public ITcSmTreeItem AddAsiMaster()
+        public ITcSmTreeItem AddAsiMaster() => AddTerminal(EtherCATMaster(), "EL6201-0000");
+
+        /// <summary>Adds an EL6861 terminal (BACnet MS/TP over RS-485) to the first EtherCAT master.</summary>
+        public ITcSmTreeItem AddMsTpTerminal() => AddTerminal(EtherCATMaster(), "EL6861-0000");
+
+        /// <summary>
+        /// Adds EtherCAT I/O to the first EtherCAT master: a coupler with a terminal each of digital
+        /// inputs, digital outputs, analog inputs and analog outputs.
+        /// </summary>
+        public ITcSmTreeItem AddEtherCATIo()
+        {
+            ITcSmTreeItem coupler = AddTerminal(EtherCATMaster(), "EK1100-0000");
+            foreach (string type in new[] { "EL1002-0000", "EL2002-0000", "EL3102-0000", "EL4102-0000" })
+                AddTerminal(coupler, type);
+            return coupler;
+        }
+
+        private ITcSmTreeItem EtherCATMaster()
         {
             ITcSmTreeItem io = SysMan.LookupTreeItem("TIID");
-            ITcSmTreeItem master = null;
-            for (int i = 1; i <= io.ChildCount && master == null; i++)
+            for (int i = 1; i <= io.ChildCount; i++)
                 if (io.get_Child(i).ItemSubType == EtherCATDevice)
-                    master = io.get_Child(i);
-            if (master == null)
-                master = io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", EtherCATDevice);
-            newBoxType = "EL6201-0000";
-            return master.CreateChild("Term " + (master.ChildCount + 1) + " (EL6201)", EtherCATBox);
+                    return io.get_Child(i);
+            return io.CreateChild("Device " + (io.ChildCount + 1) + " (EtherCAT)", EtherCATDevice);
+        }
+
+        private ITcSmTreeItem AddTerminal(ITcSmTreeItem parent, string type)
+        {
+            newBoxType = type;
+            return parent.CreateChild("Term " + (parent.ChildCount + 1) + " (" + type.Split('-')[0] + ")", EtherCATBox);
+        }
+
+        /// <summary>
+        /// Adds a PLC project (of TwinCAT 2) whose project path is the TPY file given, with the
+        /// variables the System Manager reads from it: the symbols of the PLC's inputs (index group
+        /// 0xF020) and outputs (0xF030).
+        /// </summary>
+        public ITcSmTreeItem AddPlcProject(string tpy)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(tpy);
+            TcSmTreeItem plc = (TcSmTreeItem)SysMan.LookupTreeItem("TIPC").CreateChild(Path.GetFileNameWithoutExtension(tpy), (int)TREEITEMTYPES.TREEITEMTYPE_IECLZS);
+            plc.ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + SecurityElement.Escape(tpy) + "</ProjectPath></PlcDef></TreeItem>");
+            foreach (XmlNode symbol in doc.SelectNodes("//Symbols/Symbol[IGroup=61472 or IGroup=61488]"))
+                plc.AddVar(symbol["IGroup"].InnerText == "61472" ? 0 : 1, symbol["Name"].InnerText).ConsumeXml("<TreeItem><VarDef><VarType>" +
+                    symbol["Type"].InnerText + "</VarType><VarBitSize>" + symbol["BitSize"].InnerText + "</VarBitSize></VarDef></TreeItem>");
+            return plc;
+        }
+
+        /// <summary>The object types of the revision of the BACnet server or client given, none for another item.</summary>
+        public static IEnumerable<BACnetObjectType> ObjectTypes(ITcSmTreeItem item) =>
+            item != null && (ExtensionProgId(item) == BACnetServerExtension || ExtensionProgId(item) == BACnetClientExtension) ? Description(item).objs.Keys : Enumerable.Empty<BACnetObjectType>();
+
+        /// <summary>The driver's description of the item's revision.</summary>
+        private static BACnetDescription Description(ITcSmTreeItem item)
+        {
+            // The first use of PropertyDescriptions fills the revisions' descriptions.
+            PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
+            return BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + BACnetDescription.GetRevision(item)];
+        }
+
+        /// <summary>
+        /// Adds an object of the type given: under a server a local one (class 02tt of the server's
+        /// revision), which its extension names and numbers, under a client a remote one (03tt).
+        /// </summary>
+        public ITcSmTreeItem AddBACnetObject(ITcSmTreeItem parent, BACnetObjectType type)
+        {
+            uint local = ExtensionProgId(parent) == BACnetServerExtension ? 0x03060200u : 0x03060300u;
+            return parent.CreateChild("", (int)TreeItemType.TREEITEMTYPE__BOX, "", XmlHelper.GetRevCLSID(parent, local + (uint)type));
         }
 
         /// <summary>
@@ -154,7 +216,8 @@ namespace SysManHost
         /// device as a relative one (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the
         /// EtherCAT address of a terminal (1000 + its position) and, for the EL6201, the variables
         /// of its control PDO, bits of the target's process image; the EL6201 answers its command
-        /// objects (stubs/EL6201Terminal).
+        /// objects (stubs/EL6201Terminal); the other terminals' product codes, variables and CoE
+        /// init commands; the server's IoBusState outputs and the raw I/O value of a local object.
         /// </summary>
         private void Describe(TcSmTreeItem item)
         {
@@ -173,19 +236,49 @@ namespace SysManHost
             uint moduleClass = item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX ? ClassId(item) : 0;
             if (moduleClass != 0)
                 item.ConsumeXml(BACnetModule(item, moduleClass));
+            if ((moduleClass & 0xFFFF) == 0x0110)
+                item.ConsumeXml(ioBusState);
+            // A local object whose type has a raw I/O value (analog and binary inputs and outputs)
+            // has it as its first process data, which the I/O automapping links with a channel
+            // (BACnetServerSettings.CreateMappingObj).
+            BACnetObjectType type = (BACnetObjectType)(moduleClass & 0xFF);
+            BACnetPropertyDescriptionEx raw = (moduleClass & 0xFF00) != 0x0200 || !Description(item).objs.ContainsKey(type) ? null :
+                Description(item).objs[type].props.Values.FirstOrDefault(p => p.propId.ToString().StartsWith("RawIo") && p.propId.ToString().EndsWith("Value"));
+            if (raw != null)
+            {
+                XmlDocument doc = new XmlDocument();
+                doc.LoadXml(item.ProduceXml());
+                if (raw.bIsPdOut)
+                    ProcessDataServerCfg.AddOutputSymbol(doc, (ushort)raw.propId, (ushort)type, false);
+                else
+                    ProcessDataServerCfg.AddInputSymbol(doc, (ushort)raw.propId, (ushort)type, false);
+                item.ConsumeXml(doc.OuterXml);
+            }
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && item.ItemSubType == EtherCATDevice)
             {
                 string[] netId = SysMan.GetTargetNetId().Split('.');
                 netId[4] = (parent.ChildCount + 1).ToString();
                 item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>" + string.Join(".", netId) + "</AmsNetId></DeviceDef></TreeItem>");
             }
-            if (item.ItemType != (int)TREEITEMTYPES.TREEITEMTYPE_BOX || parent.ItemSubType != EtherCATDevice)
+            if (item.ItemType != (int)TREEITEMTYPES.TREEITEMTYPE_BOX || (parent.ItemSubType != EtherCATDevice && parent.ItemSubType != EtherCATBox))
                 return;
             item.ConsumeXml("<TreeItem><EtherCAT><Slave><Info><PhysAddr>" + (1000 + parent.ChildCount) + "</PhysAddr></Info></Slave></EtherCAT></TreeItem>");
             if (newBoxType == null)
                 return;
             item.ItemSubTypeName = newBoxType;
             newBoxType = null;
+            if (terminals.TryGetValue(item.ItemSubTypeName, out (int productCode, string inputs, string outputs) terminal))
+            {
+                // Its process data in the target's process image (port 300, index groups 0xF021
+                // inputs and 0xF031 outputs), two bytes a variable from 256 * its item id.
+                item.ProductCode = terminal.productCode;
+                item.ConsumeXml("<TreeItem><EtherCAT><Slave><Mailbox><CoE><InitCmds /></CoE></Mailbox></Slave></EtherCAT></TreeItem>");
+                string[][] vars = { terminal.inputs.Split(';'), terminal.outputs.Split(';') };
+                for (int x = 0; x < 2; x++)
+                    for (int i = 0; i < vars[x].Length && vars[x][i] != ""; i++)
+                        item.AddVar(x, vars[x][i].Split(':')[0]).ConsumeXml("<TreeItem><VarDef><VarType>" + vars[x][i].Split(':')[1] + "</VarType><AdsInfo><NetId>" + SysMan.GetTargetNetId() +
+                            "</NetId><Port>300</Port><IndexGroup>" + (0xF021 + 16 * x) + "</IndexGroup><IndexOffset>" + (256 * item.ItemId + 2 * i) + "</IndexOffset></AdsInfo></VarDef></TreeItem>");
+            }
             if (!item.ItemSubTypeName.StartsWith("EL6201"))
                 return;
             string[] controls = { "Auto Programming Enable", "Offline Mode", "Data Exchange Active", "Go Protected Mode",
@@ -231,6 +324,32 @@ namespace SysManHost
             { 0x0200, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetPdInCfg", "Data", ""), ("TcIoBACnetPdOutCfg", "Data", "") } },
             { 0x0300, new[] { ("IsRemoteObj", "EnumText", "TRUE"), ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"),
                 ("TcIoBACnetClientPdInCfg", "Data", ""), ("TcIoBACnetClientPdOutCfg", "Data", "") } },
+        };
+
+        // The server's outputs: the states of the I/O buses that its automappings map (8 at most,
+        // BACnetServerSettings.GetFreeIoBusId), each its coupler's and its box's state, which the
+        // mappings link (LinkCouplerState, LinkBoxState), after two bytes.
+        private const string ioBusState = "<TreeItem><TcModuleInstance><Module><DataTypes>" +
+            "<DataType><Name>IoBusStateEntry</Name><BitSize>32</BitSize><SubItem><Name>couplerState</Name><Type>UINT</Type><BitSize>16</BitSize><BitOffs>0</BitOffs></SubItem>" +
+            "<SubItem><Name>boxState</Name><Type>UINT</Type><BitSize>16</BitSize><BitOffs>16</BitOffs></SubItem></DataType>" +
+            "<DataType><Name GUID=\"{5A1C3E0B-2F44-4C59-9B0E-6D1F0A7E2C11}\">IoBusStateArr</Name><BitSize>256</BitSize><BaseType>IoBusStateEntry</BaseType><ArrayInfo><LBound>0</LBound><Elements>8</Elements></ArrayInfo></DataType>" +
+            "</DataTypes><DataAreas><DataArea><Name>Inputs</Name><ByteSize>0</ByteSize></DataArea><DataArea><Name>Outputs</Name><ByteSize>34</ByteSize>" +
+            "<Symbol><Name>IoBusState</Name><BaseType GUID=\"{5A1C3E0B-2F44-4C59-9B0E-6D1F0A7E2C11}\">IoBusStateArr</BaseType><BitSize>256</BitSize><BitOffs>16</BitOffs></Symbol>" +
+            "</DataArea></DataAreas></Module></TcModuleInstance></TreeItem>";
+
+        // The EtherCAT terminals that the host adds: product code (its high word the terminal's
+        // number, whose thousands the I/O automapping takes for the kind of its channels:
+        // 1 digital inputs, 2 digital outputs, 3 analog inputs, 4 analog outputs; a coupler by its
+        // code), inputs and outputs (name:type, separated by ';'), with each terminal's working
+        // counter and state.
+        private static readonly Dictionary<string, (int productCode, string inputs, string outputs)> terminals = new Dictionary<string, (int, string, string)>
+        {
+            { "EK1100-0000", (0x04602C22, "State:UINT;WcState:BIT;InfoData:UINT;EcatState:UINT", "") },
+            { "EL1002-0000", (0x03EA3052, "Input 1:BIT;Input 2:BIT;WcState:BIT;State:UINT", "") },
+            { "EL2002-0000", (0x07D23052, "WcState:BIT;State:UINT", "Output 1:BIT;Output 2:BIT") },
+            { "EL3102-0000", (0x0C1E3052, "Status 1:USINT;Value 1:INT16;Status 2:USINT;Value 2:INT16;WcState:BIT;State:UINT", "") },
+            { "EL4102-0000", (0x10063052, "WcState:BIT;State:UINT", "Value 1:INT16;Value 2:INT16") },
+            { "EL6861-0000", (0x1ACD3052, "Status:UINT;WcState:BIT;State:UINT", "Ctrl:UINT") },
         };
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using TCatSysManagerLib;
+using TwinCAT.BACnet.BACnetDefinitions;
 
 namespace SysManHost
 {
@@ -33,6 +34,26 @@ namespace SysManHost
             add.DropDownItems.Add("BACnet/IP device", null, (s, e) => Run(() => RefreshTree(host.AddBACnetDevice(false))));
             add.DropDownItems.Add("BACnet MS/TP device", null, (s, e) => Run(() => RefreshTree(host.AddBACnetDevice(true))));
             add.DropDownItems.Add("AS-i master (EL6201)", null, (s, e) => Run(() => RefreshTree(host.AddAsiMaster())));
+            ToolStripMenuItem bacnetObject = new ToolStripMenuItem("BACnet object");
+            // The object types of the selected server's or client's revision.
+            bacnetObject.DropDownItems.Add("");
+            bacnetObject.DropDownOpening += (s, e) =>
+            {
+                bacnetObject.DropDownItems.Clear();
+                foreach (BACnetObjectType type in ExtensionHost.ObjectTypes(SelectedItem))
+                    bacnetObject.DropDownItems.Add(type.ToString(), null, (s2, e2) => Run(() => RefreshTree(host.AddBACnetObject(SelectedItem, type))));
+                if (bacnetObject.DropDownItems.Count == 0)
+                    bacnetObject.DropDownItems.Add("(select a BACnet server or client)").Enabled = false;
+            };
+            add.DropDownItems.Add(bacnetObject);
+            add.DropDownItems.Add("PLC project (TPY file)...", null, (s, e) => Run(() =>
+            {
+                using (OpenFileDialog dialog = new OpenFileDialog { Filter = "PLC project (*.tpy)|*.tpy", InitialDirectory = AppDomain.CurrentDomain.BaseDirectory })
+                    if (dialog.ShowDialog(this) == DialogResult.OK)
+                        RefreshTree(host.AddPlcProject(dialog.FileName));
+            }));
+            add.DropDownItems.Add("EtherCAT I/O (EK1100, EL1002, EL2002, EL3102, EL4102)", null, (s, e) => Run(() => RefreshTree(host.AddEtherCATIo())));
+            add.DropDownItems.Add("MS/TP terminal (EL6861)", null, (s, e) => Run(() => RefreshTree(host.AddMsTpTerminal())));
             ToolStripMenuItem item = new ToolStripMenuItem("Item");
             scan.Click += (s, e) => Command(x => { x.ScanDevices(false, false, out bool reload); return "scanned"; });
             item.DropDownItems.Add(scan);
