@@ -286,6 +286,39 @@ namespace Tests.BACnet
             Assert.Equal(new uint[] { 100, 101, 110, 111 }, instances);
         }
 
+        // The I/O bus automapping of a coupler with digital and analog terminals, as the host adds
+        // them, links each channel with the raw value of an object made for it, and the coupler's
+        // state with the server's state of the bus; every channel of the analog output is mapped.
+        [Fact]
+        public void IoBusMappingLinksTheChannelsAndTheCouplerState()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(24), 24);
+            ITcSmTreeItem coupler = tree.Host.AddEtherCATIo();
+
+            BACnetServerSettings page = new BACnetServerSettings();
+            OnPage(page, () =>
+            {
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "ioBusMapDropBox").SelectedItem = coupler.Name;
+                Answer<IoBusMappingDialog>(d => ((Button)d.AcceptButton).PerformClick());
+                Find<Button>(page, "ecatMapButton").PerformClick();
+                for (int i = 0; i < 200 && (XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/IoBusMapping") == null || Application.OpenForms.OfType<AutomappingProgressDialog>().Any()); i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+            });
+
+            ITcSmTreeItem view = server.LookupChild("IoBus_0_" + coupler.Name);
+            Assert.Equal(new[] { "Term 1 (EL1002)_Chn1", "Term 1 (EL1002)_Chn2", "Term 2 (EL2002)_Chn1", "Term 2 (EL2002)_Chn2",
+                "Term 3 (EL3102)_Chn1", "Term 3 (EL3102)_Chn2", "Term 4 (EL4102)_Chn1", "Term 4 (EL4102)_Chn2" },
+                Enumerable.Range(1, view.ChildCount).Select(i => view.get_Child(i).Name.Substring(0, view.get_Child(i).Name.IndexOf(" (BACnet"))));
+            Assert.Contains("<LinkedWith>" + coupler.PathName + "^Term 4 (EL4102)^Outputs^Value 2</LinkedWith>", view.get_Child(8).get_Var(0, 1).ProduceXml());
+            Assert.Contains("<LinkedWith>" + coupler.PathName + "^Inputs^State</LinkedWith>",
+                tree.SysMan.LookupTreeItem(server.PathName + "^Outputs^IoBusState^IoBusState[0]^couplerState").ProduceXml());
+        }
+
         // A PLC automapping runs behind its progress dialog and ends with its summary in the log
         // box (a project without symbols: nothing is created).
         [Fact]

@@ -498,7 +498,9 @@ namespace TwinCAT.BACnet.ExtensionControls
                     ITcSmTreeItem objItem = CreateMappingObj(ioBusNr, ioModuleNr, curChannel, ioBusName, moduleItem, varItem, 0,
                                                 GenerateIoBusObjectID(1), moduleItem.Name + "_Chn" + curChannel.ToString(), 1, 16, taskOid, defaultResolution);
                     curChannel++;
-                    LinkIoStateVariables(wcStateVar, eCatStateVar, objItem, null, BACnetObjectType.AnalogOutput);
+                    // An analog output has no RawIoECATState in the revisions' descriptions, so its
+                    // EtherCAT state is not linked.
+                    LinkIoStateVariables(wcStateVar, null, objItem, null, BACnetObjectType.AnalogOutput);
 
                     if (moduleItem.ItemSubType == 0x320011FA)
                     {
