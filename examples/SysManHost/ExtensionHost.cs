@@ -244,11 +244,14 @@ namespace SysManHost
             BACnetObjectType type = (BACnetObjectType)(moduleClass & 0xFF);
             BACnetPropertyDescriptionEx raw = (moduleClass & 0xFF00) != 0x0200 || !Description(item).objs.ContainsKey(type) ? null :
                 Description(item).objs[type].props.Values.FirstOrDefault(p => p.propId.ToString().StartsWith("RawIo") && p.propId.ToString().EndsWith("Value"));
-            if (raw != null)
+            if (raw != null || (moduleClass & 0xFF00) == 0x0300)
             {
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(item.ProduceXml());
-                if (raw.bIsPdOut)
+                // A remote object is its type's instance 0 until it is given its identifier.
+                if (raw == null)
+                    XmlHelper.WriteParameterValue(doc, "TcIoBACnetPropCfg_PropObjectIdentifier", (uint)type << 22);
+                else if (raw.bIsPdOut)
                     ProcessDataServerCfg.AddOutputSymbol(doc, (ushort)raw.propId, (ushort)type, false);
                 else
                     ProcessDataServerCfg.AddInputSymbol(doc, (ushort)raw.propId, (ushort)type, false);
