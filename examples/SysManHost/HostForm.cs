@@ -57,8 +57,9 @@ namespace SysManHost
             pages.Deselecting += (s, e) => LeavePage();
             pages.Selected += (s, e) => { if (shownItem != null) Activate(pages.SelectedTab, true); };
             host.Log += Print;
-            // Extensions and pages add children while they run: the tree is rebuilt afterwards.
+            // Extensions and pages add and delete children while they run: the tree is rebuilt afterwards.
             host.SysMan.TreeItemCreated += x => PostRefresh();
+            host.SysMan.TreeItemDeleted += x => PostRefresh();
             RefreshTree();
         }
 

@@ -230,7 +230,9 @@ namespace TCatSysManagerLib
 
         public void DeleteChild(string bstrName)
         {
-            children.Remove((TcSmTreeItem)LookupChild(bstrName));
+            TcSmTreeItem child = (TcSmTreeItem)LookupChild(bstrName);
+            children.Remove(child);
+            sysMan.OnTreeItemDeleted(child);
         }
 
         public ITcSmTreeItem LookupChild(string bstrName)

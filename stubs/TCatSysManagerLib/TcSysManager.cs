@@ -27,9 +27,14 @@ namespace TCatSysManagerLib
         /// </summary>
         public event Action<ITcSmTreeItem> TreeItemCreated;
 
+        /// <summary>Raised by DeleteChild for each item deleted (its children go with it).</summary>
+        public event Action<ITcSmTreeItem> TreeItemDeleted;
+
         internal int NextItemId() => ++lastItemId;
 
         internal void OnTreeItemCreated(TcSmTreeItem item) => TreeItemCreated?.Invoke(item);
+
+        internal void OnTreeItemDeleted(TcSmTreeItem item) => TreeItemDeleted?.Invoke(item);
 
         internal TcSmTreeItem FindById(int id)
         {
