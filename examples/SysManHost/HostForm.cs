@@ -60,6 +60,7 @@ namespace SysManHost
             // Extensions and pages add and delete children while they run: the tree is rebuilt afterwards.
             host.SysMan.TreeItemCreated += x => PostRefresh();
             host.SysMan.TreeItemDeleted += x => PostRefresh();
+            host.SysMan.ItemSelected += (x, page) => BeginInvoke((Action)(() => SelectItem(x, page)));
             RefreshTree();
         }
 
@@ -123,6 +124,18 @@ namespace SysManHost
             tree.SelectedNode = selected == null ? null : Find(tree.Nodes, selected);
             if (tree.SelectedNode == null && shownItem != null)
                 ShowPages();
+        }
+
+        /// <summary>
+        /// Selects an item that an extension or page selects (Goto Object), if it is still there,
+        /// and shows its page of the index given.
+        /// </summary>
+        private void SelectItem(ITcSmTreeItem item, int page)
+        {
+            RefreshTree();
+            tree.SelectedNode = Find(tree.Nodes, item) ?? tree.SelectedNode;
+            if (SelectedItem == item && page < pages.TabCount)
+                pages.SelectedIndex = page;
         }
 
         private static TreeNode Node(ITcSmTreeItem item)

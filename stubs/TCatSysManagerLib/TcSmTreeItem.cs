@@ -121,13 +121,20 @@ namespace TCatSysManagerLib
         /// the item's own, and every other element replaces or joins the stored one of its name
         /// (elements that repeat, such as parameter values, are replaced as a group), so sections
         /// left out of the document are kept. A ChangeParent document moves the item under the
-        /// item of that ItemId.
+        /// item of that ItemId; a SelectItem document asks the host to select the item and show
+        /// the page of its SelectPage.
         /// </summary>
         public void ConsumeXml(string bstrXML)
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(bstrXML);
             XmlElement root = doc.DocumentElement;
+            if (root.Name == "SelectItem")
+            {
+                int.TryParse(root.GetAttribute("SelectPage"), out int page);
+                sysMan.OnItemSelected(this, page);
+                return;
+            }
             if (root.Name == "ChangeParent")
             {
                 TcSmTreeItem newParent = sysMan.FindById(int.Parse(root.InnerText));

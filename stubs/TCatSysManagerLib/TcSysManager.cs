@@ -30,11 +30,19 @@ namespace TCatSysManagerLib
         /// <summary>Raised by DeleteChild for each item deleted (its children go with it).</summary>
         public event Action<ITcSmTreeItem> TreeItemDeleted;
 
+        /// <summary>
+        /// Raised for an item's &lt;SelectItem&gt; (ConsumeXml) with the index of its attribute
+        /// SelectPage (0 without it): the host selects the item and shows that page.
+        /// </summary>
+        public event Action<ITcSmTreeItem, int> ItemSelected;
+
         internal int NextItemId() => ++lastItemId;
 
         internal void OnTreeItemCreated(TcSmTreeItem item) => TreeItemCreated?.Invoke(item);
 
         internal void OnTreeItemDeleted(TcSmTreeItem item) => TreeItemDeleted?.Invoke(item);
+
+        internal void OnItemSelected(TcSmTreeItem item, int page) => ItemSelected?.Invoke(item, page);
 
         internal TcSmTreeItem FindById(int id)
         {
