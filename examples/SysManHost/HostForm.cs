@@ -182,6 +182,8 @@ namespace SysManHost
                 try
                 {
                     Control page = host.CreatePage(item, progId);
+                    // A page laid out wider than the tab area widens the window to its width.
+                    Width += Math.Max(0, page.Width - pages.DisplayRectangle.Width);
                     page.Dock = DockStyle.Fill;
                     tab.Text = ((ITcSmExtensionPP)page).Caption;
                     tab.Controls.Add(page);
