@@ -227,6 +227,10 @@ namespace SysManHost
             { 0x0130, new[] { ("TcIoBACnetAdsPort", "Value", "0"), ("TcIoBACnetProcessId", "Value", "0"),
                 ("EventNotificatonListSize", "Value", "16"), ("CovNotificatonListSize", "Value", "16"),
                 ("TcIoBACnetEventAutoAck", "EnumText", "FALSE"), ("TcIoBACnetCovAutoAck", "EnumText", "FALSE"), ("CovSubsscriptions", "Data", "") } },
+            // Dynamic objects (created online, found by a scan): identifier and type (given by
+            // the server's page or extension).
+            { 0x02FE, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetIsDynamicObj", "EnumText", "TRUE"),
+                ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"), ("TcIoBACnetPropCfg_PropObjectType", "Value", "0") } },
             // Objects: the configuration of their process data (none), besides their properties.
             { 0x0200, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetPdInCfg", "Data", ""), ("TcIoBACnetPdOutCfg", "Data", "") } },
             { 0x0300, new[] { ("IsRemoteObj", "EnumText", "TRUE"), ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"),
@@ -236,14 +240,16 @@ namespace SysManHost
         /// <summary>
         /// The module of a BACnet class: server (0110), client (0120), notification sink (0130), local
         /// objects (02tt, tt the object type) with a parameter per property of the type in the
-        /// driver's description of the item's revision, remote objects (03tt, FFFF) with their
-        /// identifier and type.
+        /// driver's description of the item's revision, dynamic objects (02FE) and remote objects
+        /// (03tt, FFFF) with their identifier and type.
         /// </summary>
         private static string BACnetModule(ITcSmTreeItem item, uint classId)
         {
             uint cls = classId & 0xFFFF;
             if (cls == 0x0110 || cls == 0x0120 || cls == 0x0130)
                 return Module(classId, cls == 0x0110 ? "BACnet Server" : cls == 0x0120 ? "BACnet Client" : "BACnet Notification Sink", parameters[cls]);
+            if (cls == 0x02FE)
+                return Module(classId, "Dynamic Object", parameters[cls]);
             BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
             // The first use of PropertyDescriptions fills the revisions' descriptions.
             PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);

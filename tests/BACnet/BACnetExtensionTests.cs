@@ -37,6 +37,24 @@ namespace Tests.BACnet
             Assert.Equal(0x02000000 + 0x123456, XmlHelper.ReadParameterValueInt32(doc, "TcIoBACnetPropCfg_PropObjectIdentifier"));
         }
 
+        // The server's scan adds each object of the running server's list that has no item yet as
+        // a dynamic object, named as the server names it, with the two pages of a dynamic object.
+        [Fact]
+        public void ScanAddsTheServersDynamicObjectsByTheirNames()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(31), 31);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(server.ProduceXml());
+            string ads = "127.0.0.1.31.1 " + XmlHelper.ReadParameterValueUInt16(doc, "BACnetServerConfiguration.adsPort");
+            BACnetTree.Seed(ads + " 0x83400000 0 01008000", ads + " 0x8000004D 0x00800001 526F6F6D20736574706F696E74");
+
+            ((ITcSmTreeItemExtension)tree.Host.Extension(server)).ScanDevices(false, false, out bool reload);
+
+            ITcSmTreeItem dynamic = server.LookupChild("Room setpoint (Dynamic Object)");
+            Assert.Equal(new[] { "BACnetObjectOfflineProperties.ExtensionPP", "BACnetObjectProperties.ExtensionPP" }, tree.Host.PageProgIds(dynamic));
+        }
+
         // A PLC project's TPY (Symbols with BACnet attributes; IGroup 0xF020 the PLC's inputs,
         // 0xF030 its outputs): a local object becomes an object of the server, a remote one
         // (BACnet_DeviceId) an object of a client device made for it, and each BACnet_<property>
