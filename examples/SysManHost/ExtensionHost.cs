@@ -56,6 +56,7 @@ namespace SysManHost
             foreach (Assembly part in parts)
                 Registry.Register(part);
             SysMan.TreeItemCreated += OnTreeItemCreated;
+            SysMan.TreeItemDeleted += OnTreeItemDeleted;
         }
 
         /// <summary>
@@ -143,12 +144,26 @@ namespace SysManHost
             }
         }
 
+        /// <summary>A deleted BACnet device's task (AsyncTaskId) goes with it.</summary>
+        private void OnTreeItemDeleted(ITcSmTreeItem item)
+        {
+            if (ExtensionProgId(item) != BACnetDeviceExtension)
+                return;
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(item.ProduceXml());
+            string taskId = doc.SelectSingleNode("//ParameterValues/Value[Name='AsyncTaskId']/Value")?.InnerText;
+            ITcSmTreeItem tasks = SysMan.LookupTreeItem("TIRT");
+            for (int i = tasks.ChildCount; i >= 1; i--)
+                if (((TcSmTreeItem)tasks.get_Child(i)).ItemId.ToString() == taskId)
+                    tasks.DeleteChild(tasks.get_Child(i).Name);
+        }
+
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>
         public static bool IsMissing(Exception ex) => ex is COMException com && com.ErrorCode == unchecked((int)0x800401F3);
 
         /// <summary>
         /// What the System Manager takes from the descriptions of devices, terminals and modules: the
-        /// module of a BACnet device (its class by sub type, its own net id), its net id and adapter,
+        /// module of a BACnet device (its class by sub type, its own net id), its task, net id and adapter,
         /// and the modules of the BACnet items; a device's net id is the target's with the device
         /// number + 1 in the fifth byte (as BACnetDeviceConnection counts devices), given the BACnet
         /// device as a relative one (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the
@@ -162,8 +177,11 @@ namespace SysManHost
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
             {
                 int n = parent.ChildCount + 1;
+                // The device gets a task of its own, which it names by the task's ItemId (AsyncTaskId).
+                TcSmTreeItem task = (TcSmTreeItem)SysMan.LookupTreeItem("TIRT").CreateChild(item.Name + " Task", 1);
                 item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
-                    new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001])));
+                    new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001]
+                        .Select(p => p.name == "AsyncTaskId" ? (p.name, p.kind, task.ItemId.ToString()) : p))));
                 // The MS/TP device's bus is an EtherCAT terminal, the IP device's an adapter: the
                 // host's stand-in adapter, whose MAC gives the device's server the id 5.
                 item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>0.0.0.0." + n + ".1</AmsNetId><AddressInfo>" + (classId == 0x030A0002 ?
@@ -206,9 +224,9 @@ namespace SysManHost
         // properties, ...) are optional and left out.
         private static readonly Dictionary<uint, (string name, string kind, string value)[]> parameters = new Dictionary<uint, (string, string, string)[]>
         {
-            // Devices (IP and MS/TP), besides their own net id: no task of their own, IP settings
-            // and time of the OS; BBMD settings: no BBMD, tables of 16 entries, TTL 1200 s, UDP
-            // port 47808, no BDT entries.
+            // Devices (IP and MS/TP), besides their own net id: their task (given when described,
+            // priority 0 as the task's), IP settings and time of the OS; BBMD settings: no BBMD,
+            // tables of 16 entries, TTL 1200 s, UDP port 47808, no BDT entries.
             { 0x0001, new[] { ("IoCaller", "Value", "0"), ("AsyncTaskId", "Value", "0"), ("AsyncTaskPrio", "Value", "0"),
                 ("TcIoIpSettings.IpAddress", "Value", "0"), ("TcIoIpSettings.SubnetMask", "Value", "0"), ("TcIoIpSettings.Gateway", "Value", "0"),
                 ("TcIoIpSettings.ManualSettings", "EnumText", "FALSE"), ("TcIoBACnetUseOsTimeCfg", "EnumText", "TRUE"),

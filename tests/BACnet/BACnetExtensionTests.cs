@@ -55,6 +55,18 @@ namespace Tests.BACnet
             Assert.Equal(new[] { "BACnetObjectOfflineProperties.ExtensionPP", "BACnetObjectProperties.ExtensionPP" }, tree.Host.PageProgIds(dynamic));
         }
 
+        // Recalc of a new device sets the task that the System Manager gave it to 40 ms.
+        [Fact]
+        public void RecalcSetsTheDevicesTaskTo40ms()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(32);
+
+            ((ITcSmTreeItemExtension)tree.Host.Extension(device)).Recalc(out bool update);
+
+            Assert.Equal(400000u, BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(tree.SysMan, device));
+        }
+
         // A PLC project's TPY (Symbols with BACnet attributes; IGroup 0xF020 the PLC's inputs,
         // 0xF030 its outputs): a local object becomes an object of the server, a remote one
         // (BACnet_DeviceId) an object of a client device made for it, and each BACnet_<property>

@@ -42,7 +42,7 @@ namespace Tests.BACnet
             import.StartImport();
             import.m_thread.Join();
             Assert.Equal(new[] { "Privalix_42 (BACnet Server)", "Device_7 (BACnet Client 7)" }, Names(device));
-            Assert.Equal(new[] { "Plant", "CurrentConfig.xml", "BACnetOnline_6.bootdata", "Hall", "Fan", "Mode" }, Names(server).Select(ValidVarName.TrimObjectName));
+            Assert.Equal(new[] { "Plant", "CurrentConfig.xml", "BACnetOnline_7.bootdata", "Hall", "Fan", "Mode" }, Names(server).Select(ValidVarName.TrimObjectName));
             Assert.Equal("Setpoint", ValidVarName.TrimObjectName(Names(device.get_Child(2))[1]));
 
             // a link to the PLC, which the export leaves out
