@@ -304,6 +304,11 @@ namespace SysManHost
                         if (data.IsValueType && !propDesc.isArray((ushort)type))
                             value = new string('0', 2 * Marshal.SizeOf(data));
                         break;
+                    case DisplayType.DISPLAYTYPE_LIST:
+                        // A weekly schedule holds seven empty days, as the code builds it; other lists none.
+                        if (propDesc.GetDotNetType((ushort)type) == typeof(BACnetDailyScheduleList))
+                            value = BitConverter.ToString(new BACnetDailyScheduleList().GetStreamData()).Replace("-", "");
+                        break;
                 }
                 // A new object has the identifier -1, which its extension replaces, and the type of its class.
                 if (prop.propId == BACnetPropertyIdentifier.ObjectIdentifier)

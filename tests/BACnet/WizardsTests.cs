@@ -84,6 +84,20 @@ namespace Tests.BACnet
             Assert.Equal("[24.12.2025 08:00:00.00=true 12:30:00.00=false] [01.07.2025-15.08.2025] [(01;06;05)] [Calendar:3]", Text(written));
         }
 
+        // The weekly schedule wizard takes the week of a new schedule (seven days without times).
+        [Fact]
+        public void WeeklyScheduleWizardTakesANewSchedule()
+        {
+            ITcSmTreeItem schedule = Item(Item(Device(), "Server", Server), "Schedule", Objects + (uint)BACnetObjectType.Schedule,
+                "TcIoBACnetPropCfg_PropObjectIdentifier", ObjId(BACnetObjectType.Schedule, 2));
+
+            using (WeeklyScheduleWizard wizard = new WeeklyScheduleWizard())
+            {
+                wizard.SetWeeklySchedule(BACnetObjectConfiguration.ReadProperty<BACnetDailyScheduleList>(schedule, BACnetPropertyIdentifier.WeeklySchedule));
+                Assert.Equal(7, wizard.GetWeeklySchedule().days.Length);
+            }
+        }
+
         // A date with wildcards keeps the day of week it was given; a full date gets its own.
         [Fact]
         public void DateEntryGivesTheDayOfWeekOfAFullDate()
