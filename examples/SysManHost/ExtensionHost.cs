@@ -40,6 +40,9 @@ namespace SysManHost
         // BACnetServerSettings names the boxes of an EK1100).
         public const int EtherCATDevice = 111, EtherCATBox = 9099;
 
+        // The description of the target's adapter (seed.txt) that the host gives the IP device.
+        public const string AdapterDesc = "Stand-in Ethernet Adapter";
+
         private readonly Dictionary<ITcSmTreeItem, ITcSmExtension> extensions = new Dictionary<ITcSmTreeItem, ITcSmExtension>();
         // The terminal type of the box being added, which the System Manager knows from the
         // terminal's description when it creates the item.
@@ -183,9 +186,9 @@ namespace SysManHost
                     new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001]
                         .Select(p => p.name == "AsyncTaskId" ? (p.name, p.kind, task.ItemId.ToString()) : p))));
                 // The MS/TP device's bus is an EtherCAT terminal, the IP device's an adapter: the
-                // host's stand-in adapter, whose MAC gives the device's server the id 5.
+                // target's adapter of the seed, whose MAC gives the device's server the id 5.
                 item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>0.0.0.0." + n + ".1</AmsNetId><AddressInfo>" + (classId == 0x030A0002 ?
-                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
+                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc>" + AdapterDesc + "</DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
                     "</AddressInfo></DeviceDef></TreeItem>");
             }
             uint moduleClass = item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX ? ClassId(item) : 0;

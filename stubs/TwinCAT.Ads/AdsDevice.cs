@@ -21,7 +21,7 @@ namespace TwinCAT.Ads
             public Timer Timer;
         }
 
-        private const long TARGETINFO = 700;
+        private const long TARGETINFO = 700, IPHELPERAPI = 701;
 
         private static int s_lastNotificationHandle;
 
@@ -69,7 +69,7 @@ namespace TwinCAT.Ads
         /// <summary>
         /// What is stored at the address, at most length bytes; length zeros where nothing is.
         /// The system service answers a read of 4 bytes of its target description (index group
-        /// 700) with the description's size.
+        /// 700) or of its IP helper tables (701, e.g. the adapters' information) with their size.
         /// </summary>
         public byte[] Read(long indexGroup, long indexOffset, int length)
         {
@@ -78,7 +78,7 @@ namespace TwinCAT.Ads
                 byte[] stored;
                 if (!m_memory.TryGetValue(Key(indexGroup, indexOffset), out stored))
                     return new byte[length];
-                if (Files != null && indexGroup == TARGETINFO && length == 4)
+                if (Files != null && (indexGroup == TARGETINFO || indexGroup == IPHELPERAPI) && length == 4)
                     return BitConverter.GetBytes(stored.Length);
                 byte[] data = new byte[Math.Min(length, stored.Length)];
                 Array.Copy(stored, data, data.Length);
