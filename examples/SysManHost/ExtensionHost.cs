@@ -44,6 +44,9 @@ namespace SysManHost
         // BACnetServerSettings names the boxes of an EK1100).
         public const int EtherCATDevice = 111, EtherCATBox = 9099;
 
+        // The description of the target's adapter (seed.txt) that the host gives the IP device.
+        public const string AdapterDesc = "Stand-in Ethernet Adapter";
+
         private readonly Dictionary<ITcSmTreeItem, ITcSmExtension> extensions = new Dictionary<ITcSmTreeItem, ITcSmExtension>();
         // The terminal type of the box being added, which the System Manager knows from the
         // terminal's description when it creates the item.
@@ -60,6 +63,7 @@ namespace SysManHost
             foreach (Assembly part in parts)
                 Registry.Register(part);
             SysMan.TreeItemCreated += OnTreeItemCreated;
+            SysMan.TreeItemDeleted += OnTreeItemDeleted;
         }
 
         /// <summary>
@@ -205,12 +209,26 @@ namespace SysManHost
             }
         }
 
+        /// <summary>A deleted BACnet device's task (AsyncTaskId) goes with it.</summary>
+        private void OnTreeItemDeleted(ITcSmTreeItem item)
+        {
+            if (ExtensionProgId(item) != BACnetDeviceExtension)
+                return;
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(item.ProduceXml());
+            string taskId = doc.SelectSingleNode("//ParameterValues/Value[Name='AsyncTaskId']/Value")?.InnerText;
+            ITcSmTreeItem tasks = SysMan.LookupTreeItem("TIRT");
+            for (int i = tasks.ChildCount; i >= 1; i--)
+                if (((TcSmTreeItem)tasks.get_Child(i)).ItemId.ToString() == taskId)
+                    tasks.DeleteChild(tasks.get_Child(i).Name);
+        }
+
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>
         public static bool IsMissing(Exception ex) => ex is COMException com && com.ErrorCode == unchecked((int)0x800401F3);
 
         /// <summary>
         /// What the System Manager takes from the descriptions of devices, terminals and modules: the
-        /// module of a BACnet device (its class by sub type, its own net id), its net id and adapter,
+        /// module of a BACnet device (its class by sub type, its own net id), its task, net id and adapter,
         /// and the modules of the BACnet items; a device's net id is the target's with the device
         /// number + 1 in the fifth byte (as BACnetDeviceConnection counts devices), given the BACnet
         /// device as a relative one (0.0.0.0.n.1) and the EtherCAT master as its AmsNetId; the
@@ -225,12 +243,15 @@ namespace SysManHost
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
             {
                 int n = parent.ChildCount + 1;
+                // The device gets a task of its own, which it names by the task's ItemId (AsyncTaskId).
+                TcSmTreeItem task = (TcSmTreeItem)SysMan.LookupTreeItem("TIRT").CreateChild(item.Name + " Task", 1);
                 item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
-                    new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001])));
+                    new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001]
+                        .Select(p => p.name == "AsyncTaskId" ? (p.name, p.kind, task.ItemId.ToString()) : p))));
                 // The MS/TP device's bus is an EtherCAT terminal, the IP device's an adapter: the
-                // host's stand-in adapter, whose MAC gives the device's server the id 5.
+                // target's adapter of the seed, whose MAC gives the device's server the id 5.
                 item.ConsumeXml("<TreeItem><DeviceDef><AmsNetId>0.0.0.0." + n + ".1</AmsNetId><AddressInfo>" + (classId == 0x030A0002 ?
-                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc></DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
+                    "<Ecat><EtherCATDeviceId>0</EtherCATDeviceId></Ecat>" : "<Pnp><DeviceDesc>" + AdapterDesc + "</DeviceDesc><DeviceName></DeviceName><DeviceData>000105000005</DeviceData></Pnp>") +
                     "</AddressInfo></DeviceDef></TreeItem>");
             }
             uint moduleClass = item.ItemType == (int)TreeItemType.TREEITEMTYPE__BOX ? ClassId(item) : 0;
@@ -302,9 +323,9 @@ namespace SysManHost
         // properties, ...) are optional and left out.
         private static readonly Dictionary<uint, (string name, string kind, string value)[]> parameters = new Dictionary<uint, (string, string, string)[]>
         {
-            // Devices (IP and MS/TP), besides their own net id: no task of their own, IP settings
-            // and time of the OS; BBMD settings: no BBMD, tables of 16 entries, TTL 1200 s, UDP
-            // port 47808, no BDT entries.
+            // Devices (IP and MS/TP), besides their own net id: their task (given when described,
+            // priority 0 as the task's), IP settings and time of the OS; BBMD settings: no BBMD,
+            // tables of 16 entries, TTL 1200 s, UDP port 47808, no BDT entries.
             { 0x0001, new[] { ("IoCaller", "Value", "0"), ("AsyncTaskId", "Value", "0"), ("AsyncTaskPrio", "Value", "0"),
                 ("TcIoIpSettings.IpAddress", "Value", "0"), ("TcIoIpSettings.SubnetMask", "Value", "0"), ("TcIoIpSettings.Gateway", "Value", "0"),
                 ("TcIoIpSettings.ManualSettings", "EnumText", "FALSE"), ("TcIoBACnetUseOsTimeCfg", "EnumText", "TRUE"),
@@ -323,6 +344,10 @@ namespace SysManHost
             { 0x0130, new[] { ("TcIoBACnetAdsPort", "Value", "0"), ("TcIoBACnetProcessId", "Value", "0"),
                 ("EventNotificatonListSize", "Value", "16"), ("CovNotificatonListSize", "Value", "16"),
                 ("TcIoBACnetEventAutoAck", "EnumText", "FALSE"), ("TcIoBACnetCovAutoAck", "EnumText", "FALSE"), ("CovSubsscriptions", "Data", "") } },
+            // Dynamic objects (created online, found by a scan): identifier and type (given by
+            // the server's page or extension).
+            { 0x02FE, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetIsDynamicObj", "EnumText", "TRUE"),
+                ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"), ("TcIoBACnetPropCfg_PropObjectType", "Value", "0") } },
             // Objects: the configuration of their process data (none), besides their properties.
             { 0x0200, new[] { ("IsRemoteObj", "EnumText", "FALSE"), ("TcIoBACnetPdInCfg", "Data", ""), ("TcIoBACnetPdOutCfg", "Data", "") } },
             { 0x0300, new[] { ("IsRemoteObj", "EnumText", "TRUE"), ("TcIoBACnetPropCfg_PropObjectIdentifier", "Value", "0"),
@@ -358,14 +383,16 @@ namespace SysManHost
         /// <summary>
         /// The module of a BACnet class: server (0110), client (0120), notification sink (0130), local
         /// objects (02tt, tt the object type) with a parameter per property of the type in the
-        /// driver's description of the item's revision, remote objects (03tt, FFFF) with their
-        /// identifier and type.
+        /// driver's description of the item's revision, dynamic objects (02FE) and remote objects
+        /// (03tt, FFFF) with their identifier and type.
         /// </summary>
         private static string BACnetModule(ITcSmTreeItem item, uint classId)
         {
             uint cls = classId & 0xFFFF;
             if (cls == 0x0110 || cls == 0x0120 || cls == 0x0130)
                 return Module(classId, cls == 0x0110 ? "BACnet Server" : cls == 0x0120 ? "BACnet Client" : "BACnet Notification Sink", parameters[cls]);
+            if (cls == 0x02FE)
+                return Module(classId, "Dynamic Object", parameters[cls]);
             BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
             // The first use of PropertyDescriptions fills the revisions' descriptions.
             PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
@@ -401,6 +428,11 @@ namespace SysManHost
                         Type data = propDesc.GetDotNetType((ushort)type);
                         if (data.IsValueType && !propDesc.isArray((ushort)type))
                             value = new string('0', 2 * Marshal.SizeOf(data));
+                        break;
+                    case DisplayType.DISPLAYTYPE_LIST:
+                        // A weekly schedule holds seven empty days, as the code builds it; other lists none.
+                        if (propDesc.GetDotNetType((ushort)type) == typeof(BACnetDailyScheduleList))
+                            value = BitConverter.ToString(new BACnetDailyScheduleList().GetStreamData()).Replace("-", "");
                         break;
                 }
                 // A new object has the identifier -1, which its extension replaces, and the type of its class.

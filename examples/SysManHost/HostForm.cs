@@ -78,8 +78,10 @@ namespace SysManHost
             pages.Deselecting += (s, e) => LeavePage();
             pages.Selected += (s, e) => { if (shownItem != null) Activate(pages.SelectedTab, true); };
             host.Log += Print;
-            // Extensions and pages add children while they run: the tree is rebuilt afterwards.
+            // Extensions and pages add and delete children while they run: the tree is rebuilt afterwards.
             host.SysMan.TreeItemCreated += x => PostRefresh();
+            host.SysMan.TreeItemDeleted += x => PostRefresh();
+            host.SysMan.ItemSelected += (x, page) => BeginInvoke((Action)(() => SelectItem(x, page)));
             RefreshTree();
         }
 
@@ -145,6 +147,18 @@ namespace SysManHost
                 ShowPages();
         }
 
+        /// <summary>
+        /// Selects an item that an extension or page selects (Goto Object), if it is still there,
+        /// and shows its page of the index given.
+        /// </summary>
+        private void SelectItem(ITcSmTreeItem item, int page)
+        {
+            RefreshTree();
+            tree.SelectedNode = Find(tree.Nodes, item) ?? tree.SelectedNode;
+            if (SelectedItem == item && page < pages.TabCount)
+                pages.SelectedIndex = page;
+        }
+
         private static TreeNode Node(ITcSmTreeItem item)
         {
             TreeNode node = new TreeNode(item.Name) { Tag = item };
@@ -189,6 +203,8 @@ namespace SysManHost
                 try
                 {
                     Control page = host.CreatePage(item, progId);
+                    // A page laid out wider than the tab area widens the window to its width.
+                    Width += Math.Max(0, page.Width - pages.DisplayRectangle.Width);
                     page.Dock = DockStyle.Fill;
                     tab.Text = ((ITcSmExtensionPP)page).Caption;
                     tab.Controls.Add(page);
