@@ -447,8 +447,8 @@ namespace TwinCAT.BACnet.Extension
                 // define start date
                 if (calLines[i].StartsWith("DTSTART"))
                 {
-                    // Unlike the date-list import, entryStarted is never set to true, so a pair
-                    // completes only when DTEND comes before DTSTART.
+                    // DTSTART and DTEND may arrive in either order. Whichever comes second
+                    // completes the entry.
                     beginDate = GetCalendarEntry(calLines[i]);
 
                     // add if end date was already read
@@ -458,8 +458,9 @@ namespace TwinCAT.BACnet.Extension
                         AddCheckedSpecialValue(existingEntries, endDate, false);
                     }
 
-                    // Any pending end is discarded at each start, whether or not it was used.
-                    entryStarted = false;
+                    // Any pending end is discarded at each start, whether or not it was used; a
+                    // start without one waits for its end.
+                    entryStarted = !entryEnded;
                     entryEnded = false;
 
                 }
