@@ -61,5 +61,21 @@ namespace TwinCAT.BACnet.BACnetDefinitions
         [FieldOffset(4)] public BACnetTime time;
         [FieldOffset(4)] public UInt32 sequenceNumber;
         [FieldOffset(4)] public BACnetDateTime dateTime;
+
+        /// <summary>
+        /// Written as the text of the chosen member: the time, the sequence number or the date and
+        /// time.
+        /// </summary>
+        public override string ToString()
+        {
+            switch (choice)
+            {
+                case BACnetTimeStampChoice.time:
+                    return time.ToString();
+                case BACnetTimeStampChoice.sequenceNumber:
+                    return sequenceNumber.ToString();
+            }
+            return dateTime.ToString();
+        }
     }
 }
