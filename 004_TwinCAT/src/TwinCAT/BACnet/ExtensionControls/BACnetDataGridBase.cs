@@ -1517,6 +1517,12 @@ namespace TwinCAT.BACnet.ExtensionControls
                 {
                     objVal = ParseHelper.ParseBACnetDataString(eDesc, objType, val, gridEntry.propValue);
                 }
+                // Neither parser makes an object of a character string's text: the text itself is
+                // the value, so that the name check below sees it.
+                if (objVal == null && eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_STRING)
+                {
+                    objVal = o;
+                }
 
                 if (objVal != null)
                 {
