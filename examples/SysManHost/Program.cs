@@ -9,8 +9,9 @@ namespace SysManHost
 {
     /// <summary>
     /// Starts the host: the parts' extensions and pages join by their ProgIds, the target is the
-    /// net id of the settings, its stand-in devices get their memory from the seed files and its
-    /// files are those of the folder FileRoot.
+    /// net id of the settings, its stand-in devices get their memory from the seed files (the
+    /// seeded BACnet server and client their property services) and its files are those of the
+    /// folder FileRoot.
     /// </summary>
     internal static class Program
     {
@@ -19,6 +20,10 @@ namespace SysManHost
         {
             foreach (string seedFile in ConfigurationManager.AppSettings["SeedFile"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, seedFile));
+
+            // The server and the client of the seed's BACnet device answer property writes as theirs do.
+            BACnetServerFirmware.Attach("127.0.0.1.2.1", 1000);
+            BACnetServerFirmware.Attach("127.0.0.1.2.1", 1002);
 
             AmsRouter.SetFileRoot(ConfigurationManager.AppSettings["TargetNetId"], Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["FileRoot"]));
 

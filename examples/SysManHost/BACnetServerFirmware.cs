@@ -1,0 +1,127 @@
+// Stand-in for the property services of a BACnet device's server or client behind its ADS port:
+// a property written (index group 0x80000000 + property, offset the object identifier) is what
+// later reads of the object give, the read of all its properties (0x82C00000) too; a write with
+// priority p (bits 26 and up of the group) sets element p of the object's priority array, and its
+// present value becomes the value of the highest priority set. The objects' values are the memory
+// of the ADS stand-in's device (seeded, see README).
+using System;
+using System.Collections.Generic;
+using TwinCAT.Ads;
+
+namespace SysManHost
+{
+    public class BACnetServerFirmware
+    {
+        private const uint PROPERTY = 0x80000000, PROPERTY_MASK = 0x83C00000;
+        private const int PRIORITY_SHIFT = 26;
+        private const uint READ_ALL = 0x82C00000;
+        private const uint PRESENT_VALUE = 85, PRIORITY_ARRAY = 87, RELINQUISH_DEFAULT = 104;
+        // A priority array holds 16 elements of a choice (0 none, 1 real, 2 binary, 3 integer) and
+        // a value of 4 bytes each.
+        private const int PRIORITIES = 16, ELEMENT = 8;
+        // Object types whose present value is binary or an integer; the other commandable ones
+        // (analog output and value) hold reals.
+        private static readonly uint[] binaryTypes = { 4, 5 }, integerTypes = { 14, 19 };
+
+        private readonly TcAdsClient m_client = new TcAdsClient();
+
+        private BACnetServerFirmware(string netId, int port)
+        {
+            m_client.Connect(netId, port);
+        }
+
+        public static BACnetServerFirmware Attach(string netId, int port)
+        {
+            BACnetServerFirmware firmware = new BACnetServerFirmware(netId, port);
+            AmsRouter.SetWriteHandler(netId, port, firmware.Written);
+            return firmware;
+        }
+
+        private void Written(long indexGroup, long indexOffset, byte[] data)
+        {
+            uint group = (uint)indexGroup, objId = (uint)indexOffset;
+            if ((group & PROPERTY_MASK) != PROPERTY)
+                return;
+            uint property = group & 0x3FFFFF, priority = group >> PRIORITY_SHIFT & 0x1F;
+            if (priority == 0)
+            {
+                SetReadAll(objId, property, data);
+                return;
+            }
+            if (property != PRESENT_VALUE || priority > PRIORITIES)
+                return;
+            byte[] array = Read(PRIORITY_ARRAY, objId, PRIORITIES * ELEMENT);
+            uint type = objId >> 22;
+            uint choice = Array.IndexOf(binaryTypes, type) >= 0 ? 2u : Array.IndexOf(integerTypes, type) >= 0 ? 3u : 1u;
+            int element = (int)(priority - 1) * ELEMENT;
+            Array.Copy(BitConverter.GetBytes(choice), 0, array, element, 4);
+            Array.Copy(data, 0, array, element + 4, Math.Min(data.Length, 4));
+            Write(PRIORITY_ARRAY, objId, array);
+            byte[] value = Read(RELINQUISH_DEFAULT, objId, 4);
+            for (int i = PRIORITIES - 1; i >= 0; i--)
+                if (BitConverter.ToUInt32(array, i * ELEMENT) != 0)
+                    Array.Copy(array, i * ELEMENT + 4, value, 0, 4);
+            Write(PRESENT_VALUE, objId, value);
+        }
+
+        /// <summary>
+        /// The object's answer to the read of all its properties gets the property's new value: its
+        /// entry (size word, bit 31 when another follows; object identifier; property, array index,
+        /// data type, reserved; the value, filled up to 4 bytes) is replaced, or one is added after
+        /// the last. An object without an answer is left without one.
+        /// </summary>
+        private void SetReadAll(uint objId, uint property, byte[] data)
+        {
+            AdsStream stream = new AdsStream(200000);
+            int length = m_client.Read(READ_ALL, objId, stream);
+            byte[] answer = stream.ToArray();
+            if (length < 8 || BitConverter.ToUInt32(answer, 0) == 0)
+                return;
+            List<byte> result = new List<byte>();
+            bool found = false, more = true;
+            for (int pos = 0; more && pos + 24 <= length; )
+            {
+                uint size = BitConverter.ToUInt32(answer, pos);
+                int entry = Math.Min(8 + ((int)(size & 0x3FFFFFFF) + 3 & ~3), length - pos);
+                more = (size & 0x80000000) != 0;
+                if (BitConverter.ToUInt32(answer, pos + 8) == property)
+                {
+                    found = true;
+                    AddEntry(result, size & 0x80000000, objId, property, BitConverter.ToUInt32(answer, pos + 16), data);
+                }
+                else
+                {
+                    byte[] bytes = new byte[entry];
+                    Array.Copy(answer, pos, bytes, 0, entry);
+                    if (!more && !found)
+                        bytes[3] |= 0x80;
+                    result.AddRange(bytes);
+                }
+                pos += entry;
+            }
+            if (!found)
+                AddEntry(result, 0, objId, property, 0, data);
+            m_client.Write(READ_ALL, objId, new AdsStream(result.ToArray()));
+        }
+
+        private static void AddEntry(List<byte> answer, uint more, uint objId, uint property, uint type, byte[] data)
+        {
+            foreach (uint word in new[] { (uint)(16 + data.Length) | more, objId, property, 0xFFFFFFFF, type, 0u })
+                answer.AddRange(BitConverter.GetBytes(word));
+            answer.AddRange(data);
+            answer.AddRange(new byte[(4 - data.Length % 4) % 4]);
+        }
+
+        private byte[] Read(uint property, uint objId, int length)
+        {
+            AdsStream stream = new AdsStream(length);
+            m_client.Read(PROPERTY + property, objId, stream);
+            return stream.ToArray();
+        }
+
+        private void Write(uint property, uint objId, byte[] data)
+        {
+            m_client.Write(PROPERTY + property, objId, new AdsStream(data));
+        }
+    }
+}
