@@ -165,23 +165,25 @@ namespace Tests.BACnet
             Assert.Equal("Operator", ack.messageText);
         }
 
-        // Notification sinks and notification classes anywhere below the device can be chosen.
+        // Notification sinks and event logs anywhere below the device can be chosen, not the
+        // notification classes, which have no process id to receive events by.
         [Fact]
-        public void RecipientWizardGivesTheChosenSinkOrClass()
+        public void RecipientWizardGivesTheChosenSinkOrEventLog()
         {
             ITcSmTreeItem device = Device();
             ITcSmTreeItem server = Item(device, "Server", Server);
-            Item(server, "Alarms", Objects + (uint)BACnetObjectType.NotificationClass);
+            Item(server, "NC_1", Objects + (uint)BACnetObjectType.NotificationClass);
+            Item(server, "Log", Objects + (uint)BACnetObjectType.EventLog);
             Item(server, "AI_1", Objects + (uint)BACnetObjectType.AnalogInput);
             ITcSmTreeItem sink = Item(device, "Sink", Sink);
 
             using (NotificationClassRecipientWizard wizard = new NotificationClassRecipientWizard(device))
             {
                 ListBox recipients = Find<ListBox>(wizard, "recipientListBox");
-                Assert.Equal(new[] { "Alarms", "Sink" }, recipients.Items.Cast<string>());
+                Assert.Equal(new[] { "Log", "Sink" }, recipients.Items.Cast<string>());
                 Assert.Null(wizard.GetSelectedNotificationClass(device));
                 recipients.SelectedIndex = 0;
-                Assert.Equal("TIID^Device 1^Server^Alarms", wizard.GetSelectedNotificationClass(device).PathName);
+                Assert.Equal("TIID^Device 1^Server^Log", wizard.GetSelectedNotificationClass(device).PathName);
                 recipients.SelectedIndex = 1;
                 Assert.Same(sink, wizard.GetSelectedNotificationClass(device));
             }

@@ -40,7 +40,7 @@ namespace TwinCAT.BACnet.Controls
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(250, 13);
             this.label1.TabIndex = 0;
-            this.label1.Text = "Notification sink or notification class to receive the events";
+            this.label1.Text = "Notification sink or event log to receive the events";
             // 
             // recipientListBox
             // 

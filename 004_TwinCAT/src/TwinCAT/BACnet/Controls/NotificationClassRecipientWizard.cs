@@ -11,7 +11,8 @@ namespace TwinCAT.BACnet.Controls
 {
     /// <summary>
     /// Picks the recipient to add to a notification class: a notification sink of the device, or
-    /// another notification class object below the device.
+    /// an event log object below the device, which receives the events by its process id
+    /// (TcIoBACnetPropCfg_PropProcessId, that BACnetObjectProperties reads of the recipient).
     /// </summary>
     public partial class NotificationClassRecipientWizard : Form
     {
@@ -32,7 +33,7 @@ namespace TwinCAT.BACnet.Controls
                 ITcSmTreeItem item = ipItem.get_Child(i + 1);
                 XmlDocument doc = BACnetExtension.GetXml(item);
                 if (BACnetExtension.IsNotificationSink(doc) ||
-                    XmlHelper.ReadObjectType(doc) == (UInt16)BACnetObjectType.NotificationClass)
+                    XmlHelper.ReadObjectType(doc) == (UInt16)BACnetObjectType.EventLog)
                 {
                     recipientListBox.Items.Add(item.Name);
                     recipients.Add(item);
@@ -42,7 +43,7 @@ namespace TwinCAT.BACnet.Controls
         }
 
         /// <summary>
-        /// The chosen sink or notification class below ipDevice, or null if none was chosen.
+        /// The chosen sink or event log below ipDevice, or null if none was chosen.
         /// </summary>
         public ITcSmTreeItem GetSelectedNotificationClass(ITcSmTreeItem ipDevice)
         {

@@ -3930,7 +3930,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 {
 
                     // Adds one destination pointing at this project's device, for a notification
-                    // sink or a notification class. It is written to the stored configuration
+                    // sink or an event log (by its process id). It is written to the stored configuration
                     // offline or to the device online; existing entries are kept and the new one
                     // is appended.
                     ITcSmTreeItem ipDevice = BACnetExtension.GetDeviceTreeItem(_ipTreeItem);
