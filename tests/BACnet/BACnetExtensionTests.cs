@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Xml;
 using TCatSysManagerLib;
 using TwinCAT.BACnet;
@@ -95,6 +97,21 @@ namespace Tests.BACnet
             BACnetCalendarEntry[] dates = BACnetObjectConfiguration.ReadProperty<BACnetCalendarEntry[]>(calendar, BACnetPropertyIdentifier.Datelist);
             Assert.Equal(new[] { "01.01.2024", "24.12.2024-26.12.2024" }, System.Array.ConvertAll(dates, d => d.ToString()));
             File.Delete(ics);
+        }
+
+        // An event of an .ics file dropped on an exception schedule becomes an exception of its
+        // day, on at its start and off at its end; an event over several days is none.
+        [Fact]
+        public void ICalImportFillsTheExceptionSchedule()
+        {
+            string ics = "BEGIN:VCALENDAR\r\nBEGIN:VEVENT\r\nDTSTART:20260112T080000\r\nDTEND:20260112T120000\r\nEND:VEVENT\r\n" +
+                "BEGIN:VEVENT\r\nDTSTART;VALUE=DATE:20260105\r\nDTEND;VALUE=DATE:20260108\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n";
+
+            BACnetSpecialEventList events = BACnetExtension.GetImportedICSData(new StreamReader(new MemoryStream(Encoding.ASCII.GetBytes(ics))), new BACnetSpecialEventList());
+
+            BACnetSpecialEvent day = Assert.Single(events.entries);
+            Assert.Equal("12.01.2026", day.calendarEntry.ToString());
+            Assert.Equal(new[] { "08:00:00.00=true", "12:00:00.00=false" }, day.listOfTimeValues.entries.Select(t => t.time + "=" + t.value));
         }
     }
 }

@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using SysManHost;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
+using TwinCAT.BACnet;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 using Xunit;
+using static Tests.BACnet.DialogsTests;
 using static Tests.Helpers;
 
 namespace Tests.BACnet
@@ -198,6 +201,56 @@ namespace Tests.BACnet
             Assert.Equal(2, subscriptions.Length);
             Assert.All(subscriptions, s => Assert.Equal(7u, s.subscriberProcessIdentifier));
             Assert.Equal(2, Field<List<PropertyGridEntry>>(page, "m_properties").Count);
+        }
+
+        // A name that another object of the server has is refused offline, as its identifier
+        // is; a new one is taken.
+        [Fact]
+        public void ObjectNameOfAnotherObjectIsRefused()
+        {
+            ITcSmTreeItem server = Item(Device(), "Server", ServerClass);
+            AnalogInput(server, "Room", 1);
+            ITcSmTreeItem floor = AnalogInput(server, "Floor", 2);
+            // The names that the objects of other tests' trees left in the extension's list.
+            BACnetObjectExtension.ClearObjIdList();
+            BACnetOfflineObjectProperties page = new BACnetOfflineObjectProperties();
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, floor, null, true, true, 0x409);
+                page.UpdateOnlineOfflineData(false);
+                Application.DoEvents();
+            });
+            PropertyGridEntry name = Field<List<PropertyGridEntry>>(page, "m_properties").Single(p => p.eDesc.propType == BACnetPropertyIdentifier.ObjectName);
+
+            Assert.Equal("The object name is already used by another object", Assert.Throws<Exception>(() => page.WriteGridData(name, "Room")).Message);
+            page.WriteGridData(name, "Hall");
+            Assert.Equal("Hall", name.propValue.ToString());
+        }
+
+        // Get Event Information shows the time stamps of the transitions as times.
+        [Fact]
+        public void EventInformationShowsTheTimeStamps()
+        {
+            ITcSmTreeItem server = Item(Device(0x7B01), "Server", ServerClass, "BACnetServerConfiguration.adsPort", 0x7B01.ToString());
+            // AnalogValue:1 in high limit: to off normal at 4.3.2024 10:15, to fault and to normal
+            // at 1.3.2024 8:00 and 9:00.
+            BACnetTree.Seed("127.0.0.1.2.1 31489 0x83000000 0 01008000 03000000 05600000 020000007C0304010A0F0000 020000007C03010508000000 " +
+                "020000007C03010509000000 00000000 05E00000 64000000 32000000 C8000000 00000000");
+            BACnetAlarmingView page = new BACnetAlarmingView();
+            DataGridView grid = Find<DataGridView>(page, "dataGridView1");
+            string[] stamps = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, true, 0x409);
+                Field<Thread>(page, "updateThread")?.Join();
+                Application.DoEvents();
+                Find<ComboBox>(page, "serviceComboBox").SelectedItem = "GetEventInformation";
+                Field<Thread>(page, "updateThread")?.Join();
+                Application.DoEvents();
+                stamps = new[] { "TsToOffNormal", "TsToNormal" }.Select(h => grid[grid.Columns.Cast<DataGridViewColumn>().Single(c => c.HeaderText == h).Index, 0].FormattedValue.ToString()).ToArray();
+            });
+
+            Assert.Equal(new[] { "04.03.2024 10:15:00.00", "01.03.2024 09:00:00.00" }, stamps);
         }
     }
 }
