@@ -60,7 +60,7 @@ namespace TwinCAT.BACnet.Controls
 
                     for (byte i = 0; i < transitionBoxes.Length; i++)
                     {
-                        transitionBoxes[i].Text += "  " + GetTimeStampText(timeStamps[i]);
+                        transitionBoxes[i].Text += "  " + timeStamps[i];
                         transitionBoxes[i].Checked = BitFieldHelper.IsBitFieldBitSet(ackedTrans, i);
                         transitionBoxes[i].Enabled = !transitionBoxes[i].Checked;
                     }
@@ -86,18 +86,6 @@ namespace TwinCAT.BACnet.Controls
                 }
             }
             return null;
-        }
-
-        private static string GetTimeStampText(BACnetTimeStamp timeStamp)
-        {
-            switch (timeStamp.choice)
-            {
-                case BACnetTimeStampChoice.time:
-                    return timeStamp.time.ToString();
-                case BACnetTimeStampChoice.sequenceNumber:
-                    return timeStamp.sequenceNumber.ToString();
-            }
-            return timeStamp.dateTime.ToString();
         }
 
         private void okButton_Click(object sender, EventArgs e)
