@@ -415,7 +415,8 @@ namespace Tests.BACnet
             Assert.Equal(2, listed);
         }
 
-        // A series of objects is created on the client's device, each with its tree item.
+        // A series of objects is created on the client's device, each with its tree item, named
+        // with its module as the single Create names it (the file services cut the module off).
         [Fact]
         public void CreateMultipleObjectsMakesTheSeries()
         {
@@ -442,6 +443,8 @@ namespace Tests.BACnet
                 .Select(i => BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(client.get_Child(i), BACnetPropertyIdentifier.ObjectIdentifier))
                 .Where(id => id.GetObjType() == BACnetObjectType.AnalogValue).Select(id => id.GetInstanceId()));
             Assert.Equal(12u, Deserializer<CreateObjectCfg>.RawDeserialize(Read(ads, 0x80800000)).objId.GetInstanceId());
+            Assert.Equal(new[] { "AnalogValue_10 (RemoteAnalogValue)", "AnalogValue_11 (RemoteAnalogValue)", "AnalogValue_12 (RemoteAnalogValue)" },
+                Enumerable.Range(2, 3).Select(i => client.get_Child(i).Name));
         }
 
         // The progress dialog follows a backup of the client's device to its end.

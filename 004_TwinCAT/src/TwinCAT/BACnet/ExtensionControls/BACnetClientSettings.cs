@@ -1314,6 +1314,9 @@ namespace TwinCAT.BACnet.ExtensionControls
                     this.doc.LoadXml(xml);
                     XmlHelper.WriteParameterValue(this.doc, "TcIoBACnetPropCfg_PropObjectIdentifier", newObjCfg.objId.objId.ToString());
                     XmlHelper.ConsumeParameterValues(descItem, this.doc);
+                    // " (<module>)" follows the name as in createObjButton_Click; the file
+                    // services cut it off.
+                    descItem.Name = name + " (" + this.doc.SelectSingleNode("//Module/Name").InnerText + ")";
                     this.UpdateDeviceStatus();
                 }
             }
