@@ -301,17 +301,17 @@ namespace TwinCAT.BACnet.ExtensionControls
             {
                 this.selObjType = (BACnetObjectType)this.objTypeBox.SelectedItem;
             }
+            this.selObjId = this.GetSelectedObjectId();
             if (updateThread == null)
             {
                 updateThread = new System.Threading.Thread(new System.Threading.ThreadStart(UpdateDeviceStatusThread));
             }
 
             // A refresh starts only when the previous worker is not in the Running state. Calls
-            // made while one runs are dropped, although selObjType above is still updated.
-            // selObjId is captured here on the UI thread, and the worker reads it from this field.
+            // made while one runs start none; selObjType and selObjId above are still updated,
+            // and the running worker reads them from these fields when it enables the buttons.
             if (updateThread.ThreadState != System.Threading.ThreadState.Running)
             {
-                this.selObjId = this.GetSelectedObjectId();
                 updateThread = new System.Threading.Thread(new System.Threading.ThreadStart(UpdateDeviceStatusThread));
                 updateThread.Start();
             }
