@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using TCatSysManagerLib;
 
@@ -170,6 +171,7 @@ namespace SysManHost
                     Control page = host.CreatePage(item, progId);
                     page.Dock = DockStyle.Fill;
                     tab.Text = ((ITcSmExtensionPP)page).Caption;
+                    ForwardComboClicks(page);
                     tab.Controls.Add(page);
                 }
                 catch (Exception ex)
@@ -187,6 +189,21 @@ namespace SysManHost
             }
             shownItem = item;
             Activate(pages.SelectedTab, true);
+        }
+
+        /// <summary>
+        /// Mono's ComboBox raises Click but not MouseClick, which the System Manager's runtime raises
+        /// for a click on it: a page's combo boxes get their MouseClick from Click.
+        /// </summary>
+        private static void ForwardComboClicks(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is ComboBox combo)
+                    combo.Click += (s, e) => typeof(Control).GetMethod("OnMouseClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(combo, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                ForwardComboClicks(child);
+            }
         }
 
         private static ITcSmExtensionPP Page(TabPage tab) =>
