@@ -2,10 +2,12 @@
 // a property written (index group 0x80000000 + property, offset the object identifier) is what
 // later reads of the object give, the read of all its properties (0x82C00000) too; a write with
 // priority p (bits 26 and up of the group) sets element p of the object's priority array, and its
-// present value becomes the value of the highest priority set. The objects' values are the memory
+// present value becomes the value of the highest priority set. An object created (0x80800000) joins
+// the device's object list, one deleted (0x81000000) leaves it. The objects' values are the memory
 // of the ADS stand-in's device (seeded, see README).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TwinCAT.Ads;
 
 namespace BACnetDevice
@@ -16,6 +18,9 @@ namespace BACnetDevice
         private const int PRIORITY_SHIFT = 26;
         private const uint READ_ALL = 0x82C00000;
         private const uint PRESENT_VALUE = 85, PRIORITY_ARRAY = 87, RELINQUISH_DEFAULT = 104;
+        private const uint OBJECT_CREATE = 0x80800000, OBJECT_DELETE = 0x81000000, OBJECT_LIST = 76;
+        // The instance of a create request that leaves the choice to the device.
+        private const uint ANY_INSTANCE = 0x3FFFFF;
         // A priority array holds 16 elements of a choice (0 none, 1 real, 2 binary, 3 integer) and
         // a value of 4 bytes each.
         private const int PRIORITIES = 16, ELEMENT = 8;
@@ -24,15 +29,18 @@ namespace BACnetDevice
         private static readonly uint[] binaryTypes = { 4, 5 }, integerTypes = { 14, 19 };
 
         private readonly TcAdsClient m_client = new TcAdsClient();
+        private readonly uint m_device;
 
-        private BACnetServerFirmware(string netId, int port)
+        private BACnetServerFirmware(string netId, int port, uint deviceId)
         {
             m_client.Connect(netId, port);
+            m_device = 0x02000000u + deviceId;
         }
 
-        public static BACnetServerFirmware Attach(string netId, int port)
+        /// <summary>The device behind the port is the one of the BACnet id given (its object list).</summary>
+        public static BACnetServerFirmware Attach(string netId, int port, uint deviceId)
         {
-            BACnetServerFirmware firmware = new BACnetServerFirmware(netId, port);
+            BACnetServerFirmware firmware = new BACnetServerFirmware(netId, port, deviceId);
             AmsRouter.SetWriteHandler(netId, port, firmware.Written);
             return firmware;
         }
@@ -40,6 +48,12 @@ namespace BACnetDevice
         private void Written(long indexGroup, long indexOffset, byte[] data)
         {
             uint group = (uint)indexGroup, objId = (uint)indexOffset;
+            if (group == OBJECT_CREATE || group == OBJECT_DELETE)
+            {
+                // The request (CreateObjectCfg): object type, object identifier, remote flag, reserved.
+                ChangeObjectList(group == OBJECT_CREATE, BitConverter.ToUInt32(data, 4));
+                return;
+            }
             if ((group & PROPERTY_MASK) != PROPERTY)
                 return;
             uint property = group & 0x3FFFFF, priority = group >> PRIORITY_SHIFT & 0x1F;
@@ -102,6 +116,27 @@ namespace BACnetDevice
             if (!found)
                 AddEntry(result, 0, objId, property, 0, data);
             m_client.Write(READ_ALL, objId, new AdsStream(result.ToArray()));
+        }
+
+        /// <summary>
+        /// A created object is added to the device's object list (one of the instance 4194303 gets
+        /// the first instance of its type that is free), a deleted one is taken out.
+        /// </summary>
+        private void ChangeObjectList(bool create, uint objId)
+        {
+            AdsStream stream = new AdsStream(200000);
+            int length = m_client.Read(PROPERTY + OBJECT_LIST, m_device, stream);
+            byte[] answer = stream.ToArray();
+            List<uint> list = new List<uint>();
+            for (int pos = 0; pos + 4 <= length; pos += 4)
+                list.Add(BitConverter.ToUInt32(answer, pos));
+            if (create && (objId & ANY_INSTANCE) == ANY_INSTANCE)
+                for (objId &= ~ANY_INSTANCE; list.Contains(objId); objId++) ;
+            if (!create)
+                list.Remove(objId);
+            else if (!list.Contains(objId))
+                list.Add(objId);
+            Write(OBJECT_LIST, m_device, list.SelectMany(BitConverter.GetBytes).ToArray());
         }
 
         private static void AddEntry(List<byte> answer, uint more, uint objId, uint property, uint type, byte[] data)
