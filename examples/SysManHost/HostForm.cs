@@ -79,9 +79,10 @@ namespace SysManHost
             pages.Deselecting += (s, e) => LeavePage();
             pages.Selected += (s, e) => { if (shownItem != null) Activate(pages.SelectedTab, true); };
             host.Log += Print;
-            // Extensions and pages add and delete children while they run: the tree is rebuilt afterwards.
+            // Extensions and pages add, delete and rename items while they run: the tree is rebuilt afterwards.
             host.SysMan.TreeItemCreated += x => PostRefresh();
             host.SysMan.TreeItemDeleted += x => PostRefresh();
+            host.SysMan.TreeItemRenamed += x => PostRefresh();
             host.SysMan.ItemSelected += (x, page) => BeginInvoke((Action)(() => SelectItem(x, page)));
             RefreshTree();
         }

@@ -39,7 +39,17 @@ namespace TCatSysManagerLib
             sections.AppendChild(sections.CreateElement("TreeItem"));
         }
 
-        public string Name { get; set; }
+        private string name;
+        public string Name
+        {
+            get => name;
+            set
+            {
+                name = value;
+                if (created)
+                    sysMan.OnTreeItemRenamed(this);
+            }
+        }
         public DISABLED_STATE Disabled { get; set; }
         public int ItemType { get; set; }
         public int ItemSubType { get; set; }

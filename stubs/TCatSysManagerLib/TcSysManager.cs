@@ -36,6 +36,9 @@ namespace TCatSysManagerLib
         /// </summary>
         public event Action<ITcSmTreeItem, int> ItemSelected;
 
+        /// <summary>Raised when an item in the tree is renamed: the host shows the new name.</summary>
+        public event Action<ITcSmTreeItem> TreeItemRenamed;
+
         internal int NextItemId() => ++lastItemId;
 
         internal void OnTreeItemCreated(TcSmTreeItem item) => TreeItemCreated?.Invoke(item);
@@ -43,6 +46,8 @@ namespace TCatSysManagerLib
         internal void OnTreeItemDeleted(TcSmTreeItem item) => TreeItemDeleted?.Invoke(item);
 
         internal void OnItemSelected(TcSmTreeItem item, int page) => ItemSelected?.Invoke(item, page);
+
+        internal void OnTreeItemRenamed(TcSmTreeItem item) => TreeItemRenamed?.Invoke(item);
 
         internal TcSmTreeItem FindById(int id)
         {
