@@ -8,7 +8,9 @@ using System.Security;
 using System.Windows.Forms;
 using System.Xml;
 using TCatSysManagerLib;
+using TwinCAT.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
+using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionControls;
 using TwinCAT.BACnet.ExtensionHelper;
 
@@ -64,6 +66,7 @@ namespace SysManHost
                 Registry.Register(part);
             SysMan.TreeItemCreated += OnTreeItemCreated;
             SysMan.TreeItemDeleted += OnTreeItemDeleted;
+            SysMan.DevicesReloaded += OnDevicesReloaded;
         }
 
         /// <summary>
@@ -221,6 +224,42 @@ namespace SysManHost
             for (int i = tasks.ChildCount; i >= 1; i--)
                 if (((TcSmTreeItem)tasks.get_Child(i)).ItemId.ToString() == taskId)
                     tasks.DeleteChild(tasks.get_Child(i).Name);
+        }
+
+        /// <summary>
+        /// A reload of the devices gives each BACnet device its configuration: the device runs each
+        /// client at the client's ADS port, where the stand-in device serves the client that it
+        /// answers for the client's device id (0x80000000, the port of its client). A device or
+        /// port that the stand-in has not stays as it is.
+        /// </summary>
+        private void OnDevicesReloaded()
+        {
+            ITcSmTreeItem io = SysMan.LookupTreeItem("TIID");
+            for (int i = 1; i <= io.ChildCount; i++)
+            {
+                ITcSmTreeItem device = io.get_Child(i);
+                for (int j = 1; ExtensionProgId(device) == BACnetDeviceExtension && j <= device.ChildCount; j++)
+                {
+                    if (ExtensionProgId(device.get_Child(j)) != BACnetClientExtension)
+                        continue;
+                    XmlDocument client = new XmlDocument();
+                    client.LoadXml(device.get_Child(j).ProduceXml());
+                    string netId = BACnetDeviceConfiguration.GetAbsoluteTargetAmsNetId(BACnetExtension.GetXml(device), SysMan).ToString();
+                    AdsStream port = new AdsStream(2);
+                    try
+                    {
+                        using (TcAdsClient ads = new TcAdsClient())
+                        {
+                            ads.Connect(netId, 65535);
+                            ads.ReadWrite(0x80000000, 0, port, new AdsStream(BitConverter.GetBytes(XmlHelper.ReadParameterValueUInt32(client, "BACnetClientConfiguration.bacNetId"))));
+                        }
+                        AmsRouter.AddPort(netId, BitConverter.ToUInt16(port.ToArray(), 0), XmlHelper.ReadParameterValueUInt16(client, "BACnetClientConfiguration.adsPort"));
+                    }
+                    catch (AdsErrorException)
+                    {
+                    }
+                }
+            }
         }
 
         /// <summary>True for the failure to create a class whose ProgId no part registers.</summary>

@@ -138,7 +138,7 @@ namespace TCatSysManagerLib
         /// (elements that repeat, such as parameter values, are replaced as a group), so sections
         /// left out of the document are kept. A ChangeParent document moves the item under the
         /// item of that ItemId; a SelectItem document asks the host to select the item and show
-        /// the page of its SelectPage.
+        /// the page of its SelectPage; ReloadDevices has the devices take the configuration.
         /// </summary>
         public void ConsumeXml(string bstrXML)
         {
@@ -149,6 +149,11 @@ namespace TCatSysManagerLib
             {
                 int.TryParse(root.GetAttribute("SelectPage"), out int page);
                 sysMan.OnItemSelected(this, page);
+                return;
+            }
+            if (root.SelectSingleNode("DeviceGrpDef/ReloadDevices") != null)
+            {
+                sysMan.OnDevicesReloaded();
                 return;
             }
             if (root.Name == "ChangeParent")

@@ -39,6 +39,12 @@ namespace TCatSysManagerLib
         /// <summary>Raised when an item in the tree is renamed: the host shows the new name.</summary>
         public event Action<ITcSmTreeItem> TreeItemRenamed;
 
+        /// <summary>
+        /// Raised for &lt;DeviceGrpDef&gt;&lt;ReloadDevices&gt; (ConsumeXml): the devices take the
+        /// configuration of the tree.
+        /// </summary>
+        public event Action DevicesReloaded;
+
         internal int NextItemId() => ++lastItemId;
 
         internal void OnTreeItemCreated(TcSmTreeItem item) => TreeItemCreated?.Invoke(item);
@@ -48,6 +54,8 @@ namespace TCatSysManagerLib
         internal void OnItemSelected(TcSmTreeItem item, int page) => ItemSelected?.Invoke(item, page);
 
         internal void OnTreeItemRenamed(TcSmTreeItem item) => TreeItemRenamed?.Invoke(item);
+
+        internal void OnDevicesReloaded() => DevicesReloaded?.Invoke();
 
         internal TcSmTreeItem FindById(int id)
         {

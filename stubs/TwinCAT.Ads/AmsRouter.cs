@@ -63,6 +63,16 @@ namespace TwinCAT.Ads
             AddDevice(new AmsNetId(netId), (int)AmsPort.SystemService).Files.Root = path;
         }
 
+        /// <summary>
+        /// Makes the device at net id and port answer at a second port too, as a device does whose
+        /// new configuration gives the same service that port; what answered there before goes.
+        /// </summary>
+        public static void AddPort(string netId, int port, int newPort)
+        {
+            lock (s_devices)
+                s_devices[new AmsNetId(netId) + ":" + newPort] = GetDevice(new AmsNetId(netId), port);
+        }
+
         private static long ParseNumber(string text)
         {
             if (text.StartsWith("0x", StringComparison.OrdinalIgnoreCase))
