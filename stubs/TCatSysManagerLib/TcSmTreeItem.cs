@@ -39,7 +39,17 @@ namespace TCatSysManagerLib
             sections.AppendChild(sections.CreateElement("TreeItem"));
         }
 
-        public string Name { get; set; }
+        private string name;
+        public string Name
+        {
+            get => name;
+            set
+            {
+                name = value;
+                if (created)
+                    sysMan.OnTreeItemRenamed(this);
+            }
+        }
         public DISABLED_STATE Disabled { get; set; }
         public int ItemType { get; set; }
         public int ItemSubType { get; set; }
@@ -128,7 +138,7 @@ namespace TCatSysManagerLib
         /// (elements that repeat, such as parameter values, are replaced as a group), so sections
         /// left out of the document are kept. A ChangeParent document moves the item under the
         /// item of that ItemId; a SelectItem document asks the host to select the item and show
-        /// the page of its SelectPage.
+        /// the page of its SelectPage; ReloadDevices has the devices take the configuration.
         /// </summary>
         public void ConsumeXml(string bstrXML)
         {
@@ -139,6 +149,11 @@ namespace TCatSysManagerLib
             {
                 int.TryParse(root.GetAttribute("SelectPage"), out int page);
                 sysMan.OnItemSelected(this, page);
+                return;
+            }
+            if (root.SelectSingleNode("DeviceGrpDef/ReloadDevices") != null)
+            {
+                sysMan.OnDevicesReloaded();
                 return;
             }
             if (root.Name == "ChangeParent")
