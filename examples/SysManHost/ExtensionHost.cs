@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using TCatSysManagerLib;
 using TwinCAT.Ads;
+using TwinCAT.BACnet.Ads;
 using TwinCAT.BACnet.BACnetDefinitions;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.ExtensionControls;
@@ -229,7 +230,7 @@ namespace SysManHost
         /// <summary>
         /// A reload of the devices gives each BACnet device its configuration: the device runs each
         /// client at the client's ADS port, where the stand-in device serves the client that it
-        /// answers for the client's device id (0x80000000, the port of its client). A device or
+        /// answers for the client's device id (BACnetDeviceConnection.GetAdsPortByBACnetId). A device or
         /// port that the stand-in has not stays as it is.
         /// </summary>
         private void OnDevicesReloaded()
@@ -238,27 +239,24 @@ namespace SysManHost
             for (int i = 1; i <= io.ChildCount; i++)
             {
                 ITcSmTreeItem device = io.get_Child(i);
-                for (int j = 1; ExtensionProgId(device) == BACnetDeviceExtension && j <= device.ChildCount; j++)
+                if (ExtensionProgId(device) != BACnetDeviceExtension)
+                    continue;
+                AmsNetId netId = BACnetDeviceConfiguration.GetAbsoluteTargetAmsNetId(BACnetExtension.GetXml(device), SysMan);
+                BACnetDeviceConnection connection = new BACnetDeviceConnection(netId);
+                for (int j = 1; j <= device.ChildCount; j++)
                 {
                     if (ExtensionProgId(device.get_Child(j)) != BACnetClientExtension)
                         continue;
-                    XmlDocument client = new XmlDocument();
-                    client.LoadXml(device.get_Child(j).ProduceXml());
-                    string netId = BACnetDeviceConfiguration.GetAbsoluteTargetAmsNetId(BACnetExtension.GetXml(device), SysMan).ToString();
-                    AdsStream port = new AdsStream(2);
+                    XmlDocument client = BACnetExtension.GetXml(device.get_Child(j));
                     try
                     {
-                        using (TcAdsClient ads = new TcAdsClient())
-                        {
-                            ads.Connect(netId, 65535);
-                            ads.ReadWrite(0x80000000, 0, port, new AdsStream(BitConverter.GetBytes(XmlHelper.ReadParameterValueUInt32(client, "BACnetClientConfiguration.bacNetId"))));
-                        }
-                        AmsRouter.AddPort(netId, BitConverter.ToUInt16(port.ToArray(), 0), XmlHelper.ReadParameterValueUInt16(client, "BACnetClientConfiguration.adsPort"));
+                        AmsRouter.AddPort(netId.ToString(), connection.GetAdsPortByBACnetId(BACnetClientConfiguration.GetBACnetId(client)), BACnetClientConfiguration.GetAdsPort(client));
                     }
                     catch (AdsErrorException)
                     {
                     }
                 }
+                connection.Dispose();
             }
         }
 
@@ -302,8 +300,10 @@ namespace SysManHost
             // has it as its first process data, which the I/O automapping links with a channel
             // (BACnetServerSettings.CreateMappingObj).
             BACnetObjectType type = (BACnetObjectType)(moduleClass & 0xFF);
-            BACnetPropertyDescriptionEx raw = (moduleClass & 0xFF00) != 0x0200 || !Description(item).objs.ContainsKey(type) ? null :
-                Description(item).objs[type].props.Values.FirstOrDefault(p => p.propId.ToString().StartsWith("RawIo") && p.propId.ToString().EndsWith("Value"));
+            BACnetObjectDescriptionEx objDesc = null;
+            if ((moduleClass & 0xFF00) == 0x0200)
+                Description(item).objs.TryGetValue(type, out objDesc);
+            BACnetPropertyDescriptionEx raw = objDesc?.props.Values.FirstOrDefault(p => p.propId.ToString().StartsWith("RawIo") && p.propId.ToString().EndsWith("Value"));
             if (raw != null || (moduleClass & 0xFF00) == 0x0300)
             {
                 XmlDocument doc = new XmlDocument();
@@ -433,9 +433,7 @@ namespace SysManHost
             if (cls == 0x02FE)
                 return Module(classId, "Dynamic Object", parameters[cls]);
             BACnetObjectType type = (BACnetObjectType)(cls & 0xFF);
-            // The first use of PropertyDescriptions fills the revisions' descriptions.
-            PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.ObjectName);
-            BACnetDescription desc = BACnetRevisionVendorTable.onlineDescs[(415UL << 32) + BACnetDescription.GetRevision(item)];
+            BACnetDescription desc = Description(item);
             if (cls >> 8 != 2 || !desc.objs.ContainsKey(type))
                 return Module(classId, cls == 0xFFFF ? "Remote Object" : "Remote" + type, parameters[0x0300].Append(("TcIoBACnetPropCfg_PropObjectType", "Value", ((uint)type).ToString())));
             var properties = new List<(string, string, string)>(parameters[0x0200]);
