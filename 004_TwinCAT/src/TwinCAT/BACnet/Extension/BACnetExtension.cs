@@ -312,10 +312,10 @@ namespace TwinCAT.BACnet.Extension
                 if (calLines[i].StartsWith("DTEND"))
                 {
                     endDate = GetCalendarEntry(calLines[i]);
-                    // Calendar end dates are exclusive, so one day is taken off. For example an
+                    // Date-only end dates are exclusive, so one day is taken off. For example an
                     // all-day event with DTEND 20240102 becomes 2024-01-02 23:59:59 minus a day,
                     // which is 2024-01-01, the same day as its start.
-                    endDate = endDate.Subtract(new TimeSpan(1, 0, 0, 0));
+                    endDate = endDate.Subtract(new TimeSpan(calLines[i].Split(':')[1].Contains("T") ? 0 : 1, 0, 0, 0));
 
                     entryEnded = true;
 
