@@ -111,7 +111,7 @@ namespace Tests.BACnet
             File.Delete(tpy);
         }
 
-        // Events of an .ics file fill a calendar's date list: one date for a one-day event (DTEND
+        // Events of an .ics file fill a calendar's date list: one date for a one-day event (an all-day DTEND
         // is exclusive), a range for longer ones; importing again adds no duplicates.
         [Fact]
         public void ICalImportFillsTheDateList()
@@ -119,13 +119,14 @@ namespace Tests.BACnet
             ITcSmTreeItem calendar = BACnetServerConfiguration.CreateObject(BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(), 12), BACnetObjectType.Calendar, 1u);
             string ics = Path.GetTempFileName();
             File.WriteAllText(ics, "BEGIN:VCALENDAR\r\nBEGIN:VEVENT\r\nDTSTART;VALUE=DATE:20240101\r\nDTEND;VALUE=DATE:20240102\r\nEND:VEVENT\r\n" +
-                "BEGIN:VEVENT\r\nDTEND;VALUE=DATE:20241227\r\nDTSTART;VALUE=DATE:20241224\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
+                "BEGIN:VEVENT\r\nDTEND;VALUE=DATE:20241227\r\nDTSTART;VALUE=DATE:20241224\r\nEND:VEVENT\r\n" +
+                "BEGIN:VEVENT\r\nDTSTART:20250505T080000\r\nDTEND:20250505T120000\r\nEND:VEVENT\r\nEND:VCALENDAR\r\n");
 
             BACnetExtension.ImportICS(ics, calendar);
             BACnetExtension.ImportICS(ics, calendar);
 
             BACnetCalendarEntry[] dates = BACnetObjectConfiguration.ReadProperty<BACnetCalendarEntry[]>(calendar, BACnetPropertyIdentifier.Datelist);
-            Assert.Equal(new[] { "01.01.2024", "24.12.2024-26.12.2024" }, System.Array.ConvertAll(dates, d => d.ToString()));
+            Assert.Equal(new[] { "01.01.2024", "24.12.2024-26.12.2024", "05.05.2025" }, System.Array.ConvertAll(dates, d => d.ToString()));
             File.Delete(ics);
         }
 
