@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -590,6 +591,36 @@ namespace Tests.BACnet
             Assert.Equal("192.255.0.1", clamped);
             byte[] data = XmlHelper.ReadParameterHexData(Xml(device), "TcIoBACnetBBMDSettings");
             Assert.Equal(0xC0A80001u, Deserializer<BBMDSettings>.RawDeserialize(data).remoteBBMDIp);
+        }
+
+        // The property picked in the selection dialog (a double-click on a trend log's
+        // LogDeviceObjectProperty) is what the page stores once the dialog has ended.
+        [Fact]
+        public void PropertySelectionGivesThePickedPropertyAfterTheDialog()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(25), 25);
+            tree.Host.AddBACnetObject(server, BACnetObjectType.AnalogOutput);
+            ITcSmTreeItem trendLog = tree.Host.AddBACnetObject(server, BACnetObjectType.TrendLog);
+            BACnetOfflineObjectProperties page = new BACnetOfflineObjectProperties();
+            OnPage(page, () =>
+            {
+                page.Init2(tree.SysMan, trendLog, null, true, false, 0x409);
+                page.UpdateOnlineOfflineData(false);
+                Application.DoEvents();
+                int row = Field<Dictionary<int, PropertyGridEntry>>(page, "rowDesc").First(r => r.Value.eDesc.propType == BACnetPropertyIdentifier.LogDeviceObjectProperty).Key;
+                Answer<PropertySelectionDialog>(d =>
+                {
+                    d.treeView1.SelectedNode = d.treeView1.Nodes.Find("HighLimit", true).Single(n => ((BACnetObjectIdentifier)n.Parent.Tag).GetObjType() == BACnetObjectType.AnalogOutput);
+                    Find<Button>(d, "selectButton").PerformClick();
+                });
+                Call(page, "dataGridView1_CellMouseDoubleClick", null, new DataGridViewCellMouseEventArgs(2, row, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+            });
+
+            BACnetDeviceObjectPropertyReference picked = BACnetObjectConfiguration.ReadProperty<BACnetDeviceObjectPropertyReference>(trendLog, BACnetPropertyIdentifier.LogDeviceObjectProperty);
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.AnalogOutput, 0), picked.objectIdentifier);
+            Assert.Equal(BACnetPropertyIdentifier.HighLimit, picked.propertyIdentifier);
+            Assert.Equal(new BACnetObjectIdentifier(BACnetObjectType.Device, 25), picked.deviceIdentifier);
         }
     }
 }

@@ -533,14 +533,16 @@ namespace TwinCAT.BACnet.Controls
                 objNode.Nodes.Add(ent.Value);
         }
 
+        private TreeNode m_selectedNode; // selected node on confirm, kept as Mono's TreeView drops SelectedNode once ShowDialog has returned
+
         /// <summary>
-        /// Needs a selected node. With none, SelectedNode is null and the call throws
+        /// Needs a selected node. With none, m_selectedNode is null and the call throws
         /// NullReferenceException before reaching its own exception.
         /// </summary>
         public BACnetDefinitions.BACnetPropertyIdentifier GetSelectedProperty()
         {
-            if(treeView1.SelectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetPropertyIdentifier))
-                return (BACnetDefinitions.BACnetPropertyIdentifier)treeView1.SelectedNode.Tag;
+            if(m_selectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetPropertyIdentifier))
+                return (BACnetDefinitions.BACnetPropertyIdentifier)m_selectedNode.Tag;
             throw(new Exception("No Property Selected"));
         }
 
@@ -548,17 +550,17 @@ namespace TwinCAT.BACnet.Controls
         {
             // The selected node must be a property whose parent is an object node. The object
             // identifier comes from that parent.
-            if (treeView1.SelectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetPropertyIdentifier) 
+            if (m_selectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetPropertyIdentifier) 
                 &&
-                treeView1.SelectedNode.Parent.Tag.GetType() == typeof(BACnetDefinitions.BACnetObjectIdentifier))
-                return (BACnetDefinitions.BACnetObjectIdentifier)treeView1.SelectedNode.Parent.Tag;
+                m_selectedNode.Parent.Tag.GetType() == typeof(BACnetDefinitions.BACnetObjectIdentifier))
+                return (BACnetDefinitions.BACnetObjectIdentifier)m_selectedNode.Parent.Tag;
             throw (new Exception("No Property Selected"));
         }
 
         public BACnetDefinitions.BACnetObjectIdentifier GetSelectedSingleObject()
         {
-            if (treeView1.SelectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetObjectIdentifier))
-                return (BACnetDefinitions.BACnetObjectIdentifier)treeView1.SelectedNode.Tag;
+            if (m_selectedNode.Tag.GetType() == typeof(BACnetDefinitions.BACnetObjectIdentifier))
+                return (BACnetDefinitions.BACnetObjectIdentifier)m_selectedNode.Tag;
             throw (new Exception("No Property Selected"));
         }
 
@@ -858,7 +860,7 @@ namespace TwinCAT.BACnet.Controls
         /// </summary>
         public int GetSelectedDevice()
         {
-            TreeNode node = treeView1.SelectedNode;
+            TreeNode node = m_selectedNode;
             while (node != null && !(node.Tag is Int32))
                 node = node.Parent;
             if (node != null)
@@ -874,6 +876,7 @@ namespace TwinCAT.BACnet.Controls
 
         private void selectButton_Click(object sender, EventArgs e)
         {
+            m_selectedNode = treeView1.SelectedNode;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
@@ -914,6 +917,7 @@ namespace TwinCAT.BACnet.Controls
             // EnableMultiSelect, the dialog stays open.
             if (!treeView1.CheckBoxes)
             {
+                m_selectedNode = treeView1.SelectedNode;
                 this.DialogResult = DialogResult.OK;
                 this.Close();
             }
