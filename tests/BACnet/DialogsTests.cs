@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -509,6 +510,27 @@ namespace Tests.BACnet
             Assert.True(File.Exists(Path.Combine(folder, "cfg.bin")));
             Find<Button>(dialog, "cancelButton").PerformClick();
             Assert.True(dialog.IsDisposed);
+        }
+
+        // A wizard operation that has ended before its progress dialog is shown closes the dialog
+        // all the same (the test's timer would close it otherwise).
+        [Fact]
+        public void WizardProgressClosesAfterAnOperationEndedBefore()
+        {
+            ProcessDataWizardOperation operation = new ProcessDataWizardOperation { objList = new Dictionary<BACnetObjectIdentifier, ProcessDataWizardOperation.ObjInfo>() };
+            ObjectsWizardProgressDialog dialog = new ObjectsWizardProgressDialog();
+            dialog.SetAsyncOperation(operation);
+            operation.StartProcessDataActions();
+            operation.m_thread.Join();
+            bool closedByTimer = false;
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 3000 })
+            {
+                timer.Tick += (s, e) => { closedByTimer = true; dialog.Close(); };
+                timer.Start();
+                dialog.ShowDialog();
+            }
+
+            Assert.False(closedByTimer);
         }
 
         // The password entered reaches the device's restart request.

@@ -40,8 +40,8 @@ namespace TwinCAT.BACnet.Controls
                 {
                     try
                     {
-                        // BeginInvoke throws when the window handle does not exist, and the close
-                        // request is then dropped.
+                        // BeginInvoke throws when the window handle does not exist yet; OnLoad then
+                        // closes the dialog.
                         this.BeginInvoke(new MethodInvoker(() =>
                         {
                             this.Close();
@@ -69,6 +69,15 @@ namespace TwinCAT.BACnet.Controls
             }
             catch (Exception)
             {
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (this.m_pdWizOp.IsDone() == true)
+            {
+                this.Close();
             }
         }
 
