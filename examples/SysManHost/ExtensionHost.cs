@@ -280,8 +280,10 @@ namespace SysManHost
             if (item.ItemType == (int)TREEITEMTYPES.TREEITEMTYPE_DEVICE && deviceClasses.TryGetValue(item.ItemSubType, out uint classId) && ClassId(item) == 0)
             {
                 int n = parent.ChildCount + 1;
-                // The device gets a task of its own, which it names by the task's ItemId (AsyncTaskId).
+                // The device gets a task of its own, which it names by the task's ItemId (AsyncTaskId), with a
+                // plain default cycle time as the System Manager gives a new task (10 ms, in 100 ns units).
                 TcSmTreeItem task = (TcSmTreeItem)SysMan.LookupTreeItem("TIRT").CreateChild(item.Name + " Task", 1);
+                task.ConsumeXml("<TreeItem><TaskDef><CycleTime>100000</CycleTime></TaskDef></TreeItem>");
                 item.ConsumeXml(Module(classId, classId == 0x030A0002 ? "BACnet MS/TP Device" : "BACnet Device",
                     new[] { ("TcIoOwnAmsNetId.netId", "Data", "00000000" + n.ToString("X2") + "01") }.Concat(parameters[0x0001]
                         .Select(p => p.name == "AsyncTaskId" ? (p.name, p.kind, task.ItemId.ToString()) : p))));

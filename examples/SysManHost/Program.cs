@@ -32,6 +32,8 @@ namespace SysManHost
             host.SysMan.SetTargetNetId(ConfigurationManager.AppSettings["TargetNetId"]);
 
             Application.EnableVisualStyles();
+            // As on .NET by default, an exception that a page's handler leaves shows its dialog and the host goes on.
+            Application.ThreadException += (sender, e) => new ThreadExceptionDialog(e.Exception).ShowDialog();
             Application.Run(new HostForm(host));
         }
     }
