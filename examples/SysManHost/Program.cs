@@ -21,8 +21,8 @@ namespace SysManHost
             foreach (string seedFile in ConfigurationManager.AppSettings["SeedFile"].Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
                 AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, seedFile));
 
-            // The server (id 5) and the client of device 0 of the seed's BACnet device answer property writes,
-            // object creation and deletion as theirs do.
+            // The server (id 5) and the client of device 0 of the seed's BACnet device answer property writes
+            // and reads, object creation and deletion as theirs do.
             BACnetDevice.BACnetServerFirmware.Attach("127.0.0.1.2.1", 1000, 5);
             BACnetDevice.BACnetServerFirmware.Attach("127.0.0.1.2.1", 1002, 0);
 

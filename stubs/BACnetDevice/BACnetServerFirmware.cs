@@ -3,8 +3,9 @@
 // later reads of the object give, the read of all its properties (0x82C00000) too; a write with
 // priority p (bits 26 and up of the group) sets element p of the object's priority array, and its
 // present value becomes the value of the highest priority set. An object created (0x80800000) joins
-// the device's object list, one deleted (0x81000000) leaves it. The objects' values are the memory
-// of the ADS stand-in's device (seeded, see README).
+// the device's object list, one deleted (0x81000000) leaves it. A property read of an object on the
+// list gives that property's value only, the read of 0x81000000 the device's instance. The objects'
+// values are the memory of the ADS stand-in's device (seeded, see README).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +20,7 @@ namespace BACnetDevice
         private const uint READ_ALL = 0x82C00000;
         private const uint PRESENT_VALUE = 85, PRIORITY_ARRAY = 87, RELINQUISH_DEFAULT = 104;
         private const uint OBJECT_CREATE = 0x80800000, OBJECT_DELETE = 0x81000000, OBJECT_LIST = 76;
+        private const uint OBJECT_IDENTIFIER = 75;
         // The instance of a create request that leaves the choice to the device.
         private const uint ANY_INSTANCE = 0x3FFFFF;
         // A priority array holds 16 elements of a choice (0 none, 1 real, 2 binary, 3 integer) and
@@ -42,7 +44,27 @@ namespace BACnetDevice
         {
             BACnetServerFirmware firmware = new BACnetServerFirmware(netId, port, deviceId);
             AmsRouter.SetWriteHandler(netId, port, firmware.Written);
+            AmsRouter.SetReadHandler(netId, port, firmware.Reading);
             return firmware;
+        }
+
+        /// <summary>
+        /// The read of 0x81000000 gives the device's instance (a delete request written there is
+        /// another service). A property of an object the device holds (on its object list, or the
+        /// device object) is what was written or seeded, else its value in the object's answer to
+        /// the read of all its properties, its identifier, or no bytes where the object has none.
+        /// Other reads give what the memory holds.
+        /// </summary>
+        private byte[] Reading(long indexGroup, long indexOffset, byte[] stored)
+        {
+            uint group = (uint)indexGroup, objId = (uint)indexOffset;
+            if (group == OBJECT_DELETE)
+                return BitConverter.GetBytes(m_device & ANY_INSTANCE);
+            if (stored != null || (group & ~0x3FFFFFu) != PROPERTY || objId != m_device && !ObjectList().Contains(objId))
+                return stored;
+            if ((group & 0x3FFFFF) == OBJECT_IDENTIFIER)
+                return BitConverter.GetBytes(objId);
+            return ReadAllValue(objId, group & 0x3FFFFF) ?? new byte[0];
         }
 
         private void Written(long indexGroup, long indexOffset, byte[] data)
@@ -124,12 +146,7 @@ namespace BACnetDevice
         /// </summary>
         private void ChangeObjectList(bool create, uint objId)
         {
-            AdsStream stream = new AdsStream(200000);
-            int length = m_client.Read(PROPERTY + OBJECT_LIST, m_device, stream);
-            byte[] answer = stream.ToArray();
-            List<uint> list = new List<uint>();
-            for (int pos = 0; pos + 4 <= length; pos += 4)
-                list.Add(BitConverter.ToUInt32(answer, pos));
+            List<uint> list = ObjectList();
             if (create && (objId & ANY_INSTANCE) == ANY_INSTANCE)
                 for (objId &= ~ANY_INSTANCE; list.Contains(objId); objId++) ;
             if (!create)
@@ -137,6 +154,39 @@ namespace BACnetDevice
             else if (!list.Contains(objId))
                 list.Add(objId);
             Write(OBJECT_LIST, m_device, list.SelectMany(BitConverter.GetBytes).ToArray());
+        }
+
+        private List<uint> ObjectList()
+        {
+            AdsStream stream = new AdsStream(200000);
+            int length = m_client.Read(PROPERTY + OBJECT_LIST, m_device, stream);
+            byte[] answer = stream.ToArray();
+            List<uint> list = new List<uint>();
+            for (int pos = 0; pos + 4 <= length; pos += 4)
+                list.Add(BitConverter.ToUInt32(answer, pos));
+            return list;
+        }
+
+        /// <summary>
+        /// The value of the property's entry (see SetReadAll) in the object's answer to the read
+        /// of all its properties, as long as its size word less 16 (property, array index, data
+        /// type, reserved); null where the object has no answer or the answer no entry of the property.
+        /// </summary>
+        private byte[] ReadAllValue(uint objId, uint property)
+        {
+            AdsStream stream = new AdsStream(200000);
+            int length = m_client.Read(READ_ALL, objId, stream);
+            byte[] answer = stream.ToArray();
+            bool more = length >= 8 && BitConverter.ToUInt32(answer, 0) != 0;
+            for (int pos = 0; more && pos + 24 <= length; )
+            {
+                uint size = BitConverter.ToUInt32(answer, pos);
+                more = (size & 0x80000000) != 0;
+                if (BitConverter.ToUInt32(answer, pos + 8) == property)
+                    return answer.Skip(pos + 24).Take((int)(size & 0x3FFFFFFF) - 16).ToArray();
+                pos += 8 + ((int)(size & 0x3FFFFFFF) + 3 & ~3);
+            }
+            return null;
         }
 
         private static void AddEntry(List<byte> answer, uint more, uint objId, uint property, uint type, byte[] data)

@@ -1,6 +1,6 @@
 // Stand-in for an ADS device behind the router: a memory keyed by index group and offset, symbols,
 // an ADS state and device notifications, all in-process; a host may give it the behaviour of a
-// device's firmware (WriteHandler); the system service port has the target's files.
+// device's firmware (WriteHandler, ReadHandler); the system service port has the target's files.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -61,29 +61,38 @@ namespace TwinCAT.Ads
         /// </summary>
         public Action<long, long, byte[]> WriteHandler { get; set; }
 
+        /// <summary>
+        /// Called at each read with its index group, offset and what is stored there (null where
+        /// nothing is); what it gives is the device's answer (null: zeros).
+        /// </summary>
+        public Func<long, long, byte[], byte[]> ReadHandler { get; set; }
+
         private static KeyValuePair<uint, uint> Key(long indexGroup, long indexOffset)
         {
             return new KeyValuePair<uint, uint>((uint)indexGroup, (uint)indexOffset);
         }
 
         /// <summary>
-        /// What is stored at the address, at most length bytes; length zeros where nothing is.
+        /// What is stored at the address (or what the read handler gives), at most length bytes;
+        /// length zeros where nothing is.
         /// The system service answers a read of 4 bytes of its target description (index group
         /// 700) or of its IP helper tables (701, e.g. the adapters' information) with their size.
         /// </summary>
         public byte[] Read(long indexGroup, long indexOffset, int length)
         {
+            byte[] stored;
             lock (m_memory)
-            {
-                byte[] stored;
-                if (!m_memory.TryGetValue(Key(indexGroup, indexOffset), out stored))
-                    return new byte[length];
-                if (Files != null && (indexGroup == TARGETINFO || indexGroup == IPHELPERAPI) && length == 4)
-                    return BitConverter.GetBytes(stored.Length);
-                byte[] data = new byte[Math.Min(length, stored.Length)];
-                Array.Copy(stored, data, data.Length);
-                return data;
-            }
+                m_memory.TryGetValue(Key(indexGroup, indexOffset), out stored);
+            Func<long, long, byte[], byte[]> handler = ReadHandler;
+            if (handler != null)
+                stored = handler(indexGroup, indexOffset, stored);
+            if (stored == null)
+                return new byte[length];
+            if (Files != null && (indexGroup == TARGETINFO || indexGroup == IPHELPERAPI) && length == 4)
+                return BitConverter.GetBytes(stored.Length);
+            byte[] data = new byte[Math.Min(length, stored.Length)];
+            Array.Copy(stored, data, data.Length);
+            return data;
         }
 
         /// <summary>

@@ -53,6 +53,16 @@ namespace TwinCAT.Ads
         }
 
         /// <summary>
+        /// Gives the device at net id and port its firmware's answers: each read's index group,
+        /// index offset and what the memory holds there (null where nothing is) go to the handler,
+        /// whose result is the answer (null: zeros). One handler a device; a later one replaces it.
+        /// </summary>
+        public static void SetReadHandler(string netId, int port, Func<long, long, byte[], byte[]> handler)
+        {
+            AddDevice(new AmsNetId(netId), port).ReadHandler = handler;
+        }
+
+        /// <summary>
         /// Gives the target of the net id its files: the system service's file functions work on
         /// the folder given (generic names under it, the boot paths under its subfolder Boot), which
         /// is created if missing.
