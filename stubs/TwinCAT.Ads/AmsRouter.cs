@@ -146,11 +146,11 @@ namespace TwinCAT.Ads
         {
             lock (s_clients)
                 s_clients.Remove(client);
+            // Outside the router's lock: a device's read handler reads through the router.
+            List<AdsDevice> devices;
             lock (s_devices)
-            {
-                foreach (AdsDevice device in s_devices.Values)
-                    device.RemoveNotifications(client);
-            }
+                devices = new List<AdsDevice>(s_devices.Values);
+            devices.ForEach(device => device.RemoveNotifications(client));
         }
 
         /// <summary>
