@@ -16,16 +16,17 @@ namespace Tests.Wcf
     /// <summary>
     /// The host program's start (seed file, service host, policy host) on ports apart from its defaults.
     /// </summary>
-    public class HostFixture : IDisposable
+    public class HostFixture
     {
         public const string NetId = "5.1.2.3.1.1";
         public const int Port = 851;
-        private readonly ServiceHostBase[] m_hosts;
 
         public HostFixture()
         {
             AmsRouter.LoadSeedFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Seed.txt"));
-            m_hosts = TcAdsWcfHost.Program.Open("127.0.0.1", 18090, 18091);
+            // The hosts stay open until the run ends: Mono's net.tcp listener, aborted while it accepts,
+            // throws on a thread pool thread, which ends the whole run.
+            TcAdsWcfHost.Program.Open("127.0.0.1", 18090, 18091);
             Simplex = new ChannelFactory<ITcAdsServiceSimplex>(new BasicHttpBinding(), "http://127.0.0.1:18090/TcAdsService").CreateChannel();
         }
 
@@ -35,12 +36,6 @@ namespace Tests.Wcf
         {
             return new DuplexChannelFactory<ITcAdsServiceDuplex>(new InstanceContext(callbacks), new NetTcpBinding(SecurityMode.None),
                                                                  "net.tcp://127.0.0.1:18091/TcAdsService").CreateChannel();
-        }
-
-        public void Dispose()
-        {
-            foreach (ServiceHostBase host in m_hosts)
-                host.Abort();
         }
     }
 
