@@ -302,8 +302,13 @@ namespace Tests.BACnet
             {
                 page.Init2(tree.SysMan, server, null, true, false, 0x409);
                 Find<ComboBox>(page, "ioBusMapDropBox").SelectedItem = coupler.Name;
-                Answer<IoBusMappingDialog>(d => ((Button)d.AcceptButton).PerformClick());
+                ManualResetEvent answered = new ManualResetEvent(false);
+                Answer<IoBusMappingDialog>(d => { ((Button)d.AcceptButton).PerformClick(); answered.Set(); });
                 Find<Button>(page, "ecatMapButton").PerformClick();
+                // The mapping's thread shows its dialog; Mono's X11 driver crashes now and then when
+                // this thread pumps its messages meanwhile.
+                answered.WaitOne(20000);
+                Thread.Sleep(500);
                 for (int i = 0; i < 200 && (XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/IoBusMapping") == null || Application.OpenForms.OfType<AutomappingProgressDialog>().Any()); i++)
                 {
                     Application.DoEvents();
