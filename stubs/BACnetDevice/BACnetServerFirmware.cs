@@ -108,18 +108,16 @@ namespace BACnetDevice
         /// </summary>
         private void SetReadAll(uint objId, uint property, byte[] data)
         {
-            AdsStream stream = new AdsStream(200000);
-            int length = m_client.Read(READ_ALL, objId, stream);
-            byte[] answer = stream.ToArray();
+            byte[] answer = ReadAnswer(READ_ALL, objId, out int length);
             if (length < 8 || BitConverter.ToUInt32(answer, 0) == 0)
                 return;
             List<byte> result = new List<byte>();
-            bool found = false, more = true;
-            for (int pos = 0; more && pos + 24 <= length; )
+            bool found = false;
+            foreach (int pos in Entries(answer, length))
             {
                 uint size = BitConverter.ToUInt32(answer, pos);
                 int entry = Math.Min(8 + ((int)(size & 0x3FFFFFFF) + 3 & ~3), length - pos);
-                more = (size & 0x80000000) != 0;
+                bool more = (size & 0x80000000) != 0;
                 if (BitConverter.ToUInt32(answer, pos + 8) == property)
                 {
                     found = true;
@@ -133,7 +131,6 @@ namespace BACnetDevice
                         bytes[3] |= 0x80;
                     result.AddRange(bytes);
                 }
-                pos += entry;
             }
             if (!found)
                 AddEntry(result, 0, objId, property, 0, data);
@@ -158,9 +155,7 @@ namespace BACnetDevice
 
         private List<uint> ObjectList()
         {
-            AdsStream stream = new AdsStream(200000);
-            int length = m_client.Read(PROPERTY + OBJECT_LIST, m_device, stream);
-            byte[] answer = stream.ToArray();
+            byte[] answer = ReadAnswer(PROPERTY + OBJECT_LIST, m_device, out int length);
             List<uint> list = new List<uint>();
             for (int pos = 0; pos + 4 <= length; pos += 4)
                 list.Add(BitConverter.ToUInt32(answer, pos));
@@ -174,19 +169,33 @@ namespace BACnetDevice
         /// </summary>
         private byte[] ReadAllValue(uint objId, uint property)
         {
-            AdsStream stream = new AdsStream(200000);
-            int length = m_client.Read(READ_ALL, objId, stream);
-            byte[] answer = stream.ToArray();
-            bool more = length >= 8 && BitConverter.ToUInt32(answer, 0) != 0;
-            for (int pos = 0; more && pos + 24 <= length; )
-            {
-                uint size = BitConverter.ToUInt32(answer, pos);
-                more = (size & 0x80000000) != 0;
+            byte[] answer = ReadAnswer(READ_ALL, objId, out int length);
+            foreach (int pos in Entries(answer, length))
                 if (BitConverter.ToUInt32(answer, pos + 8) == property)
-                    return answer.Skip(pos + 24).Take((int)(size & 0x3FFFFFFF) - 16).ToArray();
-                pos += 8 + ((int)(size & 0x3FFFFFFF) + 3 & ~3);
-            }
+                    return answer.Skip(pos + 24).Take((int)(BitConverter.ToUInt32(answer, pos) & 0x3FFFFFFF) - 16).ToArray();
             return null;
+        }
+
+        /// <summary>
+        /// The positions of the entries (see SetReadAll) in an answer to the read of all of an
+        /// object's properties, up to the one without bit 31; none where the answer is empty.
+        /// </summary>
+        private static IEnumerable<int> Entries(byte[] answer, int length)
+        {
+            bool more = length >= 8 && BitConverter.ToUInt32(answer, 0) != 0;
+            for (int pos = 0; more && pos + 24 <= length; pos += 8 + ((int)(BitConverter.ToUInt32(answer, pos) & 0x3FFFFFFF) + 3 & ~3))
+            {
+                more = (BitConverter.ToUInt32(answer, pos) & 0x80000000) != 0;
+                yield return pos;
+            }
+        }
+
+        /// <summary>What the device answers at the address, and the answer's length.</summary>
+        private byte[] ReadAnswer(uint group, uint offset, out int length)
+        {
+            AdsStream stream = new AdsStream(200000);
+            length = m_client.Read(group, offset, stream);
+            return stream.ToArray();
         }
 
         private static void AddEntry(List<byte> answer, uint more, uint objId, uint property, uint type, byte[] data)
