@@ -3,12 +3,14 @@
 // later reads of the object give, the read of all its properties (0x82C00000) too; a write with
 // priority p (bits 26 and up of the group) sets element p of the object's priority array, and its
 // present value becomes the value of the highest priority set. An object created (0x80800000) joins
-// the device's object list, one deleted (0x81000000) leaves it. A property read of an object on the
-// list gives that property's value only, the read of 0x81000000 the device's instance. The objects'
-// values are the memory of the ADS stand-in's device (seeded, see README).
+// the device's object list, with a name of the device's where it has none; one deleted (0x81000000)
+// leaves it. A property read of an object on the list gives that property's value only, the read of
+// 0x81000000 the device's instance. The objects' values are the memory of the ADS stand-in's device
+// (seeded, see README).
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text;
 using TwinCAT.Ads;
 
 namespace BACnetDevice
@@ -20,7 +22,7 @@ namespace BACnetDevice
         private const uint READ_ALL = 0x82C00000;
         private const uint PRESENT_VALUE = 85, PRIORITY_ARRAY = 87, RELINQUISH_DEFAULT = 104;
         private const uint OBJECT_CREATE = 0x80800000, OBJECT_DELETE = 0x81000000, OBJECT_LIST = 76;
-        private const uint OBJECT_IDENTIFIER = 75;
+        private const uint OBJECT_IDENTIFIER = 75, OBJECT_NAME = 77;
         // The instance of a create request that leaves the choice to the device.
         private const uint ANY_INSTANCE = 0x3FFFFF;
         // A priority array holds 16 elements of a choice (0 none, 1 real, 2 binary, 3 integer) and
@@ -139,7 +141,9 @@ namespace BACnetDevice
 
         /// <summary>
         /// A created object is added to the device's object list (one of the instance 4194303 gets
-        /// the first instance of its type that is free), a deleted one is taken out.
+        /// the first instance of its type that is free), a deleted one is taken out. A created
+        /// object without a name gets one of the device's, "Object_<type>_<instance>", unique on
+        /// the device as its identifier is.
         /// </summary>
         private void ChangeObjectList(bool create, uint objId)
         {
@@ -151,6 +155,11 @@ namespace BACnetDevice
             else if (!list.Contains(objId))
                 list.Add(objId);
             Write(OBJECT_LIST, m_device, list.SelectMany(BitConverter.GetBytes).ToArray());
+            if (!create)
+                return;
+            ReadAnswer(PROPERTY + OBJECT_NAME, objId, out int length);
+            if (length == 0)
+                Write(OBJECT_NAME, objId, Encoding.ASCII.GetBytes("Object_" + (objId >> 22) + "_" + (objId & ANY_INSTANCE)));
         }
 
         private List<uint> ObjectList()

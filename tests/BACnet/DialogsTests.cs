@@ -627,6 +627,8 @@ namespace Tests.BACnet
             BACnetTree tree = new BACnetTree();
             ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(25), 25);
             tree.Host.AddBACnetObject(server, BACnetObjectType.AnalogOutput);
+            // A type without an online description gets every property, each once.
+            tree.Host.AddBACnetObject(server, BACnetObjectType.Channel);
             ITcSmTreeItem trendLog = tree.Host.AddBACnetObject(server, BACnetObjectType.TrendLog);
             BACnetOfflineObjectProperties page = new BACnetOfflineObjectProperties();
             OnPage(page, () =>

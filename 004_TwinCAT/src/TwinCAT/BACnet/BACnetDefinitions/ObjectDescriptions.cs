@@ -13,10 +13,12 @@ namespace TwinCAT.BACnet.BACnetDefinitions
 
         static ObjectDescriptions()
         {
-            // Filled once from every enum member, in enum declaration order.
+            // Filled once from every enum value, in value order; an alias (Acked_Transitions) adds
+            // no second entry.
             foreach (BACnetPropertyIdentifier prop in Enum.GetValues(typeof(BACnetPropertyIdentifier)))
             {
-                AllProps.Add(prop);
+                if (!AllProps.Contains(prop))
+                    AllProps.Add(prop);
             }
             // Default remote list until the first remote update; local types have no entry until
             // updated.
