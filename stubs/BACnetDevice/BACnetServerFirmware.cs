@@ -3,9 +3,11 @@
 // later reads of the object give, the read of all its properties (0x82C00000) too; a write with
 // priority p (bits 26 and up of the group) sets element p of the object's priority array, and its
 // present value becomes the value of the highest priority set. An object created (0x80800000) joins
-// the device's object list, with a name of the device's where it has none; one deleted (0x81000000)
-// leaves it. A property read of an object on the list gives that property's value only, the read of
-// 0x81000000 the device's instance. The objects' values are the memory of the ADS stand-in's device
+// the device's object list, with a name of the device's where it has none; the creation of one the
+// device holds (on the list, or the device object) ends in an AdsErrorException (DeviceInvalidAccess),
+// one of the instance 4194303 takes a free instance; one deleted (0x81000000) leaves it. A property
+// read of an object on the list gives that property's value only, the read of 0x81000000 the
+// device's instance. The objects' values are the memory of the ADS stand-in's device
 // (seeded, see README).
 using System;
 using System.Collections.Generic;
@@ -141,7 +143,9 @@ namespace BACnetDevice
 
         /// <summary>
         /// A created object is added to the device's object list (one of the instance 4194303 gets
-        /// the first instance of its type that is free), a deleted one is taken out. A created
+        /// the first instance of its type that is free); the creation of one the device holds (on
+        /// the list, or the device object) is refused with an ADS error, as a device answers it
+        /// (object identifier already exists). A deleted object is taken out. A created
         /// object without a name gets one of the device's, "Object_<type>_<instance>", unique on
         /// the device as its identifier is.
         /// </summary>
@@ -150,6 +154,8 @@ namespace BACnetDevice
             List<uint> list = ObjectList();
             if (create && (objId & ANY_INSTANCE) == ANY_INSTANCE)
                 for (objId &= ~ANY_INSTANCE; list.Contains(objId); objId++) ;
+            else if (create && (objId == m_device || list.Contains(objId)))
+                throw new AdsErrorException(AdsErrorCode.DeviceInvalidAccess);
             if (!create)
                 list.Remove(objId);
             else if (!list.Contains(objId))
