@@ -158,7 +158,7 @@ namespace BACnetDevice
                 throw new AdsErrorException(AdsErrorCode.DeviceInvalidAccess);
             if (!create)
                 list.Remove(objId);
-            else if (!list.Contains(objId))
+            else
                 list.Add(objId);
             Write(OBJECT_LIST, m_device, list.SelectMany(BitConverter.GetBytes).ToArray());
             if (!create)
