@@ -417,7 +417,7 @@ namespace BACnetDefinitions
                 {
                     result.choice = BACnetValueChoice.EnumerationValue;
                     result.enumerationValue.choice = EnumerationValueChoice.BACnetBinaryPV;
-                    result.enumerationValue.binaryPv = (BACnetBinaryPV)Enum.Parse(typeof(BACnetBinaryPV), s);
+                    result.enumerationValue.binaryPv = (BACnetBinaryPV)Enum.Parse(typeof(BACnetBinaryPV), s, true);
                     return result;
                 }
                 #endregion
