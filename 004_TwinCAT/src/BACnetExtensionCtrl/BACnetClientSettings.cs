@@ -163,7 +163,10 @@ namespace BACnetExtensionCtrl
                 // Only the button client is released here. The status client is released by its
                 // worker after each poll.
                 if (adsClient.IsConnected)
+                {
                     adsClient.Dispose();
+                    adsClient = new TcAdsClient();
+                }
             }
         }
 
@@ -175,9 +178,9 @@ namespace BACnetExtensionCtrl
             // (Unstarted) on the first call.
             if (updateThread == null)
                 updateThread = new System.Threading.Thread(UpdateDeviceStatusThread);
-            // At most one poll runs at a time. A call made while a poll is Running is dropped, not
+            // At most one poll runs at a time. A call made while a poll is still alive is dropped, not
             // queued, so the label can lag behind the latest input.
-            if (updateThread.ThreadState != System.Threading.ThreadState.Running)
+            if (!updateThread.IsAlive)
             {
                 // The selected ID and type are copied into fields here, before the worker starts,
                 // so the worker uses the values from when the poll was requested.
@@ -358,6 +361,7 @@ namespace BACnetExtensionCtrl
                     adsClient2.Dispose();
                 }
                 catch (Exception) { }
+                adsClient2 = new TcAdsClient();
             } 
                 
         }
@@ -710,6 +714,8 @@ namespace BACnetExtensionCtrl
         {
             // The poll is asynchronous, so the dialog lists objects from the previous poll.
             UpdateDeviceStatus();
+            if (objList == null)
+                return;
             BACnetExtensionCtrl.Controls.ViewClientObjectsDialog viewObjectsDlg = new BACnetExtensionCtrl.Controls.ViewClientObjectsDialog();
             foreach (BACnetDefinitions.BACnetObjectIdentifier o in objList)
             {
