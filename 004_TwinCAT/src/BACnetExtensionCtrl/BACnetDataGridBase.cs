@@ -454,7 +454,7 @@ namespace BACnetExtensionCtrl
             }
             else if (gridEntry.eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_ENUM)
             {
-                if (gridEntry.Value.GetType().IsEnum)
+                if (gridEntry.Value != null && gridEntry.Value.GetType().IsEnum)
                 {
                     // A combo is only offered when the value is writable in the current mode.
                     // Otherwise the text cell stays.
