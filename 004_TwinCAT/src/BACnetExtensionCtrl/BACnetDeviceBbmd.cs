@@ -384,7 +384,7 @@ namespace BACnetExtensionCtrl
                 doc.LoadXml(xmlStr);
 
                 // Builds the header from the controls. ttl and udpPort must parse as 0..65535;
-                // ushort.Parse throws on empty or out-of-range text.
+                // on empty or out-of-range text nothing is saved.
                 var bbmdSettings = new BBMDSettings();
                 bbmdSettings.useBBMD = useBBMDBox.Checked;
                 bbmdSettings.registerRemote = remoteRegisterBox.Checked;
@@ -392,11 +392,20 @@ namespace BACnetExtensionCtrl
                 bbmdSettings.bdTableSize = (uint) bdTableSizeBox.Value;
                 bbmdSettings.fdTableSize = (uint) fdtSizeBox.Value;
                 bbmdSettings.remoteBBMDIp = (uint) ipBox.GetIpValue();
-                bbmdSettings.ttl = ushort.Parse(ttlBox.Text);
-                bbmdSettings.udpPort = ushort.Parse(udpPortBox.Text);
+                ushort ttl, udpPort;
+                if (!ushort.TryParse(ttlBox.Text, out ttl) || !ushort.TryParse(udpPortBox.Text, out udpPort))
+                {
+                    updating = false;
+                    return;
+                }
+                bbmdSettings.ttl = ttl;
+                bbmdSettings.udpPort = udpPort;
                 var settingsBytes = Deserializer<BBMDSettings>.RawSerialize(bbmdSettings);
 
-                var bdtBytes = Deserializer<BDTEntry>.RawSerializeArray(bdtEntries.ToArray());
+                var bdtBytes = BbmdTabControl.SelectedIndex == 0
+                    ? Deserializer<BDTEntry>.RawSerializeArray(bdtEntries.ToArray())
+                    : ArrayHelper.CropArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetBBMDSettings"),
+                                            Marshal.SizeOf(typeof(BBMDSettings)));
 
                 // The blob is the header bytes followed by the entries. For example, a header of H
                 // bytes and 3 entries of E bytes gives H + 3E bytes. UpdateOfflineBDT and
