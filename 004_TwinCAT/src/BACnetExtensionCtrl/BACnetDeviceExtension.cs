@@ -267,7 +267,7 @@ namespace BACnetExtensionCtrl
 
         private void ScanClients()
 		{
-            // The connection is made once and kept for later scans; the target AMS Net ID comes
+            // The connection is made at the start of each scan; the target AMS Net ID comes
             // from the device's own XML.
             if (!adsClient.IsConnected)
 			{
@@ -283,7 +283,7 @@ namespace BACnetExtensionCtrl
                 {
                     // When connecting fails the user may reload the configuration; the scan then
                     // goes on only if a connection exists.
-                    if (this._extOwner.TcMessageBox("No BACnet device loaded. Reload configuration ?", TCMESSAGEBOX_TYPE.TCMESSAGEBOXTYPE_OKCANCEL) == TCMESSAGEBOX_RESULT.TCMESSAGEBOXRESULT_OK)
+                    if (this._extOwner != null && this._extOwner.TcMessageBox("No BACnet device loaded. Reload configuration ?", TCMESSAGEBOX_TYPE.TCMESSAGEBOXTYPE_OKCANCEL) == TCMESSAGEBOX_RESULT.TCMESSAGEBOXRESULT_OK)
                         ExtHelper.ReloadDevices(_ipSysMan);
                     else
                     {
@@ -481,6 +481,7 @@ namespace BACnetExtensionCtrl
 				catch (Exception ex)
 				{
 				}
+				adsClient = new TcAdsClient();
 			}
 
 			// Clearing the flag lets ScanDevices start a new scan.
@@ -632,10 +633,10 @@ namespace BACnetExtensionCtrl
 					catch (Exception ex) // workaround for names with special chars
 					{
 						// If the name cannot be read, the item is renamed with a Device_ prefix,
-						// keeping the text from the first '('; a name without '(' throws here and
-						// ends the object scan.
+						// keeping the text from the first '('; a name without '(' keeps none.
 						string itemName = clientItem.Name;
-						clientItem.Name = "Device_" + clientDeviceId.ToString() + " " + itemName.Remove(0, itemName.IndexOf('('));
+						int parenIdx = itemName.IndexOf('(');
+						clientItem.Name = "Device_" + clientDeviceId.ToString() + (parenIdx >= 0 ? " " + itemName.Remove(0, parenIdx) : "");
 
 					}
 					if (bytesRead > 0)
@@ -698,7 +699,7 @@ namespace BACnetExtensionCtrl
 					}
 					catch(Exception ex2)
 					{
-
+						objList = null;
 					}
 				}
 				if (objList != null)
@@ -799,9 +800,9 @@ namespace BACnetExtensionCtrl
 							char[] charName = adsReader.ReadChars(bytesRead);
 							string itemName = obj.Name;
 							
-							// The text from the last '(' is kept; a name without '(' throws and
-							// the catch stops renaming all remaining objects.
-							obj.Name = new string(charName) + " " + itemName.Remove(0, itemName.LastIndexOf('('));
+							// The text from the last '(' is kept; a name without '(' keeps none.
+							int parenIdx = itemName.LastIndexOf('(');
+							obj.Name = new string(charName) + (parenIdx >= 0 ? " " + itemName.Remove(0, parenIdx) : "");
 							Marshal.FinalReleaseComObject(obj);
 							this.PerformProgressBarStep();
 						}
