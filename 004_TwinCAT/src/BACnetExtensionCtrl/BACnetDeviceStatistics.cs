@@ -270,8 +270,11 @@ namespace BACnetExtensionCtrl
                         {
                             // This pairs m_properties by position with the fields of
                             // BACnetDiagnosis. It relies on the fields having been added first and
-                            // in declaration order, so any entry inserted earlier in m_properties
-                            // shifts every rate onto the wrong row.
+                            // in declaration order; the ClientInfo entry between them is skipped.
+                            if (m_properties[j].propName == "ClientInfo")
+                            {
+                                j++;
+                            }
                             AppendPerSecValues(m_properties[j], mInfo.GetValue(diag), 
                                 mInfo.GetValue(oldDiag), diagFifo.Count, null);
                             j++;
