@@ -33,13 +33,13 @@ namespace BACnetExtensionCtrl
         {
             if (_ipTreeItem != null)
             {
-                // FinalReleaseComObject drops all references held by this runtime wrapper, not
-                // just one.
-                Marshal.FinalReleaseComObject(_ipTreeItem);
+                // ReleaseComObject drops one reference held by this runtime wrapper, not
+                // all of them.
+                Marshal.ReleaseComObject(_ipTreeItem);
             }
             if (_ipSysMan != null)
             {
-                Marshal.FinalReleaseComObject(_ipSysMan);
+                Marshal.ReleaseComObject(_ipSysMan);
             }
         }
 
