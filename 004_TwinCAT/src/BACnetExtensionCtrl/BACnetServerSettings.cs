@@ -1100,9 +1100,13 @@ namespace BACnetExtensionCtrl
 
 		public void UpdateData(bool bSaveAndValidate)
 		{
-			// Disposes the shared client when the page is deactivated.
+			// Disposes the shared client and replaces it with a fresh one, which the buttons
+			// connect again on demand.
 			if (bSaveAndValidate && adsClient.IsConnected)
+			{
 				adsClient.Dispose();
+				adsClient = new TcAdsClient();
+			}
 		}
 
 		private void ExtensionPP_Load(object sender, System.EventArgs e)
@@ -1335,8 +1339,9 @@ namespace BACnetExtensionCtrl
 			// stored in dynObjList.
 			UpdateDeviceStatus();
 			ViewClientObjectsDialog viewObjectsDialog = new ViewClientObjectsDialog();
-			foreach (BACnetObjectIdentifier id in dynObjList)
-				viewObjectsDialog.objListBox.Items.Add(id);
+			if (dynObjList != null)
+				foreach (BACnetObjectIdentifier id in dynObjList)
+					viewObjectsDialog.objListBox.Items.Add(id);
 			viewObjectsDialog.ShowDialog();
 			if (viewObjectsDialog.DialogResult == DialogResult.OK)
 			{
