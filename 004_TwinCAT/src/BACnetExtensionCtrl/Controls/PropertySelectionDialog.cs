@@ -595,8 +595,8 @@ namespace BACnetExtensionCtrl.Controls
         {
             foreach (TreeNode csTree in this.treeView1.Nodes)
             {
-                // bacNetId keeps the sign of the tag, so a local server compares as a negative id.
-                int bacNetId = (int)csTree.Tag;
+                // bacNetId drops the sign of the tag, so a local server compares by its positive id.
+                int bacNetId = Math.Abs((int)csTree.Tag);
 
                 List<TreeNode> objTreeNodes = GetObjectNodesFlat(csTree);
 
@@ -786,8 +786,8 @@ namespace BACnetExtensionCtrl.Controls
         {
             foreach (TreeNode csTree in this.treeView1.Nodes)
             {
-                // As in SetPropertiesSelection, the tag is compared with its sign.
-                int bacNetId = (int)csTree.Tag;
+                // As in SetPropertiesSelection, the tag is compared without its sign.
+                int bacNetId = Math.Abs((int)csTree.Tag);
 
                 List<TreeNode> objTreeNodes = GetObjectNodesFlat(csTree);
 
