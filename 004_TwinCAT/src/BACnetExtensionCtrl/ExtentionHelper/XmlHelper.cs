@@ -29,10 +29,17 @@ namespace BACnetExtensionCtrl.ExtentionHelper
             // find it.
             if (!ValueParameterExists(doc, "MAX_OBJECTS"))
             {
-                // This adds only the Parameter declaration, not a Value entry.
-                // ReadParameterValueUInt32 then finds no Value and returns 0, and so does
-                // WriteParameterValue.
+                // The Parameter declaration is followed by a Value entry of 0, so that
+                // ReadParameterValueUInt32 and WriteParameterValue find it.
                 AddParameterUlong(doc, "MAX_OBJECTS", 0x0306002E);
+                XmlNode parValue = doc.CreateElement("Value");
+                XmlNode parValName = doc.CreateElement("Name");
+                parValName.InnerText = "MAX_OBJECTS";
+                parValue.AppendChild(parValName);
+                XmlNode parValValue = doc.CreateElement("Value");
+                parValValue.InnerText = "0";
+                parValue.AppendChild(parValValue);
+                doc.SelectSingleNode("//ParameterValues").AppendChild(parValue);
             }
 
             uint maxObjects = ReadParameterValueUInt32(doc, "MAX_OBJECTS");
@@ -392,8 +399,8 @@ namespace BACnetExtensionCtrl.ExtentionHelper
             }
         }
         /// <summary>
-        /// Unlike the other overloads, this one writes to the Data node, and it writes decimal
-        /// text. ReadParameterValueUInt64 parses that node as hex.
+        /// Unlike the other overloads, this one writes to the Data node, and it writes hex
+        /// text of the node's present length, as ReadParameterValueUInt64 parses that node as hex.
         /// </summary>
         public static void WriteParameterValue(XmlDocument doc, string varName, System.UInt64 data)
         {
@@ -401,7 +408,7 @@ namespace BACnetExtensionCtrl.ExtentionHelper
 
             if (par.Count == 1)
             {
-                par[0].InnerText = data.ToString();
+                par[0].InnerText = data.ToString("X" + par[0].InnerText.Length);
             }
             else
             {
