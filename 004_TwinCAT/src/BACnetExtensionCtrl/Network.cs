@@ -248,10 +248,9 @@ namespace BACnetExtensionCtrl
                     lstAdaptersInfo[i].tLeaseObt = DateTime.FromFileTimeUtc(BitConverter.ToUInt32(dataStream.GetBuffer(), iSeek + 632));
                     lstAdaptersInfo[i].tLeaseExp = DateTime.FromFileTimeUtc(BitConverter.ToUInt32(dataStream.GetBuffer(), iSeek + 636));
 
-                    // The next record's position comes from pNext, which this loop treats as a
-                    // byte offset into the same buffer rather than assuming records sit 640 bytes
-                    // apart.
-                    iSeek = Convert.ToInt32(lstAdaptersInfo[i].pNext);
+                    // Records sit 640 bytes apart in the buffer. pNext holds a pointer in the
+                    // remote system's memory, so it is not used to locate the next record.
+                    iSeek += 640;
                 }
                 #endregion
             }
