@@ -125,11 +125,16 @@ namespace BACnetExtensionCtrl
                         cfg[i].flags |= 1;
                     try
                     {
-                        // Empty or non-numeric text ends up in the catch, which keeps the previous
-                        // cycle time.
+                        // Empty, non-numeric or out-of-range text ends up in a catch, which keeps the
+                        // previous cycle time.
                         cfg[i].cycleTime = uint.Parse(this.cycleTimeBox.Text);
                     }
                     catch (FormatException)
+                    {
+                        GuiHelper.ShowErrorToolTip(LangHelper.ResMan.GetString("FORMATERROR"), this.cycleTimeBox);
+                        this.cycleTimeBox.Text = cfg[i].cycleTime.ToString();
+                    }
+                    catch (OverflowException)
                     {
                         GuiHelper.ShowErrorToolTip(LangHelper.ResMan.GetString("FORMATERROR"), this.cycleTimeBox);
                         this.cycleTimeBox.Text = cfg[i].cycleTime.ToString();
