@@ -76,10 +76,13 @@ namespace TwinCAT.BACnet.Ads
             UInt32 nTotalBytesTransferred = 0;
 
             // calculate number of bytes to be transferred
-            foreach (AsyncFileOperation file in m_fileStatus)
+            lock (m_fileStatus)
             {
-               nTotalBytesToTransfer += file.nBytesToTransfer;
-               nTotalBytesTransferred += file.nBytesTransferred;
+               foreach (AsyncFileOperation file in m_fileStatus)
+               {
+                  nTotalBytesToTransfer += file.nBytesToTransfer;
+                  nTotalBytesTransferred += file.nBytesTransferred;
+               }
             }
 
             if (m_bUseParallelFileTransfer == true)
@@ -304,7 +307,7 @@ namespace TwinCAT.BACnet.Ads
                           // start asynchronous file read to file specified
                           fileOp = m_connection.StartFileRead(fileObjId, Path.GetFullPath(m_filePath) + Path.DirectorySeparatorChar + Path.GetFileName(fileName));
                           fileOp.StatusChanged += new StatusUpdate(fileOp_StatusChanged);
-                          m_fileStatus.Add(fileOp);
+                          lock (m_fileStatus) { m_fileStatus.Add(fileOp); }
                           // loop while the current operation is not done and we are
                           // still processing.
                           while (!fileOp.IsDone() && m_status == AsyncStatus.Processing)
@@ -347,6 +350,16 @@ namespace TwinCAT.BACnet.Ads
                 catch (Exception)
                 {
                     UpdateStatus(AsyncStatus.CompleteError);
+                    if (bBackupModeOpen == true)
+                    {
+                        try
+                        {
+                            // end backup mode since the backup failed.
+                            m_connection.ReinitializeControl(m_password, BACnetReinitializedStateOfDevice.endbackup);
+                            bBackupModeOpen = false;
+                        }
+                        catch (Exception) { } // swallow cleanup errors
+                    }
                 }
             }
             finally
@@ -491,7 +504,7 @@ namespace TwinCAT.BACnet.Ads
                              // start asynchronous file write from file specified
                              fileOp = m_connection.StartFileWrite(fileObjId, Path.GetFullPath(m_filePath) + Path.DirectorySeparatorChar + Path.GetFileName(fileName));
                              fileOp.StatusChanged += new StatusUpdate(fileOp_StatusChanged);
-                             m_fileStatus.Add(fileOp);
+                             lock (m_fileStatus) { m_fileStatus.Add(fileOp); }
                              // loop while the current operation is not done and we are
                              // still processing.
                              while (!fileOp.IsDone() && m_status == AsyncStatus.Processing)
