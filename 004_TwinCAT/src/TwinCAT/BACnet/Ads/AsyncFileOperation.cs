@@ -102,8 +102,9 @@ namespace TwinCAT.BACnet.Ads
             }
             catch (Exception)
             {
-                // If the connection fails, the status is left unchanged, so a caller waiting for
-                // IsDone can wait forever.
+                // If the connection fails, the status is set to an error so a caller waiting for
+                // IsDone is released.
+                UpdateStatus(AsyncStatus.CompleteError);
                 return;
             }
             try
@@ -193,6 +194,7 @@ namespace TwinCAT.BACnet.Ads
             }
             catch (Exception)
             {
+                UpdateStatus(AsyncStatus.CompleteError);
                 return;
             }
             try
@@ -207,7 +209,7 @@ namespace TwinCAT.BACnet.Ads
                     UpdateStatus(AsyncStatus.Processing);
 
                     // Create path for file if it doesn't exist.
-                    if (!Directory.Exists(Path.GetDirectoryName(m_fileName)))
+                    if (!String.IsNullOrEmpty(Path.GetDirectoryName(m_fileName)) && !Directory.Exists(Path.GetDirectoryName(m_fileName)))
                     {
                         Directory.CreateDirectory(Path.GetDirectoryName(m_fileName));
                     }
@@ -250,16 +252,16 @@ namespace TwinCAT.BACnet.Ads
                             UpdateStatus(AsyncStatus.CompleteError);
                         }
                     }
-                    // if we didn't read the whole file,
-                    if (nBytesTransferred < nBytesToTransfer)
+                    // if we didn't read the whole file, or it stopped on an error or cancel,
+                    if (nBytesTransferred < nBytesToTransfer || m_status != AsyncStatus.Processing)
                     {
                         // delete the partial file.
                         File.Delete(m_fileName);
                     }
                     else
                     {
-                        // Reached on a clean finish, so a chunk error is overwritten with Complete
-                        // only when the byte count is already full.
+                        // Reached only on a clean finish, so a chunk error or cancel is never
+                        // overwritten with Complete.
                         UpdateStatus(AsyncStatus.Complete);
                     }
 
