@@ -452,9 +452,11 @@ namespace TwinCAT.BACnet.Ads
 
             if (eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_UINT)
             {
-                // Unboxing requires the object to be exactly a UInt32; other integer types throw
-                // InvalidCastException here, unlike the enum and float branches, which convert.
-                uint iValue = (UInt32)o;
+                // A single byte stays one byte; other integer types are converted, with signed
+                // values kept as their two's complement bits.
+                if (o is byte)
+                    return new byte[] { (byte)o };
+                uint iValue = unchecked((uint)Convert.ToInt64(o));
 
                 return BitConverter.GetBytes(iValue);
             }
@@ -464,6 +466,8 @@ namespace TwinCAT.BACnet.Ads
             }
             if (eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_FLOAT)
             {
+                if (eDesc.DataType(objType) == BACnetDataTypes.DataTypeDouble)
+                    return BitConverter.GetBytes(Convert.ToDouble(o));
                 return BitConverter.GetBytes(Convert.ToSingle(o));
             }
             if (eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_BOOLEAN)
