@@ -469,10 +469,9 @@ namespace TwinCAT.BACnet.BACnetDefinitions
                         System.Reflection.FieldInfo finfo = (GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))[(int)choice + 1];
                         if (finfo.FieldType.IsEnum)
                         {
-                            // Enum fields are read as the Nth declared enum member, not cast from
-                            // the raw value, so a wire value of 3 yields the fourth member; an
-                            // index past the member count throws.
-                            object res = Enum.GetValues(finfo.FieldType).GetValue(BitConverter.ToInt32(data, 0));
+                            // Enum fields are cast from the raw value, matching what GetStreamData
+                            // writes.
+                            object res = Enum.ToObject(finfo.FieldType, BitConverter.ToInt32(data, 0));
                             finfo.SetValue(this, res);
                         }
                         else
