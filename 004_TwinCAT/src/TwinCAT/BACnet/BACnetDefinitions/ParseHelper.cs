@@ -676,13 +676,13 @@ namespace TwinCAT.BACnet.BACnetDefinitions
                 {
                     // The day of week is derived only when day, month and year are all known.
                     // BACnet numbers Monday as 1, but DayOfWeek numbers Sunday as 0, so Sunday is
-                    // stored as 0 here. Invalid dates, such as 31.02., fall back to 0xFF.
+                    // mapped to 7 here. Invalid dates, such as 31.02., fall back to 0xFF.
                     if (date.day != 0xFF && date.month != 0xFF && date.year != 0xFF)                    
                     {
                         try
                         {
                             DateTime dt = new DateTime(date.year + 1900, date.month, date.day);
-                            date.dayOfWeek = (byte)((int)dt.DayOfWeek);
+                            date.dayOfWeek = (byte)(dt.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)dt.DayOfWeek);
                         }
                         catch (Exception ex)
                         {
@@ -863,9 +863,11 @@ namespace TwinCAT.BACnet.BACnetDefinitions
                 {
                     BACnetSetpointReference setpointRef = new BACnetSetpointReference();
                     setpointRef.setpointReference = new BACnetObjectPropertyReference();
-                    // Both fields are marked valid, but the identifier and property are left at
-                    // their defaults.
+                    // Both fields are marked valid, with the 22-bit all-ones instance and
+                    // PresentValue.
                     setpointRef.setpointReference.validFields = (uint)OptionalBACnetObjectPropertyReferenceFields.ObjectIdentifier + (uint)OptionalBACnetObjectPropertyReferenceFields.PropertyIdentifier;
+                    setpointRef.setpointReference.objectIdentifier.objId = 4194303;
+                    setpointRef.setpointReference.propertyIdentifier = BACnetPropertyIdentifier.PresentValue;
                     return setpointRef;
                 }
 
