@@ -698,8 +698,9 @@ namespace TwinCAT.BACnet
             uint netNumber = 0;
             bool createClients = true;
             ThreadStart addClientsThreadStart = null;
-            // The connection is opened only once. Later scans reuse the open client together with
-            // the reader created here.
+            // The connection is opened when the client is not connected: at the first scan and
+            // after a scan that added no clients, which replaced the client. Other scans reuse the
+            // open client together with the reader created here.
             if (!adsClient.IsConnected)
             {
                 string deviceXml = _ipTreeItem.ProduceXml(true);
@@ -1022,11 +1023,12 @@ namespace TwinCAT.BACnet
                     clientScanDiag.Dispose();
                 }
 
-                // The ADS client is disposed only when no clients were added. On the add path, the
-                // connection stays open for use by the worker threads.
+                // The ADS client is disposed and replaced only when no clients were added. On the
+                // add path, the connection stays open for use by the worker threads.
                 if (createClients == true)
                 {
                     this.adsClient.Dispose();
+                    this.adsClient = new TcAdsClient();
                 }
             }
             catch (Exception ex)
@@ -1037,6 +1039,7 @@ namespace TwinCAT.BACnet
         }
 
         bool bStopScanDiag = false;
+        private readonly object scanDocLock = new object();
 
         /// <summary>
         /// One query thread is started per scanned device to fill the extended columns. Errors are
@@ -1250,7 +1253,10 @@ namespace TwinCAT.BACnet
                                             }));
                                         }
 
-                                        ScanAndAddObjects(clientItem, _ipSysMan, true, true, true);
+                                        lock (scanDocLock)
+                                        {
+                                            ScanAndAddObjects(clientItem, _ipSysMan, true, true, true);
+                                        }
                                     }
                                     catch (Exception ex)
                                     {
@@ -1663,9 +1669,10 @@ namespace TwinCAT.BACnet
                         {
                             string s = clientItem.Name;
                             // If the name cannot be read, the item becomes "Device_<id>" followed
-                            // by the text from the first "(" of the current name. This assumes the
-                            // name contains a "(".
-                            clientItem.Name = "Device_" + conn.GetBACnetId().ToString() + " " + s.Remove(0, s.IndexOf('('));
+                            // by the text from the first "(" of the current name. Without a "(",
+                            // only "Device_<id>" is used.
+                            int parenIdx = s.IndexOf('(');
+                            clientItem.Name = "Device_" + conn.GetBACnetId().ToString() + (parenIdx >= 0 ? " " + s.Remove(0, parenIdx) : "");
                             tryCount = 0;
                         }
                     }
