@@ -20,11 +20,13 @@ namespace TwinCAT.BACnet
 
         /// <summary>
         /// These lists are static and shared by every object extension in the process. They are a
-        /// cache of identifiers and names under one client/server item, filled lazily when empty
-        /// and cleared after each check, so that the next check reads the tree again.
+        /// cache of identifiers and names under one client/server item (usedListOwnerPath), filled
+        /// lazily when empty, refilled for another client/server item and cleared after each
+        /// check, so that the next check reads the tree again.
         /// </summary>
         private static List<int> usedIds = new List<int>();
         private static List<BACnetCharacterString> usedNames = new List<BACnetCharacterString>();
+        private static string usedListOwnerPath = null;
         public string Extension(EXTENSION_TYPE extensionType, int extensionIdx)
         {
             if (extensionType != EXTENSION_TYPE.EXTENSION_TYPE__UI_EXTENSION)
@@ -240,6 +242,7 @@ namespace TwinCAT.BACnet
                     }
                 }
             }
+            usedListOwnerPath = ipObj.PathName;
         }
 
         public static void ClearObjIdList()
@@ -276,6 +279,10 @@ namespace TwinCAT.BACnet
 
             if (false == ExtensionCtrl.skipChecks)
             {
+                if (usedIds.Count != 0 && usedListOwnerPath != clientServerItem.PathName)
+                {
+                    ClearObjIdList();
+                }
                 if (usedIds.Count == 0)
                 {
                     InitObjIdList(clientServerItem, ipObj);
@@ -309,6 +316,10 @@ namespace TwinCAT.BACnet
             XmlDocument doc = new XmlDocument();
 
             // Names are checked against the cache even when skipChecks is set, unlike identifiers.
+            if (usedIds.Count != 0 && usedListOwnerPath != clientServerItem.PathName)
+            {
+                ClearObjIdList();
+            }
             if (usedIds.Count == 0)
             {
                 InitObjIdList(clientServerItem, ipObj);
@@ -328,7 +339,10 @@ namespace TwinCAT.BACnet
             ITcSmTreeItem clientServerItem = GetClientServerTreeItem(ipObj);
             XmlDocument doc = new XmlDocument();
 
-
+            if (usedIds.Count != 0 && usedListOwnerPath != clientServerItem.PathName)
+            {
+                ClearObjIdList();
+            }
             if (usedIds.Count == 0)
             {
                 InitObjIdList(clientServerItem, ipObj);
@@ -396,8 +410,9 @@ namespace TwinCAT.BACnet
             ITcSmTreeItem clientServerItem = GetClientServerTreeItem(ipObj);
 
             // A cache size that differs from the number of descendants means the tree changed
-            // since the cache was filled, for example after a paste, so it is rebuilt.
-            if (usedIds.Count != GetChildCount(clientServerItem))
+            // since the cache was filled, for example after a paste, so it is rebuilt. A cache
+            // filled for another client or server is rebuilt too.
+            if (usedIds.Count != GetChildCount(clientServerItem) || usedListOwnerPath != clientServerItem.PathName)
             {
                 ClearObjIdList();
             }
