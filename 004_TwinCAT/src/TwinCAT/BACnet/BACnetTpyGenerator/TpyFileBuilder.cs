@@ -1258,7 +1258,7 @@ namespace TwinCAT.BACnet.BACnetTpyGenerator
                     // ST_BACnet_TimeStamp
                     doc2.LoadXml(@"<DataType>
                                             <Name>ST_BACnet_TimeStamp</Name>
-                                            <BitSize>288</BitSize>
+                                            <BitSize>96</BitSize>
                                             <SubItem>
                                                 <Name>dwChoice</Name>
                                                 <Type>DWORD</Type>
