@@ -399,6 +399,7 @@ namespace TwinCAT.BACnet.Controls
 
             TimeValueEntry timeValue = new TimeValueEntry();
             timeValue.Margin = new System.Windows.Forms.Padding(3, 8, 3, 0);
+            timeValue.bacnetValueMode = bacnetValueMode;
             panel.Controls.Add(timeValue);
 
             AddPlusButton(panel);
