@@ -790,11 +790,17 @@ namespace TwinCAT.BACnet.Controls
             {
                 if (!IsStructuredViewNode(e.Node))
                 {
-                    ObjInfo objInfo = m_objList[(BACnetObjectIdentifier)e.Node.Tag];
-                    objInfo.bIsSelected = e.Node.Checked;
-                    // The entry is written back so the stored value changes whether ObjInfo is a
-                    // class or a struct.
-                    m_objList[(BACnetObjectIdentifier)e.Node.Tag] = objInfo;
+                    foreach (BACnetObjectIdentifier key in new List<BACnetObjectIdentifier>(m_objList.Keys))
+                    {
+                        ObjInfo objInfo = m_objList[key];
+                        if (objInfo.objId.Equals((BACnetObjectIdentifier)e.Node.Tag) && objInfo.name == e.Node.Text)
+                        {
+                            objInfo.bIsSelected = e.Node.Checked;
+                            // The entry is written back so the stored value changes whether ObjInfo is a
+                            // class or a struct.
+                            m_objList[key] = objInfo;
+                        }
+                    }
 
                 }
                
