@@ -804,9 +804,9 @@ namespace TwinCAT.BACnet.Controls
         private bool IsPropInActions(BACnetDefinitions.BACnetActionCommand[] actions, BACnetDefinitions.BACnetObjectIdentifier objId, BACnetDefinitions.BACnetPropertyIdentifier propId, int bacNetId)
         {
             // A match needs object id, device instance and property to agree. The instance is
-            // compared with the node tag as given.
+            // compared with the node tag without its sign.
             foreach (BACnetDefinitions.BACnetActionCommand action in actions)
-                if (action.objectIdentifier.objId == objId.objId && (int)action.deviceIdentifier.GetInstanceId() == bacNetId && action.propertyIdentifier == propId)
+                if (action.objectIdentifier.objId == objId.objId && (int)action.deviceIdentifier.GetInstanceId() == Math.Abs(bacNetId) && action.propertyIdentifier == propId)
                     return true;
             return false;
         }
