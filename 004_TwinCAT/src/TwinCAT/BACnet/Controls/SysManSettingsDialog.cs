@@ -225,6 +225,7 @@ namespace TwinCAT.BACnet.Controls
                     catch (Exception)
                     {
                         System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                        throw;
                     }
                     System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 
