@@ -275,7 +275,9 @@ namespace TwinCAT.BACnet.Controls
             }
 
             //..then select the columns
-            int colNr = Int32.Parse(colTextBox.Text);
+            int colNr;
+            if (!Int32.TryParse(colTextBox.Text, out colNr))
+                return;
             foreach (WeekDaysShort item in curDayArr)
             {
                 SelectRow(item, colNr);
@@ -371,7 +373,9 @@ namespace TwinCAT.BACnet.Controls
 
         private void colLeftButton_MouseClick(object sender, EventArgs e)
         {
-            int colNr = Int32.Parse(colTextBox.Text);
+            int colNr;
+            if (!Int32.TryParse(colTextBox.Text, out colNr))
+                return;
             if (colNr > 1)
             {
                 //Lower Column-Number...
@@ -390,7 +394,9 @@ namespace TwinCAT.BACnet.Controls
 
         private void colRightButton_MouseClick(object sender, EventArgs e)
         {
-            int colNr = Int32.Parse(colTextBox.Text);
+            int colNr;
+            if (!Int32.TryParse(colTextBox.Text, out colNr))
+                return;
             if (colNr < GetMaxEntries())
             {
                 //Raise Column-Number...
