@@ -342,7 +342,7 @@ namespace TwinCAT.BACnet.Extension
                         // ObjectId text may carry a "#x" prefix. It is stripped and the rest is
                         // parsed as hex, so an id without digits throws FormatException.
                         if (taskOid == UInt32.Parse(nOid.InnerText.Replace("#x", ""), System.Globalization.NumberStyles.AllowHexSpecifier)
-                            || ipTimerTask.Name.EndsWith("_QueueTask"))
+                            || ipTimerTask.Name == ipDevice.Name + "_QueueTask")
                         {
                             XmlNode nPriority = doc.SelectSingleNode("/TreeItem/TaskDef/Priority");
                             if (nPriority != null)
