@@ -385,6 +385,9 @@ namespace TwinCAT.BACnet.Extension
             return newItem;
         }
 
+        // Path names of the existing children that GetStructuredTreeItemParent reused as parents.
+        private List<string> m_reusedItems = new List<string>();
+
         public ITcSmTreeItem GetStructuredTreeItemParent(ITcSmTreeItem parent, string[] sArr, string pathName)
         {
             // A single remaining segment is the object's own name, so the current parent is the
@@ -393,12 +396,16 @@ namespace TwinCAT.BACnet.Extension
                 return parent;
 
              
-            // An existing child with the segment's name is reused whatever its type. A view is
-            // created only when no child of that name exists.
+            // An existing child with the segment's name is reused whatever its type, and is kept
+            // when the reorganisation removes the old views. A view is created only when no child
+            // of that name exists.
             for (int i = 0; i < parent.ChildCount; i++)
             {
                 if (parent.get_Child(i + 1).Name == sArr[0])
+                {
+                    m_reusedItems.Add(parent.get_Child(i + 1).PathName);
                     return GetStructuredTreeItemParent(parent.get_Child(i + 1), ArrayHelper.CropArray<string>(sArr, 1), pathName + "." + sArr[0]);
+                }
             }
             ITcSmTreeItem view = this.CreateViewObject(parent, sArr[0], pathName + "." + sArr[0]);
             return GetStructuredTreeItemParent(view, ArrayHelper.CropArray<string>(sArr, 1), pathName + "." + sArr[0]);
@@ -613,12 +620,13 @@ namespace TwinCAT.BACnet.Extension
             }
 
             // Runs after every view mode, including an unrecognised one. Each StructuredView
-            // gathered by InitObjList is removed, so only the views created in this pass are left.
+            // gathered by InitObjList is removed unless it was reused as a parent above, so only
+            // the views created or reused in this pass are left.
             // Failed deletes are swallowed, for example when a view's parent was already deleted
             // and took the child with it.
             foreach (BACnetObjectInfo objInfo in m_objList)
             {
-                if (objInfo.objId.GetObjType() == BACnetObjectType.StructuredView)
+                if (objInfo.objId.GetObjType() == BACnetObjectType.StructuredView && !m_reusedItems.Contains(objInfo.ipItem.PathName))
                 {
                     try
                     {
