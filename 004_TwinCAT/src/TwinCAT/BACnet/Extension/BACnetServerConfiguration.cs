@@ -26,6 +26,7 @@ namespace TwinCAT.BACnet.Extension
         /// </summary>
         private static List<int> usedIds = new List<int>();
         private static List<String> usedNames = new List<string>();
+        private static string usedServerPath = null;
         /// <summary>
         /// Counts every item below ipObj at all depths, not counting ipObj itself. Child indices of
         /// the tree item interface are 1-based, hence i + 1.
@@ -175,10 +176,11 @@ namespace TwinCAT.BACnet.Extension
             // The cache is rebuilt whenever its size no longer equals the number of items below
             // the server, for example after objects were added or deleted outside this class.
             // Duplicate names are stored only once, so only the identifier count is comparable
-            // with the tree.
-            if (usedIds.Count != GetChildCount(cSrv))
+            // with the tree. It is also rebuilt when the server differs from the one it was filled for.
+            if (usedIds.Count != GetChildCount(cSrv) || usedServerPath != cSrv.PathName)
             {
                 ClearObjIdList();
+                usedServerPath = cSrv.PathName;
             }
 
             // The lists are static and shared across servers. An empty list means they were just
