@@ -163,8 +163,9 @@ namespace TwinCAT.BACnet.Extension
                     noOfWPAdvProperties += writeClientConfigs.Length;
                 }
 
-                // 100 ns units divided by 10000 give milliseconds.
-                uint BACnetClientConfigurationTaskCycle = BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(ipSysMan, BACnetExtension.GetDeviceTreeItem(ipClient)) / 10000;
+                // 100 ns units divided by 10000 give milliseconds. A task cycle shorter than 1 ms
+                // is counted as 1 ms, so the cap below is never zero.
+                uint BACnetClientConfigurationTaskCycle = Math.Max(BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(ipSysMan, BACnetExtension.GetDeviceTreeItem(ipClient)) / 10000, 1u);
 
                 // The cycle is at least long enough to send all requests at pduPerSec. For example
                 // 100 requests at 50/s give 2000 ms. It is capped at 255 task cycles, the most the
@@ -286,7 +287,8 @@ namespace TwinCAT.BACnet.Extension
 
         public void OptimizeClientTickModulo(ITcSysManager2 ipSysMan, ITcSmTreeItem ipDevice, ref byte curTickMod)
         {
-            uint BACnetClientConfigurationTaskCycle = BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(ipSysMan, ipDevice) / 10000;
+            // A task cycle shorter than 1 ms is counted as 1 ms, so the modulo divisor is never zero.
+            uint BACnetClientConfigurationTaskCycle = Math.Max(BACnetDeviceConfiguration.GetBACnetTaskCycleTime100ns(ipSysMan, ipDevice) / 10000, 1u);
 
             bool bReChange;
 
