@@ -258,7 +258,11 @@ namespace TwinCAT.BACnet.Extension
                 // TaskCycleTimeMillis is a divisor in the modulo steps below, so a zero value must
                 // stop the run before any object is touched.
                 if (TaskCycleTimeMillis == 0)
-                    throw new Exception("Could not aquire BACnet task cycle time.");
+                {
+                    curStatusTxt = "Could not aquire BACnet task cycle time.";
+                    UpdateStatus(AsyncStatus.CompleteCancel);
+                    return;
+                }
             }
 
             foreach (var objInfo in objList.Values)
@@ -270,6 +274,7 @@ namespace TwinCAT.BACnet.Extension
 
                 bool bSetInPdChanged = false;
                 bool bSetOutPdChanged = false;
+                bool bObjDeleted = false;
 
                 // Incremented before the work starts, so GetProgress counts the current object as
                 // done.
@@ -1074,6 +1079,7 @@ namespace TwinCAT.BACnet.Extension
                             {
                                 ITcSmTreeItem parent = objInfo.objItem.Parent;
                                 parent.DeleteChild(objInfo.objItem.Name);
+                                bObjDeleted = true;
                                 // After the deletion, empty parent folders are removed upward,
                                 // stopping at the client/server node itself.
                                 while (parent.ChildCount == 0 && csTreeItem != parent)
@@ -1088,7 +1094,7 @@ namespace TwinCAT.BACnet.Extension
 
                     // Symbol removals are first written to the item, then the document is reloaded
                     // from it, so the offset recalculation works on the layout the item now holds.
-                    if (bSetOutPdChanged || bSetInPdChanged)
+                    if ((bSetOutPdChanged || bSetInPdChanged) && !bObjDeleted)
                     {
                         XmlHelper.ConsumeAll(objInfo.objItem, doc);
                         // This rebinds only the local doc; objInfo.doc still points to the
@@ -1104,7 +1110,7 @@ namespace TwinCAT.BACnet.Extension
 
                     // Offline edits reach the item only through this write-back. In online mode
                     // the document is written back only after symbol changes.
-                    if (bOfflineMode)
+                    if ((bOfflineMode || bSetOutPdChanged || bSetInPdChanged) && !bObjDeleted)
                         XmlHelper.ConsumeAll(objInfo.objItem, doc);
 
                 }
