@@ -237,6 +237,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {
@@ -331,6 +332,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {
@@ -405,6 +407,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 }
                 catch (Exception)
                 {
+                    throw;
                 }
                 finally
                 {
