@@ -49,8 +49,8 @@ namespace TwinCAT.BACnet.ExtensionControls
         /// <summary>
         /// One accumulated request load per tick modulo slot.
         /// </summary>
-        private float[]                         writeTickState = new float[255];
-        private float[]                         readTickState = new float[255];
+        private float[]                         writeTickState = new float[256];
+        private float[]                         readTickState = new float[256];
         private float                           readCycleTime = 0;
         private float                           writeCycleTime = 0;
 
@@ -486,9 +486,9 @@ namespace TwinCAT.BACnet.ExtensionControls
 
                 TreeItemHelper treeHelper = new TreeItemHelper();
                 treeHelper.AddedObjInfo += new NewObjInfo(treeHelper_AddedObjInfo);
+                writeTickState = new float[256];
+                readTickState = new float[256];
                 treeHelper.InitObjTree(_ipItem);
-                writeTickState = new float[255];
-                readTickState = new float[255];
 
                 this.BeginInvoke(new MethodInvoker(delegate { DrawItems(); }));
 
@@ -496,19 +496,23 @@ namespace TwinCAT.BACnet.ExtensionControls
                 {
                     // The poll cycles are limited to 255 task cycles, e.g. 255 * 10 ms = 2550 ms.
                     // Value is clamped before Maximum is lowered, and the ValueChanged handler
-                    // stores the clamped value in the extension.
-                    if (readCycleTimeBox.Value > 255 * taskCycleTimeMs)
-                        readCycleTimeBox.Value = 255 * taskCycleTimeMs;
-                    readCycleTimeBox.Maximum = 255 * taskCycleTimeMs;
+                    // stores the clamped value in the extension. A task cycle below 1 ms (0 here)
+                    // sets no limit, and the tick modulo then shows 255.
+                    if (taskCycleTimeMs > 0)
+                    {
+                        if (readCycleTimeBox.Value > 255 * taskCycleTimeMs)
+                            readCycleTimeBox.Value = 255 * taskCycleTimeMs;
+                        readCycleTimeBox.Maximum = 255 * taskCycleTimeMs;
 
-                    if (writeCycle.Value > 255 * taskCycleTimeMs)
-                        writeCycle.Value = 255 * taskCycleTimeMs;
-                    writeCycle.Maximum = 255 * taskCycleTimeMs;
+                        if (writeCycle.Value > 255 * taskCycleTimeMs)
+                            writeCycle.Value = 255 * taskCycleTimeMs;
+                        writeCycle.Maximum = 255 * taskCycleTimeMs;
+                    }
 
                     // Average poll time per read property divided by the task cycle, capped at
                     // 255. For example, an average of 1000 ms with a 10 ms task cycle gives a tick
                     // modulo of 100.
-                    uint maxReadTickMod = (uint)(readCycleTime / (float)readP) / taskCycleTimeMs;
+                    uint maxReadTickMod = taskCycleTimeMs > 0 ? (uint)(readCycleTime / (float)readP) / taskCycleTimeMs : 255;
                     maxReadTickMod = maxReadTickMod > 255 ? 255 : maxReadTickMod;
 
                     uint maxReqsPerCycle = 0;
