@@ -188,6 +188,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 if (this.adsClient.IsConnected)
                 {
                     this.adsClient.Dispose();
+                    this.adsClient = new TcAdsClient();
                 }
             }
         }
@@ -744,6 +745,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 try
                 {
                     this.adsClient2.Dispose();
+                    this.adsClient2 = new TcAdsClient();
                 }
                 catch (Exception) { }
             }
@@ -1144,7 +1146,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
             ViewClientObjectsDialog objDialog = new ViewClientObjectsDialog();
 
-            foreach (BACnetObjectIdentifier objId in this.objList)
+            foreach (BACnetObjectIdentifier objId in this.objList ?? new BACnetObjectIdentifier[0])
             {
                 objDialog.objListBox.Items.Add(objId);
             }
@@ -1516,7 +1518,9 @@ namespace TwinCAT.BACnet.ExtensionControls
                 // Tree item names end in " (<module>)", as set in createObjButton_Click. The part
                 // before the last "(" becomes the suggested name, so "Log (M1)" gives "Log ". The
                 // Shift path cuts at " (" and gives "Log".
-                saveFileDialog.FileName = saveFileDialog.FileName.Substring(0, saveFileDialog.FileName.LastIndexOf("(")); ;
+                int nameEnd = saveFileDialog.FileName.LastIndexOf("(");
+                if (nameEnd >= 0)
+                    saveFileDialog.FileName = saveFileDialog.FileName.Substring(0, nameEnd);
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
                     AsyncFileOperation openOperation = bacnetClient.StartFileRead(objId, saveFileDialog.FileName);
