@@ -1356,7 +1356,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
 
             // The saved first visible row is clamped when the grid became shorter.
-            if (dataGridView1.Rows.Count < firstDisplayFowIdx)
+            if (dataGridView1.Rows.Count <= firstDisplayFowIdx)
             {
                 firstDisplayFowIdx = dataGridView1.Rows.Count - 1;
             }
@@ -1370,6 +1370,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         /// </summary>
         public override void UpdateOnlineOfflineData(bool noDataRead, TcAdsClient adsClient)
         {
+            bool bOwnsUpdateFlag = false;
             try
             {
 
@@ -1380,6 +1381,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                         return;
                     }
                     m_bInUpdateOnlineOfflineData = true;
+                    bOwnsUpdateFlag = true;
 
                     // Timer for autoupdate disabling
                     int ms = Environment.TickCount;
@@ -1419,7 +1421,10 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
             finally
             {
-                m_bInUpdateOnlineOfflineData = false;
+                if (bOwnsUpdateFlag)
+                {
+                    m_bInUpdateOnlineOfflineData = false;
+                }
             }
         }
         /// <summary>
