@@ -294,8 +294,9 @@ namespace TwinCAT.BACnet.ExtensionControls
         }
 
         /// <summary>
-        /// A type counts as a BACnet FB or struct only when "fb_bacnet" or "st_bacnet" appears
-        /// before any "of " (so an "ARRAY OF FB_BACnet..." type is not counted). The status-flag
+        /// A type counts as a BACnet FB or struct when "fb_bacnet" or "st_bacnet" appears after
+        /// any "of " or with none, so an "ARRAY OF FB_BACnet..." member counts too: ExpandFb splits
+        /// it into its elements and GenerateNestedObjIds numbers their objects. The status-flag
         /// and event-transition-bit structs are plain data and are excluded. Names shorter than 8
         /// characters are rejected at once.
         /// </summary>
@@ -857,9 +858,9 @@ namespace TwinCAT.BACnet.ExtensionControls
                 nodesubtype = svNodeSubtypeTable[svHierarchieName];
             }
 
-            // objectName is never assigned in this method, so only a description or node subtype
-            // starts the write block. An object id alone does not.
-            if (description != null || objectName != null || nodesubtype != null)
+            // objectName is never assigned in this method, so only a description, node subtype
+            // or object id starts the write block.
+            if (description != null || objectName != null || nodesubtype != null || objectId != null)
             {
                 XmlDocument objXml = BACnet.Extension.BACnetExtension.GetXml(viewObj);
 
