@@ -858,7 +858,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 				
 					if(props.ContainsKey("bacnet_remotecovincrement"))
 					{
-						covInc = float.Parse(props["bacnet_remotecovincrement"]);
+						covInc = ParseHelper.ParseSingle(props["bacnet_remotecovincrement"]);
 					}
 				}
 				catch(Exception e)
