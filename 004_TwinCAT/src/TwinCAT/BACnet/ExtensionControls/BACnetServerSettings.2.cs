@@ -266,9 +266,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             // Mapping threads must never overlap: nothing starts while an I/O bus mapping, PLC
             // mapping or PLC unmapping thread is running.
             if (ioBusMapDropBox.SelectedItem == null ||
-                (ioBusMappingThread != null && ioBusMappingThread.ThreadState == System.Threading.ThreadState.Running) ||
-                (plcMappingThread != null && plcMappingThread.ThreadState == ThreadState.Running) ||
-                (plcUnMappingThread != null && plcUnMappingThread.ThreadState == ThreadState.Running))
+                (ioBusMappingThread != null && ioBusMappingThread.IsAlive) ||
+                (plcMappingThread != null && plcMappingThread.IsAlive) ||
+                (plcUnMappingThread != null && plcUnMappingThread.IsAlive))
                 return;
 
             CreateAutoMappingParameter threadPara;
