@@ -71,9 +71,9 @@ namespace TwinCAT.BACnet.ExtensionControls
             XmlNodeList nodeList = mdoc.SelectNodes(@"/Xml/IoBusMapping/IoBusNr");
             foreach (XmlNode node in nodeList)
             {
-                // A duplicate IoBusNr in the extension data would make Add throw. An entry whose
-                // text is not a number 0..255 makes byte.Parse throw.
-                valdict.Add(byte.Parse(node.InnerText), "");
+                // A duplicate IoBusNr in the extension data, such as several 0xff entries, is
+                // recorded once. An entry whose text is not a number 0..255 makes byte.Parse throw.
+                valdict[byte.Parse(node.InnerText)] = "";
             }
             // Bus numbers are reused from the lowest gap. For example, with 0, 1 and 3 recorded,
             // the next id is 2.
