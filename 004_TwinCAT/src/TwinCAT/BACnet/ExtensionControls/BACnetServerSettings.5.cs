@@ -103,9 +103,8 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
 
             {
-                // Only the first MappingTask node is used, and it is not filtered by bus name, so
-                // the task goes away with any bus's unmapping.
-                XmlNodeList mappingTaskNodes = doc.SelectNodes("/Xml/IoBusMapping/MappingTask");
+                // Only the first MappingTask node stored for this bus name is used.
+                XmlNodeList mappingTaskNodes = doc.SelectNodes("/Xml/IoBusMapping/MappingTask[../IoBusName='" + ioBusName + "']");
                 if (mappingTaskNodes.Count != 0)
                 {
                     ITcSmTreeItem tirt = _ipSysMan.LookupTreeItem("TIRT");
