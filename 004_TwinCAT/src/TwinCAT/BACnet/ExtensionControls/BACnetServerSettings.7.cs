@@ -431,7 +431,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 										// and "timedelay" reach the same field. If no field
 										// matches, eeParamField is null and the whole entry goes
 										// to the outer catch.
-										eeParamField = eeParamValue.GetType().GetField(eeElements[0], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase);
+										eeParamField = eeParamValue.GetType().GetField(eeElements[0].Trim(), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.IgnoreCase);
 
 										serverType = BACnetDefs.TypeTranslator.GetBACnetType(eeParamField.FieldType);
 										paramValue = BACnetDefs.ParseHelper.ParseBACnetDataString(eeElements[1], serverType, 0);
@@ -501,9 +501,10 @@ namespace TwinCAT.BACnet.ExtensionControls
 									{
 										objectId = (BACnetDefs.BACnetObjectIdentifier)refObj;
 										// A literal identifier creates a new refItem with
-										// validFields left at the default and no device
+										// the local object flags and no device
 										// identifier.
 										refItem = new BACnetDefs.BACnetDeviceObjectPropertyReference();
+										refItem.validFields = 0x00000003; // optional flags
 										refItem.objectIdentifier = objectId;
 									}
 									else
