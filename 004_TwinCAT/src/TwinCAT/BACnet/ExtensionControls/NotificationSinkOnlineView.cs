@@ -109,6 +109,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         Dictionary<uint, BACnetConnectionBase> m_connCache = new Dictionary<uint, BACnetConnectionBase>();
         uint m_Rev = 6;
+        private readonly object m_updateLock = new object();
 
         public NotificationSinkOnlineView()
         {
@@ -593,10 +594,13 @@ namespace TwinCAT.BACnet.ExtensionControls
             // The flag prevents overlapping refreshes, for example while a timer tick arrives
             // during a slow ADS read. A second call returns at once. The finally block always
             // clears the flag.
-            if (m_bInUpdateOnlineOfflineData)
-                return;
+            lock (m_updateLock)
+            {
+                if (m_bInUpdateOnlineOfflineData)
+                    return;
 
-            m_bInUpdateOnlineOfflineData = true;
+                m_bInUpdateOnlineOfflineData = true;
+            }
             int tickstart = Environment.TickCount;
 
             try
@@ -793,6 +797,8 @@ namespace TwinCAT.BACnet.ExtensionControls
             ConnectAds(adsClient);
             // Each pass deletes index 0 of its own kind, once per entry read. Because the
             // remaining entries shift down, one delete per entry empties each list.
+            if (m_properties == null)
+                return;
             foreach (PropertyGridEntry pge in m_properties)
             {
                 try
