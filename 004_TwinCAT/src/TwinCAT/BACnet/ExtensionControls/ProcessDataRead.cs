@@ -117,7 +117,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
             for (int i = 0; i < bacPdInCfg.Length; i++)
             {
-                if (bacPdInCfg[i].propId == (ushort)eDesc.propType )
+                if (bacPdInCfg[i].propId == (PropertyDescriptions.IsSpecialPresentValue( (uint)eDesc.propType ) ? (ushort)PropIds.PropertyPresentValue : (ushort)eDesc.propType) )
                 {
                     checkUsePolling.Checked = (bacPdInCfg[i].flags & 2) > 0;
                     checkUpdateViaCov.Checked = (bacPdInCfg[i].flags & 1) > 0;
@@ -182,23 +182,25 @@ namespace TwinCAT.BACnet.ExtensionControls
 
                 if ( bacPdInCfg[i].propId == propIdToUpdate )
                 {
-                    // Flags are rebuilt from the two check boxes alone, so all other bits,
-                    // including the tick modulo byte, end up zero.
-                    bacPdInCfg[i].flags = 0;
-
+                    // The tick modulo byte is kept. The read mode bits are rebuilt from the two
+                    // check boxes only when a check box was changed, so a COV or polling choice
+                    // replaces a mode set elsewhere (confirmed, multiple-read, unsolicited),
+                    // while a text change keeps it.
+                    ushort boxFlags = 0;
                     if (checkUsePolling.Checked)
-                        bacPdInCfg[i].flags |= 2;
+                        boxFlags |= 2;
                     if (checkUpdateViaCov.Checked)
-                        bacPdInCfg[i].flags |= 1;
+                        boxFlags |= 1;
+                    if ((bacPdInCfg[i].flags & 3) != boxFlags)
+                        bacPdInCfg[i].flags = (ushort)((bacPdInCfg[i].flags & 0xFF00) | boxFlags);
 
-                    // Only FormatException is caught. Text that is numeric but out of range for
-                    // uint, such as "-1", raises OverflowException, which propagates. The fallback
-                    // values are the designer defaults.
+                    // Text that is not a number, or is numeric but out of range for the field,
+                    // such as "-1", is replaced. The fallback values are the designer defaults.
                     try 
                     { 
                         bacPdInCfg[i].timeDataCOV = uint.Parse(covIntervalBox.Text);
                     }
-                    catch ( FormatException )
+                    catch ( SystemException )
                     {
                         GuiHelper.ShowErrorToolTip( LangHelper.ResMan.GetString("FORMATERROR"),covIntervalBox);
                         // Assigning Text here re-enters ConsumeXml, which returns at once because
@@ -210,7 +212,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     {
                         bacPdInCfg[i].timeDataPoll = uint.Parse(cycleTimeBox.Text);
                     }
-                    catch (FormatException)
+                    catch (SystemException)
                     {
                         GuiHelper.ShowErrorToolTip( LangHelper.ResMan.GetString("FORMATERROR"),cycleTimeBox );
                         cycleTimeBox.Text = "1000";
@@ -220,7 +222,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     {
                         bacPdInCfg[i].covInc = ParseHelper.ParseSingle( covIncBox.Text );
                     }
-                    catch (FormatException)
+                    catch (SystemException)
                     {
                         GuiHelper.ShowErrorToolTip( LangHelper.ResMan.GetString("FORMATERROR"),covIncBox );
                         covIncBox.Text = "0.0";
