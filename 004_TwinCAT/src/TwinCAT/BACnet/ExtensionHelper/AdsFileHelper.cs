@@ -281,8 +281,8 @@ namespace TwinCAT.BACnet.ExtensionHelper
                 return false;
             }
 
-            // Also reached when the open does not return a handle, so that case reports true.
-            return true;
+            // Also reached when the open does not return a handle, so that case reports false.
+            return false;
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
                 return false;
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
