@@ -118,7 +118,8 @@ namespace TwinCAT.BACnet.ExtensionHelper
         {
             try
             {
-                TcAdsClient tcClient = new TcAdsClient();
+                using (TcAdsClient tcClient = new TcAdsClient())
+                {
                 tcClient.Connect(netId, AmsPort.SystemService);
                 AdsStream dataStream = new AdsStream(4);
                 AdsBinaryReader dataWriter = new AdsBinaryReader(dataStream);
@@ -134,6 +135,7 @@ namespace TwinCAT.BACnet.ExtensionHelper
                         byte[] data = dataWriter.ReadBytes(bytesRead);
                         return (new UTF8Encoding()).GetString(data);
                     }
+                }
                 }
             }
             catch(Exception e)
