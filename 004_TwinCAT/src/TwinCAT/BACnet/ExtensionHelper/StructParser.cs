@@ -160,14 +160,21 @@ namespace TwinCAT.BACnet.ExtensionHelper
                     s = s.Substring(0, s.Length - 1);
             }
 
+            // special case - empty struct
+            if (s.Length == 0)
+            {
+                return list.ToArray();
+            }
+
             do
             {
                 string subString = SubStringToKomma(s);
                 list.Add(subString);
                 s = s.Substring(subString.Length, s.Length - subString.Length);     
-                // All leading ';' are trimmed, so empty members collapse: "(1;;2)" yields two
-                // elements, not three.
-                s = s.TrimStart(';');
+                // One ';' is removed per member, so empty members are kept: "(1;;2)" yields three
+                // elements.
+                if (s.StartsWith(";"))
+                    s = s.Remove(0, 1);
 
                 timeOut--;
             } while (s.Length > 0 && timeOut > 0);
@@ -300,14 +307,13 @@ namespace TwinCAT.BACnet.ExtensionHelper
                 }
                 else if (sType.IsArray)
                 {
-                    // This branch only appends the array's text to s and leaves o unchanged.
+                    // Each element is parsed from its text and keeps its existing runtime type.
                     Array arr = (Array)o;
-                    for (int i = 0; i < arr.Length; i++)
+                    string[] splits = ArraySlit(s);
+                    for (int i = 0; i < Math.Min(arr.Length, splits.Length); i++)
                     {
-                        s += StructToString(arr.GetValue(i).GetType(), arr.GetValue(i));
-
-                        if (i != arr.Length - 1)
-                            s += ";";
+                        object subO = arr.GetValue(i);
+                        arr.SetValue(StringToStruct(subO.GetType(), splits[i], subO), i);
                     }
                 }
                 else
