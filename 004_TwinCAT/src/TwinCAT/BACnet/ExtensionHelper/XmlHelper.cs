@@ -97,6 +97,12 @@ namespace TwinCAT.BACnet.ExtensionHelper
                     xmlDoc.SelectSingleNode("/TreeItem/TcModuleInstance/Module/Categories").RemoveChild(n);
                 }
             }
+            List<XmlNode> catProps = new List<XmlNode>();
+            foreach (XmlNode p in xmlDoc.SelectNodes("/TreeItem/TcModuleInstance/Module/Properties/Property[./Name='Category']"))
+                if (p.SelectSingleNode("./Value") != null && p.SelectSingleNode("./Value").InnerText == cat)
+                    catProps.Add(p);
+            foreach (XmlNode p in catProps)
+                p.ParentNode.RemoveChild(p);
             ConsumeAll(ipItem, xmlDoc);
         }
 
@@ -786,15 +792,16 @@ namespace TwinCAT.BACnet.ExtensionHelper
         }
 
         /// <summary>
-        /// The UInt64 overload writes to Data when present and otherwise to Value. Either way it
-        /// writes decimal text, while ReadParameterValueUInt64 parses Data as hex.
+        /// The UInt64 overload writes to Data when present and otherwise to Value. Data gets hex
+        /// text of its present length, so it keeps its bytes, which ReadParameterValueUInt64
+        /// parses back, and Value gets decimal text.
         /// </summary>
         public static void WriteParameterValue(this XmlDocument doc, string varName, UInt64 data)
         {
             XmlNodeList nod = doc.SelectNodes("/TreeItem/TcModuleInstance/Module/ParameterValues/Value[./Name='" + varName + "']/Data");
             if (nod.Count == 1)
             {
-                nod[0].InnerText = data.ToString();
+                nod[0].InnerText = data.ToString("X" + nod[0].InnerText.Length);
             }
             else
             {
@@ -835,8 +842,8 @@ namespace TwinCAT.BACnet.ExtensionHelper
 
         /// <summary>
         /// A STRING parameter is turned into a hex-bin one under the same PTCID before the bytes
-        /// are written. The value entry added afterwards has only a Name, and WriteParameterHexData
-        /// then gives it a Data child. This assumes a declaration exists, because nodeT is not
+        /// are written. A value entry with only a Name is added afterwards when none exists, and
+        /// WriteParameterHexData gives it a Data child if needed. This assumes a declaration exists, because nodeT is not
         /// checked for null.
         /// </summary>
         public static void WriteParameterStringBinValue(XmlDocument doc, string varName, byte[] strData)
@@ -854,7 +861,8 @@ namespace TwinCAT.BACnet.ExtensionHelper
                 XmlNode nNodeName2 = doc.CreateElement("Name");
                 nNodeName2.InnerText = varName;
                 nNewPVal.AppendChild(nNodeName2);
-                nodeParaVal.AppendChild(nNewPVal);
+                if (!HexBinParameterExists(doc, varName))
+                    nodeParaVal.AppendChild(nNewPVal);
             } 
             WriteParameterHexData(doc, varName, strData);
         }
@@ -1263,10 +1271,10 @@ namespace TwinCAT.BACnet.ExtensionHelper
                     }
                     else if (bSize == 1)
                     {
-                        // BitConverter has no byte overload, so the byte widens to Int16 and this
-                        // returns 2 bytes for a 1-element parameter.
+                        // BitConverter has no byte overload, so the byte is returned as a
+                        // one-element array.
                         byte val = Byte.Parse(nodVV[0].InnerText);
-                        return BitConverter.GetBytes(val);
+                        return new byte[] { val };
                     }
                 }
                 if (nodV.Count == 1)
