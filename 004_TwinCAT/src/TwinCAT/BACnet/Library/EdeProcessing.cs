@@ -990,7 +990,7 @@ namespace TwinCAT.BACnet.Library
             }
             catch (System.Exception)
             {
-                if (m_status == AsyncStatus.Processing)
+                if (m_status != AsyncStatus.Cancel)
                     UpdateStatus(AsyncStatus.CompleteError);
             }
             finally
@@ -998,7 +998,7 @@ namespace TwinCAT.BACnet.Library
                 // This also runs after an exception. AfterEdeImport always restores the checks,
                 // recalculation, target and naming mode set by BeforeEdeImport.
                 if (m_status == AsyncStatus.Cancel) UpdateStatus(AsyncStatus.CompleteCancel);
-                else UpdateStatus(AsyncStatus.Complete);
+                else if (m_status != AsyncStatus.CompleteError) UpdateStatus(AsyncStatus.Complete);
                 AfterEdeImport();
             }
         }
@@ -1855,13 +1855,13 @@ namespace TwinCAT.BACnet.Library
             }
             catch (System.Exception)
             {
-                if (m_status == AsyncStatus.Processing)
+                if (m_status != AsyncStatus.Cancel)
                     UpdateStatus(AsyncStatus.CompleteError);
             }
             finally
             {
                 if (m_status == AsyncStatus.Cancel) UpdateStatus(AsyncStatus.CompleteCancel);
-                else UpdateStatus(AsyncStatus.Complete);
+                else if (m_status != AsyncStatus.CompleteError) UpdateStatus(AsyncStatus.Complete);
             }
         }
 
