@@ -209,7 +209,7 @@ namespace TwinCAT.BACnet.Library
                     ITcSmTreeItem rawIOVarItem = moduleItem.get_Var(1, (i * 2) + 2);
 
                     CreateMappingObj(ioBusNr, ioModuleNr, i + 1, moduleItem, rawIOVarItem, 0, moduleItem.Name
-                        + "_Chn" + i, BACnetObjectType.AnalogOutput, 1, 0);
+                        + "_Chn" + i, BACnetObjectType.BinaryOutput, 1, 0);
 
                     ITcSmTreeItem ioStateVarItem = moduleItem.get_Var(0, (i * 2) + 1);   
 
