@@ -375,11 +375,14 @@ namespace TwinCAT.BACnet
                     XmlDocument xmldemo = new XmlDocument();
                     xmldemo.LoadXml(sXML);
                     XmlNode nodes = xmldemo.SelectSingleNode(@"/TreeItem/DeviceDef/AddressInfo/TCom/Oid");
-                    // A sibling that has its own Oid is followed, and the result of that branch is
-                    // returned immediately, even if it is null, so later siblings are not checked.
+                    // A sibling that has its own Oid is followed only when it is the item that
+                    // oidString names (same rule as below); other siblings with an Oid are skipped.
                     if (nodes != null)
                     {
-                        return GetEthAdapterRoot(item, nodes.InnerText, depth + 1);
+                        if ((uint.Parse(oidString) & 0xfffffff0) == (0x03010000 + uint.Parse(xmldemo.SelectSingleNode(@"/TreeItem/ItemId").InnerText) * 16))
+                        {
+                            return GetEthAdapterRoot(item, nodes.InnerText, depth + 1);
+                        }
                     }
                     else
                     {
@@ -593,7 +596,7 @@ namespace TwinCAT.BACnet
                     }
                     else
                     {
-                        TwinCAT.BACnet.ExtensionHelper.XmlHelper.ReadParameterNetId(xmlDoc, "TcIoOwnAmsNetId.netId");
+                        sAmsNetId = TwinCAT.BACnet.ExtensionHelper.XmlHelper.ReadParameterNetId(xmlDoc, "TcIoOwnAmsNetId.netId");
                     }
 
                     //get parentnode from online scan list
