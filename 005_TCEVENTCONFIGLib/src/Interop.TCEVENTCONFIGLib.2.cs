@@ -8,8 +8,9 @@ namespace TCEVENTCONFIGLib
 	/// <summary>
 	/// Connects .NET event subscriptions to the connection point of the COM event source. Each
 	/// handler gets its own sink helper and Advise cookie. The connection point is found on the
-	/// first subscription and released when the last sink is removed. Every add and remove locks
-	/// this instance, so the list and the connection point always change together.
+	/// first subscription and released when the last sink is removed or when Dispose unadvises
+	/// the sinks left. Every add and remove locks this instance, so the list and the connection
+	/// point always change together.
 	/// </summary>
 	internal sealed partial class _IEvtCfgEvents_EventProvider : _IEvtCfgEvents_Event, IDisposable
 	{
@@ -693,14 +694,35 @@ namespace TCEVENTCONFIGLib
 
 		public void Dispose()
 		{
+			Monitor.Enter(this);
+			try
+			{
+				if (this.m_ConnectionPoint != null)
+				{
+					if (this.m_aEventSinkHelpers != null)
+					{
+						foreach (_IEvtCfgEvents_SinkHelper oSink in this.m_aEventSinkHelpers)
+						{
+							this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
+						}
+					}
+					Marshal.ReleaseComObject(this.m_ConnectionPoint);
+					this.m_ConnectionPoint = null;
+					this.m_aEventSinkHelpers = null;
+				}
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
 			GC.SuppressFinalize(this);
 		}
 
 		#endregion
 
 		/// <summary>
-		/// Null until the first add and again after the last remove. m_aEventSinkHelpers follows
-		/// the same lifetime.
+		/// Null until the first add and again after the last remove or Dispose. m_aEventSinkHelpers
+		/// follows the same lifetime.
 		/// </summary>
 		private IConnectionPoint m_ConnectionPoint;
 		private IConnectionPointContainer m_ConnectionPointContainer;
