@@ -8,6 +8,8 @@ namespace TwinCAT.Ads.Wcf
 {
     static class Logging
     {
+        private static readonly object logLock = new object();
+
         /// <summary>
         /// Writes error in Logfile
         /// </summary>
@@ -51,6 +53,8 @@ namespace TwinCAT.Ads.Wcf
             currentTime = DateTime.Now.ToString("hh:mm:ss");
             // Every line starts with a stamp shaped as [dd.MM.yyyy - hh:mm:ss].
             forInsertLog = "[" + currentDate + " - " + currentTime + "]";
+            lock (logLock)
+            {
             //Check if config file path is a valid path and finish with .txt
             if (Path.IsPathRooted(temPath))
             {
@@ -91,6 +95,7 @@ namespace TwinCAT.Ads.Wcf
                 writer.WriteLine(forInsertLog + " [ERROR] " + method + ", '" + ex.Message + "'; StackTrace, '" + ex.StackTrace + "'");
             writer.Flush();
             writer.Close();
+            }
         }
         
 
