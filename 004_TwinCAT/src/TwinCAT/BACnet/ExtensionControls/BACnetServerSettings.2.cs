@@ -326,9 +326,9 @@ namespace TwinCAT.BACnet.ExtensionControls
         private void ecatUnmapButton_Click(object sender, EventArgs e)
         {
             if (ioBusMapDropBox.SelectedItem == null ||
-                (ioBusMappingThread != null && ioBusMappingThread.ThreadState == System.Threading.ThreadState.Running) ||
-                (plcMappingThread != null && plcMappingThread.ThreadState == ThreadState.Running) ||
-                (plcUnMappingThread != null && plcUnMappingThread.ThreadState == ThreadState.Running))
+                (ioBusMappingThread != null && ioBusMappingThread.IsAlive) ||
+                (plcMappingThread != null && plcMappingThread.IsAlive) ||
+                (plcUnMappingThread != null && plcUnMappingThread.IsAlive))
                 return;
 
             RemoveIoBusMapping(ioBusMapDropBox.SelectedItem.ToString());
@@ -340,7 +340,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         {
             // PLC mapping is guarded by flags set right away rather than by thread state, so a
             // double click cannot start a second run before the thread begins.
-            if (bPlcMappingInProgress || bPlcUnMapInProgress || (ioBusMappingThread != null && ioBusMappingThread.ThreadState == System.Threading.ThreadState.Running))
+            if (bPlcMappingInProgress || bPlcUnMapInProgress || (ioBusMappingThread != null && ioBusMappingThread.IsAlive))
                 return;
 
             bPlcMappingInProgress = true;
@@ -379,7 +379,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             if (bPlcMappingInProgress ||
                 bPlcUnMapInProgress ||
                 plcMapDropBox.SelectedItem == null || 
-                (ioBusMappingThread != null && ioBusMappingThread.ThreadState == System.Threading.ThreadState.Running))
+                (ioBusMappingThread != null && ioBusMappingThread.IsAlive))
                 return;
 
             bPlcUnMapInProgress = true;
