@@ -76,7 +76,8 @@ namespace TCEVENTVIEWERLib {
     /// <summary>
     /// Maps .NET event add and remove onto connection-point Advise and Unadvise. Each added handler
     /// gets its own sink and its own Advise. The connection point is looked up on the first add and
-    /// released when the last sink of any event type is removed.
+    /// released when the last sink of any event type is removed or when Dispose unadvises the sinks
+    /// left.
     /// </summary>
     internal sealed partial class _ITcEventViewEvents_EventProvider : _ITcEventViewEvents_Event, System.IDisposable {
         private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
@@ -337,6 +338,16 @@ namespace TCEVENTVIEWERLib {
         }
 
         public void Dispose() {
+            lock (this) {
+                if ((m_ConnectionPoint != null)) {
+                    foreach (_ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper in m_aEventSinkHelpers) {
+                        m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                    }
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
+                    m_ConnectionPoint = null;
+                    m_aEventSinkHelpers = null;
+                }
+            }
             System.GC.SuppressFinalize(this);
         }
     }
