@@ -57,15 +57,16 @@ namespace BACnetExtensionCtrl
 
 		/// <summary>
 		/// Finalizer releases the COM references held for the tree item and the system manager, so
-		/// they are not kept alive after this object is collected.
+		/// they are not kept alive after this object is collected. Only this object's reference is
+		/// released; other users of the same runtime wrapper keep theirs.
 		/// </summary>
 		~BACnetDeviceExtension()
 		{
 			if (_ipTreeItem != null)
-				Marshal.FinalReleaseComObject(_ipTreeItem);
+				Marshal.ReleaseComObject(_ipTreeItem);
 
 			if (_ipSysMan  != null)
-				Marshal.FinalReleaseComObject(_ipSysMan);
+				Marshal.ReleaseComObject(_ipSysMan);
 		}
 
 		public System.String Extension(EXTENSION_TYPE extensionType, System.Int32 extensionIdx)
@@ -257,7 +258,7 @@ namespace BACnetExtensionCtrl
 
         private bool CheckLoadConfiguration()
         {
-            if (this._extOwner.TcMessageBox("No BACnet device loaded. Reload configuration ?", TCMESSAGEBOX_TYPE.TCMESSAGEBOXTYPE_OKCANCEL) == TCMESSAGEBOX_RESULT.TCMESSAGEBOXRESULT_OK)
+            if (this._extOwner != null && this._extOwner.TcMessageBox("No BACnet device loaded. Reload configuration ?", TCMESSAGEBOX_TYPE.TCMESSAGEBOXTYPE_OKCANCEL) == TCMESSAGEBOX_RESULT.TCMESSAGEBOXRESULT_OK)
             {
                 ExtHelper.ReloadDevices(_ipSysMan);
                 return true;
