@@ -392,12 +392,14 @@ namespace BACnetExtensionCtrl
 
 		public override void UpdateData(bool bSaveAndValidate)
 		{
-			// Saving disposes the ADS client, so adsClient cannot be connected again afterwards.
+			// Saving disposes the ADS client and replaces it with a fresh one, which ConnectAds
+			// connects again on the next read.
 			if (bSaveAndValidate)
 			{
                 if (adsClient.IsConnected)
                 {
                     adsClient.Dispose();
+                    adsClient = new TcAdsClient();
                 }
 			}
 			base.UpdateData(bSaveAndValidate);
