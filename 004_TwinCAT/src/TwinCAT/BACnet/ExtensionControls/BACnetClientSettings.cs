@@ -1517,7 +1517,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                 saveFileDialog.FileName = (string)this.fileComboBox.SelectedItem;
                 // Tree item names end in " (<module>)", as set in createObjButton_Click. The part
                 // before the last "(" becomes the suggested name, so "Log (M1)" gives "Log ". The
-                // Shift path cuts at " (" and gives "Log".
+                // Shift path cuts at " (" and gives "Log". A name without one is taken whole.
                 int nameEnd = saveFileDialog.FileName.LastIndexOf("(");
                 if (nameEnd >= 0)
                     saveFileDialog.FileName = saveFileDialog.FileName.Substring(0, nameEnd);
@@ -1535,7 +1535,8 @@ namespace TwinCAT.BACnet.ExtensionControls
                 try
                 {
                     string fileName = (string)this.fileComboBox.SelectedItem;
-                    fileName = System.IO.Path.GetTempPath() + fileName.Substring(0, fileName.LastIndexOf(" ("));
+                    int nameEnd = fileName.LastIndexOf(" (");
+                    fileName = System.IO.Path.GetTempPath() + (nameEnd >= 0 ? fileName.Substring(0, nameEnd) : fileName);
 
                     AsyncFileOperation openOperation = bacnetClient.StartFileRead(objId, fileName);
                     FileTransferProgressDialog progressDlg = new FileTransferProgressDialog();
