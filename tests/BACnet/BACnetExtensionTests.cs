@@ -57,6 +57,23 @@ namespace Tests.BACnet
             Assert.Equal(new[] { "BACnetObjectOfflineProperties.ExtensionPP", "BACnetObjectProperties.ExtensionPP" }, tree.Host.PageProgIds(dynamic));
         }
 
+        // A new object gets the first identifier that its own server leaves free, also right
+        // after an object was added to another device's server.
+        [Fact]
+        public void NewObjectAfterOneOfAnotherDeviceGetsAFreeIdentifier()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(33), 33);
+            BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput);
+            BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput);
+            BACnetServerConfiguration.CreateObject(BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(34), 34), BACnetObjectType.AnalogInput);
+
+            BACnetServerConfiguration.CreateObject(server, BACnetObjectType.AnalogInput);
+
+            Assert.Equal(new uint[] { 0, 1, 2 }, Enumerable.Range(1, server.ChildCount).Select(i => BACnetObjectConfiguration.ReadProperty<BACnetObjectIdentifier>(server.get_Child(i), BACnetPropertyIdentifier.ObjectIdentifier))
+                .Where(id => id.GetObjType() == BACnetObjectType.AnalogInput).Select(id => id.GetInstanceId()));
+        }
+
         // Recalc of a new device sets the task that the System Manager gave it to 40 ms.
         [Fact]
         public void RecalcSetsTheDevicesTaskTo40ms()
