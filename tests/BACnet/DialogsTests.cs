@@ -170,6 +170,28 @@ namespace Tests.BACnet
             Assert.Equal(5ul, new AdvancedSettingsDialog(device).ReadAdvancedParameter("MAX_PARALLEL_COV_SUBS"));
         }
 
+        // Check configuration sets a device that shares another device's adapter (its Oid names
+        // that device) to multi-protocol mode, also where a third device that shares it comes
+        // first.
+        [Fact]
+        public void CheckConfigSetsMultiProtocolModeOnASharedAdapter()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(49);
+            ITcSmTreeItem other = device.Parent.CreateChild("Device 2", 0);
+            TcSmTreeItem shared = (TcSmTreeItem)device.Parent.CreateChild("Device 3", 0);
+            foreach (ITcSmTreeItem item in new[] { device, other })
+                item.ConsumeXml("<TreeItem><DeviceDef><AddressInfo><TCom><Oid>" + (0x03010000 + shared.ItemId * 16) + "</Oid></TCom></AddressInfo></DeviceDef></TreeItem>");
+            // a target of its own, with a description
+            tree.SysMan.SetTargetNetId("127.0.0.1.149.1");
+            BACnetTree.Seed("127.0.0.1.149.1 10000 700 1 " + BitConverter.ToString(System.Text.Encoding.UTF8.GetBytes("<TcTargetDesc></TcTargetDesc>")).Replace("-", ""));
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
+
+            extension.CheckConfig();
+
+            Assert.Equal(BACnetDeviceConfiguration.NetworkAdapterMode.MultiProtocol, BACnetDeviceConfiguration.GetNetworkAdapterMode(tree.SysMan, Xml(device)));
+        }
+
         // The filter values entered from the system manager settings go to every analog input of
         // the device's servers, and the settings dialog closes.
         [Fact]
@@ -199,6 +221,34 @@ namespace Tests.BACnet
             Assert.Equal(0.5f, XmlHelper.ReadParameterValueSingle(doc, "TcIoBACnetPropCfg_PropFaultDeadband"));
             Assert.Equal(0.25f, XmlHelper.ReadParameterValueSingle(doc, "TcIoBACnetPropCfg_PropPt1DampFactor"));
             Assert.False(XmlHelper.ValueParameterExists(Xml(output), "TcIoBACnetPropCfg_PropAvgFilterCycles"));
+            Assert.True(dialog.IsDisposed);
+        }
+
+        // A fault deadband that is no number is refused with a message; the analog inputs keep
+        // the filter values they have.
+        [Fact]
+        public void FilterSettingsThatAreNoNumberLeaveTheAnalogInputs()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(26);
+            ITcSmTreeItem input = BACnetServerConfiguration.CreateObject(BACnetDeviceConfiguration.CreateBACnetServer(device, 26), BACnetObjectType.AnalogInput, 1u);
+            XmlDocument doc = Xml(input);
+            XmlHelper.AddParameterReal(doc, "TcIoBACnetPropCfg_PropFaultDeadband", 50988077ul);
+            XmlHelper.WriteParameterValue(doc, "TcIoBACnetPropCfg_PropFaultDeadband", 0.5f);
+            XmlHelper.ConsumeAll(input, doc);
+            BACnetDeviceExtension extension = (BACnetDeviceExtension)tree.Host.Extension(device);
+
+            SysManSettingsDialog dialog = new SysManSettingsDialog(extension, (ITcSmExtensionOwner)device, device);
+            dialog.Show();
+            Answer<FilterFaultdeadbandSettingsDialog>(d =>
+            {
+                d.faultdeadbandBox.Text = "half";
+                AnswerMessage(caption => { });
+                ((Button)d.AcceptButton).PerformClick();
+            });
+            Click(dialog, "filterEnableCheckbox_CheckedChanged");
+
+            Assert.Equal(0.5f, XmlHelper.ReadParameterValueSingle(Xml(input), "TcIoBACnetPropCfg_PropFaultDeadband"));
             Assert.True(dialog.IsDisposed);
         }
 
@@ -359,6 +409,46 @@ namespace Tests.BACnet
             Assert.NotNull(XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/PlcMapping[ProjectName='Plc1']"));
         }
 
+        // A PLC automapping makes the objects of each element of an array of BACnet FBs that is a
+        // member of a BACnet FB: the FB's structured view holds one object per element.
+        [Fact]
+        public void PlcMappingMakesTheObjectsOfAnFbArrayMember()
+        {
+            string tpy = Path.GetTempFileName();
+            File.WriteAllText(tpy, "<PlcProjectInfo><DataTypes>" +
+                "<DataType><Name>FB_BACnet_AI</Name><BitSize>32</BitSize><SubItem><Name>fPV</Name><Type>REAL</Type><BitSize>32</BitSize><BitOffs>0</BitOffs>" +
+                "<Properties><Property><Name>BACnet_ObjectType</Name><Value>AI</Value></Property><Property><Name>BACnet_PresentValue</Name><Value></Value></Property></Properties></SubItem></DataType>" +
+                "<DataType><Name>ARRAY [1..2] OF FB_BACnet_AI</Name><Type>FB_BACnet_AI</Type><BitSize>64</BitSize><ArrayInfo><LBound>1</LBound><Elements>2</Elements></ArrayInfo></DataType>" +
+                "<DataType><Name>FB_BACnet_Room</Name><BitSize>64</BitSize><SubItem><Name>aAI</Name><Type>ARRAY [1..2] OF FB_BACnet_AI</Type><BitSize>64</BitSize><BitOffs>0</BitOffs></SubItem></DataType>" +
+                "</DataTypes><Symbols><Symbol><Name>.fbRoom</Name><Type>FB_BACnet_Room</Type><IGroup>61488</IGroup><IOffset>0</IOffset><BitSize>64</BitSize></Symbol></Symbols></PlcProjectInfo>");
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(26), 26);
+            tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc1", (int)TREEITEMTYPES.TREEITEMTYPE_IECLZS).ConsumeXml("<TreeItem><PlcDef><ProjectPath>" + tpy + "</ProjectPath></PlcDef></TreeItem>");
+            BACnetServerSettings page = new BACnetServerSettings();
+            string summary = null;
+            OnPage(page, () =>
+            {
+                page.Init2(tree.SysMan, server, null, true, false, 0x409);
+                Find<ComboBox>(page, "plcMapDropBox").SelectedItem = "Plc1";
+                Answer<LogMessageBox>(d =>
+                {
+                    summary = Find<TextBox>(d, "logTextBox").Text;
+                    ((Button)d.AcceptButton).PerformClick();
+                });
+                Find<Button>(page, "plcMapButton").PerformClick();
+                for (int i = 0; i < 200 && summary == null; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(50);
+                }
+            });
+
+            Assert.Contains("Plc mapping created objects:\t\t3\r\n", summary);
+            ITcSmTreeItem view = server.LookupChild("fbRoom (BACnet Structured View Object)");
+            Assert.Equal(new[] { "fbRoom.aAI[1] (BACnet Analog Input Object)", "fbRoom.aAI[2] (BACnet Analog Input Object)" },
+                Enumerable.Range(1, view.ChildCount).Select(i => view.get_Child(i).Name));
+        }
+
         // Removing a PLC project's mapping, shown in its progress dialog, deletes the objects the
         // mapping created and its record, and keeps the other objects.
         [Fact]
@@ -517,6 +607,28 @@ namespace Tests.BACnet
             Assert.True(dialog.IsDisposed);
         }
 
+        // A backup that fails once the device is in backup mode (here the device refuses to
+        // read a configuration file's size) ends the device's backup mode.
+        [Fact]
+        public void FailedBackupEndsTheBackupMode()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem device = tree.AddDevice(47);
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(device, 1001);
+            TcAdsClient ads = Ads(device, client);
+            ads.Write(0x81000000, 0, new AdsStream(BitConverter.GetBytes(1001)));
+            BACnetObjectIdentifier file = new BACnetObjectIdentifier(BACnetObjectType.File, 1);
+            ads.Write(0x80000000 + (uint)BACnetPropertyIdentifier.ConfigurationFiles, new BACnetObjectIdentifier(BACnetObjectType.Device, 1001).objId, new AdsStream(BitConverter.GetBytes(file.objId)));
+            AmsRouter.SetReadHandler(ads.ServerNetID.ToString(), ads.ServerPort, (group, offset, stored) =>
+                group == 0x80000000 + (uint)BACnetPropertyIdentifier.FileSize ? throw new AdsErrorException(AdsErrorCode.DeviceInvalidAccess) : stored);
+
+            AsyncBackupRestoreOperation backup = new BacnetClientConnection(client, tree.SysMan).StartBackup(new BACnetCharacterString("pw"), Path.GetTempPath());
+            backup.m_thread.Join();
+
+            Assert.Equal(AsynchronousOperation.AsyncStatus.CompleteError, backup.Status);
+            Assert.Equal((uint)BACnetReinitializedStateOfDevice.endbackup, BitConverter.ToUInt32(Read(ads, 0x81800000), 0));
+        }
+
         // A wizard operation that has ended before its progress dialog is shown closes the dialog
         // all the same (the test's timer would close it otherwise).
         [Fact]
@@ -536,6 +648,36 @@ namespace Tests.BACnet
             }
 
             Assert.False(closedByTimer);
+        }
+
+        // Online too, the wizard's deactivation of an input of a remote object moves the
+        // configuration of the remaining inputs to the offsets of their symbols.
+        [Fact]
+        public void WizardDeactivationOnlineMovesTheRemainingInputs()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem client = BACnetDeviceConfiguration.CreateBACnetClient(tree.AddDevice(27), 1001);
+            ITcSmTreeItem remote = client.CreateChild("Remote", 48, "", XmlHelper.GetRevCLSID(client, 0x03060300u + (uint)BACnetObjectType.AnalogInput));
+            XmlDocument doc = Xml(remote);
+            BACnetObjectConfiguration.AddInputSymbol(doc, (ushort)BACnetPropertyIdentifier.PresentValue, (ushort)BACnetObjectType.AnalogInput, true, new BACnetObjectConfiguration.RemotePdCfg());
+            BACnetObjectConfiguration.AddInputSymbol(doc, (ushort)BACnetPropertyIdentifier.StatusFlags, (ushort)BACnetObjectType.AnalogInput, true, new BACnetObjectConfiguration.RemotePdCfg());
+            XmlHelper.ConsumeAll(remote, doc);
+            BACnetObjectIdentifier id = new BACnetObjectIdentifier(BACnetObjectType.AnalogInput, 0);
+            ProcessDataWizardOperation operation = new ProcessDataWizardOperation
+            {
+                bOfflineMode = false, bClientMode = true, bDeactivateProcessData = true, deActivateProcessDataMode = "Read",
+                selectedProps = new List<BACnetPropertyIdentifier> { BACnetPropertyIdentifier.PresentValue },
+                objList = new Dictionary<BACnetObjectIdentifier, ProcessDataWizardOperation.ObjInfo> { { id, new ProcessDataWizardOperation.ObjInfo
+                    { objId = id, objType = BACnetObjectType.AnalogInput, bIsSelected = true, objItem = remote, doc = Xml(remote) } } }
+            };
+
+            operation.StartProcessDataActions();
+            operation.m_thread.Join();
+
+            doc = Xml(remote);
+            ClientPDInCfg statusFlags = Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetClientPdInCfg")).Single();
+            Assert.Equal((ushort)BACnetPropertyIdentifier.StatusFlags, statusFlags.propId);
+            Assert.Equal(XmlHelper.GetSymbolBitOffs(doc, "Inputs", PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.StatusFlags).propName), (uint)statusFlags.bitOffs);
         }
 
         // The password entered reaches the device's restart request.
