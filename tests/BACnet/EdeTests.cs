@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TCatSysManagerLib;
+using TwinCAT.BACnet.Ads;
 using TwinCAT.BACnet.Controls;
 using TwinCAT.BACnet.Extension;
 using TwinCAT.BACnet.BACnetDefinitions;
@@ -85,6 +86,20 @@ namespace Tests.BACnet
             export.StartExport();
             export.m_thread.Join();
             Assert.Contains("AI_5,43,Outside,0,5,from device,,,,N,Y,,,,62,", File.ReadAllLines(file.Replace(".csv", "_EDE.csv")));
+        }
+
+        // An export whose files cannot be written (their folder is missing) ends in an error.
+        [Fact]
+        public void ExportThatCannotWriteEndsInAnError()
+        {
+            BACnetTree tree = new BACnetTree();
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(tree.AddDevice(46), 46);
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "export.csv");
+
+            EdeProcessing export = new EdeProcessing(server.Parent, server, tree.SysMan, file, true, false, false, false, false, false, false);
+            export.StartExport();
+            export.m_thread.Join();
+            Assert.Equal(AsynchronousOperation.AsyncStatus.CompleteError, export.Status);
         }
 
         private static string[] Names(ITcSmTreeItem item)
