@@ -165,6 +165,98 @@ namespace Tests.BACnet
             Assert.True(Field<List<UserControl>>(inPage, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue).checkEnable.Checked);
         }
 
+        // A change of a read setting's text keeps the tick modulo and the read mode stored for
+        // the property (tick modulo 10, confirmed COV, as the wizard stores them); a choice of
+        // COV or polling replaces the mode.
+        [Fact]
+        public void ReadSettingsKeepTheStoredTickModuloAndReadMode()
+        {
+            ITcSmTreeItem client = Item(Device(), "Client", 0x030A0120);
+            ITcSmTreeItem remote = Item(client, "Remote", RemoteAnalogInputClass, "TcIoBACnetPropCfg_PropObjectIdentifier", "3");
+            string presentValue = PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.PresentValue).propName;
+            ProcessInDataSettings page = new ProcessInDataSettings();
+            page.Init2(sysMan, remote, null, true, true, 0x409);
+            ProcessDataRead read = Field<List<UserControl>>(page, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue);
+            read.checkEnable.Checked = true;
+            Click(read, "checkEnable_CheckStateChanged");
+            XmlDocument doc = Xml(remote);
+            ClientPDInCfg cfg = Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetClientPdInCfg")).Single();
+            cfg.flags = 0x0A05;
+            XmlHelper.WriteParameterHexData(doc, "TcIoBACnetClientPdInCfg", Deserializer<ClientPDInCfg>.RawSerialize(cfg));
+            XmlHelper.ConsumeParameters(remote, doc);
+
+            page.SetActivate(true);
+            read = Field<List<UserControl>>(page, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue);
+            Field<TextBox>(read, "cycleTimeBox").Text = "2000";
+            cfg = Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(Xml(remote), "TcIoBACnetClientPdInCfg")).Single();
+            Assert.Equal(2000u, cfg.timeDataPoll);
+            Assert.Equal(0x0A05, cfg.flags);
+
+            Field<CheckBox>(read, "checkUsePolling").Checked = true;
+            Click(read, "checkUsePolling_Click");
+            cfg = Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(Xml(remote), "TcIoBACnetClientPdInCfg")).Single();
+            Assert.Equal(PdReadMode.CovAndPolling, cfg.GetReadMode());
+            Assert.Equal(10, cfg.GetTickModulo());
+        }
+
+        // The client's Cyclic Data page keeps the cycles stored for the client when it opens, and
+        // for a client without them stores the defaults it shows (the process data wizard reads
+        // the requests per second).
+        [Fact]
+        public void CyclicDataKeepsTheStoredCyclesAndStoresTheDefaults()
+        {
+            ITcSmTreeItem client = Item(Device(), "Client", 0x030A0120);
+            ITcSmTreeItem fresh = Item(client.Parent, "Fresh", 0x030A0120);
+            XmlDocument settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)client);
+            XmlHelper.WriteExtensionPara(settings, "READCYCLE", 2000u);
+            XmlHelper.WriteExtensionPara(settings, "WRITECYCLE", 500u);
+            XmlHelper.WriteExtensionPara(settings, "PERSEC", 20u);
+            XmlHelper.ConsumeExtensionXml(null, (ITcSmExtensionOwner)client, settings);
+
+            new BACnetClientCyclicData().Init2(sysMan, client, null, true, true, 0x409);
+            new BACnetClientCyclicData().Init2(sysMan, fresh, null, true, true, 0x409);
+
+            string[] cycles = { "READCYCLE", "WRITECYCLE", "PERSEC" };
+            settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)client);
+            Assert.Equal(new uint[] { 2000, 500, 20 }, cycles.Select(p => XmlHelper.ReadExtensionParaUInt(settings, p)));
+            settings = XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)fresh);
+            Assert.Equal(new uint[] { 1000, 1000, 200 }, cycles.Select(p => XmlHelper.ReadExtensionParaUInt(settings, p)));
+        }
+
+        // The statistics of the client's Cyclic Data page count the read requests of each tick,
+        // also of a property read at tick modulo 255.
+        [Fact]
+        public void CyclicDataCountsTheRequestsPerCycle()
+        {
+            ITcSmTreeItem client = Item(Device(), "Client", 0x030A0120);
+            ITcSmTreeItem remote = Item(client, "Remote", RemoteAnalogInputClass, "TcIoBACnetPropCfg_PropObjectIdentifier", "3");
+            string presentValue = PropertyDescriptions.GetPropDesc(BACnetPropertyIdentifier.PresentValue).propName;
+            ProcessInDataSettings inPage = new ProcessInDataSettings();
+            inPage.Init2(sysMan, remote, null, true, true, 0x409);
+            ProcessDataRead read = Field<List<UserControl>>(inPage, "m_rows").OfType<ProcessDataRead>().Single(r => r.propName.Text == presentValue);
+            read.checkEnable.Checked = true;
+            Click(read, "checkEnable_CheckStateChanged");
+            XmlDocument doc = Xml(remote);
+            ClientPDInCfg cfg = Deserializer<ClientPDInCfg>.RawDeserializeArray(XmlHelper.ReadParameterHexData(doc, "TcIoBACnetClientPdInCfg")).Single();
+            cfg.flags = 0xFF02;
+            XmlHelper.WriteParameterHexData(doc, "TcIoBACnetClientPdInCfg", Deserializer<ClientPDInCfg>.RawSerialize(cfg));
+            XmlHelper.ConsumeParameters(remote, doc);
+
+            BACnetClientCyclicData page = new BACnetClientCyclicData();
+            string[] statistics = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, client, null, true, true, 0x409);
+                page.SetActivate(true);
+                Application.DoEvents();
+                Field<Thread>(page, "updateThread")?.Join();
+                Application.DoEvents();
+                statistics = Find<TextBox>(page, "statTxtBox").Lines.Zip(Find<TextBox>(page, "statValBox").Lines, (t, v) => t + " " + v).ToArray();
+            });
+
+            Assert.Contains("Max. Read Req./Cycle: 1", statistics);
+        }
+
         // An optional property goes alone; one of a numbered option level takes its whole group.
         [Fact]
         public void PropertyCfgDisablesOptionalProperties()
@@ -251,6 +343,25 @@ namespace Tests.BACnet
             });
 
             Assert.Equal(new[] { "04.03.2024 10:15:00.00", "01.03.2024 09:00:00.00" }, stamps);
+        }
+
+        // Get Alarm Summary of a server whose device does not answer ends with the error in the
+        // status line.
+        [Fact]
+        public void AlarmSummaryOfAnUnreachableServerShowsTheError()
+        {
+            ITcSmTreeItem server = Item(Device(), "Server", ServerClass, "BACnetServerConfiguration.adsPort", 0x7B02.ToString());
+            BACnetAlarmingView page = new BACnetAlarmingView();
+            string status = null;
+            OnPage(page, () =>
+            {
+                page.Init2(sysMan, server, null, true, true, 0x409);
+                Field<Thread>(page, "updateThread")?.Join();
+                Application.DoEvents();
+                status = Find<Label>(page, "statusLabel").Text;
+            });
+
+            Assert.Equal("Error getting AlarmSummary", status);
         }
     }
 }
