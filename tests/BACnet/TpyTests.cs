@@ -40,5 +40,22 @@ namespace Tests.BACnet
             }
             Directory.Delete(dir, true);
         }
+
+        // The time stamp type of the TPY is as long as its members (choice and date with time),
+        // a third of the array of the three event time stamps.
+        [Fact]
+        public void TimeStampTypeIsAsLongAsItsMembers()
+        {
+            ITcSmTreeItem server = BACnetDeviceConfiguration.CreateBACnetServer(new BACnetTree().AddDevice(48), 48);
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".tpy");
+
+            new TwinCAT.BACnet.BACnetTpyGenerator.TpyFileBuilder().Generate(file, server.Parent);
+
+            XmlDocument tpy = new XmlDocument();
+            tpy.Load(file.Replace(".tpy", "_1.tpy"));
+            Assert.Equal("96", tpy.SelectSingleNode("//DataTypes/DataType[Name='ST_BACnet_TimeStamp']/BitSize").InnerText);
+            Assert.Equal("288", tpy.SelectSingleNode("//DataTypes/DataType[Name='ARRAY [1..3] OF ST_BACnet_TimeStamp']/BitSize").InnerText);
+            File.Delete(file.Replace(".tpy", "_1.tpy"));
+        }
     }
 }
