@@ -84,6 +84,15 @@ namespace Tests.Wcf
             Assert.Equal(new byte[] { 8, 7 }, m_host.Simplex.Read(NetId, Port, 0x4020L, 20L, 2));
         }
 
+        // Every call writes the same log file: calls at the same time must not fail on it.
+        [Fact]
+        public void CallsAtTheSameTimeAllSucceed()
+        {
+            m_host.Simplex.Write(NetId, Port, 0x4020, 48, new byte[] { 3, 4 });
+            System.Threading.Tasks.Parallel.For(0, 200,
+                i => Assert.Equal(new byte[] { 3, 4 }, new TwinCAT.Ads.Wcf.TcAdsService().Read(NetId, Port, 0x4020, 48, 2)));
+        }
+
         [Fact]
         public void ReadWriteAnswersWithWhatTheDeviceHolds()
         {
