@@ -277,9 +277,9 @@ namespace TwinCAT.BACnet
                     stRet[iatr].tLeaseObt = System.DateTime.FromFileTimeUtc((long)BitConverter.ToUInt32((_NetAdapterStream as System.IO.MemoryStream).GetBuffer(), iOffset + 632));
                     stRet[iatr].tLeaseExp = System.DateTime.FromFileTimeUtc((long)BitConverter.ToUInt32((_NetAdapterStream as System.IO.MemoryStream).GetBuffer(), iOffset + 636));
 
-                    // The next record's position is taken from this record's pNext field and used
-                    // as a byte offset into the buffer, not as iatr * 640.
-                    iOffset = Convert.ToInt32(stRet[iatr].pNext);
+                    // Records sit 640 bytes apart in the buffer. pNext holds a pointer in the
+                    // remote system's memory, so it is not used to locate the next record.
+                    iOffset += 640;
                 }
             }
             catch (Exception Ex)
