@@ -12,7 +12,8 @@ namespace BACnetExtensionCtrl
 {
     /// <summary>
     /// COM entry point for a single object item. usedIds is static, so every object extension in
-    /// the process shares one list of identifiers.
+    /// the process shares one list of identifiers, that of one client or server item
+    /// (usedListOwnerPath).
     /// </summary>
     [ProgId("BACnetExtensionCtrl.BACnetObjectExtension")]
     [ComVisible(true)]
@@ -20,6 +21,7 @@ namespace BACnetExtensionCtrl
     public class BACnetObjectExtension : ITcSmExtension4
     {
         static List<int> usedIds = new List<int>();
+        static string usedListOwnerPath = null;
         private bool isRemoteObj = false;
         private bool isDynamicObj = false;
         private BACnetDefinitions.BACnetObjectType objType;
@@ -179,6 +181,7 @@ namespace BACnetExtensionCtrl
                     usedIds.Add(bacNetObjId);    // add to list
                 }
             }
+            usedListOwnerPath = ipObj.PathName;
         }
 
         public static void ClearObjIdList()
@@ -202,9 +205,9 @@ namespace BACnetExtensionCtrl
             ITcSmTreeItem top = GetClientServerTreeItem(ipObj);       // search to the top of the tree
             XmlDocument doc = new XmlDocument();
 
-            // The cache is trusted only while its size matches the number of items in the tree.
-            // Any mismatch triggers a full rebuild.
-            if (usedIds.Count != GetChildCount(top))
+            // The cache is trusted only while its size matches the number of items in the tree
+            // and it was filled for this client or server. Any mismatch triggers a full rebuild.
+            if (usedIds.Count != GetChildCount(top) || usedListOwnerPath != top.PathName)
                 ClearObjIdList();
             if (usedIds.Count == 0)
                 InitObjIdList(top, ipObj);
@@ -244,7 +247,7 @@ namespace BACnetExtensionCtrl
             ITcSmTreeItem top = GetClientServerTreeItem(ipObj);       // search to the top of the tree
             XmlDocument doc = new XmlDocument();
 
-            if (usedIds.Count != GetChildCount(top))
+            if (usedIds.Count != GetChildCount(top) || usedListOwnerPath != top.PathName)
                 ClearObjIdList();
             if (usedIds.Count == 0)
                 InitObjIdList(top, ipObj);
