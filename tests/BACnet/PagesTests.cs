@@ -81,6 +81,26 @@ namespace Tests.BACnet
             Assert.Equal(1, written.manualSettings);
         }
 
+        // The adapter box offers every Ethernet adapter of the target: the target's table holds
+        // its entries 640 bytes apart, and an entry's pNext is an address in the target's memory.
+        [Fact]
+        public void DeviceSettingsOfferEachAdapterOfTheTarget()
+        {
+            ITcSmTreeItem device = Device(65535);
+            sysMan.SetTargetNetId("127.0.0.1.150.1");
+            byte[] table = new byte[2 * 640];
+            BitConverter.GetBytes(0x0235A8C0u).CopyTo(table, 0);
+            System.Text.Encoding.ASCII.GetBytes("Intel(R) Ethernet").CopyTo(table, 268);
+            System.Text.Encoding.ASCII.GetBytes("Realtek Ethernet").CopyTo(table, 640 + 268);
+            BACnetTree.Seed("127.0.0.1.150.1 10000 701 1 " + BitConverter.ToString(table).Replace("-", ""));
+            BACnetDeviceSettings page = new BACnetDeviceSettings();
+            page.Init2(sysMan, device, null, true, true, 0x409);
+
+            Click(page, "adapterBox_DropDown");
+
+            Assert.Equal(new[] { "Intel(R) Ethernet", "Realtek Ethernet" }, Field<ComboBox>(page, "adapterBox").Items.Cast<string>());
+        }
+
         // The diagnosis page shows each statistic once, also when a second read (the update
         // timer's) comes before the first one is drawn on the page's thread.
         [Fact]
