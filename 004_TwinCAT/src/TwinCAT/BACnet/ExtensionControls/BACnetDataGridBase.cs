@@ -629,7 +629,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
             else if (gridEntry.eDesc.DispType(objType) == DisplayType.DISPLAYTYPE_ENUM)
             {
-                if (gridEntry.Value.GetType().IsEnum)
+                if (gridEntry.Value != null && gridEntry.Value.GetType().IsEnum)
                 {
                     if (!offlineViewMode)
                     {
