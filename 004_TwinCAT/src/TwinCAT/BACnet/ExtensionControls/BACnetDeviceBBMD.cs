@@ -407,7 +407,10 @@ namespace TwinCAT.BACnet.ExtensionControls
                 }catch(Exception){settings.udpPort = 47808;}
 
                 byte[] settingsData = ExtensionHelper.Deserializer<BBMDSettings>.RawSerialize(settings);
-                byte[] tableData = ExtensionHelper.Deserializer<BDTEntry>.RawSerializeArray(bdtEntries.ToArray());
+                byte[] tableData = BbmdTabControl.SelectedIndex == 0
+                    ? ExtensionHelper.Deserializer<BDTEntry>.RawSerializeArray(bdtEntries.ToArray())
+                    : ExtensionHelper.ArrayHelper.CropArray(ExtensionHelper.XmlHelper.ReadParameterHexData(doc, "TcIoBACnetBBMDSettings"),
+                                                            Marshal.SizeOf(typeof(BBMDSettings)));
 
                 // The order is settings first, then table entries. ProduceXml and UpdateOfflineBDT
                 // rely on this order when they split the blob.
