@@ -121,6 +121,38 @@ namespace Tests.BACnet
             Assert.Equal(names.Distinct(), names);
         }
 
+        // With Show changes on, the diagnosis page of a client whose device has only the plain
+        // client statistics (no Privalix group) shows the client's fields without the per-second
+        // rates of the diagnosis fields: the pairing by position skips the ClientInfo entry.
+        [Fact]
+        public void ClientStatisticsShowNoRatesOfOtherRows()
+        {
+            ITcSmTreeItem client = Item(Device(47811), "Client", 0x030A0120, "BACnetClientConfiguration.adsPort", "47811");
+            BACnetTree.Seed("127.0.0.1.2.1 47811 0x84800000 0 00000000 C0A8000A C0BA 0000 01000000 04000000 00000000 08000000 03000000 01000000 78000000 00000000 00000000 60090000 00000000 0F000000 00000000");
+            AmsRouter.SetReadHandler("127.0.0.1.2.1", 47811, (group, offset, stored) =>
+                group == 0x84400000 ? throw new AdsErrorException(AdsErrorCode.DeviceInvalidAccess) : stored);
+            BACnetDeviceStatistics page = new BACnetDeviceClientStatistics();
+            page.CreateControl();
+            page.Init2(sysMan, client, null, true, true, 0x409);
+
+            Click(page, "showChangesToolStripMenuItem_Click");
+            try
+            {
+                page.UpdateOnlineOfflineData(false, new TcAdsClient());
+                page.UpdateOnlineOfflineData(false, new TcAdsClient());
+                Application.DoEvents();
+            }
+            finally
+            {
+                Click(page, "showChangesToolStripMenuItem_Click");
+                Click(page, "autoUpdateToolStripMenuItem_Click");
+            }
+
+            DataGridViewRow[] rows = Field<DataGridView>(page, "dataGridView1").Rows.Cast<DataGridViewRow>().ToArray();
+            Assert.Equal("47808", rows.Single(r => r.Cells[0].Value.ToString() == "udpPort").Cells[2].Value.ToString());
+            Assert.DoesNotContain(rows, r => r.Cells[2].Value.ToString().Contains("/s)"));
+        }
+
         [Fact]
         public void ObjectOverviewShowsTheSettingsOfflineAndTheDeviceValuesOnline()
         {

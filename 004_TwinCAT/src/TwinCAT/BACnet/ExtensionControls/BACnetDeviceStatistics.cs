@@ -315,7 +315,11 @@ namespace TwinCAT.BACnet.ExtensionControls
                         {
                             // Fields are paired with m_properties by position. This only works
                             // while the top-level entries were added in the same order as the
-                            // fields of BACnetDiagnosis, with ClientInfo added after them.
+                            // fields of BACnetDiagnosis; the ClientInfo entry between them is skipped.
+                            if (m_properties[i].propName == "ClientInfo")
+                            {
+                                i++;
+                            }
                             AppendPerSecValues(m_properties[i], finfo.GetValue(MyDiag), finfo.GetValue(pastDiag), secPassed, null);
                             i++;
                         }
@@ -457,6 +461,7 @@ namespace TwinCAT.BACnet.ExtensionControls
         public override void UpdateOnlineOfflineData(bool noDataRead, TcAdsClient tcAdsClient)
         {
             MethodInvoker methodInvokerDelegate = null;
+            bool bOwnsUpdateFlag = false;
 
             try
             {
@@ -467,6 +472,7 @@ namespace TwinCAT.BACnet.ExtensionControls
                     return;
                 }
                 m_bInUpdateOnlineOfflineData = true;
+                bOwnsUpdateFlag = true;
                 if (!noDataRead)
                 {
                     ReadStatistics(tcAdsClient);
@@ -487,7 +493,10 @@ namespace TwinCAT.BACnet.ExtensionControls
             }
             finally
             {
-                m_bInUpdateOnlineOfflineData = false;
+                if (bOwnsUpdateFlag)
+                {
+                    m_bInUpdateOnlineOfflineData = false;
+                }
             }
         }
 
@@ -505,6 +514,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 				if (adsClient.IsConnected == true)
 				{
 					adsClient.Dispose();
+					adsClient = new TcAdsClient();
 				}
 			}
 			base.UpdateData(bSaveAndValidate);
