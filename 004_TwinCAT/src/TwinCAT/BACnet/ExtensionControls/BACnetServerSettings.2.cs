@@ -143,7 +143,10 @@ namespace TwinCAT.BACnet.ExtensionControls
             if (bSaveAndValidate)
             {
                 if (adsClient.IsConnected)
+                {
                     adsClient.Dispose();
+                    adsClient = new TcAdsClient();
+                }
             }
         }
 
