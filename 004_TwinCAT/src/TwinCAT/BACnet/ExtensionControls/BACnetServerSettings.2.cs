@@ -409,7 +409,7 @@ namespace TwinCAT.BACnet.ExtensionControls
 
             ViewClientObjectsDialog viewDlg = new ViewClientObjectsDialog();
 
-            foreach (BACnetObjectIdentifier objId in dynObjList)
+            foreach (BACnetObjectIdentifier objId in dynObjList ?? new BACnetObjectIdentifier[0])
             {
                 viewDlg.objListBox.Items.Add(objId);
             }
