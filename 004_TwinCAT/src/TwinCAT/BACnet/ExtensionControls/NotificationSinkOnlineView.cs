@@ -631,6 +631,7 @@ namespace TwinCAT.BACnet.ExtensionControls
             if (bSaveAndValidate && adsClient.IsConnected)
             {
                 adsClient.Dispose();
+                adsClient = new TcAdsClient();
             }
             base.UpdateData(bSaveAndValidate);
         }
