@@ -128,14 +128,14 @@ namespace TCEVENTVIEWERLib {
                 if ((m_ConnectionPoint == null)) {
                     Init();
                 }
-                _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = new _ITcEventViewEvents_SinkHelper();
+                _ITcEventViewEvents_SinkHelper sinkHelper = new _ITcEventViewEvents_SinkHelper();
                 int cookie = 0;
                 // One sink and one cookie per handler. Adding the same handler twice advises two
                 // sinks, so that handler then runs twice per event.
-                m_ConnectionPoint.Advise(_ITcEventViewSinkHelper, out cookie);
-                _ITcEventViewSinkHelper.m_dwCookie = cookie;
-                _ITcEventViewSinkHelper.m_ConnectingMachineDelegate = handler;
-                m_aEventSinkHelpers.Add(_ITcEventViewSinkHelper);
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                sinkHelper.m_ConnectingMachineDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
         }
 
@@ -151,13 +151,13 @@ namespace TCEVENTVIEWERLib {
                     int index = 0;
                     if ((0 < count)) {
                         do {
-                            _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                            _ITcEventViewEvents_SinkHelper sinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
                             // Sinks created for the other three events have this delegate null and
                             // are skipped.
-                            if (((_ITcEventViewSinkHelper.m_ConnectingMachineDelegate != null) 
-                                        && (_ITcEventViewSinkHelper.m_ConnectingMachineDelegate.Equals(handler) != false))) {
+                            if (((sinkHelper.m_ConnectingMachineDelegate != null) 
+                                        && (sinkHelper.m_ConnectingMachineDelegate.Equals(handler) != false))) {
                                 m_aEventSinkHelpers.RemoveAt(index);
-                                m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                                m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 // count was read before RemoveAt. With 3 sinks registered, count
                                 // is 3 and the connection point is kept. With 1 sink, count is 1,
                                 // the list is now empty and the connection point is released.
@@ -188,12 +188,12 @@ namespace TCEVENTVIEWERLib {
                 if ((m_ConnectionPoint == null)) {
                     Init();
                 }
-                _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = new _ITcEventViewEvents_SinkHelper();
+                _ITcEventViewEvents_SinkHelper sinkHelper = new _ITcEventViewEvents_SinkHelper();
                 int cookie = 0;
-                m_ConnectionPoint.Advise(_ITcEventViewSinkHelper, out cookie);
-                _ITcEventViewSinkHelper.m_dwCookie = cookie;
-                _ITcEventViewSinkHelper.m_MachineConnectedDelegate = handler;
-                m_aEventSinkHelpers.Add(_ITcEventViewSinkHelper);
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                sinkHelper.m_MachineConnectedDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
         }
 
@@ -208,11 +208,11 @@ namespace TCEVENTVIEWERLib {
                     int index = 0;
                     if ((0 < count)) {
                         do {
-                            _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
-                            if (((_ITcEventViewSinkHelper.m_MachineConnectedDelegate != null) 
-                                        && (_ITcEventViewSinkHelper.m_MachineConnectedDelegate.Equals(handler) != false))) {
+                            _ITcEventViewEvents_SinkHelper sinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                            if (((sinkHelper.m_MachineConnectedDelegate != null) 
+                                        && (sinkHelper.m_MachineConnectedDelegate.Equals(handler) != false))) {
                                 m_aEventSinkHelpers.RemoveAt(index);
-                                m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                                m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 if ((1 < count)) {
                                     break;
                                 }
@@ -238,12 +238,12 @@ namespace TCEVENTVIEWERLib {
                 if ((m_ConnectionPoint == null)) {
                     Init();
                 }
-                _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = new _ITcEventViewEvents_SinkHelper();
+                _ITcEventViewEvents_SinkHelper sinkHelper = new _ITcEventViewEvents_SinkHelper();
                 int cookie = 0;
-                m_ConnectionPoint.Advise(_ITcEventViewSinkHelper, out cookie);
-                _ITcEventViewSinkHelper.m_dwCookie = cookie;
-                _ITcEventViewSinkHelper.m_ConnectFailedDelegate = handler;
-                m_aEventSinkHelpers.Add(_ITcEventViewSinkHelper);
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                sinkHelper.m_ConnectFailedDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
         }
 
@@ -258,11 +258,11 @@ namespace TCEVENTVIEWERLib {
                     int index = 0;
                     if ((0 < count)) {
                         do {
-                            _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
-                            if (((_ITcEventViewSinkHelper.m_ConnectFailedDelegate != null) 
-                                        && (_ITcEventViewSinkHelper.m_ConnectFailedDelegate.Equals(handler) != false))) {
+                            _ITcEventViewEvents_SinkHelper sinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                            if (((sinkHelper.m_ConnectFailedDelegate != null) 
+                                        && (sinkHelper.m_ConnectFailedDelegate.Equals(handler) != false))) {
                                 m_aEventSinkHelpers.RemoveAt(index);
-                                m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                                m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 if ((1 < count)) {
                                     break;
                                 }
@@ -288,12 +288,12 @@ namespace TCEVENTVIEWERLib {
                 if ((m_ConnectionPoint == null)) {
                     Init();
                 }
-                _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = new _ITcEventViewEvents_SinkHelper();
+                _ITcEventViewEvents_SinkHelper sinkHelper = new _ITcEventViewEvents_SinkHelper();
                 int cookie = 0;
-                m_ConnectionPoint.Advise(_ITcEventViewSinkHelper, out cookie);
-                _ITcEventViewSinkHelper.m_dwCookie = cookie;
-                _ITcEventViewSinkHelper.m_ConnectedAllDelegate = handler;
-                m_aEventSinkHelpers.Add(_ITcEventViewSinkHelper);
+                m_ConnectionPoint.Advise(sinkHelper, out cookie);
+                sinkHelper.m_dwCookie = cookie;
+                sinkHelper.m_ConnectedAllDelegate = handler;
+                m_aEventSinkHelpers.Add(sinkHelper);
             }
         }
 
@@ -308,11 +308,11 @@ namespace TCEVENTVIEWERLib {
                     int index = 0;
                     if ((0 < count)) {
                         do {
-                            _ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
-                            if (((_ITcEventViewSinkHelper.m_ConnectedAllDelegate != null) 
-                                        && (_ITcEventViewSinkHelper.m_ConnectedAllDelegate.Equals(handler) != false))) {
+                            _ITcEventViewEvents_SinkHelper sinkHelper = ((_ITcEventViewEvents_SinkHelper)(m_aEventSinkHelpers[index]));
+                            if (((sinkHelper.m_ConnectedAllDelegate != null) 
+                                        && (sinkHelper.m_ConnectedAllDelegate.Equals(handler) != false))) {
                                 m_aEventSinkHelpers.RemoveAt(index);
-                                m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                                m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                                 if ((1 < count)) {
                                     break;
                                 }
@@ -340,8 +340,8 @@ namespace TCEVENTVIEWERLib {
         public void Dispose() {
             lock (this) {
                 if ((m_ConnectionPoint != null)) {
-                    foreach (_ITcEventViewEvents_SinkHelper _ITcEventViewSinkHelper in m_aEventSinkHelpers) {
-                        m_ConnectionPoint.Unadvise(_ITcEventViewSinkHelper.m_dwCookie);
+                    foreach (_ITcEventViewEvents_SinkHelper sinkHelper in m_aEventSinkHelpers) {
+                        m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
                     }
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(m_ConnectionPoint);
                     m_ConnectionPoint = null;
