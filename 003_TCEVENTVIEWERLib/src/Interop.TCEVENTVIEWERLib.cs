@@ -111,7 +111,7 @@ namespace TCEVENTVIEWERLib {
                         183,
                         131});
             m_ConnectionPointContainer.FindConnectionPoint(ref tempGuid, out tempConnectionPoint);
-            m_ConnectionPoint = ((System.Runtime.InteropServices.ComTypes.IConnectionPoint)(tempConnectionPoint));
+            m_ConnectionPoint = tempConnectionPoint;
             // A new list is made each time the connection point is acquired. The previous list was
             // set to null when the last sink was removed.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
