@@ -437,7 +437,7 @@ namespace TCEVENTVIEWERLib {
     /// </summary>
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("EBEBBB52-E9C3-11D2-9FFD-00E01890498A")]
-    [System.Runtime.InteropServices.TypeLibType(((System.Int16)(4160)))]
+    [System.Runtime.InteropServices.TypeLibType(4160)]
     public partial interface ITcEventView {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
@@ -520,7 +520,7 @@ namespace TCEVENTVIEWERLib {
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComSourceInterfacesAttribute("TCEVENTVIEWERLib._ITcEventViewEvents\0\0")]
     [System.Runtime.InteropServices.GuidAttribute("EBEBBB53-E9C3-11D2-9FFD-00E01890498A")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((System.Int16)(2)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(2)]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public partial class TcEventViewClass : ITcEventView, TcEventView, _ITcEventViewEvents_Event {
 
@@ -584,7 +584,7 @@ namespace TCEVENTVIEWERLib {
     /// </summary>
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("516BD11D-7E04-4422-ACD2-3A45DCBFBF9F")]
-    [System.Runtime.InteropServices.TypeLibType(((System.Int16)(4160)))]
+    [System.Runtime.InteropServices.TypeLibType(4160)]
     public partial interface ITcEventViewLight {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
@@ -624,7 +624,7 @@ namespace TCEVENTVIEWERLib {
     /// This class lists no ComSourceInterfaces, so it exposes no .NET events.
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("0F039458-0624-43F1-91A0-CA233EAA4104")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(((System.Int16)(2)))]
+    [System.Runtime.InteropServices.TypeLibTypeAttribute(2)]
     [System.Runtime.InteropServices.ClassInterfaceAttribute(System.Runtime.InteropServices.ClassInterfaceType.None)]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public partial class TcEventViewLightClass : ITcEventViewLight, TcEventViewLight {
@@ -668,9 +668,9 @@ namespace TCEVENTVIEWERLib {
     /// dispatch. TypeLibType 4096 is FDispatchable.
     /// </summary>
     [System.Runtime.InteropServices.ComImportAttribute()]
-    [System.Runtime.InteropServices.InterfaceTypeAttribute(((System.Int16)(2)))]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(2)]
     [System.Runtime.InteropServices.GuidAttribute("BE5BD285-EA57-4D88-80F2-C64EBDC9B783")]
-    [System.Runtime.InteropServices.TypeLibType(((System.Int16)(4096)))]
+    [System.Runtime.InteropServices.TypeLibType(4096)]
     public interface _ITcEventViewEvents {
 
         [System.Runtime.InteropServices.DispIdAttribute(1)]
