@@ -20,13 +20,13 @@ namespace TCEVENTCONFIGLib
 		{
 			// Runs only while m_ConnectionPoint is null, either before the first subscription or
 			// after the last one was removed.
-			IConnectionPoint ptr1 = null;
+			IConnectionPoint connectionPoint = null;
 			// These bytes are the interface ID the container is asked for. If the container does
 			// not source that interface, FindConnectionPoint throws a COMException and both fields
 			// stay null.
-			Guid guid1 = new Guid(new byte[] { 0x98, 0x62, 0x99, 0xde, 0x5c, 0x49, 0x2d, 0x43, 0x8f, 0xba, 61, 0x91, 0x9d, 40, 0x75, 0xdf });
-			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid1, out ptr1);
-			this.m_ConnectionPoint = (IConnectionPoint)ptr1;
+			Guid guid = new Guid(new byte[] { 0x98, 0x62, 0x99, 0xde, 0x5c, 0x49, 0x2d, 0x43, 0x8f, 0xba, 61, 0x91, 0x9d, 40, 0x75, 0xdf });
+			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
+			this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
 			// The list is created only after the lookup succeeds, so a failed lookup leaves
 			// nothing half-built and the next add retries Init.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -36,7 +36,7 @@ namespace TCEVENTCONFIGLib
 		/// Subscribes one handler. Adding the same delegate twice advises a second sink with its
 		/// own cookie.
 		/// </summary>
-		public void add_OnNewSource(_IEvtCfgEvents_OnNewSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewSourceEventHandler_delegate)
+		public void add_OnNewSource(_IEvtCfgEvents_OnNewSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -46,14 +46,14 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
+				int cookie = 0;
 				// Advise runs before the helper is listed, so if it throws, nothing is recorded
 				// and no cookie is left to undo.
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
 				// Unadvise accepts only this cookie, so without it this sink could not be
 				// detached.
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnNewSourceDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnNewSourceEventHandler_delegate;
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnNewSourceDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -66,29 +66,29 @@ namespace TCEVENTCONFIGLib
 		/// Detaches only the first sink whose handler equals the delegate (same target and method),
 		/// then stops. An unknown delegate or a null list is ignored.
 		/// </summary>
-		public void remove_OnNewSource(_IEvtCfgEvents_OnNewSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewSourceEventHandler_delegate)
+		public void remove_OnNewSource(_IEvtCfgEvents_OnNewSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					// num1 is the count before removal. If it was 1, the list is empty once
+					// count is read before removal. If it was 1, the list is empty once
 					// RemoveAt has run.
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
 							// One list holds helpers for all nine events, so only helpers with
 							// this event's delegate slot set are compared.
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnNewSourceDelegate != null) && oSink.m_OnNewSourceDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnNewSourceEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnNewSourceDelegate != null) && oSink.m_OnNewSourceDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -100,8 +100,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -119,7 +119,7 @@ namespace TCEVENTCONFIGLib
 		/// Same steps as add_OnNewSource, but the handler goes into the OnEditSource slot of a new
 		/// helper.
 		/// </summary>
-		public void add_OnEditSource(_IEvtCfgEvents_OnEditSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditSourceEventHandler_delegate)
+		public void add_OnEditSource(_IEvtCfgEvents_OnEditSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -129,10 +129,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnEditSourceDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnEditSourceEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnEditSourceDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -145,25 +145,25 @@ namespace TCEVENTCONFIGLib
 		/// Matches only helpers with OnEditSource set. Removing the last sink of any event releases
 		/// the shared connection point.
 		/// </summary>
-		public void remove_OnEditSource(_IEvtCfgEvents_OnEditSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditSourceEventHandler_delegate)
+		public void remove_OnEditSource(_IEvtCfgEvents_OnEditSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnEditSourceDelegate != null) && oSink.m_OnEditSourceDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnEditSourceEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnEditSourceDelegate != null) && oSink.m_OnEditSourceDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -172,8 +172,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -190,7 +190,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Same steps as the other adds. The helper carries only the OnDeleteSource delegate.
 		/// </summary>
-		public void add_OnDeleteSource(_IEvtCfgEvents_OnDeleteSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteSourceEventHandler_delegate)
+		public void add_OnDeleteSource(_IEvtCfgEvents_OnDeleteSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -200,10 +200,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnDeleteSourceDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteSourceEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnDeleteSourceDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -214,27 +214,27 @@ namespace TCEVENTCONFIGLib
 
 		/// <summary>
 		/// Compares the OnDeleteSource slot. When no helper matches, the loop ends after checking
-		/// all num1 entries.
+		/// all count entries.
 		/// </summary>
-		public void remove_OnDeleteSource(_IEvtCfgEvents_OnDeleteSourceEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteSourceEventHandler_delegate)
+		public void remove_OnDeleteSource(_IEvtCfgEvents_OnDeleteSourceEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnDeleteSourceDelegate != null) && oSink.m_OnDeleteSourceDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteSourceEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnDeleteSourceDelegate != null) && oSink.m_OnDeleteSourceDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -243,8 +243,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -261,7 +261,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnNewEvent handler.
 		/// </summary>
-		public void add_OnNewEvent(_IEvtCfgEvents_OnNewEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewEventEventHandler_delegate)
+		public void add_OnNewEvent(_IEvtCfgEvents_OnNewEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -271,10 +271,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnNewEventDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnNewEventEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnNewEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -286,25 +286,25 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Removes one OnNewEvent sink per call. A delegate added twice needs two removes.
 		/// </summary>
-		public void remove_OnNewEvent(_IEvtCfgEvents_OnNewEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewEventEventHandler_delegate)
+		public void remove_OnNewEvent(_IEvtCfgEvents_OnNewEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnNewEventDelegate != null) && oSink.m_OnNewEventDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnNewEventEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnNewEventDelegate != null) && oSink.m_OnNewEventDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -313,8 +313,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -331,7 +331,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnEditEvent handler.
 		/// </summary>
-		public void add_OnEditEvent(_IEvtCfgEvents_OnEditEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditEventEventHandler_delegate)
+		public void add_OnEditEvent(_IEvtCfgEvents_OnEditEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -341,10 +341,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnEditEventDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnEditEventEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnEditEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -356,25 +356,25 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Matches the OnEditEvent slot and unadvises that helper's own cookie.
 		/// </summary>
-		public void remove_OnEditEvent(_IEvtCfgEvents_OnEditEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditEventEventHandler_delegate)
+		public void remove_OnEditEvent(_IEvtCfgEvents_OnEditEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnEditEventDelegate != null) && oSink.m_OnEditEventDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnEditEventEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnEditEventDelegate != null) && oSink.m_OnEditEventDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -383,8 +383,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -401,7 +401,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnDeleteEvent handler.
 		/// </summary>
-		public void add_OnDeleteEvent(_IEvtCfgEvents_OnDeleteEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteEventEventHandler_delegate)
+		public void add_OnDeleteEvent(_IEvtCfgEvents_OnDeleteEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -411,10 +411,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnDeleteEventDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteEventEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnDeleteEventDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -427,25 +427,25 @@ namespace TCEVENTCONFIGLib
 		/// Matches the OnDeleteEvent slot. If this was the only sink left, the connection point is
 		/// released.
 		/// </summary>
-		public void remove_OnDeleteEvent(_IEvtCfgEvents_OnDeleteEventEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteEventEventHandler_delegate)
+		public void remove_OnDeleteEvent(_IEvtCfgEvents_OnDeleteEventEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnDeleteEventDelegate != null) && oSink.m_OnDeleteEventDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteEventEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnDeleteEventDelegate != null) && oSink.m_OnDeleteEventDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -454,8 +454,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -472,7 +472,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnNewLink handler.
 		/// </summary>
-		public void add_OnNewLink(_IEvtCfgEvents_OnNewLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewLinkEventHandler_delegate)
+		public void add_OnNewLink(_IEvtCfgEvents_OnNewLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -482,10 +482,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnNewLinkDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnNewLinkEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnNewLinkDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -497,25 +497,25 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Matches the OnNewLink slot and removes only the first equal delegate.
 		/// </summary>
-		public void remove_OnNewLink(_IEvtCfgEvents_OnNewLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnNewLinkEventHandler_delegate)
+		public void remove_OnNewLink(_IEvtCfgEvents_OnNewLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnNewLinkDelegate != null) && oSink.m_OnNewLinkDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnNewLinkEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnNewLinkDelegate != null) && oSink.m_OnNewLinkDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -524,8 +524,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -542,7 +542,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnEditLink handler.
 		/// </summary>
-		public void add_OnEditLink(_IEvtCfgEvents_OnEditLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditLinkEventHandler_delegate)
+		public void add_OnEditLink(_IEvtCfgEvents_OnEditLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -552,10 +552,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnEditLinkDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnEditLinkEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnEditLinkDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -568,25 +568,25 @@ namespace TCEVENTCONFIGLib
 		/// Matches the OnEditLink slot. Other events' helpers are skipped even when their delegates
 		/// are equal.
 		/// </summary>
-		public void remove_OnEditLink(_IEvtCfgEvents_OnEditLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnEditLinkEventHandler_delegate)
+		public void remove_OnEditLink(_IEvtCfgEvents_OnEditLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnEditLinkDelegate != null) && oSink.m_OnEditLinkDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnEditLinkEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnEditLinkDelegate != null) && oSink.m_OnEditLinkDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -595,8 +595,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
@@ -613,7 +613,7 @@ namespace TCEVENTCONFIGLib
 		/// <summary>
 		/// Advises a separate sink for each OnDeleteLink handler.
 		/// </summary>
-		public void add_OnDeleteLink(_IEvtCfgEvents_OnDeleteLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteLinkEventHandler_delegate)
+		public void add_OnDeleteLink(_IEvtCfgEvents_OnDeleteLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
@@ -623,10 +623,10 @@ namespace TCEVENTCONFIGLib
 					this.Init();
 				}
 				_IEvtCfgEvents_SinkHelper oSinkHelper = new _IEvtCfgEvents_SinkHelper();
-				int num1 = 0;
-				this.m_ConnectionPoint.Advise(oSinkHelper, out num1);
-				oSinkHelper.m_dwCookie = num1;
-				oSinkHelper.m_OnDeleteLinkDelegate = TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteLinkEventHandler_delegate;
+				int cookie = 0;
+				this.m_ConnectionPoint.Advise(oSinkHelper, out cookie);
+				oSinkHelper.m_dwCookie = cookie;
+				oSinkHelper.m_OnDeleteLinkDelegate = handler;
 				this.m_aEventSinkHelpers.Add(oSinkHelper);
 			}
 			finally
@@ -639,25 +639,25 @@ namespace TCEVENTCONFIGLib
 		/// Matches the OnDeleteLink slot. Removing the final sink nulls the list, so later removes
 		/// return at once.
 		/// </summary>
-		public void remove_OnDeleteLink(_IEvtCfgEvents_OnDeleteLinkEventHandler TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteLinkEventHandler_delegate)
+		public void remove_OnDeleteLink(_IEvtCfgEvents_OnDeleteLinkEventHandler handler)
 		{
 			Monitor.Enter(this);
 			try
 			{
 				if (this.m_aEventSinkHelpers != null)
 				{
-					int num1 = this.m_aEventSinkHelpers.Count;
-					int num2 = 0;
-					if (0 < num1)
+					int count = this.m_aEventSinkHelpers.Count;
+					int index = 0;
+					if (0 < count)
 					{
 						while (true)
 						{
-							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[num2];
-							if ((oSink.m_OnDeleteLinkDelegate != null) && oSink.m_OnDeleteLinkDelegate.Equals(TCEVENTCONFIGLib__IEvtCfgEvents_OnDeleteLinkEventHandler_delegate))
+							_IEvtCfgEvents_SinkHelper oSink = (_IEvtCfgEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if ((oSink.m_OnDeleteLinkDelegate != null) && oSink.m_OnDeleteLinkDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num2);
+								this.m_aEventSinkHelpers.RemoveAt(index);
 								this.m_ConnectionPoint.Unadvise(oSink.m_dwCookie);
-								if (num1 > 1)
+								if (count > 1)
 								{
 									break;
 								}
@@ -666,8 +666,8 @@ namespace TCEVENTCONFIGLib
 								this.m_aEventSinkHelpers = null;
 								break;
 							}
-							num2++;
-							if (num2 >= num1)
+							index++;
+							if (index >= count)
 							{
 								break;
 							}
