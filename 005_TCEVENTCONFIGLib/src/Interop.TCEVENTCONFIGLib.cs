@@ -50,7 +50,7 @@ namespace TCEVENTCONFIGLib
 
 		private void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint obj = null;
+			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
 			// This is the interface ID of the outgoing interface the sinks implement.
 			// FindConnectionPoint only succeeds if these sixteen bytes match what the container
 			// exposes.
@@ -75,14 +75,14 @@ namespace TCEVENTCONFIGLib
 			});
 			// A failed lookup throws and leaves m_ConnectionPoint null, so the next add tries Init
 			// again.
-			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out obj);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)obj;
+			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
+			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
 			// A fresh list goes with each new connection point. Cookies from one connection point
 			// are never unadvised on another.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
-		public void add_SelChanged(_IEvtEditorEvents_SelChangedEventHandler RHS)
+		public void add_SelChanged(_IEvtEditorEvents_SelChangedEventHandler handler)
 		{
 			// Monitor.Enter(this) is the same lock as lock(this). Add and remove are serialized on
 			// this provider object, while Cleanup takes no lock.
@@ -95,18 +95,18 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtEditorEvents_SinkHelper iEvtEditorEvents_SinkHelper = new _IEvtEditorEvents_SinkHelper();
+				_IEvtEditorEvents_SinkHelper sinkHelper = new _IEvtEditorEvents_SinkHelper();
 				int pdwCookie = 0;
 				// Every handler gets its own sink and its own Advise. N handlers mean N
 				// connections on the native side, each with its own cookie.
-				this.m_ConnectionPoint.Advise(iEvtEditorEvents_SinkHelper, out pdwCookie);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
 				// The cookie is kept on the sink because Unadvise needs it. If Advise throws, the
 				// sink never reaches the list, and the finally block still releases the lock.
-				iEvtEditorEvents_SinkHelper.m_dwCookie = pdwCookie;
-				// A null RHS still gets an advised sink, and that sink ignores every SelChanged
+				sinkHelper.m_dwCookie = pdwCookie;
+				// A null handler still gets an advised sink, and that sink ignores every SelChanged
 				// call.
-				iEvtEditorEvents_SinkHelper.m_SelChangedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtEditorEvents_SinkHelper);
+				sinkHelper.m_SelChangedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -114,7 +114,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_SelChanged(_IEvtEditorEvents_SelChangedEventHandler RHS)
+		public void remove_SelChanged(_IEvtEditorEvents_SelChangedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -122,20 +122,20 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtEditorEvents_SinkHelper iEvtEditorEvents_SinkHelper = (_IEvtEditorEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+							_IEvtEditorEvents_SinkHelper sinkHelper = (_IEvtEditorEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 							// Delegate Equals compares target and method. A new delegate built
 							// over the same object and method therefore still matches.
-							if (iEvtEditorEvents_SinkHelper.m_SelChangedDelegate != null && iEvtEditorEvents_SinkHelper.m_SelChangedDelegate.Equals(RHS))
+							if (sinkHelper.m_SelChangedDelegate != null && sinkHelper.m_SelChangedDelegate.Equals(handler))
 							{
 								// The sink leaves the list before Unadvise runs, so if Unadvise
 								// throws, Cleanup will not try that cookie again.
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtEditorEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								// count was read before RemoveAt, so count <= 1 means the list is
 								// now empty. The connection point is then released and the list
 								// dropped, so the next add calls Init again. With two handlers,
@@ -146,14 +146,14 @@ namespace TCEVENTCONFIGLib
 									this.m_ConnectionPoint = null;
 									this.m_aEventSinkHelpers = null;
 								}
-								// Only the first sink whose delegate equals RHS is removed, so a
+								// Only the first sink whose delegate equals handler is removed, so a
 								// handler added twice needs two removes. A handler never added, or
-								// a null RHS, matches nothing and changes nothing.
+								// a null handler, matches nothing and changes nothing.
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -173,15 +173,15 @@ namespace TCEVENTCONFIGLib
 			if (this.m_aEventSinkHelpers != null)
 			{
 				int count = this.m_aEventSinkHelpers.Count;
-				int num = 0;
+				int index = 0;
 				if (0 < count)
 				{
 					do
 					{
-						this.m_ConnectionPoint.Unadvise(((_IEvtEditorEvents_SinkHelper)this.m_aEventSinkHelpers[num]).m_dwCookie);
-						num++;
+						this.m_ConnectionPoint.Unadvise(((_IEvtEditorEvents_SinkHelper)this.m_aEventSinkHelpers[index]).m_dwCookie);
+						index++;
 					}
-					while (num < count);
+					while (index < count);
 				}
 				// The list is cleared but kept, whereas remove drops it. The next add still calls
 				// Init because m_ConnectionPoint is null by then.
@@ -364,7 +364,7 @@ namespace TCEVENTCONFIGLib
 
 		private void Init()
 		{
-			System.Runtime.InteropServices.ComTypes.IConnectionPoint obj = null;
+			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
 			// This ID differs from the editor provider's, so each provider reaches its own
 			// connection point on the same container.
 			Guid guid = new Guid(new byte[16]
@@ -386,12 +386,12 @@ namespace TCEVENTCONFIGLib
 				117,
 				235
 			});
-			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out obj);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)obj;
+			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
+			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
-		public void add_SourceLoaded(_IEvtCfgParserEvents_SourceLoadedEventHandler RHS)
+		public void add_SourceLoaded(_IEvtCfgParserEvents_SourceLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -400,14 +400,14 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
 				// One connection per handler, as in the editor provider. The cookie must be stored
 				// before the sink joins the list.
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_SourceLoadedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_SourceLoadedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -415,7 +415,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_SourceLoaded(_IEvtCfgParserEvents_SourceLoadedEventHandler RHS)
+		public void remove_SourceLoaded(_IEvtCfgParserEvents_SourceLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -423,18 +423,18 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 							// Only sinks created by add_SourceLoaded have this slot set, so other
 							// event kinds never match. Only the first match is removed.
-							if (iEvtCfgParserEvents_SinkHelper.m_SourceLoadedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_SourceLoadedDelegate.Equals(RHS))
+							if (sinkHelper.m_SourceLoadedDelegate != null && sinkHelper.m_SourceLoadedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								// count covers sinks for all ten events, not only SourceLoaded.
 								// The connection point is released only when no handler of any
 								// kind is left.
@@ -446,9 +446,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -458,7 +458,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_SourceSaved(_IEvtCfgParserEvents_SourceSavedEventHandler RHS)
+		public void add_SourceSaved(_IEvtCfgParserEvents_SourceSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -467,12 +467,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_SourceSavedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_SourceSavedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -480,7 +480,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_SourceSaved(_IEvtCfgParserEvents_SourceSavedEventHandler RHS)
+		public void remove_SourceSaved(_IEvtCfgParserEvents_SourceSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -488,16 +488,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_SourceSavedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_SourceSavedDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_SourceSavedDelegate != null && sinkHelper.m_SourceSavedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -506,9 +506,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -518,7 +518,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_EventLoaded(_IEvtCfgParserEvents_EventLoadedEventHandler RHS)
+		public void add_EventLoaded(_IEvtCfgParserEvents_EventLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -527,12 +527,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_EventLoadedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_EventLoadedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -540,7 +540,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_EventLoaded(_IEvtCfgParserEvents_EventLoadedEventHandler RHS)
+		public void remove_EventLoaded(_IEvtCfgParserEvents_EventLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -548,18 +548,18 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 							// Same rule as remove_SourceLoaded: only the first sink holding an
 							// equal EventLoaded delegate is removed.
-							if (iEvtCfgParserEvents_SinkHelper.m_EventLoadedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_EventLoadedDelegate.Equals(RHS))
+							if (sinkHelper.m_EventLoadedDelegate != null && sinkHelper.m_EventLoadedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -568,9 +568,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -580,7 +580,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_EventSaved(_IEvtCfgParserEvents_EventSavedEventHandler RHS)
+		public void add_EventSaved(_IEvtCfgParserEvents_EventSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -589,12 +589,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_EventSavedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_EventSavedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -602,7 +602,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_EventSaved(_IEvtCfgParserEvents_EventSavedEventHandler RHS)
+		public void remove_EventSaved(_IEvtCfgParserEvents_EventSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -610,16 +610,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_EventSavedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_EventSavedDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_EventSavedDelegate != null && sinkHelper.m_EventSavedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -628,9 +628,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -640,7 +640,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_LinkLoaded(_IEvtCfgParserEvents_LinkLoadedEventHandler RHS)
+		public void add_LinkLoaded(_IEvtCfgParserEvents_LinkLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -649,12 +649,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_LinkLoadedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_LinkLoadedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -662,7 +662,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_LinkLoaded(_IEvtCfgParserEvents_LinkLoadedEventHandler RHS)
+		public void remove_LinkLoaded(_IEvtCfgParserEvents_LinkLoadedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -670,18 +670,18 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
 							// Same rule: only the first sink holding an equal LinkLoaded delegate
 							// is removed.
-							if (iEvtCfgParserEvents_SinkHelper.m_LinkLoadedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_LinkLoadedDelegate.Equals(RHS))
+							if (sinkHelper.m_LinkLoadedDelegate != null && sinkHelper.m_LinkLoadedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -690,9 +690,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -702,7 +702,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_LinkSaved(_IEvtCfgParserEvents_LinkSavedEventHandler RHS)
+		public void add_LinkSaved(_IEvtCfgParserEvents_LinkSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -711,12 +711,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_LinkSavedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_LinkSavedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -724,7 +724,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_LinkSaved(_IEvtCfgParserEvents_LinkSavedEventHandler RHS)
+		public void remove_LinkSaved(_IEvtCfgParserEvents_LinkSavedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -732,16 +732,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_LinkSavedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_LinkSavedDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_LinkSavedDelegate != null && sinkHelper.m_LinkSavedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -750,9 +750,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -762,7 +762,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_LoadStarted(_IEvtCfgParserEvents_LoadStartedEventHandler RHS)
+		public void add_LoadStarted(_IEvtCfgParserEvents_LoadStartedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -771,12 +771,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_LoadStartedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_LoadStartedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -784,7 +784,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_LoadStarted(_IEvtCfgParserEvents_LoadStartedEventHandler RHS)
+		public void remove_LoadStarted(_IEvtCfgParserEvents_LoadStartedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -792,16 +792,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_LoadStartedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_LoadStartedDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_LoadStartedDelegate != null && sinkHelper.m_LoadStartedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -810,9 +810,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -822,7 +822,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_SaveStarted(_IEvtCfgParserEvents_SaveStartedEventHandler RHS)
+		public void add_SaveStarted(_IEvtCfgParserEvents_SaveStartedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -831,12 +831,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_SaveStartedDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_SaveStartedDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -844,7 +844,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_SaveStarted(_IEvtCfgParserEvents_SaveStartedEventHandler RHS)
+		public void remove_SaveStarted(_IEvtCfgParserEvents_SaveStartedEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -852,16 +852,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_SaveStartedDelegate != null && iEvtCfgParserEvents_SinkHelper.m_SaveStartedDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_SaveStartedDelegate != null && sinkHelper.m_SaveStartedDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -870,9 +870,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -882,7 +882,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_LoadComplete(_IEvtCfgParserEvents_LoadCompleteEventHandler RHS)
+		public void add_LoadComplete(_IEvtCfgParserEvents_LoadCompleteEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -891,12 +891,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_LoadCompleteDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_LoadCompleteDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -904,7 +904,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_LoadComplete(_IEvtCfgParserEvents_LoadCompleteEventHandler RHS)
+		public void remove_LoadComplete(_IEvtCfgParserEvents_LoadCompleteEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -912,16 +912,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_LoadCompleteDelegate != null && iEvtCfgParserEvents_SinkHelper.m_LoadCompleteDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_LoadCompleteDelegate != null && sinkHelper.m_LoadCompleteDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -930,9 +930,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -942,7 +942,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void add_SaveComplete(_IEvtCfgParserEvents_SaveCompleteEventHandler RHS)
+		public void add_SaveComplete(_IEvtCfgParserEvents_SaveCompleteEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -951,12 +951,12 @@ namespace TCEVENTCONFIGLib
 				{
 					this.Init();
 				}
-				_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = new _IEvtCfgParserEvents_SinkHelper();
+				_IEvtCfgParserEvents_SinkHelper sinkHelper = new _IEvtCfgParserEvents_SinkHelper();
 				int pdwCookie = 0;
-				this.m_ConnectionPoint.Advise(iEvtCfgParserEvents_SinkHelper, out pdwCookie);
-				iEvtCfgParserEvents_SinkHelper.m_dwCookie = pdwCookie;
-				iEvtCfgParserEvents_SinkHelper.m_SaveCompleteDelegate = RHS;
-				this.m_aEventSinkHelpers.Add(iEvtCfgParserEvents_SinkHelper);
+				this.m_ConnectionPoint.Advise(sinkHelper, out pdwCookie);
+				sinkHelper.m_dwCookie = pdwCookie;
+				sinkHelper.m_SaveCompleteDelegate = handler;
+				this.m_aEventSinkHelpers.Add(sinkHelper);
 			}
 			finally
 			{
@@ -964,7 +964,7 @@ namespace TCEVENTCONFIGLib
 			}
 		}
 
-		public void remove_SaveComplete(_IEvtCfgParserEvents_SaveCompleteEventHandler RHS)
+		public void remove_SaveComplete(_IEvtCfgParserEvents_SaveCompleteEventHandler handler)
 		{
 			System.Threading.Monitor.Enter(this);
 			try
@@ -972,16 +972,16 @@ namespace TCEVENTCONFIGLib
 				if (this.m_aEventSinkHelpers != null)
 				{
 					int count = this.m_aEventSinkHelpers.Count;
-					int num = 0;
+					int index = 0;
 					if (0 < count)
 					{
 						do
 						{
-							_IEvtCfgParserEvents_SinkHelper iEvtCfgParserEvents_SinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num];
-							if (iEvtCfgParserEvents_SinkHelper.m_SaveCompleteDelegate != null && iEvtCfgParserEvents_SinkHelper.m_SaveCompleteDelegate.Equals(RHS))
+							_IEvtCfgParserEvents_SinkHelper sinkHelper = (_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index];
+							if (sinkHelper.m_SaveCompleteDelegate != null && sinkHelper.m_SaveCompleteDelegate.Equals(handler))
 							{
-								this.m_aEventSinkHelpers.RemoveAt(num);
-								this.m_ConnectionPoint.Unadvise(iEvtCfgParserEvents_SinkHelper.m_dwCookie);
+								this.m_aEventSinkHelpers.RemoveAt(index);
+								this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
 								if (count <= 1)
 								{
 									Marshal.ReleaseComObject(this.m_ConnectionPoint);
@@ -990,9 +990,9 @@ namespace TCEVENTCONFIGLib
 								}
 								break;
 							}
-							num++;
+							index++;
 						}
-						while (num < count);
+						while (index < count);
 					}
 				}
 			}
@@ -1011,15 +1011,15 @@ namespace TCEVENTCONFIGLib
 			if (this.m_aEventSinkHelpers != null)
 			{
 				int count = this.m_aEventSinkHelpers.Count;
-				int num = 0;
+				int index = 0;
 				if (0 < count)
 				{
 					do
 					{
-						this.m_ConnectionPoint.Unadvise(((_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[num]).m_dwCookie);
-						num++;
+						this.m_ConnectionPoint.Unadvise(((_IEvtCfgParserEvents_SinkHelper)this.m_aEventSinkHelpers[index]).m_dwCookie);
+						index++;
 					}
-					while (num < count);
+					while (index < count);
 				}
 				this.m_aEventSinkHelpers.Clear();
 			}
