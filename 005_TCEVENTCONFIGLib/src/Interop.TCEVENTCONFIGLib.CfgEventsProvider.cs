@@ -26,7 +26,7 @@ namespace TCEVENTCONFIGLib
 			// stay null.
 			Guid guid = new Guid(new byte[] { 0x98, 0x62, 0x99, 0xde, 0x5c, 0x49, 0x2d, 0x43, 0x8f, 0xba, 61, 0x91, 0x9d, 40, 0x75, 0xdf });
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
-			this.m_ConnectionPoint = (IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			// The list is created only after the lookup succeeds, so a failed lookup leaves
 			// nothing half-built and the next add retries Init.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();

@@ -76,7 +76,7 @@ namespace TCEVENTCONFIGLib
 			// A failed lookup throws and leaves m_ConnectionPoint null, so the next add tries Init
 			// again.
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			// A fresh list goes with each new connection point. Cookies from one connection point
 			// are never unadvised on another.
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -387,7 +387,7 @@ namespace TCEVENTCONFIGLib
 				235
 			});
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref guid, out connectionPoint);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
