@@ -562,15 +562,13 @@ namespace AxTCEVENTVIEWERLib {
         }
         
         /// <summary>
-        /// The value comes from the control's out parameter, which is why it is copied into a local
-        /// first. What it returns when nothing is selected is up to the control.
+        /// What it returns when nothing is selected is up to the control.
         /// </summary>
         public virtual int GetSelectedEvent() {
             if ((ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetSelectedEvent", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int pnEventIndex = ocx.GetSelectedEvent();
-            return pnEventIndex;
+            return ocx.GetSelectedEvent();
         }
         
         /// <summary>

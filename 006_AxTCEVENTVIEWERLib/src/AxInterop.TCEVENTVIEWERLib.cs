@@ -831,8 +831,7 @@ namespace AxTCEVENTVIEWERLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("GetSelectedEvent", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            int rtn = this.ocx.GetSelectedEvent();
-            return rtn;
+            return this.ocx.GetSelectedEvent();
         }
         
         /// <summary>
@@ -854,8 +853,7 @@ namespace AxTCEVENTVIEWERLib {
             if ((this.ocx == null)) {
                 throw new System.Windows.Forms.AxHost.InvalidActiveXStateException("getExtendedInfo", System.Windows.Forms.AxHost.ActiveXInvokeKind.MethodInvoke);
             }
-            string rtn = this.ocx.getExtendedInfo(item);
-            return rtn;
+            return this.ocx.getExtendedInfo(item);
         }
         
         /// <summary>
