@@ -111,9 +111,9 @@ namespace AxTCEVENTCONFIGLib
             {
 				throw new AxHost.InvalidActiveXStateException("SelectItem", AxHost.ActiveXInvokeKind.MethodInvoke);
 			}
-			// This overload passes item type 0 and language id 0 to the native call, so it is the
-			// same as calling the three-argument overload with those values.
-			this.ocx.SelectItem(pItem, ((TCEVENTCONFIGLib.EVTCFGEDITOR_ITEMTYPES)(0)), 0);
+			// This overload passes item type TYPE_NULL and language id 0 to the native call, so it is
+			// the same as calling the three-argument overload with those values.
+			this.ocx.SelectItem(pItem, TCEVENTCONFIGLib.EVTCFGEDITOR_ITEMTYPES.TYPE_NULL, 0);
 		}
 		
 		public virtual void SelectItem(object pItem, TCEVENTCONFIGLib.EVTCFGEDITOR_ITEMTYPES subItem, int langId)
