@@ -270,7 +270,7 @@ namespace AsiExtensionCtrl
                 int length = 0;
                 for (int i = (Para.Length-1); i>=0; i--)
                 {
-                    if (Para[i] != (byte)0)
+                    if (Para[i] != 0)
                     {
                         length = i+1;
                         break;
@@ -314,7 +314,7 @@ namespace AsiExtensionCtrl
                         Error = 0x106;
                     else if (cArResponse[1] != cArRequest[1])
                         Error = 0x102;
-                    else if (cArResponse[3] !=(byte) 0)
+                    else if (cArResponse[3] != 0)
                         Error = cArResponse[3];
                     else
                         for (int i = 8; (i - 8) < Data.Length && i < cArResponse.Length; i++)
@@ -348,7 +348,7 @@ namespace AsiExtensionCtrl
                     binReader.ReadInt16();
                     for (int i = 0; i < DIGITAL_INPUT_DATA_SIZE - 2; i++)
                     {
-                        short bitmask = (byte)binReader.ReadByte();
+                        short bitmask = binReader.ReadByte();
                         for (int j = 0; j < 8; j++)
                         {
                             // Flag index is byte * 8 + bit, e.g. bit 3 of data byte 2 is index 19.
@@ -389,7 +389,7 @@ namespace AsiExtensionCtrl
                     binReader.ReadInt16();
                     for (int i = 0; i < DIGITAL_OUTPUT_DATA_SIZE - 2; i++)
                     {
-                        short bitmask = (byte)binReader.ReadByte();
+                        short bitmask = binReader.ReadByte();
                         for (int j = 0; j < 8; j++)
                         {
                             recData[i*8+j] = ((bitmask >> j) & 1) == 1 ? true: false;
@@ -429,7 +429,7 @@ namespace AsiExtensionCtrl
                 index = 0x00A000 + (SlaveTag - ASI_SLAVE_RANGE_A) * 16;
             }
             // allocate data structure
-            AsiSlaveData = new T_AsiSlaveDataEx((uint)0, 9);
+            AsiSlaveData = new T_AsiSlaveDataEx(0, 9);
 
             AdsStream dataStream = new AdsStream(length);
             int bytesRead;

@@ -67,7 +67,7 @@ namespace AsiExtensionCtrl
                 if (nAdsIoBytes == cnStatusSize)
                 {
                     AdsBinaryReader readerStream = new AdsBinaryReader(stream);
-                    nStatus = (int)readerStream.ReadByte();
+                    nStatus = readerStream.ReadByte();
                     readerStream.Close();
                 }
                 else nError = -1;
@@ -153,7 +153,7 @@ namespace AsiExtensionCtrl
                 {
                     AdsBinaryReader readerStream = new AdsBinaryReader(stream);
                     Request = readerStream.ReadBytes(Request.Length);
-                    nStatus = (int)readerStream.ReadByte();
+                    nStatus = readerStream.ReadByte();
                     Response = readerStream.ReadBytes(Response.Length);
                     readerStream.Close();
                 }

@@ -22,13 +22,13 @@ namespace AsiExtensionCtrl
         {
             // A double-click sets the flag and the next WM_GETTEXT is swallowed, so the text is
             // not handed out; the flag then resets.
-            if (m.Msg == (int)WM_LBUTTONDBLCLK)
+            if (m.Msg == WM_LBUTTONDBLCLK)
             {
                 // The flag is set by every double-click, so the public property's value set by
                 // callers is overwritten.
                 m_CopyTextToClipBoardOnDoubleClick = true;
             }
-            if (m.Msg == (int)WM_GETTEXT && m_CopyTextToClipBoardOnDoubleClick)
+            if (m.Msg == WM_GETTEXT && m_CopyTextToClipBoardOnDoubleClick)
             {
                 m_CopyTextToClipBoardOnDoubleClick = false;
                 return;
