@@ -245,7 +245,7 @@ namespace AsiExtensionCtrl
                 if (nError == 0)
                 {
                     cArRequest[0] = (byte)(cArRequest[0] + 1);
-                    cArRequest[1] = 10;
+                    cArRequest[1] = (byte)ASI_StringCmd.WriteParameterString;
                     cArRequest[2] = (byte)Addr;
                     // Parameter bytes start at offset 8 and are cut off after 248 bytes.
                     for (int i = 8; (i - 8) < Para.Length && i < cArRequest.Length; i++)
@@ -280,7 +280,7 @@ namespace AsiExtensionCtrl
                 // built even if the read failed.
                 nError = ReadCmdItfRequest(0x2010, ref cArRequest);
                     cArRequest[0] = (byte)(cArRequest[0] + 1);        
-                    cArRequest[1] = 2;
+                    cArRequest[1] = (byte)ASI_StringCmd.WriteCTT2String;
                     cArRequest[2] = (byte)Addr;
                     cArRequest[3] = (byte)length;
                     for (int i = 8; (i - 8) < Para.Length && i < cArRequest.Length; i++)

@@ -645,7 +645,7 @@ namespace AsiExtensionCtrl
                         // A DIGITAL type, or any tag above 32, forces the digital view. Tag 32
                         // itself passes neither this test nor the "< 32" test below, so it selects
                         // no panel here.
-                        if (_ioType == SlaveProcessDataControl2.IO_Type.DIGITAL || SlaveTag > 32) // for CTT2 seem to have TAG < 32
+                        if (_ioType == SlaveProcessDataControl2.IO_Type.DIGITAL || SlaveTag > ASiDataExchange.ASI_SLAVE_RANGE_A) // for CTT2 seem to have TAG < 32
                         {
                             hsbPinSlider.Maximum = 1;
                             if (panel_Digital.Visible == false)
@@ -655,7 +655,7 @@ namespace AsiExtensionCtrl
                         else  if (IoType == SlaveProcessDataControl2.IO_Type.ANALOG_IN || IoType == SlaveProcessDataControl2.IO_Type.ANALOG_OUT)
                         {
 
-                            if (SlaveTag < 32) //for CTT2 seem to have TAG < 32
+                            if (SlaveTag < ASiDataExchange.ASI_SLAVE_RANGE_A) //for CTT2 seem to have TAG < 32
                             {
                                 IsAnalogSlave = true;
                                 // Bit 2 (value 4) of sExtIdCode2 chooses the "(Analog)" or
