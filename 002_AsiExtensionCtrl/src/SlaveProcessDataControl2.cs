@@ -22,16 +22,16 @@ namespace AsiExtensionCtrl
         public delegate void openSlaveInfoEventHandler(object sender, int slaveTag);
         /// <summary>
         /// Add and remove lock on the instance, so handlers can be attached from other threads
-        /// without losing updates to h.
+        /// without losing updates to openSlaveInfo.
         /// </summary>
         public event openSlaveInfoEventHandler OpenSlaveInfo
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { h += value; }
+            add { openSlaveInfo += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { h -= value; }
+            remove { openSlaveInfo -= value; }
         }
-        openSlaveInfoEventHandler h;
+        openSlaveInfoEventHandler openSlaveInfo;
         
         public enum StateColors
         {
@@ -1335,9 +1335,9 @@ namespace AsiExtensionCtrl
             this.OnDoubleClick(e);
             // The double-click is raised as a normal DoubleClick, and then as OpenSlaveInfo
             // carrying the slave tag if anyone has subscribed.
-            if (h != null)
+            if (openSlaveInfo != null)
             {
-                h(this, SlaveTag);
+                openSlaveInfo(this, SlaveTag);
             }
         }
 
