@@ -104,8 +104,7 @@ namespace AsiExtensionCtrl
             g.Dispose();
             // This is the ratio of physical to logical screen height. For example, 1500 / 1200
             // gives 1.25 at 120 dpi, and equal heights give 1.0.
-            float ScreenScalingFactor = (float)PhysicalScreenHeight / (float)LogicalScreenHeight;
-            return ScreenScalingFactor;
+            return (float)PhysicalScreenHeight / (float)LogicalScreenHeight;
         }
 
         public SlaveProcessDataControl2()
@@ -368,8 +367,7 @@ namespace AsiExtensionCtrl
 
         void ShowStateColorEx(StateColors SColor, ref PictureBox PB)
         {
-            StateColors iSCol = SColor;
-            switch (iSCol)
+            switch (SColor)
             {
                 case StateColors.GRAY:
                     // Only the four basic colors have small images. Other states leave the
