@@ -52,9 +52,8 @@ namespace AsiExtensionCtrl
         /// </summary>
         private void cmdStoreConfiguration_Click(object sender, EventArgs e)
         {
-            // Index 4 of the status array is the protected mode flag; storing is refused while it
-            // is set.
-            if (m_arrASI_Status[4]) // check protected mode
+            // Storing is refused while the protected mode flag is set.
+            if (m_arrASI_Status[STAT_PROTECT_MODE_ACTIVE]) // check protected mode
             {
                 MessageBox.Show("The configuration cannot be stored in Protected Mode, please change to Config Mode!",
                                 "Error",
@@ -86,7 +85,7 @@ namespace AsiExtensionCtrl
                 // settings below are still saved either way.
                 DeleteAllSlaveSettingsAsStartup(m_XmlDoc);
 
-                bool[] arrASI_Control = new bool[5];
+                bool[] arrASI_Control = new bool[CTRL_STARTUP_SIZE];
                 AddAsiControlStartUpEntry(m_XmlDoc, arrASI_Control);
 
                 ConsumeXmlDoc(m_XmlDoc, true);
@@ -158,7 +157,7 @@ namespace AsiExtensionCtrl
             // below without its own null check.
             if (m_arrASI_Control == null) return;
 
-            if (m_arrASI_Status[4]) // check protected mode
+            if (m_arrASI_Status[STAT_PROTECT_MODE_ACTIVE]) // check protected mode
             {
                 MessageBox.Show("Slaves cannot be projected in Protected Mode, please activate Config Mode!",
                                 "",
@@ -198,7 +197,7 @@ namespace AsiExtensionCtrl
 
                 // A fresh array is all false, so the startup control entry written here has every
                 // control bit cleared.
-                bool[] arrASI_Control = new bool[5];
+                bool[] arrASI_Control = new bool[CTRL_STARTUP_SIZE];
                 AddAsiControlStartUpEntry(m_XmlDoc, arrASI_Control);
 
                 ConsumeXmlDoc(m_XmlDoc, true);
@@ -241,9 +240,9 @@ namespace AsiExtensionCtrl
                                 && string.IsNullOrEmpty(m_arrAdsPdoAddress[(int)CTcComCmd.E_AsiCoE_CtrlStatPdoIndex.EL6002ProtModeControl].sLinkedWith))
             {
                 // The write is skipped when config mode is already requested or the status reports
-                // protected mode (index 4) or index 6.
+                // protected mode or offline ready.
                 if (m_cTcComCmd != null && m_arrAdsPdoAddress[(int)CTcComCmd.E_AsiCoE_CtrlStatPdoIndex.EL6002ConfigModeControl].Valid && !m_arrASI_Control[(int)CTcComCmd.E_AsiCoE_CtrlStatPdoIndex.EL6002ConfigModeControl]
-                    && !m_arrASI_Status[4] && !m_arrASI_Status[6])
+                    && !m_arrASI_Status[STAT_PROTECT_MODE_ACTIVE] && !m_arrASI_Status[STAT_OFFLINE_READY])
                 {
                     toolStripStatusLabel_AsiMode.Enabled = false;
                     statusStrip_Status.Refresh();
