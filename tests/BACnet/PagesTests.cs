@@ -18,7 +18,7 @@ using static Tests.Helpers;
 namespace Tests.BACnet
 {
     /// <summary>
-    /// The property pages of issue 9 on items of the stand-in tree, each with the module
+    /// The BACnet property pages on items of the stand-in tree, each with the module
     /// parameters the System Manager gives it from its description (the host example's, without
     /// the extensions: the pages are tried alone).
     /// </summary>
