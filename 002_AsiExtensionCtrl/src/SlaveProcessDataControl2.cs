@@ -1110,9 +1110,13 @@ namespace AsiExtensionCtrl
                 // fails.
                 if (value > _AnalogMinimum)
                     _AnalogMaximum = value;
-                // All four bars share one range, the width maximum - minimum. For example, 0..4095
-                // gives a Maximum of 4095.
-                progressBar_Analog1.Maximum = _AnalogMaximum - _AnalogMinimum;
+                // All four bars share one range. A minimum above 0 is the bars' own Minimum, so the
+                // Maximum is the maximum itself; otherwise the bars run from 0 over the width
+                // maximum - minimum. For example, 0..4095 gives a Maximum of 4095.
+                if (_AnalogMinimum > 0)
+                    progressBar_Analog1.Maximum = _AnalogMaximum;
+                else
+                    progressBar_Analog1.Maximum = _AnalogMaximum - _AnalogMinimum;
                 progressBar_Analog2.Maximum = progressBar_Analog1.Maximum;
                 progressBar_Analog3.Maximum = progressBar_Analog1.Maximum;
                 progressBar_Analog4.Maximum = progressBar_Analog1.Maximum;

@@ -36,5 +36,16 @@ namespace Tests.Asi
             tile.refreshAnalogData(true);
             Assert.True(Field<bool>(tile, "m_NeedDigitalRefresh"));
         }
+
+        // With a minimum above 0, a value at a new maximum fills the bars.
+        [Fact]
+        public void AnalogRangeAboveZeroReachesItsMaximum()
+        {
+            SlaveProcessDataControl2 tile = new SlaveProcessDataControl2 { IoType = SlaveProcessDataControl2.IO_Type.ANALOG_IN, MaxAnalogValue = 1000, MinAnalogValue = 100 };
+            tile.MaxAnalogValue = 2000;
+            tile.setAnalogInputValue(0, 2000);
+            tile.refreshAnalogData(false);
+            Assert.Equal(2000, Field<NewProgressBar>(tile, "progressBar_Analog1").Value);
+        }
     }
 }
