@@ -195,8 +195,9 @@ namespace AsiExtensionCtrl
         protected override void SetVisibleCore(bool value)
         {
             // Setting the same visibility again is skipped, so no VisibleChanged refresh is
-            // triggered for it.
-            if (this.Visible == value)
+            // triggered for it. Under a hidden parent Visible reads false whatever the control's
+            // own state, so there the request is always passed on.
+            if (this.Visible == value && (Parent == null || Parent.Visible))
                 return;
 
             base.SetVisibleCore(value);

@@ -108,5 +108,19 @@ namespace Tests.Asi
                 Assert.True(asi.Get<Panel>("panLegendStartup").Visible);
             }
         }
+
+        // A tile that the overview hides while the terminal view is shown stays hidden when the
+        // overview comes back.
+        [Fact]
+        public void TilesHiddenBehindTheTerminalViewStayHidden()
+        {
+            using (AsiPage asi = new AsiPage())
+            {
+                asi.Click("cmdASITerminalView_Click");
+                asi.Get<ToolStripMenuItem>("showOnlyDetectedSlavesToolStripMenuItem").Checked = true;
+                asi.Click("cmdASISysOverview_Click");
+                Assert.False(asi.Tile(4).Visible);
+            }
+        }
     }
 }
