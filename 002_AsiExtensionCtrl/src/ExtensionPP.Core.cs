@@ -406,6 +406,7 @@ namespace AsiExtensionCtrl
                 tile.SlaveTag = tag;
                 tile.SlaveAddrText = SlaveAddrText(tag);
                 tile.Margin = new Padding(4);
+                tile.MaxAnalogValue = 65535;
                 SetContextMenu(tile);
                 tile.OpenSlaveInfo += new SlaveProcessDataControl2.openSlaveInfoEventHandler(OpenSlaveInfo);
                 tile.switchPanel(showAllSlaveIDCodesToolStripMenuItem.Checked ? -1 : 0);

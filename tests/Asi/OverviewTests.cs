@@ -54,6 +54,7 @@ namespace Tests.Asi
                 Assert.True(asi.Tile(3).IsAnalogSlave);
                 Assert.Equal("0x1234", Field<Label>(asi.Tile(3), "label_Analog1").Text);
                 Assert.Equal("0x800", Field<Label>(asi.Tile(3), "label_Analog2").Text);
+                Assert.Equal(0x1234, Field<NewProgressBar>(asi.Tile(3), "progressBar_Analog1").Value);
             }
         }
 
