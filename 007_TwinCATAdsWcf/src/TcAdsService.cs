@@ -902,7 +902,7 @@ namespace TwinCAT.Ads.Wcf
                 //if netId string is empty local AmsNetId will be used (see TcAdsClient class documentation)
                 if (netId.Equals(string.Empty))
                 {
-                    if (adsClientObj.IsConnected && adsClientObj.IsLocal)
+                    if (adsClientObj.IsConnected && adsClientObj.IsLocal && adsClientObj.ServerPort == port)
                     {
                         adsClient = adsClientObj;
                         return true;

@@ -188,6 +188,18 @@ namespace Tests.Wcf
             ((IClientChannel)duplex).Abort();
         }
 
+        // An empty net id is the local one: each port keeps its own client and timeout.
+        [Fact]
+        public void EmptyNetIdKeepsAClientPerPort()
+        {
+            ITcAdsServiceDuplex duplex = m_host.Duplex(new Callbacks());
+            duplex.SubscribeAdsStateChangedEvent("", Port);
+            duplex.SubscribeAdsStateChangedEvent("", 10000);
+            duplex.SetTimeout("", 10000, 1234);
+            Assert.NotEqual(1234, duplex.GetTimeout("", Port));
+            ((IClientChannel)duplex).Abort();
+        }
+
         [Fact]
         public void ClientAccessPolicyIsServedAtTheRoot()
         {
