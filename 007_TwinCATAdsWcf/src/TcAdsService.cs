@@ -1644,6 +1644,7 @@ namespace TwinCAT.Ads.Wcf
                         lock (bufferedAdsNotificationCache)
                         {
                             byte[] data = new byte[e.Length];
+                            e.DataStream.Position = e.Offset;
                             e.DataStream.Read(data, 0, e.Length);
                             bufferedAdsNotification.BufferedData.Add(new BufferedData { TimeStamp = e.TimeStamp, Data = data });
 
@@ -1669,6 +1670,7 @@ namespace TwinCAT.Ads.Wcf
                     else
                     {
                         byte[] data = new byte[e.Length];
+                        e.DataStream.Position = e.Offset;
                         e.DataStream.Read(data, 0, e.Length);
                         sessionCallbackChannel.AdsNotification(netId, port, data, e.Length, e.NotificationHandle, e.Offset, e.TimeStamp, e.UserData);
                     }
