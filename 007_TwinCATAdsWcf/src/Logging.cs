@@ -43,7 +43,7 @@ namespace TwinCAT.Ads.Wcf
             string temPath = Properties.Settings.Default.LogFilePath;
             string logLevel = Properties.Settings.Default.LogLevel;
             StreamWriter writer;
-            string filePathStr = @"C:\";
+            string filePathStr = null;
             string[] tempPathArray;
             string currentTime;
             string currentDate;
@@ -83,6 +83,10 @@ namespace TwinCAT.Ads.Wcf
                     filePathStr = Path.Combine(Environment.CurrentDirectory, temPath);
                 }
             }
+
+            // A path that the checks above reject gets no log.
+            if (filePathStr == null)
+                return;
 
             // The file opens in append mode and is closed again on every call, so each entry is on
             // disk when Log returns.
