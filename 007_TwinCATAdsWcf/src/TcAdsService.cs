@@ -505,6 +505,7 @@ namespace TwinCAT.Ads.Wcf
             string[] values = new string[] { netId, port.ToString(), variableName, buffer == null ? "null" : buffer.Length.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
            
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -518,17 +519,27 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 int varHandle = adsClient.CreateVariableHandle(variableName);
-                adsClient.Write(varHandle, new AdsStream(buffer));
-                adsClient.DeleteVariableHandle(varHandle);
-                adsClient.Dispose();
+                try
+                {
+                    adsClient.Write(varHandle, new AdsStream(buffer));
+                }
+                finally
+                {
+                    adsClient.DeleteVariableHandle(varHandle);
+                }
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -548,6 +559,7 @@ namespace TwinCAT.Ads.Wcf
                                              buffer == null ? "null" : buffer.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -556,15 +568,19 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset, new AdsStream(buffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -584,6 +600,7 @@ namespace TwinCAT.Ads.Wcf
                                              buffer == null ? "null" : buffer.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -592,15 +609,19 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset, new AdsStream(buffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -621,6 +642,7 @@ namespace TwinCAT.Ads.Wcf
                                              offset.ToString(), length.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -634,18 +656,28 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 int varHandle = adsClient.CreateVariableHandle(variableName);
-                adsClient.Write(varHandle, new AdsStream(buffer), offset, length);
-                adsClient.DeleteVariableHandle(varHandle);
-                adsClient.Dispose();
+                try
+                {
+                    adsClient.Write(varHandle, new AdsStream(buffer), offset, length);
+                }
+                finally
+                {
+                    adsClient.DeleteVariableHandle(varHandle);
+                }
 
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -667,6 +699,7 @@ namespace TwinCAT.Ads.Wcf
                                              buffer == null ? "null" : buffer.ToString(), offset.ToString(), length.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -675,15 +708,19 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset, new AdsStream(buffer), offset, length);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -705,6 +742,7 @@ namespace TwinCAT.Ads.Wcf
                                              buffer == null ? "null" : buffer.ToString(), offset.ToString(), length.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -713,15 +751,19 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset, new AdsStream(buffer), offset, length);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -739,17 +781,22 @@ namespace TwinCAT.Ads.Wcf
             string[] values = new string[] { netId, port.ToString(), indexGroup.ToString(), indexOffset.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -767,17 +814,22 @@ namespace TwinCAT.Ads.Wcf
             string[] values = new string[] { netId, port.ToString(), indexGroup.ToString(), indexOffset.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 adsClient.Write(indexGroup, indexOffset);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Write", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -800,20 +852,25 @@ namespace TwinCAT.Ads.Wcf
             string[] values = new string[] { netId, port.ToString(), stateInfo.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = new TwinCAT.Ads.StateInfo();
                 twinCATStateInfo.AdsState = (TwinCAT.Ads.AdsState)stateInfo.AdsState;
                 twinCATStateInfo.DeviceState = stateInfo.DeviceState;
                 adsClient.WriteControl(twinCATStateInfo);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("WriteControl", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 
@@ -834,6 +891,7 @@ namespace TwinCAT.Ads.Wcf
                                              offset.ToString(), length.ToString() };
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
+            TcAdsClient adsClient = null;
             try
             {
                 if (buffer == null)
@@ -842,18 +900,22 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = new TwinCAT.Ads.StateInfo();
                 twinCATStateInfo.AdsState = (TwinCAT.Ads.AdsState)stateInfo.AdsState;
                 twinCATStateInfo.DeviceState = stateInfo.DeviceState;
                 adsClient.WriteControl(twinCATStateInfo, new AdsStream(buffer), offset, length);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("WriteControl", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
         }
 

@@ -140,6 +140,16 @@ namespace TwinCAT.Ads
         }
 
         /// <summary>
+        /// How many clients are connected to the net id and port, not disposed yet (the router's
+        /// ports that they hold).
+        /// </summary>
+        public static int ClientCount(string netId, int port)
+        {
+            lock (s_clients)
+                return s_clients.FindAll(c => c.ServerNetID == netId && c.ServerPort == port).Count;
+        }
+
+        /// <summary>
         /// Drops the client and the notifications it added.
         /// </summary>
         internal static void RemoveClient(TcAdsClient client)

@@ -32,6 +32,7 @@ namespace Tests.Wcf
         byte[] ReadWrite(string netId, int port, int indexGroup, int indexOffset, int rdLength, byte[] wrbuffer);
 
         [OperationContract(Name = "Write1")]
+        [FaultContract(typeof(AdsErrorErrorFault))]
         void Write(string netId, int port, string variableName, byte[] buffer);
 
         [OperationContract(Name = "Write2")]

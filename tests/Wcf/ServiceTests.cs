@@ -131,6 +131,23 @@ namespace Tests.Wcf
             Assert.Throws<FaultException<ArgumentErrorFault>>(() => m_host.Simplex.Read(NetId, Port, 0x4020, 0, 0));
         }
 
+        // A call that fails (the device unreachable) releases its client, the router's port, as one that succeeds does.
+        [Fact]
+        public void FailedCallsReleaseTheirClient()
+        {
+            const string unreachable = "5.1.2.99.1.1";
+            Action[] calls =
+            {
+                () => m_host.Simplex.Write(unreachable, Port, "MAIN.nSetpoint", new byte[] { 1 })
+            };
+            foreach (Action call in calls)
+            {
+                int clients = AmsRouter.ClientCount(unreachable, Port);
+                Assert.Throws<FaultException<AdsErrorErrorFault>>(call);
+                Assert.Equal(clients, AmsRouter.ClientCount(unreachable, Port));
+            }
+        }
+
         [Fact]
         public void NotificationsArriveAsCallbacksUntilDeleted()
         {
