@@ -308,6 +308,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] readDataArray = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (rdLength <= 0)
@@ -321,16 +322,20 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 readDataArray = new byte[rdLength];
                 adsClient.ReadWrite(indexGroup, indexOffset, new AdsStream(readDataArray), new AdsStream(wrbuffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadWrite", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return readDataArray;
@@ -355,6 +360,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] readDataArray = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (rdLength <= 0)
@@ -368,16 +374,20 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 readDataArray = new byte[rdLength];
                 adsClient.ReadWrite(indexGroup, indexOffset, new AdsStream(readDataArray), new AdsStream(wrbuffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadWrite", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return readDataArray;
@@ -405,6 +415,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] readDataArray = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (rdLength <= 0)
@@ -418,17 +429,21 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 readDataArray = new byte[rdLength];
                 adsClient.ReadWrite(indexGroup, indexOffset, new AdsStream(readDataArray), 0, rdLength, 
                                     new AdsStream(wrbuffer), wrOffset, wrLength);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadWrite", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return readDataArray;
@@ -456,6 +471,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] readDataArray = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (rdLength <= 0)
@@ -469,17 +485,21 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 readDataArray = new byte[rdLength];
                 adsClient.ReadWrite(indexGroup, indexOffset, new AdsStream(readDataArray), 0, rdLength,
                                     new AdsStream(wrbuffer), wrOffset, wrLength);
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadWrite", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return readDataArray;

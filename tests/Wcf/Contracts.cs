@@ -29,6 +29,7 @@ namespace Tests.Wcf
         StateInfo ReadState(string netId, int port);
 
         [OperationContract(Name = "ReadWrite1")]
+        [FaultContract(typeof(AdsErrorErrorFault))]
         byte[] ReadWrite(string netId, int port, int indexGroup, int indexOffset, int rdLength, byte[] wrbuffer);
 
         [OperationContract(Name = "Write1")]
