@@ -145,6 +145,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] buffer = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (length <= 0)
@@ -153,16 +154,20 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 buffer = new byte[length];
                 adsClient.Read(indexGroup, indexOffset, new AdsStream(buffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Read", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return buffer;
@@ -185,6 +190,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] buffer = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (length <= 0)
@@ -193,16 +199,20 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 buffer = new byte[length];
                 adsClient.Read(indexGroup, indexOffset, new AdsStream(buffer));
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Read", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
 
             return buffer;
@@ -227,9 +237,10 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             DeviceInfo deviceInfo = new DeviceInfo();
+            TcAdsClient adsClient = null;
             try
             {
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.DeviceInfo twinCATDeviceInfo = adsClient.ReadDeviceInfo();
                 AdsVersion version = new AdsVersion();
@@ -238,12 +249,16 @@ namespace TwinCAT.Ads.Wcf
                 version.Version = twinCATDeviceInfo.Version.Version;
                 deviceInfo.Name = twinCATDeviceInfo.Name;
                 deviceInfo.Version = version;
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadDeviceInfo", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
             return deviceInfo;
         }
@@ -267,19 +282,24 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             StateInfo stateInfo = new StateInfo();
+            TcAdsClient adsClient = null;
             try
             {
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 TwinCAT.Ads.StateInfo twinCATStateInfo = adsClient.ReadState();
                 stateInfo.AdsState = (AdsState)twinCATStateInfo.AdsState;
                 stateInfo.DeviceState = twinCATStateInfo.DeviceState;
-                adsClient.Dispose();
             }
             catch (Exception ex)
             {
                 Logging.WriteError("ReadState", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
             return stateInfo;
         }
