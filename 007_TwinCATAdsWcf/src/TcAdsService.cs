@@ -99,6 +99,7 @@ namespace TwinCAT.Ads.Wcf
             Logging.WriteInfo("Entering method " + Logging.CreateInfoMessage(method, values, pars));
 
             byte[] buffer = null;
+            TcAdsClient adsClient = null;
             try
             {
                 if (length <= 0)
@@ -112,18 +113,28 @@ namespace TwinCAT.Ads.Wcf
                     throw new FaultException<ArgumentErrorFault>(new ArgumentErrorFault(message), message, new FaultCode("ArgumentErrorFault"));
                 }
 
-                TcAdsClient adsClient = new TcAdsClient();
+                adsClient = new TcAdsClient();
                 adsClient.Connect(netId, port);
                 int varHandle = adsClient.CreateVariableHandle(variableName);
-                buffer = new byte[length];
-                adsClient.Read(varHandle, new AdsStream(buffer));
-                adsClient.DeleteVariableHandle(varHandle);
-                adsClient.Dispose();
+                try
+                {
+                    buffer = new byte[length];
+                    adsClient.Read(varHandle, new AdsStream(buffer));
+                }
+                finally
+                {
+                    adsClient.DeleteVariableHandle(varHandle);
+                }
             }
             catch (Exception ex)
             {
                 Logging.WriteError("Read", ex);
                 throw;
+            }
+            finally
+            {
+                if (adsClient != null)
+                    adsClient.Dispose();
             }
             return buffer;
         }

@@ -12,6 +12,7 @@ namespace Tests.Wcf
     public interface ITcAdsServiceSimplex
     {
         [OperationContract(Name = "Read1")]
+        [FaultContract(typeof(AdsErrorErrorFault))]
         byte[] Read(string netId, int port, string variableName, int length);
 
         [OperationContract(Name = "Read2")]

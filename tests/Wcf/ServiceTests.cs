@@ -138,6 +138,7 @@ namespace Tests.Wcf
             const string unreachable = "5.1.2.99.1.1";
             Action[] calls =
             {
+                () => m_host.Simplex.Read(unreachable, Port, "MAIN.nSetpoint", 4),
                 () => m_host.Simplex.Read(unreachable, Port, 0x4020, 0, 4),
                 () => m_host.Simplex.ReadWrite(unreachable, Port, 0xF020, 0, 1, new byte[] { 0 }),
                 () => m_host.Simplex.Write(unreachable, Port, "MAIN.nSetpoint", new byte[] { 1 })
