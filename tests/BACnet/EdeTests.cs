@@ -17,8 +17,9 @@ namespace Tests.BACnet
             "min-present-value,max-present-value,settable,supports COV,hi-limit,low-limit,state-text-reference,unit-code,vendor-specific-address";
 
         // An EDE file imported into a device with server 42 creates its objects (a structured
-        // keyname a view, another device id a client); the export with the options of the export
-        // dialog writes the same rows, state texts and links (those to the PLC left out).
+        // keyname a view, another device id a client, each object named as its row names it);
+        // the export with the options of the export dialog writes the same rows, state texts and
+        // links (those to the PLC left out).
         [Fact]
         public void ImportedObjectsExportTheSameRows()
         {
@@ -36,15 +37,16 @@ namespace Tests.BACnet
                 "Fan,42,Fan,4,1,Supply fan,active,,,Y,Y,,,1,,LINKOUT:PresentValue_Priority16:" + output,
                 "Mode,42,Mode,19,1,,2,,,Y,Y,,,2,,",
             };
-            File.WriteAllLines(dir + "plant_EDE.csv", new[] { Header }.Concat(rows).Concat(new[] { "Setpoint,7,Setpoint,2,3,,,,,Y,Y,,,,," }));
+            File.WriteAllLines(dir + "plant_EDE.csv", new[] { Header }.Concat(rows).Concat(new[] { "Setpoint,7,Setpoint,2,3,,,,,Y,Y,,,,,", "Pump_Obj,7,Pump_Obj,2,4,,,,,Y,Y,,,,," }));
             File.WriteAllLines(dir + "plant_StateTexts.csv", new[] { "#Reference Number,Text 1,Text 2,Text 3", "1,Off,On", "2,Auto,Manual,Off" });
 
             EdeProcessing import = new EdeProcessing(device, server, tree.SysMan, dir + "plant_EDE.csv", true, false, true, true, false);
             import.StartImport();
             import.m_thread.Join();
+            Assert.Equal(AsynchronousOperation.AsyncStatus.Complete, import.Status);
             Assert.Equal(new[] { "Privalix_42 (BACnet Server)", "Device_7 (BACnet Client 7)" }, Names(device));
             Assert.Equal(new[] { "Plant", "CurrentConfig.xml", "BACnetOnline_7.bootdata", "Hall", "Fan", "Mode" }, Names(server).Select(ValidVarName.TrimObjectName));
-            Assert.Equal("Setpoint", ValidVarName.TrimObjectName(Names(device.get_Child(2))[1]));
+            Assert.Equal(new[] { "Setpoint", "Pump_Obj" }, Names(device.get_Child(2)).Skip(1).Select(ValidVarName.TrimObjectName));
 
             // a link to the PLC, which the export leaves out
             TcSmTreeItem plcVar = BACnetTree.Var((TcSmTreeItem)tree.SysMan.LookupTreeItem("TIPC").CreateChild("Plc"), 1, "roomTemp", "INT16");

@@ -15,8 +15,8 @@ namespace TwinCAT.BACnet.ExtensionHelper
         public static string FixTreeItemName(string itemName)
         {
             // Keeps the text before the last "_Obj" and the part from the last "(" on; "AI_Obj1
-            // (3)" becomes "AI (3)". A name with "_Obj" but no "(" throws.
-            if (itemName.LastIndexOf("_Obj") == -1)
+            // (3)" becomes "AI (3)". A name with "_Obj" but no "(" is kept as it is.
+            if (itemName.LastIndexOf("_Obj") == -1 || itemName.LastIndexOf("(") == -1)
                 return itemName;
             else
                 return itemName.Substring(0, itemName.LastIndexOf("_Obj")) + " " + itemName.Substring(itemName.LastIndexOf("("));
