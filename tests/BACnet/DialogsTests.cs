@@ -485,7 +485,8 @@ namespace Tests.BACnet
             Assert.Null(XmlHelper.ProduceExtensionXml(null, (ITcSmExtensionOwner)server).SelectSingleNode("/Xml/PlcMapping"));
         }
 
-        // A backup of the server's device lists the configuration files the device names.
+        // A backup of the server's device lists the configuration files the device names, also
+        // after a Create, which between two backups takes the object's name from the server.
         [Fact]
         public void BackupListsTheConfigurationFiles()
         {
@@ -497,20 +498,29 @@ namespace Tests.BACnet
             ads.Write(0x8000009A, 0x02000000u + 17, new AdsStream(files.SelectMany(BitConverter.GetBytes).ToArray()));
             for (int i = 0; i < files.Length; i++)
                 ads.Write(0x8000004D, files[i], new AdsStream(System.Text.Encoding.UTF8.GetBytes("cfg" + (i + 1) + ".bin")));
+            Ads(device, server).Write(0x8000004D, (2u << 22) + 2, new AdsStream(System.Text.Encoding.UTF8.GetBytes("Room temperature")));
             BACnetServerSettings page = new BACnetServerSettings();
-            string[] listed = null;
+            List<string[]> listed = new List<string[]>();
+            Action<BackupRestoreDialog> list = d =>
+            {
+                listed.Add(Find<ListBox>(d, "cfgFileListBox").Items.Cast<string>().ToArray());
+                ((Button)d.AcceptButton).PerformClick();
+            };
             OnPage(page, () =>
             {
                 page.Init2(tree.SysMan, server, null, true, false, 0x409);
-                Answer<BackupRestoreDialog>(d =>
-                {
-                    listed = Find<ListBox>(d, "cfgFileListBox").Items.Cast<string>().ToArray();
-                    ((Button)d.AcceptButton).PerformClick();
-                });
+                Answer(list);
+                Click(page, "backupButton_Click");
+                Find<ComboBox>(page, "objTypeBox").SelectedItem = BACnetObjectType.AnalogValue;
+                Find<TextBox>(page, "objIdBox").Text = "2";
+                Click(page, "createObjButton_Click");
+                Answer(list);
                 Click(page, "backupButton_Click");
             });
 
-            Assert.Equal(new[] { "cfg1.bin", "cfg2.bin" }, listed);
+            Assert.Equal(new[] { "cfg1.bin", "cfg2.bin" }, listed[0]);
+            Assert.Equal(listed[0], listed[1]);
+            Assert.StartsWith("Room temperature (", server.get_Child(server.ChildCount).Name);
         }
 
         // The object chosen among the server device's dynamic objects fills the page's fields.

@@ -1364,8 +1364,10 @@ namespace BACnetExtensionCtrl
 
 		private void delObjButton_Click(object sender, EventArgs e)
 		{
-			if (!adsClient.IsConnected)
+			if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
 			{
+				adsClient.Dispose();
+				adsClient = new TcAdsClient();
 				deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 				adsClient.Connect(deviceNetId, adsPort);
 				adsClient.Timeout = Const.AdsTimeOut;
@@ -1429,8 +1431,10 @@ namespace BACnetExtensionCtrl
 
 		private void createObjButton_Click(object sender, EventArgs e)
 		{
-			if (!adsClient.IsConnected)
+			if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
 			{
+				adsClient.Dispose();
+				adsClient = new TcAdsClient();
 				deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 				adsClient.Connect(deviceNetId, adsPort);
 				adsClient.Timeout = Const.AdsTimeOut;
@@ -1563,8 +1567,10 @@ namespace BACnetExtensionCtrl
 		{
 			try
 			{
-				if (!adsClient.IsConnected)
+				if (!adsClient.IsConnected || adsClient.ServerPort != 0xFFFF)
 				{
+					adsClient.Dispose();
+					adsClient = new TcAdsClient();
 					deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 					adsClient.Connect(deviceNetId, 0xFFFF);
 					adsClient.Timeout = Const.AdsTimeOut;
@@ -1604,8 +1610,10 @@ namespace BACnetExtensionCtrl
 		{
 			try
 			{
-				if (!adsClient.IsConnected)
+				if (!adsClient.IsConnected || adsClient.ServerPort != 0xFFFF)
 				{
+					adsClient.Dispose();
+					adsClient = new TcAdsClient();
 					deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 					adsClient.Connect(deviceNetId, 0xFFFF);
 					adsClient.Timeout = Const.AdsTimeOut;
@@ -1632,8 +1640,10 @@ namespace BACnetExtensionCtrl
 
 		private void scanButton_Click(object sender, EventArgs e)
 		{
-			if (!adsClient.IsConnected)
+			if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
 			{
+				adsClient.Dispose();
+				adsClient = new TcAdsClient();
 				deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 				adsClient.Connect(deviceNetId, adsPort);
 				adsClient.Timeout = Const.AdsTimeOut;
@@ -1848,8 +1858,10 @@ namespace BACnetExtensionCtrl
 
 		private void saveOnlineDataButton_Click(object sender, EventArgs e)
 		{
-			if (!adsClient.IsConnected)
+			if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
 			{
+				adsClient.Dispose();
+				adsClient = new TcAdsClient();
 				deviceNetId = new AmsNetId(AdsHelper.ConvertUint64ToNetIdString(netId));
 				adsClient.Connect(deviceNetId, adsPort);
 				adsClient.Timeout = Const.AdsTimeOut;

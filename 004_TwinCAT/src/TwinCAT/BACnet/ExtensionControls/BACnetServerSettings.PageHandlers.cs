@@ -434,8 +434,10 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         private void delObjButton_Click(object sender, EventArgs e)
         {
-            if (!adsClient.IsConnected)
+            if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
             {
+                adsClient.Dispose();
+                adsClient = new TcAdsClient();
                 deviceNetId = AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
                 adsClient.Connect(deviceNetId, (int)adsPort);
                 adsClient.Timeout = Const.AdsTimeOut;
@@ -509,8 +511,10 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         private void createObjButton_Click(object sender, EventArgs e)
         {
-            if (!adsClient.IsConnected)
+            if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
             {
+                adsClient.Dispose();
+                adsClient = new TcAdsClient();
                 deviceNetId = AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
                 adsClient.Connect(deviceNetId, (int)adsPort);
                 adsClient.Timeout = Const.AdsTimeOut;
@@ -652,11 +656,13 @@ namespace TwinCAT.BACnet.ExtensionControls
         {
             try
             {
-                if (!adsClient.IsConnected)
+                if (!adsClient.IsConnected || adsClient.ServerPort != 65535)
                 {
+                    adsClient.Dispose();
+                    adsClient = new TcAdsClient();
                     deviceNetId = AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
                     // Backup and restore connect to port 65535, not the server ADS port; the
-                    // connection is then kept for the other buttons.
+                    // other buttons replace this connection with one to their port.
                     adsClient.Connect(deviceNetId, 65535);
                     adsClient.Timeout = Const.AdsTimeOut;
                     adsReader = new AdsBinaryReader(adsStream);
@@ -704,8 +710,10 @@ namespace TwinCAT.BACnet.ExtensionControls
         {
             try
             {
-                if (!adsClient.IsConnected)
+                if (!adsClient.IsConnected || adsClient.ServerPort != 65535)
                 {
+                    adsClient.Dispose();
+                    adsClient = new TcAdsClient();
                     deviceNetId = AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
                     adsClient.Connect(deviceNetId, 65535);
                     adsClient.Timeout = Const.AdsTimeOut;
@@ -735,8 +743,10 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         private void scanButton_Click(object sender, EventArgs e)
         {
-            if (!adsClient.IsConnected)
+            if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
             {
+                adsClient.Dispose();
+                adsClient = new TcAdsClient();
                 deviceNetId = AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
                 adsClient.Connect(deviceNetId, (int)adsPort);
                 adsClient.Timeout = Const.AdsTimeOut;

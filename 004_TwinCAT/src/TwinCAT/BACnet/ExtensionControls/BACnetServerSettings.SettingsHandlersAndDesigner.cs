@@ -121,9 +121,12 @@ namespace TwinCAT.BACnet.ExtensionControls
 
         private void saveOnlineDataButton_Click(object sender, EventArgs e)
         {
-            if (!adsClient.IsConnected)
+            if (!adsClient.IsConnected || adsClient.ServerPort != adsPort)
             {
-                // The connection and reader are set up only once and then reused by later clicks.
+                // The connection and reader are set up once and then reused by later clicks; a
+                // connection that another button left on another port is replaced.
+                adsClient.Dispose();
+                adsClient = new TcAdsClient();
                 deviceNetId = TwinCAT.BACnet.ExtensionHelper.AdsHelper.GetAdjustedNetId(netId, _ipSysMan.GetTargetNetId());
 
                 adsClient.Connect(deviceNetId, (int)adsPort);
