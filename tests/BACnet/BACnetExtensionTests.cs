@@ -39,6 +39,21 @@ namespace Tests.BACnet
             Assert.Equal(0x02000000 + 0x123456, XmlHelper.ReadParameterValueInt32(doc, "TcIoBACnetPropCfg_PropObjectIdentifier"));
         }
 
+        // A device whose Oid names the port of an Ethernet adapter of the configuration takes the
+        // MAC stored on that port.
+        [Fact]
+        public void ServerIsNamedAfterTheConfiguredAdapter()
+        {
+            ITcSmTreeItem device = new BACnetTree().AddDevice(35, "00 01 05 12 34 56");
+            TcSmTreeItem adapter = (TcSmTreeItem)device.Parent.CreateChild("Device 2 (RT-Ethernet Adapter)", (int)TCTREEITEMTYPES.TREEITEMTYPE_ETHADAPTERCOM);
+            adapter.ItemType = (int)TCTREEITEMCLASSES.TREEITEMCLASS_PACKAGE;
+            TcSmTreeItem port = (TcSmTreeItem)adapter.CreateChild("Adapter");
+            port.ConsumeXml("<TreeItem><EthernetAdapter><MacAddress>00 01 05 00 00 2B</MacAddress></EthernetAdapter></TreeItem>");
+            device.ConsumeXml("<TreeItem><DeviceDef><AddressInfo><TCom><Oid>" + (0x03010000 + port.ItemId * 16 + 1) + "</Oid></TCom></AddressInfo></DeviceDef></TreeItem>");
+
+            Assert.Equal("Privalix_43 (BACnet Server)", BACnetDeviceConfiguration.CreateBACnetServer(device).Name);
+        }
+
         // The server's scan adds each object of the running server's list that has no item yet as
         // a dynamic object, named as the server names it, with the two pages of a dynamic object.
         [Fact]

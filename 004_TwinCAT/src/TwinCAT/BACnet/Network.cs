@@ -521,8 +521,8 @@ namespace TwinCAT.BACnet
                             {
                                 if (xmldemo.SelectSingleNode("/TreeItem/ItemSubType").InnerText == ((int)TCatSysManagerLib.TCTREEITEMTYPES.TREEITEMTYPE_ETHADAPTERCOM).ToString())
                                 {
-                                    // The device Oid is compared as a plain integer against
-                                    // adapter child item ids.
+                                    // The device Oid is compared with the Oids of the adapter's
+                                    // children, 0x03010000 + item id * 16 (as in GetEthAdapterRoot).
                                     int iBacnetId = int.Parse(search2.InnerXml);
                                     //the oid is from the first time increments with 1 (1 netid)
                                     for (int j = 0; j < item.ChildCount; j++)
@@ -535,7 +535,7 @@ namespace TwinCAT.BACnet
                                         int itemId = int.Parse(xmldemo2.SelectSingleNode("/TreeItem/ItemId").InnerText);
 
                                         // check if it's the correct ethernetadapter
-                                        if (iBacnetId > itemId && iBacnetId < itemId + 4)
+                                        if (iBacnetId > 0x03010000 + itemId * 16 && iBacnetId < 0x03010000 + itemId * 16 + 4)
                                         {
                                             string MacAdress = xmldemo2.SelectSingleNode(@"/TreeItem/EthernetAdapter/MacAddress").InnerText;
                                             // MacAddress text such as "00 01 02 03 04 05" becomes
