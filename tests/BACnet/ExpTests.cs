@@ -44,18 +44,21 @@ namespace Tests.BACnet
         }
 
         // The EXP file of all BACnet devices declares an adapter per device, each with the
-        // objects of its server.
+        // objects of its server, and each adapter's program calls its own objects only, also
+        // where one adapter's name starts another's.
         [Fact]
         public void ExpFileOfAllDevicesHoldsEachAdapter()
         {
             BACnetTree tree = new BACnetTree();
             AddServer(tree, 2, 42);
-            AddServer(tree, 4, 44);
+            AddServer(tree, 4, 44).Parent.Name = "Device 10 (BACnet Revision 12)";
             string file = Path.Combine(Path.GetTempPath(), "ExpExportEx.exp");
 
             new ExpExportEx { ipRoot = tree.SysMan.LookupTreeItem("TIID"), ipSysMan = tree.SysMan, ExpMode = ExportMode.ST }.ExportPlcExpFile(file);
             string exp = File.ReadAllText(file, Encoding.GetEncoding(1252));
-            foreach (string adapter in new[] { "Device_1", "Device_2" })
+            string program = exp.Substring(exp.IndexOf("PROGRAM Device_1" + System.Environment.NewLine));
+            Assert.DoesNotContain("Device_10", program.Substring(0, program.IndexOf("END_PROGRAM")));
+            foreach (string adapter in new[] { "Device_1", "Device_10" })
             {
                 Assert.Contains("\t" + adapter + "_Adapter : FB_BACnet_Adapter; (* ~{BACnet_AdapterName : TIID^" + adapter.Replace('_', ' ') + " (BACnet Revision 12) : }*)", exp);
                 Assert.Contains(adapter + "_AI_5: FB_BACnet_AnalogInput; (* ~ (BACnet_ObjectName:AI_5:NOLINK)(BACnet_ObjectIdentifier:5:OBJREF)*)", exp);

@@ -435,9 +435,9 @@ namespace TwinCAT.BACnet.Library
                 {
                     foreach (KeyValuePair<string, List<string>> kv in ExpPlcFunctionCalls)
                     {
-                        // Prefix match on the bare adapter name. Another adapter whose name starts
-                        // the same way will also match.
-                        if (kv.Key.StartsWith(adapterName.TrimEnd('_')))
+                        // The adapter's own key (its bare name) and the keys that start with its
+                        // name and '_', so that "Device_1" does not take the calls of "Device_10".
+                        if (kv.Key == adapterName.TrimEnd('_') || kv.Key.StartsWith(adapterName))
                         {
                             sw.AppendLine("(* section: " + kv.Key + " *)");
 
