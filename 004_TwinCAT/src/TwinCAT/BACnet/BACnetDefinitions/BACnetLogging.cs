@@ -458,10 +458,10 @@ namespace TwinCAT.BACnet.BACnetDefinitions
                     if (entryChoice == BACnetTrendLogMultipleEntryChoice.tlogm_entry_failure)
                     {
                         BACnetError err = new BACnetError();
-                        // For failures, the error class is taken from the same high nibble as the
-                        // entry choice, and the error code from the second byte. The entry
+                        // For failures, the error class is taken from the low nibble of the
+                        // header byte, and the error code from the second byte. The entry
                         // consumes 2 bytes.
-                        err.errorClass = (ErrorClass)Enum.GetValues(typeof(ErrorClass)).GetValue((int)(data[0] >> 4));
+                        err.errorClass = (ErrorClass)Enum.GetValues(typeof(ErrorClass)).GetValue((int)(data[0] & 0x0f));
                         err.errorCode = (ErrorCode)Enum.GetValues(typeof(ErrorCode)).GetValue((int)data[1]);
                         entry.data = err;
                         entry.dataType = BACnetDataTypes.DataTypeBACnetError;
