@@ -1157,12 +1157,14 @@ namespace BACnetExtensionCtrl
         /// </summary>
         public override void UpdateOnlineOfflineData(Boolean noDataRead)
         {
+            Boolean bOwnsUpdateFlag = false;
             try
             {
                 if (m_bInUpdateOnlineOfflineData)
                     return;
 
                 m_bInUpdateOnlineOfflineData = true;
+                bOwnsUpdateFlag = true;
                 int time1 = Environment.TickCount;
                 IList<PropertyGridEntry> propValues = ReadAndSortPropertyData(adsClient, noDataRead);
 
@@ -1186,7 +1188,8 @@ namespace BACnetExtensionCtrl
             finally
             {
                 // Reset in finally so that an exception cannot leave further updates blocked.
-                m_bInUpdateOnlineOfflineData = false;
+                if (bOwnsUpdateFlag)
+                    m_bInUpdateOnlineOfflineData = false;
             }
         }
 
